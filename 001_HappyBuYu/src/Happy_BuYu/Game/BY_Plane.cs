@@ -1,0 +1,17 @@
+using UnityEngine;
+using Happy_BuYu.GlobalVO;
+using Happy_BuYu.LogicNode;
+
+namespace Happy_BuYu.Game
+{
+    /// <summary>
+    /// Adds nothing to BY_GunBase, so it behaves exactly like the base type.
+    /// </summary>
+    public class BY_Plane : BY_GunBase
+    {
+        public BY_Plane()
+        {
+
+        }
+    }
+}
