@@ -1,5 +1,4 @@
 using UnityEngine;
-using XMainClient;
 using PokerCommon.Util;
 using Happy_BuYu.Game;
 using Happy_BuYu.GlobalVO;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-using PROTOCOLS;
 
-using UnityLib;
 
 using UserFobidden;
 

@@ -50,5 +50,8 @@ namespace Utilities
         STATE_FIELD6 = 6,
         STATE_FIELD7 = 7,
         STATE_MAX,
+        STATE_ENTERROOM = STATE_FIELD2,   // entering a room is recorded under field 2 (BY_LbIsLandPanel)
+        STATE_VALUE2 = 2,                 // progress values, recorded as numbers
+        STATE_VALUE22 = 22,
     }
 }

@@ -199,7 +199,8 @@ namespace PokerCommon.Net
         {
             AsyncLogic proc = new AsyncLogic(asyncSendHttp);
             AsyncCallback callback = new AsyncCallback(asyncCallbackMethod);
-            proc.BeginInvoke(url, callback, proc);
+            // Delegate BeginInvoke is not supported on .NET; the thread pool runs the visit instead.
+            System.Threading.ThreadPool.QueueUserWorkItem(delegate { proc(url); });
             m_bCancelAsync = false;
         }
         /// <summary>

@@ -393,6 +393,92 @@ namespace PokerCommon.Net
         }
 
         /// <summary>
+        /// 接收数据: runs on a socket thread. Each complete packet is decrypted, typed by the logic
+        /// packer and queued for GetMsg (held back while the messages are locked); then the next
+        /// receive starts.
+        /// </summary>
+        void ReceiveCallBack(IAsyncResult ar)
+        {
+            byte[] buf = (byte[])ar.AsyncState;
+            int iLen = 0;
+            try
+            {
+                iLen = m_socket.EndReceive(ar);
+            }
+            catch (ObjectDisposedException)
+            {
+                //已关闭或已切换连接
+                return;
+            }
+            catch (ArgumentException)
+            {
+                return;
+            }
+            catch (Exception e)
+            {
+                Debug.Log(e.ToString());
+                ExceptClose();
+                return;
+            }
+
+            if (iLen <= 0)
+            {
+                //服务器断开
+                ExceptClose();
+                return;
+            }
+
+            try
+            {
+                if (JudgeProxyReceive(buf))
+                {
+                    return;
+                }
+                if (m_bProxy && m_proxy.GetConnectStatus() != (int)ProxyConnectStatus.PROXY_CONNECTED)
+                {
+                    //代理应答未完
+                    m_socket.BeginReceive(buf, 0, buf.Length, SocketFlags.None, new AsyncCallback(ReceiveCallBack), buf);
+                    return;
+                }
+
+                if (m_data.PushData(buf, iLen) < 0)
+                {
+                    Debug.Log("receive bad data:" + iLen);
+                    ExceptClose();
+                    return;
+                }
+
+                byte[] pack = m_data.GetData();
+                while (pack != null)
+                {
+                    if (m_aesDec.IsDec())
+                    {
+                        pack = m_aesDec.Decrypt(pack);
+                    }
+                    int iMsgType = m_logicData.UnPack(pack);
+                    while (m_isLock && !m_bAlreadyClose)
+                    {
+                        m_ev.WaitOne(100);
+                    }
+                    m_queMsg.Enqueue(new Decompression(iMsgType, pack, pack.Length));
+                    pack = m_data.GetData();
+                }
+
+                m_socket.BeginReceive(buf, 0, buf.Length, SocketFlags.None, new AsyncCallback(ReceiveCallBack), buf);
+            }
+            catch (ObjectDisposedException)
+            {
+                return;
+            }
+            catch (Exception e)
+            {
+                Debug.Log("exception 5");
+                Debug.Log(e.ToString());
+                ExceptClose();
+            }
+        }
+
+        /// <summary>
         /// 解析信息
         /// </summary>
         /// <param name="buf"></param>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using PokerCommon.Model.GlobalData;
 using UnityEngine;
-using PokerCommon.Model.User;
 
 namespace PokerCommon.Util
 {

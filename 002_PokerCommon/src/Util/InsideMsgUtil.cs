@@ -1,5 +1,4 @@
 using PokerCommon.MsgIntercept.Interface;
-using PokerCommon.Net.Speed;
 using PokerUtil;
 using System.Collections.Generic;
 using UnityEngine;

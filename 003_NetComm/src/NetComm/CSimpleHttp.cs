@@ -176,7 +176,8 @@ namespace NetComm {
             //回调函数，当异步线程调用完成，将执行此委托
             System.AsyncCallback myCallBack = new AsyncCallback(asyncCallbackMethod);
             //开始异步调用,并传递委托实例到 AsyncState
-            allocInstance.BeginInvoke(url, myCallBack, allocInstance);
+            // Delegate BeginInvoke is not supported on .NET; the thread pool runs the visit instead.
+            System.Threading.ThreadPool.QueueUserWorkItem(delegate { allocInstance(url); });
             // Runs after the work is queued, so a very fast request may see the flag before it is
             // cleared.
             m_bCancelAsync = false;

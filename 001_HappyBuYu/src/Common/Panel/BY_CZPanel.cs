@@ -235,7 +235,7 @@ namespace Common.Panel
             // to be short.
             m_iVacStep = BY_CZPanel.LobbyComVacStep.VAC_SUC_GOT_ORDER_ID;
             int iIndex = 0;
-            RequestOrdersRes orderRt = XConvert.ToObject<RequestOrdersRes>(pMsg, ref iIndex);
+            RequestOrdersRes orderRt = PokerUtil.XConvert.ToObject<RequestOrdersRes>(pMsg, ref iIndex);
 
             m_vacRtInfo.sPlatfromOrderID = orderRt.sProductOrderNo;
             m_vacRtInfo.sCenterOrderID = orderRt.sCenterOrderNo;
@@ -342,7 +342,7 @@ namespace Common.Panel
             // with the SDK's reason text.
             if (iRt == 1)
             {
-                InsideMsgUtil.SendInsideMsg("LockMoneyInfull");
+                InsideMsgUtil.SendInsideMsg("LockMoneyInfull", null);
                 StartRefreshVacInfo(); //开始进行刷新是否真的充值成功
             }
             else

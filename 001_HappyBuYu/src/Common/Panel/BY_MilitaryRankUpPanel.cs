@@ -2,7 +2,6 @@ using UnityEngine;
 using PokerBase.UI;
 using PokerCommon.Util;
 using Happy_BuYu.GlobalVO;
-using PokerCommon.Data;
 using PokerCommon.Music;
 
 namespace Common.Panel

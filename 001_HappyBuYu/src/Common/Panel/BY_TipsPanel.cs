@@ -1,14 +1,8 @@
 using UnityEngine;
-using PokerBase.Handler;
 using System.Collections.Generic;
 using PokerBase.UI;
 
-using PokerCommon.Controls;
-using PokerCommon.Handler;
-using PokerCommon.Transition;
-using PokerCommon.Download;
 using PokerCommon.Util;
-using PokerCommon.Data;
 
 namespace Common.Panel
 {

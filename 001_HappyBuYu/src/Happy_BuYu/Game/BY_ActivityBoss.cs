@@ -1,5 +1,4 @@
 using UnityEngine;
-using PokerCommon.GDClass;
 using PokerCommon.Util;
 using Happy_BuYu.GlobalVO;
 

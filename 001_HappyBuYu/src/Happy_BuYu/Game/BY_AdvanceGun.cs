@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.LogicNode;
-using PokerProto.ProtoPackets;
-using PokerCommon.Data;
 using PokerCommon.Util;
 using PokerUtil;
 

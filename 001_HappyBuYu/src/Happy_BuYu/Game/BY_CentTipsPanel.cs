@@ -1,7 +1,6 @@
 using PokerCommon.Music;
 using PokerCommon.Util;
 using PokerBase.UI;
-using PokerUtil.Behaviour;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,8 +1,5 @@
-using Basic.Behaviours;
-using PokerBase.TabObject;
 using PokerBase.UI;
 using PokerUtil;
-using PokerUtil.Behaviour;
 using UnityEngine;
 
 namespace Happy_BuYu.Game

@@ -1,6 +1,4 @@
 using UnityEngine;
-using PokerCommon.JsonData.game;
-using Happy_BuYu.JsonData;
 using PokerCommon.Util;
 using PokerUtil;
 

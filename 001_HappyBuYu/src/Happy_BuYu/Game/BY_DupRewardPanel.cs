@@ -1,10 +1,6 @@
 using Common.Panel;
 using Happy_BuYu.GlobalVO;
 using PokerBase.UI;
-using Happy_BuYu.Game.Logic;
-using PokerCommon.Other;
-using PokerCommon.Network;
-using PokerCommon.UIElem;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Timers;

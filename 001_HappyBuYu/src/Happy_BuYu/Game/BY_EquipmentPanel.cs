@@ -1,9 +1,7 @@
 using Common.Panel;
 using Happy_BuYu.GlobalVO;
 using PokerBase.UI;
-using Happy_BuYu.Game.Logic;
 using PokerCommon.Model;
-using PokerCommon.Network;
 using PokerCommon.Util;
 using System.Collections.Generic;
 using UnityEngine;

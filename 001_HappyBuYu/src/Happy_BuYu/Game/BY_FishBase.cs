@@ -6,8 +6,6 @@ using Happy_BuYu.GlobalVO;
 using PokerUtil;
 using Happy_BuYu.Common;
 using PokerCommon.Util;
-using PokerCommon.GlobalVO;
-using Happy_BuYu.GlobalEnum;
 
 namespace Happy_BuYu.Game
 {
@@ -42,6 +40,7 @@ namespace Happy_BuYu.Game
 			HIT,
 			NORMAL,
 			DEAD,
+			MORE_TIME,
 		}
 
 		public const int m_iAppearTimes		= 	20;
@@ -391,7 +390,7 @@ namespace Happy_BuYu.Game
 		{
 			if (m_dicSpeStatus.ContainsKey(speStatus))
 			{
-				Destroy(m_dicSpeStatus[speStatus]);
+				GameObject.Destroy(m_dicSpeStatus[speStatus]);
 				m_dicSpeStatus.Remove(speStatus);
 			}
 			switch (speStatus)

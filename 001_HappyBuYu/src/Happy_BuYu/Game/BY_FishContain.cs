@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PokerCommon.GDClass;
 using Happy_BuYu.GlobalVO;
 using PokerCommon.Util;
 

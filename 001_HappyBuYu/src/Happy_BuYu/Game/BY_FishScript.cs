@@ -102,7 +102,7 @@ namespace Happy_BuYu.Game
             int arrive_Frame = 0;
             for (int i = 0; i < m_lisScriptFrame.Count; i++)
             {
-                if (FishTrackUtil.GetTrackInfoByID(m_lisScriptFrame[i].iTrackID, m_lisScriptFrame[i].bBigFish, ref pTrackInfo))
+                if (FishTrackUtil.GetTrackInfoByID(m_lisScriptFrame[i].iTrackID, m_lisScriptFrame[i].bBigFish, ref pTrackInfo) != BY_FishTrack.TrackType.TRACK_UNKNOW)
                 {
                     if (arrive_Frame < pTrackInfo.vTrackPoint.Count + m_lisScriptFrame[i].iActFrameIndex)
                     {

@@ -7,6 +7,60 @@ namespace Happy_BuYu.Game
     public class BY_GameGlobalParam : PokerCommon.Model.GlobalData.FactoryGlobalParams
     {
         #region s2c nametype define begin
+        // 特殊用途的鱼种 (values are fish types, see g_i... below)
+        public enum kFishType
+        {
+            BOMB_FISH = g_iSeaUrchin,
+            GAME_RULE = g_iHermitCrabSon,
+            BOSS_FISH = g_iBigOctopus,
+            SEA_CROC = g_iGardenEelsKing,
+            ALLIANCE_FISH = g_iWalrus,
+            WORLD_BOSS = g_iCorsairBrand,
+        };
+
+        // 支援道具 (prop ids)
+        public enum SuperWeaponType
+        {
+            BLOOD = 300,        //急救箱
+            NEEDLE = 301,       //针筒
+            AIR_FORCE = 302,    //空中打击
+        };
+
+        // 狂暴子弹的炮台状态 (GunStatus values)
+        public enum LogicGunStatus
+        {
+            GUN_TYPE_ZIDONG = (int)GunStatus.GUNBASE_VIOLENT_STATUS,
+            GUN_TYPE_AUTO = (int)GunStatus.GUNBASE_99_STATUS,
+        };
+
+        // m_screenStatus values
+        public enum kBatterySWFPlaying
+        {
+            BUTTERFLY = 0,      //关卡切换特效播放中
+        };
+
+        public enum kIDFrameStatus
+        {
+            EnterDupEnd = 2,    //副本中
+        };
+
+        // low 2 bits of UdpTollGateNoticeDef.cShowEffect
+        public enum kCloseScreenEffectType
+        {
+            NO_EFFECT = 0,
+        };
+
+        public enum kBossAppear
+        {
+            MAX_CREATE_COUNT = 1,
+        };
+
+        // content of the "LittleGameStart" inside message
+        public enum kLittleGameStatusConst
+        {
+            Start = 0,
+        };
+
         public enum GunClassType
         {
             GUN_NORMAL = 0,

@@ -1,10 +1,8 @@
 namespace Happy_BuYu.Game
 {
     using global::Common.Panel;
-    using Happy_BuYu.App.Util;
     using Happy_BuYu.Common;
     using Happy_BuYu.GlobalVO;
-    using Happy_BuYu.Scene;
     using PokerBase;
     using PokerCommon;
     using PokerCommon.BaseBusiness;

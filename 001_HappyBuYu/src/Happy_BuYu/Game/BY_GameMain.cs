@@ -11,9 +11,6 @@ using Happy_BuYu.UITool;
 using PokerBase;
 using PokerCommon.Net.HttpImpl;
 using PokerUtil;
-using Common.Data;
-using Common.Tips;
-using Common.Data.Config;
 using Common.Panel;
 
 namespace Happy_BuYu.Game

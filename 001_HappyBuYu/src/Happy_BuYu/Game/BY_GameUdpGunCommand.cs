@@ -8,13 +8,8 @@ using PokerUtil;
 using PokerCommon.Util;
 using PokerCommon.MsgIntercept;
 using PokerCommon.MsgIntercept.Interface;
-using PokerCommon.GlobalType;
-using PokerCommon.Common;
-using PokerCommon.Contains;
 using PokerCommon.Model.Msg;
 using PokerCommon.Model;
-using PokerCommon.GlobalStaticVO;
-using PokerCommon.InsideMsg;
 
 namespace Happy_BuYu.Game
 {
@@ -89,7 +84,7 @@ namespace Happy_BuYu.Game
 					shotPlayer.SetActivityShotNum (1);
 					myPlay.SetAlreadyShotReq (false);
 					myPlay.m_iCurExistsShot++;
-					((tableItem.m_ArrSPlayers [tableItem.m_lastBaseShot.iPos] as BY_GamePlayerNode).m_activeTime = DateTime.UtcNow.Ticks / 10000L);
+					(tableItem.m_ArrSPlayers [tableItem.m_lastBaseShot.iPos] as BY_GamePlayerNode).m_activeTime = DateTime.UtcNow.Ticks / 10000L;
 					// The cost is recorded per shot id so that a later shot-fail notice (case 4)
 					// can refund exactly this amount.
 					myPlay.m_dicShotMoneyHistroy [(int)tableItem.m_lastBaseShot.iShotID] = (int)shotCost;
@@ -416,7 +411,7 @@ namespace Happy_BuYu.Game
 						myPlay.SetAlreadyShotReq (false);
 						myPlay.m_iCurExistsShot++;
 					}
-					((tableItem.m_ArrSPlayers [tableItem.m_lastBaseShot.iPos] as BY_GamePlayerNode).m_activeTime = DateTime.UtcNow.Ticks / 10000L);
+					(tableItem.m_ArrSPlayers [tableItem.m_lastBaseShot.iPos] as BY_GamePlayerNode).m_activeTime = DateTime.UtcNow.Ticks / 10000L;
 					break;
 				}
 			case 9:
@@ -752,7 +747,7 @@ namespace Happy_BuYu.Game
 						myPlay.SetAlreadyShotReq (false);
 						myPlay.m_iCurExistsShot++;
 					}
-					((tableItem.m_ArrSPlayers [tableItem.m_lastBaseShot.iPos] as BY_GamePlayerNode).m_activeTime = DateTime.UtcNow.Ticks / 10000L);
+					(tableItem.m_ArrSPlayers [tableItem.m_lastBaseShot.iPos] as BY_GamePlayerNode).m_activeTime = DateTime.UtcNow.Ticks / 10000L;
 					break;
 				}
 			case 97:

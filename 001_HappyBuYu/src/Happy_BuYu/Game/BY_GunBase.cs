@@ -22,7 +22,10 @@ namespace Happy_BuYu.Game
             NORMAL,
             CHANGE_GUN,
             ATTACK,
-            DESTROY
+            DESTROY,
+            // 服务器炮台状态 (BY_GameGlobalParam.GunStatus)
+            DIE = (int)BY_GameGlobalParam.GunStatus.GUNBASE_DIZZY_STATUS,
+            FROZEN = (int)BY_GameGlobalParam.GunStatus.GUNBASE_FRONST_STATUS,
         }
 
         public const string GUN_BASE_KEY = "Game/gunBase/prefab/gunBase1";

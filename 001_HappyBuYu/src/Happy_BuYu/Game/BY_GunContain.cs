@@ -2,7 +2,6 @@ using System;
 
 namespace Happy_BuYu.Game
 {
-	using Happy_BuYu.Util;
 	using PokerCommon.Util;
 	using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SQ_Poker;
 using Happy_BuYu.GlobalVO;
 
 namespace Happy_BuYu.Game

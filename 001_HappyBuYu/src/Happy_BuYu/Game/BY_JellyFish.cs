@@ -1,5 +1,4 @@
 using Happy_BuYu.Game;
-using PokerCommon.DF;
 using PokerCommon.Util;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PokerCommon.DF;
 using PokerCommon.Util;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Happy_BuYu.Game;
 using PokerCommon.Util;
-using XMainClient;
 using Happy_BuYu.GlobalVO;
 
 namespace Happy_BuYu.Game

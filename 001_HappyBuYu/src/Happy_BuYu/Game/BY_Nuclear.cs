@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.LogicNode;
 using PokerUtil;
 
 namespace Happy_BuYu.Game

@@ -891,7 +891,7 @@ namespace Happy_BuYu.Game
             UnityEngine.Debug.Log("UseSkill");
             BY_GamePlayerNode myPlayer = GDUtil.myPlay as BY_GamePlayerNode;
             string tips = string.Empty;
-            if (myPlayer.JudgeUseSkill(iSkillId, out tips) > 0)
+            if (myPlayer.JudgeUseSkill(iSkillId, ref tips) > 0)
             {
                 InsideMsgUtil.SendInsideMsg("tipsShow", tips, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
                 return;

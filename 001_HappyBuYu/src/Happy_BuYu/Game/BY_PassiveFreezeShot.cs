@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using PokerCommon.Util;
-using PokerCommon.GlobalVO;
-using PokerCommon.GlobalVO.NetWorkDefine;
 using Happy_BuYu.GlobalVO;
 using PokerCommon.Music;
 

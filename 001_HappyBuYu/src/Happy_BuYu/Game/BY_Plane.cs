@@ -1,6 +1,5 @@
 using UnityEngine;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.LogicNode;
 
 namespace Happy_BuYu.Game
 {

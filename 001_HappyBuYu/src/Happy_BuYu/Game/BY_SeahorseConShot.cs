@@ -1,5 +1,4 @@
 using Happy_BuYu.Game;
-using Happy_BuYu.Util;
 using PokerCommon;
 using PokerCommon.Util;
 using System.Collections.Generic;

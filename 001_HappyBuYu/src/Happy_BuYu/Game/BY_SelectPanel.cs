@@ -8,7 +8,6 @@ using PokerUtil;
 using Happy_BuYu.Common;
 using PokerCommon.Util;
 using PokerCommon.Music;
-using GameResource.InGame;
 using Common.Panel;
 
 namespace Happy_BuYu.Game

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using PokerCommon.Util;
 using PokerCommon.Music;
-using PokerCommon.Task;
 using PokerUtil;
 using Happy_BuYu.Common;
 

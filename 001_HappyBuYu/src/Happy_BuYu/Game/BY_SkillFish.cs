@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using XMainClient;
 using PokerCommon.Util;
 using Happy_BuYu.Game;
 using Happy_BuYu.GlobalVO;

@@ -1,7 +1,6 @@
 using Happy_BuYu.GlobalVO;
 using PokerCommon.Music;
 using UnityEngine;
-using PokerCommon.GlobalVO.NetWorkDefine;
 using PokerCommon.Util;
 
 namespace Happy_BuYu.Game

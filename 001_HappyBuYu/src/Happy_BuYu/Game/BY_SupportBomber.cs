@@ -4,7 +4,6 @@ using PokerCommon.Util;
 using PokerCommon.Music;
 using UnityEngine;
 using Happy_BuYu.GlobalVO;
-using PokerCommon.GlobalVO.NetWorkDefine;
 using PokerUtil;
 
 

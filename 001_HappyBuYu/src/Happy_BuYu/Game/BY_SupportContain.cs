@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Happy_BuYu.GlobalVO;
 using PokerCommon.Util;
 using UnityEngine;
-using PokerCommon.GlobalVO.NetWorkDefine;
 using ThinksquirrelSoftware.Utilities;
 
 namespace Happy_BuYu.Game

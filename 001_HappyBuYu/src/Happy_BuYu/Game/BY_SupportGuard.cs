@@ -1,7 +1,6 @@
 using System.Timers;
 using Happy_BuYu.GlobalVO;
 using PokerCommon.Util;
-using PokerCommon.VO;
 using PokerUtil;
 using UnityEngine;
 

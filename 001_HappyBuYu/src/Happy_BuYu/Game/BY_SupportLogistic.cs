@@ -1,7 +1,6 @@
 using Happy_BuYu.GlobalVO;
 using PokerCommon.Music;
 using PokerCommon.Util;
-using PokerCommon.VO;
 using PokerUtil;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Happy_BuYu.GlobalVO;
 using PokerCommon.Util;
-using PokerCommon.VO;
 using PokerUtil;
 using UnityEngine;
 

@@ -174,7 +174,7 @@ namespace Happy_BuYu.Game
 
                 // m_body is null from here on; anything that reads it after the explosion must
                 // check for null.
-                Destroy(m_body);
+                GameObject.Destroy(m_body);
                 m_body = null;
                 m_explosionTime = System.DateTime.UtcNow.Ticks / 10000;
 
@@ -188,7 +188,7 @@ namespace Happy_BuYu.Game
                 && mineStatus == NuclearStatus.COLLISIONED)
             {
                 // 清除爆炸物
-                Destroy(m_mineEffect);
+                GameObject.Destroy(m_mineEffect);
             }
         }
 
@@ -263,7 +263,7 @@ namespace Happy_BuYu.Game
             m_mineEffect.SetActive(true);
             m_mineEffect.transform.parent = m_parent.transform;
             m_mineEffect.transform.localPosition = m_body.transform.localPosition;
-            Destroy(m_body);
+            GameObject.Destroy(m_body);
             m_body = null;
             m_explosionTime = System.DateTime.UtcNow.Ticks / 10000;
           }

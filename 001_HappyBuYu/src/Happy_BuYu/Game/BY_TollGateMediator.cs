@@ -426,7 +426,7 @@ namespace Happy_BuYu.Game
                             BY_HermitCrabCalf tmpHermitCalf = item as BY_HermitCrabCalf;
                             // Only a crab calf in PEEP status can eject; the first one found is
                             // used.
-                            if (tmpHermitCalf.m_eNowStatus == BY_HermitCrabCalf.ENUM_MOLLUSCS_STATUS.PEEP)
+                            if (tmpHermitCalf.m_eNowStatus == BY_HermitCrabCalf.ActionStatus.HIDEN)
                             {
                                 tmpHermitCalf.HandleEjection((int) param[0], (Vector3) param[1], (Vector3) param[2]);
                                 return;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Common.Panel;
 using PokerUtil;
 using UnityEngine;
+using Object = System.Object;
 using Happy_BuYu.GlobalVO;
 using PokerCommon.MsgIntercept.Interface;
 using PokerCommon.Model.Msg;

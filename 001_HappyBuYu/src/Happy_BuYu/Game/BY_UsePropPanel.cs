@@ -5,7 +5,6 @@ using Common.Panel;
 using Happy_BuYu.Common;
 using Happy_BuYu.GlobalVO;
 using PokerBase.UI;
-using PokerBase.Util;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PokerUtil;
-using Core.AssetManage;
 using PokerCommon.Util;
 using PokerCommon.Music;
 

@@ -24,6 +24,12 @@ namespace Happy_BuYu.GlobalVO
             SKILL_ADD_BLOOD = 10,    // 大招宝箱加血技能
             SKILL_LOCK = 11,         // 大招锁定技能
             SKILL_ICE = 12,          // 大招冰冻技能
+            NONE = UNKNOW,
+            Invalid = UNKNOW,
+            // 炮台状态 (gun status ids of BY_GameGlobalParam.GunStatus)
+            ADD_SPEC_BARREL = (int)Happy_BuYu.Game.BY_GameGlobalParam.GunStatus.GUNBASE_VIOLENT_STATUS,
+            ROBOT_FISH_CARD = (int)Happy_BuYu.Game.BY_GameGlobalParam.GunStatus.GUN_LOCK_STATUS,
+            TEMPORA_LOCK_SCREEN = (int)Happy_BuYu.Game.BY_GameGlobalParam.GunStatus.GUN_FROZEN_FISH_STATUS,
         }
         /// <summary>
         /// Medal IDs are matched by value in the switches below; any new ID must be added to

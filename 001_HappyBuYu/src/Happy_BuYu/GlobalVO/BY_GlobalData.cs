@@ -31,6 +31,7 @@ namespace Happy_BuYu.GlobalVO
         public enum SERVER_ROOM_TYPE
         {
             ROOM_NONEROOM          = 0,
+            ROOM_ENTER_MIN         = ROOM_NONEROOM, // 入口类型找不到房间时的房间号
             ROOM_NEW_PLAYER_LEARN  = 1,
             ROOM_RAINBOW_ISLAND    = 3,
             ROOM_RAINBOW_ISLAND1   = 4,
@@ -336,7 +337,7 @@ namespace Happy_BuYu.GlobalVO
             }
 		}
 
-        public static void GetGameMusicVolume()
+        public static float GetGameMusicVolume()
         {
             // Presence of the background key alone decides whether all three saved values are
             // read; the others default to 0 if missing.
@@ -357,6 +358,7 @@ namespace Happy_BuYu.GlobalVO
             PokerCommon.Music.MusicManage.ChangeBgMusicVolum(g_fGameMusicBgVolume);
             PokerCommon.Music.MusicManage.Change2DEffMusicVolum(g_fGameMusic2DEffVolume);
             PokerCommon.Music.BY_MusicManage.ChangeShotMusicVolum(g_fGameMusicShotVolume);
+            return g_fGameMusicBgVolume;
         }
 
         public static void SetGameMusicVolume()

@@ -100,6 +100,20 @@ namespace Happy_BuYu.GlobalVO
 		public const int m_sc_iSocks = 621;
 
 		public const int m_sc_iSnowball = 622;
+		// 神殿扑克牌 (card props dropped in the temple rooms)
+		public const int TEMPLE_CARD_THREE = m_sc_iWeakAddSpeedCardID;
+		public const int TEMPLE_CARD_FOUR = m_sc_iMineID;
+		public const int TEMPLE_CARD_FIVE = m_sc_iWeakViolentCardID;
+		public const int TEMPLE_CARD_SIX = m_sc_iGunShot99ID;
+		public const int TEMPLE_CARD_SEVEN = m_sc_iNukeCardID;
+		public const int TEMPLE_CARD_EIGHT = m_sc_iAddSpeedCardID;
+		public const int TEMPLE_CARD_NINE = m_sc_iViolentCardID;
+		public const int TEMPLE_CARD_TEN = m_sc_iPowerAddFiveCardID;
+		// 购买途径 (RecordBuySceneMsgDef.cBuyID)
+		public enum enumBuy_Path
+		{
+			BUY_PANEL = 1,
+		}
 
 		public const string PROP_PROMPT = "propPrompta";
 

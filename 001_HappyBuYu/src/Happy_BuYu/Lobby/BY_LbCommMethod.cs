@@ -2,14 +2,10 @@
  */
 
 using UnityEngine;
-using GlobalEnum;
 using System;
 using Happy_BuYu;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.net;
-using Happy_BuYu.fish;
 
-using Happy_BuYu.GlobalEnum;
 
 namespace Happy_BuYu.Lobby
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Happy_BuYu.GlobalVO;
-using Happy_BuYu.GlobalEnum;
-using Happy_BuYu.GlobalDefine;
 
 namespace Happy_BuYu.Lobby
 {

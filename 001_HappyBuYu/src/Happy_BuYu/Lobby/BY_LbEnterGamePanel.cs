@@ -1,6 +1,6 @@
 namespace Happy_BuYu.Lobby
 {
-    using Common.Panel;
+    using global::Common.Panel;
     using Happy_BuYu.GlobalVO;
     using PokerBase.UI;
     using PokerCommon.Util;

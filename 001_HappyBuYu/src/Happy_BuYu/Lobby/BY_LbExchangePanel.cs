@@ -1,6 +1,6 @@
 namespace Happy_BuYu.Lobby
 {
-    using Common.Panel;
+    using global::Common.Panel;
     using PokerBase.UI;
     using UnityEngine;
 

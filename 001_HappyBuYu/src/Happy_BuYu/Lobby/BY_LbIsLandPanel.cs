@@ -448,7 +448,7 @@ namespace Happy_BuYu.Lobby
        {
            if (BY_VersionProfiles.m_iPromptOpenUrl == 1)
            {
-               PlatformAPI.OpenWebView(BY_VersionProfiles.m_strPromptUrl, "提示|1");
+               PlatformAPI.OpenWebView(BY_VersionProfiles.m_strPromptUrl, "提示|1", true);
            }
            else if (BY_VersionProfiles.m_iPromptOpenUrl == 2)
            {

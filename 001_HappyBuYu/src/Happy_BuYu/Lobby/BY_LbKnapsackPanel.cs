@@ -3,7 +3,6 @@ using PokerBase.UI;
 using PokerUtil;
 using System.Collections.Generic;
 using Happy_BuYu;
-using Common.Data;
 using Common.Panel;
 using Happy_BuYu.GlobalVO;
 using PokerCommon.Util;

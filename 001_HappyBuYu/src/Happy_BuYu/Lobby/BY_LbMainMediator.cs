@@ -653,11 +653,11 @@ namespace Happy_BuYu.Lobby
                 m_LbPanelManager.BeforeShow();
                 if (BY_GlobalData.g_iNewPlayer == 1)
                 {
-                    BY_GlobalData.GameSubEventTrack(LOBBY_RECORD_STATE.STATE_FIELD2, LOBBY_RECORD_STATE.STATE_VALUE22);
+                    BY_GlobalData.GameSubEventTrack(LOBBY_RECORD_STATE.STATE_FIELD2, (int)LOBBY_RECORD_STATE.STATE_VALUE22);
                 }
                 else
                 {
-                    BY_GlobalData.GameSubEventTrack(LOBBY_RECORD_STATE.STATE_FIELD3, LOBBY_RECORD_STATE.STATE_VALUE2);
+                    BY_GlobalData.GameSubEventTrack(LOBBY_RECORD_STATE.STATE_FIELD3, (int)LOBBY_RECORD_STATE.STATE_VALUE2);
                 }
 
             }

@@ -1142,7 +1142,7 @@ namespace Happy_BuYu.Lobby
                                 GiftBagNormalGood pBagProp = XConvert.ToObject<GiftBagNormalGood>(pMsg, ref iOffset);
                                 // Appended without clearing, so a repeated info reply adds
                                 // duplicate entries.
-                                BY_LbData.m_listGiftBagReProp.Add(pBagProp);
+                                BY_LbData.m_lisGiftBagReProp.Add(pBagProp);
                             }
                         }
                         else

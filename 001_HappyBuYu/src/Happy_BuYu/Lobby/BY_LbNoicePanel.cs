@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 
 using Happy_BuYu.GlobalVO;
-using PokerCommon.PublicInterface;
 
 namespace Happy_BuYu.Lobby
 {

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using LaunchMsg;
-using LaunchMsg.MsgPlayer;
 using PokerCommon.MsgIntercept.Interface;
 using Common.Panel;
 using UnityEngine;

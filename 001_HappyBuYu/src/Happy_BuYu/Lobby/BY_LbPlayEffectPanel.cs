@@ -6,7 +6,6 @@ using PokerUtil;
 using System.Collections.Generic;
 using UnityEngine;
 using Utilities;
-using PokerCommon.PublicInterface;
 using PokerCommon.Util;
 
 namespace Happy_BuYu.Lobby

@@ -128,7 +128,7 @@ namespace Happy_BuYu.Lobby
                 // typed input.
                 if (Exchange.value.Equals(StringUtils.EraseZeroTail(BY_GlobalData.g_szUserName)))
                 {
-                    Common.Panel.BY_MessageBoxPanel.Instance.NormalBox("不可赠送自己", -1);
+                    global::Common.Panel.BY_MessageBoxPanel.Instance.NormalBox("不可赠送自己", -1);
                     return;
                 }
                 else if (Exchange.value != string.Empty && Exchange.value.Length > 3)

@@ -1,8 +1,6 @@
 using UnityEngine; 
 using PokerBase.UI;
-using PokerCommon.Alert;
 using PokerCommon.Music;
-using PokerCommon.Msg;
 
 using Happy_BuYu.GlobalVO;
 
@@ -79,7 +77,7 @@ namespace Happy_BuYu.Lobby
 
 			if(BY_CenterServerManage.m_mapFishLobbyInfo.ContainsKey(att.m_iEnterRoomType) == true)
 			{
-				LobbyFishInfo[] infoArray = BY_CenterServerManage.m_mapFishLobbyInfo[att.m_iEnterRoomType];
+				System.Collections.Generic.List<FishLobbyInfoDef> infoArray = BY_CenterServerManage.m_mapFishLobbyInfo[att.m_iEnterRoomType];
 				// The first lobby entry's money limit is shown as the entry requirement.
 				int iDeposit = infoArray[0].iMoneyLimit;
 				infoA_lab.text = "房间限制 [f9ff00]" + iDeposit + "[-]";

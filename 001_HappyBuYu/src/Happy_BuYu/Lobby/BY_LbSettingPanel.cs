@@ -267,7 +267,7 @@ namespace Happy_BuYu.Lobby
 
         void ZanZhiEnterGame()
         {
-            PokerCommon.Util.InsideMsgUtil.SendInsideMsg("ClickEnterGame");
+            PokerCommon.Util.InsideMsgUtil.SendInsideMsg("ClickEnterGame", null);
         }
 
         public void OnGameShareHandler(string strResult)

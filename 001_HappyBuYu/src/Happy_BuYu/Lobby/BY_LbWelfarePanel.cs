@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using PokerBase.UI;
 using PokerCommon.Util;
-using PokerBase.Common;
 using PokerUtil;
 using Happy_BuYu.Common;
 using Happy_BuYu.GlobalVO;

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using PokerBase.UI;
 using NetComm;
+using PokerCommon.Net;
 using Happy_BuYu.Common;
 using Utilities;
 using UnityEngine;
@@ -107,7 +108,7 @@ namespace Happy_BuYu.Login
 
         void HandleLobbyHttpRand(CHttpRequest request)
         {
-            RandRegResDef pRandUser = Utilities.XConvert.ToObject<RandRegResDef>(request.GetResBytes());
+            RandRegResDef pRandUser = PokerUtil.XConvert.ToObject<RandRegResDef>(request.GetResBytes());
 
             if (pRandUser.iResult != 0)
             {

@@ -11,7 +11,7 @@ using Happy_BuYu.Common;
 using Happy_BuYu.GlobalVO;
 
 using PokerUtil;
-using Happy_BuYu.DataType;
+using PokerCommon.Net;
 
 
 namespace Happy_BuYu.Login

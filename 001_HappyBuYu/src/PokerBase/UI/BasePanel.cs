@@ -660,7 +660,8 @@ namespace PokerBase.UI
             ENTERING_SCREEN,
             ALREADY_ENTER_SCREEN,
             LEAVEING_SCREEN,
-            ALREADY_LEAVE_SCREEN
+            ALREADY_LEAVE_SCREEN,
+            GENERAL
         }
     }
 }

@@ -1,0 +1,12 @@
+namespace Happy_BuYu.Game
+{
+	public class GameData
+	{
+		public class PropsVO
+		{
+			// 地雷, 核弹
+			public const int BOMB_365 = 365;
+			public const int BOMB_368 = 368;
+		}
+	}
+}

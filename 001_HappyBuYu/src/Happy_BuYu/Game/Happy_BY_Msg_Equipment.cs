@@ -1,0 +1,68 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace Happy_BuYu.Game
+{
+	// 装备 (勋章); a class because the player's list entries are updated in place.
+	[StructLayout(LayoutKind.Sequential, Pack = 1)]
+	public class UserWeapon
+	{
+		public UInt32 iUWID;
+		public int iLastTime;
+		public short sPropID;
+		public short sWearNum;
+		public byte cLevelNum;
+		public byte cPropUsed;
+		public short sExperienceNum;
+	}
+
+	// 装备列表 (主端口 0x4f 子消息 12), followed by iAllWeaponNum UserWeapon records
+	[StructLayout(LayoutKind.Sequential, Pack = 1)]
+	public struct UserWeaponRes
+	{
+		public int iAllWeaponNum;
+	}
+
+	// 获得装备 (主端口 0x4f 子消息 0x13)
+	[StructLayout(LayoutKind.Sequential, Pack = 1)]
+	public struct UserAddEquipment
+	{
+		public int iPos;
+		public UserWeapon userWeapon;
+	}
+
+	// 其他玩家的装备 (106), followed by usEquipmentNum UserWeapon records
+	[StructLayout(LayoutKind.Sequential, Pack = 1)]
+	public struct UseEquipmentNotice
+	{
+		public byte cMsgType;
+		public byte cPos;
+		public UInt32 iUserID;
+		public ushort usEquipmentNum;
+	}
+
+	// 装备升级 (107)
+	[StructLayout(LayoutKind.Sequential, Pack = 1)]
+	public struct EquipmentUpgradeNotice
+	{
+		public byte cMsgType;
+		public byte cPos;
+		public UserWeapon oneWeapon;
+	}
+
+	// 装备经验 (109), followed by usEquipmentNum EquipmentExpInfo records
+	[StructLayout(LayoutKind.Sequential, Pack = 1)]
+	public struct GetEquipmentExpRes
+	{
+		public byte cMsgType;
+		public byte cPos;
+		public ushort usEquipmentNum;
+	}
+
+	[StructLayout(LayoutKind.Sequential, Pack = 1)]
+	public struct EquipmentExpInfo
+	{
+		public UInt32 iUWID;
+		public int iExperienceNum;
+	}
+}

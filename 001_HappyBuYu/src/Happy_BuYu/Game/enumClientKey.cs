@@ -1,0 +1,10 @@
+namespace Happy_BuYu.Game
+{
+	// 子端口上行消息号
+	public enum enumClientKey
+	{
+		UDP_BUY_PROP_REQ = 100,
+		UDP_INFULL_MONEY_REQ = 113,
+		UDP_RECORD_LEAVE_REASON = 118,
+	}
+}

@@ -1,0 +1,115 @@
+using UnityEngine;
+using PokerBase.UI;
+using Common.Panel;
+using Happy_BuYu.Common;
+using Happy_BuYu.GlobalVO;
+using Utilities;
+
+namespace Happy_BuYu.Lobby
+{
+    ///<summary>
+    /// 首充礼包面板：充值在首充网页里完成，网页关闭后查询点数，
+    /// BY_LbMainMediator按点数变化调用DisplayChargeResTip
+    ///</summary>
+    public class BY_LbFirstChargePanel : BasePanel, IWebViewClose
+    {
+        // 首充礼包的ID(BY_LbData.GiftType.FIRSTBAG)
+        private const int FIRST_CHARGE_GIFT_ID = 4;
+
+        public UIButton close_btn;
+        public UIButton charge_btn;
+        public UILabel price_lab;
+
+        private BY_WebView m_webView = null;
+
+        public override void Start()
+        {
+            base.Start();
+            gameObject.SetActive(false);
+        }
+
+        protected override bool SetScaleTween(ref float scaleX, ref float scaleY, ref float duration, ref UITweener.Method method)
+        {
+            scaleX = 0.01f;
+            scaleY = 0.01f;
+            duration = 0.3f;
+            method = UITweener.Method.EaseOut;
+            return true;
+        }
+
+        public void SetVisible(bool bVisible)
+        {
+            if (bVisible)
+            {
+                BY_LbData.m_iGiftID = FIRST_CHARGE_GIFT_ID;
+                price_lab.text = BY_LbData.m_iGiftBagPrice.ToString();
+                EnterScene();
+            }
+            else
+            {
+                LeaveScene();
+            }
+        }
+
+        /// <summary>
+        /// 1: the charge arrived; 2: nothing arrived (yet).
+        /// </summary>
+        public void DisplayChargeResTip(int iResType)
+        {
+            if (iResType == 1)
+            {
+                BY_MessageBoxPanel.Instance.NormalBox("充值成功，首充礼包已发放", -1);
+                SetVisible(false);
+                BY_LbMainMediator.Instance.GetLbPanelManager().m_lbExtraMenuPanel.RefreshGiftBtn();
+            }
+            else
+            {
+                BY_MessageBoxPanel.Instance.NormalBox("暂未查询到充值结果，如已付款请稍后查看", -1);
+            }
+        }
+
+        protected override void OnClick(GameObject go)
+        {
+            if (go == close_btn.gameObject)
+            {
+                OnClickMusic();
+                SetVisible(false);
+            }
+            else if (go == charge_btn.gameObject)
+            {
+                OnClickMusic();
+                OpenChargeWebView();
+            }
+        }
+
+        private void OpenChargeWebView()
+        {
+            if (m_webView != null)
+            {
+                return;
+            }
+            string strUrl = BY_CenterServerManage.GetFirstChargeURL() + "?userId=" + BY_GlobalData.g_iUserID
+                + "&userToken=" + StringUtils.EraseZeroTail(BY_GlobalData.g_szUserToken) + "&giftId=" + FIRST_CHARGE_GIFT_ID;
+            BY_LbData.m_szWebContent = "关闭充值页面后继续游戏";
+            m_webView = gameObject.AddComponent<BY_WebView>();
+            m_webView.OpenWeb(strUrl, this);
+        }
+
+        public void HandleWebStart()
+        {
+            BY_LbData.m_bWebViewStart = true;
+        }
+
+        /// <summary>
+        /// The page's result is not trusted: the points are asked from the server, and its answer
+        /// decides which tip shows.
+        /// </summary>
+        public void HandleWebClose(string content)
+        {
+            BY_LbData.m_bWebViewStart = false;
+            Object.Destroy(m_webView);
+            m_webView = null;
+            BY_LbHttpMsgReq.SendGetPokerPointReq(DefCommon.INFULL_NORMAL);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+// Part of the stand-in for the Unity engine: an operation a coroutine can wait for.
+using System;
+
+namespace UnityEngine
+{
+    public class AsyncOperation : YieldInstruction
+    {
+        internal bool m_bDone;
+        internal float m_fProgress;
+
+        public bool isDone
+        {
+            get { return m_bDone; }
+        }
+
+        public float progress
+        {
+            get { return m_bDone ? 1f : m_fProgress; }
+        }
+
+        public int priority { get; set; }
+
+        public bool allowSceneActivation { get; set; } = true;
+    }
+}

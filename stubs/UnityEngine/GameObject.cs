@@ -1,0 +1,479 @@
+// Part of the stand-in for the Unity engine: a node of the scene holding components.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal List<Component> m_lisComponents = new List<Component>();
+        internal Transform m_transform;
+        internal bool m_bActiveSelf = true;
+        // a template (a loaded prefab): never in the scene, gets no script messages
+        internal bool m_bIsAsset;
+        internal bool m_bDontDestroyOnLoad;
+        private int m_iLayer;
+        private string m_strTag = "Untagged";
+
+        public GameObject() : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name)
+        {
+            this.name = name;
+            m_bIsAsset = EngineLoop.s_iAssetBuildDepth > 0;
+            m_transform = new Transform();
+            m_transform.m_gameObject = this;
+            m_lisComponents.Add(m_transform);
+            if (!m_bIsAsset)
+            {
+                EngineLoop.RegisterGameObject(this);
+            }
+        }
+
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            foreach (Type t in components)
+            {
+                AddComponent(t);
+            }
+        }
+
+        public Transform transform { get { return m_transform; } }
+        public GameObject gameObject { get { return this; } }
+        public int layer { get { return m_iLayer; } set { m_iLayer = value; } }
+        public string tag { get { return m_strTag; } set { m_strTag = value; } }
+        public bool activeSelf { get { return m_bActiveSelf; } }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (m_bIsAsset || m_bDestroyed)
+                {
+                    return false;
+                }
+                for (Transform t = m_transform; t != null; t = t.m_parent)
+                {
+                    if (!t.m_gameObject.m_bActiveSelf)
+                    {
+                        return false;
+                    }
+                }
+                return true;
+            }
+        }
+
+        public bool active
+        {
+            get { return activeInHierarchy; }
+            set { SetActive(value); }
+        }
+
+        // Active by its own flag and its parents' (for templates too, which are never active in the scene).
+        internal bool ActiveInTree
+        {
+            get
+            {
+                for (Transform t = m_transform; t != null; t = t.m_parent)
+                {
+                    if (!t.m_gameObject.m_bActiveSelf)
+                    {
+                        return false;
+                    }
+                }
+                return !m_bDestroyed;
+            }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (m_bActiveSelf == value)
+            {
+                return;
+            }
+            bool bParentActive = m_transform.m_parent == null || m_transform.m_parent.m_gameObject.activeInHierarchy;
+            m_bActiveSelf = value;
+            if (m_bIsAsset || !bParentActive)
+            {
+                return;
+            }
+            if (value)
+            {
+                EngineLoop.ActivateTree(this);
+            }
+            else
+            {
+                EngineLoop.DeactivateTree(this);
+            }
+        }
+
+        public void SetActiveRecursively(bool state)
+        {
+            foreach (Transform t in m_transform.AllInTree())
+            {
+                t.m_gameObject.SetActive(state);
+            }
+        }
+
+        public bool CompareTag(string tag)
+        {
+            return m_strTag == tag;
+        }
+
+        // ---- components ----
+
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
+
+        public Component AddComponent(Type componentType)
+        {
+            if (componentType == typeof(Transform) || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
+            {
+                Debug.LogError("AddComponent: cannot add a component of type " + componentType);
+                return null;
+            }
+            Component c = AddComponentNoMessages(componentType);
+            MonoBehaviour mb = c as MonoBehaviour;
+            if (mb != null && activeInHierarchy)
+            {
+                EngineLoop.AwakeAndEnable(mb);
+            }
+            return c;
+        }
+
+        public Component AddComponent(string className)
+        {
+            Type t = EngineLoop.FindType(className, typeof(Component));
+            if (t == null)
+            {
+                Debug.LogError("AddComponent: no component type named " + className);
+                return null;
+            }
+            return AddComponent(t);
+        }
+
+        internal Component AddComponentNoMessages(Type componentType)
+        {
+            Component c = (Component)Activator.CreateInstance(componentType, true);
+            c.m_gameObject = this;
+            m_lisComponents.Add(c);
+            MonoBehaviour mb = c as MonoBehaviour;
+            if (mb != null && !m_bIsAsset)
+            {
+                EngineLoop.RegisterBehaviour(mb);
+            }
+            return c;
+        }
+
+        public T GetComponent<T>()
+        {
+            foreach (Component c in m_lisComponents)
+            {
+                if (c is T && !c.m_bDestroyed)
+                {
+                    return (T)(object)c;
+                }
+            }
+            return default(T);
+        }
+
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in m_lisComponents)
+            {
+                if (type.IsInstanceOfType(c) && !c.m_bDestroyed)
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in m_lisComponents)
+            {
+                if ((c.GetType().Name == type || c.GetType().FullName == type) && !c.m_bDestroyed)
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public T[] GetComponents<T>()
+        {
+            List<T> lis = new List<T>();
+            CollectComponents(lis);
+            return lis.ToArray();
+        }
+
+        public Component[] GetComponents(Type type)
+        {
+            List<Component> lis = new List<Component>();
+            foreach (Component c in m_lisComponents)
+            {
+                if (type.IsInstanceOfType(c) && !c.m_bDestroyed)
+                {
+                    lis.Add(c);
+                }
+            }
+            return lis.ToArray();
+        }
+
+        internal void CollectComponents<T>(List<T> lis)
+        {
+            foreach (Component c in m_lisComponents)
+            {
+                if (c is T && !c.m_bDestroyed)
+                {
+                    lis.Add((T)(object)c);
+                }
+            }
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return GetComponentInChildren<T>(false);
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            foreach (Transform t in m_transform.AllInTree())
+            {
+                if (!includeInactive && !t.m_gameObject.ActiveInTree)
+                {
+                    continue;
+                }
+                T c = t.m_gameObject.GetComponent<T>();
+                if (c != null)
+                {
+                    return c;
+                }
+            }
+            return default(T);
+        }
+
+        public Component GetComponentInChildren(Type type)
+        {
+            foreach (Transform t in m_transform.AllInTree())
+            {
+                if (!t.m_gameObject.ActiveInTree)
+                {
+                    continue;
+                }
+                Component c = t.m_gameObject.GetComponent(type);
+                if (c != null)
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return GetComponentsInChildren<T>(false);
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            List<T> lis = new List<T>();
+            foreach (Transform t in m_transform.AllInTree())
+            {
+                if (!includeInactive && !t.m_gameObject.ActiveInTree)
+                {
+                    continue;
+                }
+                t.m_gameObject.CollectComponents(lis);
+            }
+            return lis.ToArray();
+        }
+
+        public Component[] GetComponentsInChildren(Type type)
+        {
+            return GetComponentsInChildren(type, false);
+        }
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+        {
+            List<Component> lis = new List<Component>();
+            foreach (Transform t in m_transform.AllInTree())
+            {
+                if (!includeInactive && !t.m_gameObject.ActiveInTree)
+                {
+                    continue;
+                }
+                lis.AddRange(t.m_gameObject.GetComponents(type));
+            }
+            return lis.ToArray();
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = m_transform; t != null; t = t.m_parent)
+            {
+                if (!t.m_gameObject.ActiveInTree)
+                {
+                    continue;
+                }
+                T c = t.m_gameObject.GetComponent<T>();
+                if (c != null)
+                {
+                    return c;
+                }
+            }
+            return default(T);
+        }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive)
+        {
+            List<T> lis = new List<T>();
+            for (Transform t = m_transform; t != null; t = t.m_parent)
+            {
+                if (!includeInactive && !t.m_gameObject.ActiveInTree)
+                {
+                    continue;
+                }
+                t.m_gameObject.CollectComponents(lis);
+            }
+            return lis.ToArray();
+        }
+
+        // ---- shortcut properties ----
+
+        public Renderer renderer { get { return GetComponent<Renderer>(); } }
+        public Collider collider { get { return GetComponent<Collider>(); } }
+        public Camera camera { get { return GetComponent<Camera>(); } }
+        public Animation animation { get { return GetComponent<Animation>(); } }
+
+        // ---- messages ----
+
+        public void SendMessage(string methodName)
+        {
+            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+        }
+
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            SendMessage(methodName, null, options);
+        }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            bool bFound = activeInHierarchy && ScriptMessages.SendToObject(this, methodName, value);
+            if (!bFound && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            }
+        }
+
+        public void BroadcastMessage(string methodName)
+        {
+            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        }
+
+        public void BroadcastMessage(string methodName, object parameter)
+        {
+            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
+        }
+
+        public void BroadcastMessage(string methodName, SendMessageOptions options)
+        {
+            BroadcastMessage(methodName, null, options);
+        }
+
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+        {
+            bool bFound = false;
+            foreach (Transform t in m_transform.AllInTree())
+            {
+                if (t.m_gameObject.activeInHierarchy)
+                {
+                    bFound |= ScriptMessages.SendToObject(t.m_gameObject, methodName, parameter);
+                }
+            }
+            if (!bFound && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+            }
+        }
+
+        public void SendMessageUpwards(string methodName)
+        {
+            SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
+        }
+
+        public void SendMessageUpwards(string methodName, object value)
+        {
+            SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
+        }
+
+        public void SendMessageUpwards(string methodName, SendMessageOptions options)
+        {
+            SendMessageUpwards(methodName, null, options);
+        }
+
+        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
+        {
+            bool bFound = false;
+            for (Transform t = m_transform; t != null; t = t.m_parent)
+            {
+                if (t.m_gameObject.activeInHierarchy)
+                {
+                    bFound |= ScriptMessages.SendToObject(t.m_gameObject, methodName, value);
+                }
+            }
+            if (!bFound && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
+            }
+        }
+
+        // ---- finding ----
+
+        public static GameObject Find(string name)
+        {
+            return EngineLoop.FindGameObject(name);
+        }
+
+        public static GameObject FindWithTag(string tag)
+        {
+            return FindGameObjectWithTag(tag);
+        }
+
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            foreach (GameObject go in EngineLoop.SceneObjects())
+            {
+                if (go.m_strTag == tag && go.activeInHierarchy)
+                {
+                    return go;
+                }
+            }
+            return null;
+        }
+
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            List<GameObject> lis = new List<GameObject>();
+            foreach (GameObject go in EngineLoop.SceneObjects())
+            {
+                if (go.m_strTag == tag && go.activeInHierarchy)
+                {
+                    lis.Add(go);
+                }
+            }
+            return lis.ToArray();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Part of the stand-in for the Unity engine: whether SendMessage needs a receiver.
+namespace UnityEngine
+{
+    public enum SendMessageOptions
+    {
+        RequireReceiver = 0,
+        DontRequireReceiver = 1
+    }
+}
