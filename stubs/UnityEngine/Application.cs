@@ -11,9 +11,6 @@ namespace UnityEngine
         internal static int s_iLoadedLevel = -1;
         private static string s_strDataPath;
         private static string s_strPersistentDataPath;
-        private static string s_strTemporaryCachePath;
-
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         // <current directory>/Data unless set.
         public static string dataPath
@@ -42,20 +39,6 @@ namespace UnityEngine
         public static string streamingAssetsPath
         {
             get { return dataPath + "/StreamingAssets"; }
-        }
-
-        public static string temporaryCachePath
-        {
-            get
-            {
-                if (s_strTemporaryCachePath == null)
-                {
-                    s_strTemporaryCachePath = Path.Combine(Path.GetTempPath(), "HappyBuYu").Replace('\\', '/');
-                }
-                Directory.CreateDirectory(s_strTemporaryCachePath);
-                return s_strTemporaryCachePath;
-            }
-            set { s_strTemporaryCachePath = value; }
         }
 
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
@@ -114,17 +97,6 @@ namespace UnityEngine
             EngineLoop.RequestLoadLevel(strName);
         }
 
-        public static AsyncOperation LoadLevelAsync(string name)
-        {
-            return EngineLoop.RequestLoadLevel(name);
-        }
-
-        public static AsyncOperation LoadLevelAsync(int index)
-        {
-            string strName = EngineLoop.SceneName(index);
-            return strName == null ? null : EngineLoop.RequestLoadLevel(strName);
-        }
-
         // ---- quitting ----
 
         // The player quits at the end of the frame, after OnApplicationQuit (which may CancelQuit).
@@ -171,18 +143,5 @@ namespace UnityEngine
         }
 
         // ---- log callbacks ----
-
-        internal static LogCallback s_logCallback;
-
-        public static void RegisterLogCallback(LogCallback handler)
-        {
-            s_logCallback = handler;
-        }
-
-        public static event LogCallback logMessageReceived
-        {
-            add { s_logCallback += value; }
-            remove { s_logCallback -= value; }
-        }
     }
 }

@@ -44,11 +44,6 @@ namespace UnityEngine
             return FromBytes(File.ReadAllBytes(path), Path.GetDirectoryName(Path.GetFullPath(path)), Path.GetFileNameWithoutExtension(path));
         }
 
-        public static AssetBundle CreateFromMemoryImmediate(byte[] binary)
-        {
-            return FromBytes(binary, null, "bundle");
-        }
-
         // A bundle from the bytes of a bundle file; relative folders are looked up in baseFolder, then the bundle root.
         internal static AssetBundle FromBytes(byte[] bytes, string baseFolder, string name)
         {

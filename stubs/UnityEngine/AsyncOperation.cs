@@ -17,9 +17,5 @@ namespace UnityEngine
         {
             get { return m_bDone ? 1f : m_fProgress; }
         }
-
-        public int priority { get; set; }
-
-        public bool allowSceneActivation { get; set; } = true;
     }
 }

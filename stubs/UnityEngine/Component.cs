@@ -109,16 +109,6 @@ namespace UnityEngine
             return m_gameObject.GetComponentsInChildren(type, includeInactive);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            return m_gameObject.GetComponentInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            return m_gameObject.GetComponentsInParent<T>(includeInactive);
-        }
-
         public void SendMessage(string methodName)
         {
             m_gameObject.SendMessage(methodName);

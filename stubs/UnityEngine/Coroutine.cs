@@ -110,7 +110,7 @@ namespace UnityEngine
         internal bool IsReady()
         {
             object w = m_oWaitFor;
-            if (w == null || w is WaitForFixedUpdate)
+            if (w == null)
             {
                 return m_iYieldFrame < Time.frameCount;
             }

@@ -1,5 +1,5 @@
 // Part of the stand-in for the Unity engine: the log, one line a message on standard output
-// (prefixed by its level), also handed to Application's log callback.
+// (prefixed by its level).
 using System;
 using System.Collections.Generic;
 
@@ -9,26 +9,11 @@ namespace UnityEngine
     {
         private static readonly object s_lock = new object();
 
-        private static void Write(LogType type, string prefix, string message, string stackTrace)
+        private static void Write(string prefix, string message)
         {
             lock (s_lock)
             {
                 Console.WriteLine("[" + prefix + "] " + (message ?? "Null").Replace("\r", "").Replace("\n", "\\n"));
-            }
-            Application.LogCallback cb = Application.s_logCallback;
-            if (cb != null)
-            {
-                try
-                {
-                    cb(message, stackTrace ?? "", type);
-                }
-                catch (Exception e)
-                {
-                    lock (s_lock)
-                    {
-                        Console.WriteLine("[Exception] log callback: " + e.Message);
-                    }
-                }
             }
         }
 
@@ -39,17 +24,12 @@ namespace UnityEngine
 
         public static void Log(object message)
         {
-            Write(LogType.Log, "Log", Text(message), null);
-        }
-
-        public static void Log(object message, Object context)
-        {
-            Log(message);
+            Write("Log", Text(message));
         }
 
         public static void LogWarning(object message)
         {
-            Write(LogType.Warning, "Warning", Text(message), null);
+            Write("Warning", Text(message));
         }
 
         public static void LogWarning(object message, Object context)
@@ -59,12 +39,7 @@ namespace UnityEngine
 
         public static void LogError(object message)
         {
-            Write(LogType.Error, "Error", Text(message), null);
-        }
-
-        public static void LogError(object message, Object context)
-        {
-            LogError(message);
+            Write("Error", Text(message));
         }
 
         // One line: the exception, its message and where it was thrown (the first frames of its stack).
@@ -84,12 +59,7 @@ namespace UnityEngine
                 }
                 strWhere = " [" + string.Join(" | ", lisFrames) + "]";
             }
-            Write(LogType.Exception, "Exception", exception.GetType().FullName + ": " + exception.Message + strWhere, exception.StackTrace);
-        }
-
-        public static void LogException(Exception exception, Object context)
-        {
-            LogException(exception);
+            Write("Exception", exception.GetType().FullName + ": " + exception.Message + strWhere);
         }
 
         public static void LogFormat(string format, params object[] args)
@@ -111,7 +81,7 @@ namespace UnityEngine
         {
             if (!condition)
             {
-                Write(LogType.Assert, "Assert", "Assertion failed", null);
+                Write("Assert", "Assertion failed");
             }
         }
 
@@ -119,7 +89,7 @@ namespace UnityEngine
         {
             if (!condition)
             {
-                Write(LogType.Assert, "Assert", Text(message), null);
+                Write("Assert", Text(message));
             }
         }
 

@@ -1,7 +1,7 @@
 // Part of the stand-in for the Unity engine: the frame loop and the scene, driven by the Player and by tests.
 //
 // Each RunFrame(): a pending level load is done; Time advances (deltaTime = FrameDeltaTime * timeScale);
-// Start runs for scripts not started yet; FixedUpdate (per fixed step); Update; due invokes; coroutines
+// Start runs for scripts not started yet; Update; due invokes; coroutines
 // (null, WaitForSeconds, WWW, AsyncOperation, nested); LateUpdate; WaitForEndOfFrame coroutines; due destroys
 // (OnDisable, OnDestroy); a requested quit (OnApplicationQuit). Script exceptions are logged and the loop goes on.
 using System;
@@ -46,13 +46,11 @@ namespace UnityEngine
         private static List<Coroutine> s_lisCoroutines = new List<Coroutine>();
         private static List<DestroyEntry> s_lisDestroys = new List<DestroyEntry>();
         private static List<SceneEntry> s_lisScenes = new List<SceneEntry>();
-        private static List<Action> s_lisMainThreadActions = new List<Action>();
         private static string s_strPendingLevel;
-        private static AsyncOperation s_pendingLevelOp;
-        private static float s_fFixedAccumulator;
         private static bool s_bQuitRequested;
         private static bool s_bQuitCancelled;
         private static bool s_bHasQuit;
+        private static bool s_bBuildingScene;
 
         // True once Application.Quit went through (the Player stops its loop).
         public static bool HasQuit
@@ -107,20 +105,19 @@ namespace UnityEngine
         }
 
         // Application.LoadLevel: the load happens at the start of the next frame.
-        internal static AsyncOperation RequestLoadLevel(string name)
+        internal static void RequestLoadLevel(string name)
         {
             if (SceneIndex(name) < 0)
             {
                 Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
-                return null;
+                return;
             }
             s_strPendingLevel = name;
-            s_pendingLevelOp = new AsyncOperation();
-            return s_pendingLevelOp;
         }
 
         // Loads a scene at once: destroys the scene's objects (but those kept by DontDestroyOnLoad),
-        // builds the registered scene, then sends OnLevelWasLoaded.
+        // builds the registered scene (scripts added by the builder get Awake/OnEnable once it returns, so the
+        // builder may set their fields first, as the editor would), then sends OnLevelWasLoaded.
         public static void LoadSceneNow(string name)
         {
             int index = SceneIndex(name);
@@ -129,9 +126,7 @@ namespace UnityEngine
                 Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been registered.");
                 return;
             }
-            AsyncOperation op = s_pendingLevelOp;
             s_strPendingLevel = null;
-            s_pendingLevelOp = null;
             foreach (GameObject go in s_lisObjects.ToArray())
             {
                 if (!go.m_bDestroyed && go.m_transform.m_parent == null && !go.m_bDontDestroyOnLoad)
@@ -141,7 +136,8 @@ namespace UnityEngine
             }
             Application.s_strLoadedLevelName = name;
             Application.s_iLoadedLevel = index;
-            Time.s_fTimeSinceLevelLoadStart = Time.time;
+            // as when Unity loads a scene file: every object is made and its fields set first, then Awake/OnEnable run
+            s_bBuildingScene = true;
             try
             {
                 s_lisScenes[index].m_build();
@@ -150,16 +146,23 @@ namespace UnityEngine
             {
                 Debug.LogException(e);
             }
+            finally
+            {
+                s_bBuildingScene = false;
+            }
+            foreach (GameObject go in s_lisObjects.ToArray())
+            {
+                if (!go.m_bDestroyed && go.m_transform.m_parent == null && go.activeInHierarchy)
+                {
+                    ActivateTree(go);
+                }
+            }
             foreach (MonoBehaviour mb in s_lisBehaviours.ToArray())
             {
                 if (!mb.m_bDestroyed && mb.m_gameObject.activeInHierarchy)
                 {
                     ScriptMessages.Call(mb, "OnLevelWasLoaded", index);
                 }
-            }
-            if (op != null)
-            {
-                op.m_bDone = true;
             }
         }
 
@@ -173,18 +176,8 @@ namespace UnityEngine
             }
             Time.AdvanceFrame(FrameDeltaTime);
             Input.BeginFrame();
-            RunMainThreadActions();
 
             RunStarts();
-
-            s_fFixedAccumulator += Time.deltaTime;
-            int iFixedSteps = 0;
-            while (s_fFixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f && iFixedSteps < 10)
-            {
-                s_fFixedAccumulator -= Time.fixedDeltaTime;
-                iFixedSteps++;
-                CallOnScripts("FixedUpdate");
-            }
 
             CallOnScripts("Update");
             RunInvokes();
@@ -249,25 +242,13 @@ namespace UnityEngine
         // loaded level and the quit flag, resets Time and the PlayerPrefs cache. Registered scenes stay.
         public static void Reset()
         {
-            foreach (GameObject go in s_lisObjects.ToArray())
-            {
-                if (!go.m_bDestroyed && go.m_transform.m_parent == null)
-                {
-                    DestroyNow(go);
-                }
-            }
+            DestroyAll();
             s_lisObjects.Clear();
             s_lisBehaviours.Clear();
             s_lisInvokes.Clear();
             s_lisCoroutines.Clear();
             s_lisDestroys.Clear();
-            lock (s_lisMainThreadActions)
-            {
-                s_lisMainThreadActions.Clear();
-            }
             s_strPendingLevel = null;
-            s_pendingLevelOp = null;
-            s_fFixedAccumulator = 0f;
             s_bQuitRequested = false;
             s_bQuitCancelled = false;
             s_bHasQuit = false;
@@ -282,36 +263,6 @@ namespace UnityEngine
         public static void ClearScenes()
         {
             s_lisScenes.Clear();
-        }
-
-        // Queues an action to run on the loop's thread at the start of the next frame.
-        internal static void RunOnMainThread(Action action)
-        {
-            lock (s_lisMainThreadActions)
-            {
-                s_lisMainThreadActions.Add(action);
-            }
-        }
-
-        private static void RunMainThreadActions()
-        {
-            Action[] actions;
-            lock (s_lisMainThreadActions)
-            {
-                actions = s_lisMainThreadActions.ToArray();
-                s_lisMainThreadActions.Clear();
-            }
-            foreach (Action a in actions)
-            {
-                try
-                {
-                    a();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
-            }
         }
 
         private static void RunStarts()
@@ -377,23 +328,6 @@ namespace UnityEngine
             }
         }
 
-        internal static int RootIndex(Transform t)
-        {
-            int i = 0;
-            foreach (GameObject go in s_lisObjects)
-            {
-                if (go.m_transform == t)
-                {
-                    return i;
-                }
-                if (go.m_transform.m_parent == null && !go.m_bDestroyed)
-                {
-                    i++;
-                }
-            }
-            return -1;
-        }
-
         // GameObject.Find: a name, or a path "a/b/c" from a root ("/a/b" names a root), among active objects.
         internal static GameObject FindGameObject(string name)
         {
@@ -436,7 +370,7 @@ namespace UnityEngine
 
         internal static void AwakeAndEnable(MonoBehaviour mb)
         {
-            if (mb.m_bDestroyed)
+            if (mb.m_bDestroyed || (s_bBuildingScene && !mb.m_bAwoken))
             {
                 return;
             }
@@ -806,8 +740,21 @@ namespace UnityEngine
                 s_bQuitCancelled = false;
                 return;
             }
+            // as a player does when it closes: the settings are written, then every object is destroyed
             PlayerPrefs.Save();
             s_bHasQuit = true;
+            DestroyAll();
+        }
+
+        private static void DestroyAll()
+        {
+            foreach (GameObject go in s_lisObjects.ToArray())
+            {
+                if (!go.m_bDestroyed && go.m_transform.m_parent == null)
+                {
+                    DestroyNow(go);
+                }
+            }
         }
 
         // Sends OnApplicationPause(paused) to every script (the Player or a test may call it).

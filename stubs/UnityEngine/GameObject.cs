@@ -109,14 +109,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetActiveRecursively(bool state)
-        {
-            foreach (Transform t in m_transform.AllInTree())
-            {
-                t.m_gameObject.SetActive(state);
-            }
-        }
-
         public bool CompareTag(string tag)
         {
             return m_strTag == tag;
@@ -313,37 +305,6 @@ namespace UnityEngine
             return lis.ToArray();
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-            {
-                if (!t.m_gameObject.ActiveInTree)
-                {
-                    continue;
-                }
-                T c = t.m_gameObject.GetComponent<T>();
-                if (c != null)
-                {
-                    return c;
-                }
-            }
-            return default(T);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> lis = new List<T>();
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-            {
-                if (!includeInactive && !t.m_gameObject.ActiveInTree)
-                {
-                    continue;
-                }
-                t.m_gameObject.CollectComponents(lis);
-            }
-            return lis.ToArray();
-        }
-
         // ---- shortcut properties ----
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -444,36 +405,6 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             return EngineLoop.FindGameObject(name);
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in EngineLoop.SceneObjects())
-            {
-                if (go.m_strTag == tag && go.activeInHierarchy)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> lis = new List<GameObject>();
-            foreach (GameObject go in EngineLoop.SceneObjects())
-            {
-                if (go.m_strTag == tag && go.activeInHierarchy)
-                {
-                    lis.Add(go);
-                }
-            }
-            return lis.ToArray();
         }
     }
 }

@@ -88,11 +88,6 @@ namespace UnityEngine
             return StartCoroutineNamed(routine, methodName);
         }
 
-        public Coroutine StartCoroutine_Auto(IEnumerator routine)
-        {
-            return StartCoroutine(routine);
-        }
-
         private Coroutine StartCoroutineNamed(IEnumerator routine, string methodName)
         {
             if (routine == null)

@@ -158,37 +158,5 @@ namespace UnityEngine
         }
 
         // ---- finding ----
-
-        public static Object FindObjectOfType(Type type)
-        {
-            Object[] all = FindObjectsOfType(type);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        // Active scene objects and their components of the type.
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> lis = new List<Object>();
-            foreach (GameObject go in EngineLoop.SceneObjects())
-            {
-                if (!go.activeInHierarchy)
-                {
-                    continue;
-                }
-                if (type.IsInstanceOfType(go))
-                {
-                    lis.Add(go);
-                    continue;
-                }
-                foreach (Component c in go.m_lisComponents)
-                {
-                    if (type.IsInstanceOfType(c) && !c.m_bDestroyed)
-                    {
-                        lis.Add(c);
-                    }
-                }
-            }
-            return lis.ToArray();
-        }
     }
 }

@@ -41,8 +41,17 @@ namespace UnityEngine
             {
                 Dictionary<object, object> map = new Dictionary<object, object>(new RefComparer());
                 GameObject goCopy;
+                // a copy is always in the scene, even when made while a template is being built
+                int iSavedDepth = EngineLoop.s_iAssetBuildDepth;
                 EngineLoop.s_iAssetBuildDepth = 0;
-                goCopy = CopyTree(goSource, null, map);
+                try
+                {
+                    goCopy = CopyTree(goSource, null, map);
+                }
+                finally
+                {
+                    EngineLoop.s_iAssetBuildDepth = iSavedDepth;
+                }
                 goCopy.name = goSource.name + "(Clone)";
                 if (setPose)
                 {
@@ -215,9 +224,14 @@ namespace UnityEngine
             {
                 return IsSerializableElement(t.GetGenericArguments()[0]);
             }
-            if (t.IsValueType)
+            if (t.Namespace == "UnityEngine")
             {
-                return t.Namespace == "UnityEngine" || t.IsSerializable;
+                return t.IsValueType;
+            }
+            // the game's own [Serializable] classes and structs; not the framework's types
+            if (t == typeof(object) || (t.Namespace != null && t.Namespace.StartsWith("System")))
+            {
+                return false;
             }
             return t.IsSerializable && !t.IsAbstract && !t.IsInterface && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericType;
         }

@@ -1,4 +1,5 @@
-// Part of the stand-in for the Unity engine: a data object not attached to a GameObject.
+// Part of the stand-in for the Unity engine: a data object not attached to a GameObject
+// (loaded from a .asset file by Resources, or made by CreateInstance; Awake and OnEnable run when made).
 using System;
 
 namespace UnityEngine
@@ -12,7 +13,15 @@ namespace UnityEngine
 
         public static ScriptableObject CreateInstance(Type type)
         {
-            return (ScriptableObject)Activator.CreateInstance(type, true);
+            if (type == null || type.IsAbstract || !typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                Debug.LogError("CreateInstance: " + type + " is not a ScriptableObject class");
+                return null;
+            }
+            ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+            ScriptMessages.Call(so, "Awake");
+            ScriptMessages.Call(so, "OnEnable");
+            return so;
         }
     }
 }

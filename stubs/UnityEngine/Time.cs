@@ -11,21 +11,13 @@ namespace UnityEngine
         private static float s_fTime;
         private static float s_fDeltaTime;
         private static float s_fUnscaledTime;
-        private static float s_fUnscaledDeltaTime;
         private static int s_iFrameCount;
         private static float s_fTimeScale = 1f;
-        internal static float s_fTimeSinceLevelLoadStart;
 
         public static float time { get { return s_fTime; } }
         public static float deltaTime { get { return s_fDeltaTime; } }
-        public static float smoothDeltaTime { get { return s_fDeltaTime; } }
         public static float unscaledTime { get { return s_fUnscaledTime; } }
-        public static float unscaledDeltaTime { get { return s_fUnscaledDeltaTime; } }
         public static int frameCount { get { return s_iFrameCount; } }
-        public static float timeSinceLevelLoad { get { return s_fTime - s_fTimeSinceLevelLoadStart; } }
-        public static float fixedTime { get { return s_fTime; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
         public static float realtimeSinceStartup
         {
@@ -41,7 +33,6 @@ namespace UnityEngine
         internal static void AdvanceFrame(float frameDelta)
         {
             s_iFrameCount++;
-            s_fUnscaledDeltaTime = frameDelta;
             s_fUnscaledTime += frameDelta;
             s_fDeltaTime = frameDelta * s_fTimeScale;
             s_fTime += s_fDeltaTime;
@@ -52,10 +43,8 @@ namespace UnityEngine
             s_fTime = 0f;
             s_fDeltaTime = 0f;
             s_fUnscaledTime = 0f;
-            s_fUnscaledDeltaTime = 0f;
             s_iFrameCount = 0;
             s_fTimeScale = 1f;
-            s_fTimeSinceLevelLoadStart = 0f;
         }
     }
 }

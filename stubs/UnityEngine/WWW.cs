@@ -20,7 +20,6 @@ namespace UnityEngine
         private string m_strError;
         private string m_strText;
         private AssetBundle m_assetBundle;
-        private Dictionary<string, string> m_dicResponseHeaders = new Dictionary<string, string>();
         private string m_strCacheFile;
         private System.Threading.CancellationTokenSource m_cancel = new System.Threading.CancellationTokenSource();
 
@@ -51,7 +50,7 @@ namespace UnityEngine
             Start(null, null);
         }
 
-        // Downloads a bundle unless the same URL at this version was kept before (in temporaryCachePath).
+        // Downloads a bundle unless the same URL at this version was kept before (in <persistentDataPath>/bundle_cache).
         public static WWW LoadFromCacheOrDownload(string url, int version)
         {
             string strHash;
@@ -59,7 +58,7 @@ namespace UnityEngine
             {
                 strHash = BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(url))).Replace("-", "");
             }
-            string strDir = Path.Combine(Application.temporaryCachePath, "bundles");
+            string strDir = Path.Combine(Application.persistentDataPath, "bundle_cache");
             Directory.CreateDirectory(strDir);
             return new WWW(url, Path.Combine(strDir, strHash + "_" + version));
         }
@@ -112,18 +111,6 @@ namespace UnityEngine
                     using (HttpResponseMessage resp = await s_httpClient.SendAsync(req, m_cancel.Token).ConfigureAwait(false))
                     {
                         byte[] data = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                        lock (m_dicResponseHeaders)
-                        {
-                            m_dicResponseHeaders["STATUS"] = "HTTP/1.1 " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
-                            foreach (KeyValuePair<string, IEnumerable<string>> h in resp.Headers)
-                            {
-                                m_dicResponseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                            }
-                            foreach (KeyValuePair<string, IEnumerable<string>> h in resp.Content.Headers)
-                            {
-                                m_dicResponseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                            }
-                        }
                         if (!resp.IsSuccessStatusCode)
                         {
                             Finish(data, (int)resp.StatusCode + " " + resp.ReasonPhrase);
@@ -193,17 +180,6 @@ namespace UnityEngine
             }
         }
 
-        public Dictionary<string, string> responseHeaders
-        {
-            get
-            {
-                lock (m_dicResponseHeaders)
-                {
-                    return new Dictionary<string, string>(m_dicResponseHeaders);
-                }
-            }
-        }
-
         // The downloaded bundle (see AssetBundle for what its bytes hold).
         public AssetBundle assetBundle
         {
@@ -230,16 +206,6 @@ namespace UnityEngine
             {
                 m_cancel.Cancel();
             }
-        }
-
-        public static string EscapeURL(string s)
-        {
-            return Uri.EscapeDataString(s);
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return Uri.UnescapeDataString(s.Replace('+', ' '));
         }
     }
 }

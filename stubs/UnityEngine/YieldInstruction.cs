@@ -20,8 +20,4 @@ namespace UnityEngine
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
     }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
 }

@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using NetComm.Interface;
+using PokerCommon.Net;
 using System.Text.RegularExpressions;
 using System.IO;
 

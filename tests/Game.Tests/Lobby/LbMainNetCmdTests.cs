@@ -6,6 +6,8 @@ using Xunit;
 
 namespace Game.Tests
 {
+    // BY_LbData is static: lobby tests share one collection so they never run at the same time.
+    [Collection("BY_LbData")]
     public class LbMainNetCmdTests
     {
         /// <summary>

@@ -206,6 +206,42 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PlayerInfoNoticeSeatsThePlayers()
+        {
+            GDUtil.globalParams.m_iUserId = 1234;
+            GDUtil.myPlay.m_iUserID = 1234;
+            GDUtil.myPlay.m_iTableNumExtra = 0;
+            PlayerInfoNoticeDef notice = new PlayerInfoNoticeDef();
+            notice.cPlayerNum = 2;
+            PlayerInfoResExtraDef me = new PlayerInfoResExtraDef();
+            me.iUserID = IPAddress.HostToNetworkOrder(1234);
+            me.cTableNumExtra = 0;
+            PlayerInfoResExtraDef other = new PlayerInfoResExtraDef();
+            other.iUserID = IPAddress.HostToNetworkOrder(555);
+            other.szNickName = "Other";
+            other.iMoney = IPAddress.HostToNetworkOrder(70);
+            other.cTableNumExtra = 2;
+            List<byte> lisData = new List<byte>(XConvert.ToByte(notice));
+            lisData.AddRange(XConvert.ToByte(me));
+            lisData.AddRange(XConvert.ToByte(other));
+            byte[] pMsg = lisData.ToArray();
+            new LogicDataPackDefault().Pack(pMsg, 0xd0);
+
+            m_logic.HandleNetMsg(0xd0, pMsg, pMsg.Length, "BaseGameLogicTests");
+
+            FactoryTableItem tableItem = GDUtil.tableItem;
+            Assert.Equal(2, tableItem.m_iPlayerNum);
+            Assert.Same(GDUtil.myPlay, tableItem.m_ArrSPlayers[0]);
+            Assert.Equal(555, tableItem.m_ArrSPlayers[2].m_iUserID);
+            Assert.Equal(70, tableItem.m_ArrSPlayers[2].m_iMoney);
+            Assert.Equal("Other", tableItem.m_ArrSPlayers[2].m_strNickName.TrimEnd('\0'));
+            Assert.Same(GDUtil.myPlay, tableItem.m_ArrCPlayers[1]);
+            Assert.Same(tableItem.m_ArrSPlayers[2], tableItem.m_ArrCPlayers[DealPlayerDataUtil.SChangeC(2)]);
+            Assert.Equal(new List<object> { 1, DealPlayerDataUtil.SChangeC(2) }, m_recorder.Contents(BaseGameLogic.PLAYER_ADD));
+            Assert.Equal(new List<object> { 0, 2 }, m_recorder.Contents(BaseGameLogic.PLAYER_ADD_SERVER));
+        }
+
+        [Fact]
         public void PropListIsKeptByPropId()
         {
             UserPropInfoResDef head = new UserPropInfoResDef();

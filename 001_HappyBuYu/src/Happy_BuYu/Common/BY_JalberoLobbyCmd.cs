@@ -41,7 +41,7 @@ namespace Happy_BuYu.Common
         }
 
         /// <summary>
-        /// 用户名登录
+        /// Signs in by user name.
         /// </summary>
         public static void Login(string szUserName, string szPasswd)
         {
@@ -65,7 +65,7 @@ namespace Happy_BuYu.Common
         }
 
         /// <summary>
-        /// 快速注册：服务器给出一个新帐号，随后用它登录
+        /// Fast registration: the server makes a new account, which then signs in.
         /// </summary>
         public static void RandReq()
         {
@@ -206,7 +206,6 @@ namespace Happy_BuYu.Common
 
             BY_GlobalData.g_iUserID = (int)msg.iUserID;
             BY_GlobalData.g_szUserToken = StringUtils.EraseZeroTail(msg.szUserToken);
-            BY_GlobalData.g_bUserNameLogin = true;
             PlayerPrefs.SetString(USER_NAME_KEY, BY_GlobalData.g_szUserName);
             PlayerPrefs.SetString(USER_PASSED_KEY, BY_GlobalData.g_szPassword);
             PlayerPrefs.Save();

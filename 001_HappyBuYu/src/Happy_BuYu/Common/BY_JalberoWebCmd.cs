@@ -20,7 +20,7 @@ namespace Happy_BuYu.Common
         public const int CMD_YB_EXCHANGE_MONEY = 1001;
         public const int CMD_ZANZHI_MONEY = 1002;
 
-        // 一次兑换消耗的元宝
+        // yuanbao spent by one exchange
         public const int YB_EXCHANGE_NUM = 600;
 
         private const int WEB_ADD_MONEY_ZANZHI = 1;
@@ -35,7 +35,7 @@ namespace Happy_BuYu.Common
         }
 
         /// <summary>
-        /// 用元宝兑换波克点
+        /// Exchanges yuanbao for points.
         /// </summary>
         public static void SendYBExchangeMoneyReq()
         {
@@ -43,7 +43,7 @@ namespace Happy_BuYu.Common
         }
 
         /// <summary>
-        /// 领取赞助波克点
+        /// Takes the sponsor points.
         /// </summary>
         public static void SendZanZhiMoneyReq()
         {
@@ -93,7 +93,7 @@ namespace Happy_BuYu.Common
 
         private void HandleZanZhiMoneyRes(byte[] pMsg, int iLen, string strKey)
         {
-            HandleMoneyRes(pMsg, WEB_ADD_MONEY_ZANZHI, "今日已领取");
+            HandleMoneyRes(pMsg, WEB_ADD_MONEY_ZANZHI, "领取失败");
         }
 
         private void HandleMoneyRes(byte[] pMsg, int iType, string strFailed)

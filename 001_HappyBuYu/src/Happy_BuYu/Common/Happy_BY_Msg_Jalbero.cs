@@ -4,10 +4,10 @@ using PokerUtil;
 
 namespace Happy_BuYu.Common
 {
-	// 大厅网站(登录、快速注册、日志)与购买网站的消息。它们的分发器不加LBMsgHeadDef，
-	// 消息类型由iMsgType自带；应答不带头，以结果码开头。
+	// Messages of the lobby web (sign-in, fast registration, logs) and of the purchase web. Their dispatchers add no LBMsgHeadDef:
+	// the type travels in iMsgType. Answers have no header and start with a result.
 
-	// 40965 用户登录，szPasswd为密码的MD5
+	// 40965 sign-in; szPasswd is the MD5 of the password
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UserLoginMsgDef
 	{
@@ -22,7 +22,7 @@ namespace Happy_BuYu.Common
 		public byte[] szOsName;
 	}
 
-	// iLoginResult 0成功，2密码错误，其它为登录错误
+	// iLoginResult 0 success, 2 wrong password, else a sign-in error
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UserLoginResDef
 	{
@@ -32,7 +32,7 @@ namespace Happy_BuYu.Common
 		public string szUserToken;
 	}
 
-	// 26 快速注册一个随机帐号
+	// 26 fast registration of a random account
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct RandRegMsgDef
 	{
@@ -49,7 +49,7 @@ namespace Happy_BuYu.Common
 		public byte[] szChannelUser;
 	}
 
-	// 注册得到的帐号和明文密码；失败时szMsgText为原因
+	// The registered account and its plain password; szMsgText is the reason of a failure
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct RandRegResDef
 	{
@@ -62,7 +62,7 @@ namespace Happy_BuYu.Common
 		public string szMsgText;
 	}
 
-	// 40966 登录日志 / 40967 打开应用日志
+	// 40966 login log / 40967 app-open log
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct CellPhoneLogMsgDef
 	{
@@ -77,14 +77,14 @@ namespace Happy_BuYu.Common
 		public string szVersion;
 	}
 
-	// 日志、元宝兑换、赞助领取共用的应答头
+	// Answer of the logs
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct JalberoCommonResDef
 	{
 		public int iResult;
 	}
 
-	// 购买网站：1001 用元宝兑换波克点，1002 领取赞助波克点
+	// Purchase web: 1001 exchanges yuanbao for points, 1002 takes the sponsor points
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct JalberoWebMoneyReqDef
 	{
@@ -93,11 +93,11 @@ namespace Happy_BuYu.Common
 		[MyAttribute(32)]
 		public string szUserToken;
 		public int iGameID;
-		// 兑换消耗的元宝数，领取赞助时为0
+		// yuanbao to spend, 0 for the sponsor points
 		public int iYBNum;
 	}
 
-	// iMoney为得到的波克点
+	// iMoney is the points won
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct JalberoWebMoneyResDef
 	{

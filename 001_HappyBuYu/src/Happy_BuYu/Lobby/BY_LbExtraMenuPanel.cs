@@ -6,7 +6,7 @@ using Happy_BuYu.GlobalVO;
 namespace Happy_BuYu.Lobby
 {
     ///<summary>
-    /// 捕鱼大厅左上角菜单：签到、月卡、兑换、公告、充值、活动，以及可购买时才出现的首充和特惠礼包
+    /// Top-left lobby menu: sign-in, month card, exchange, notice, charge, activity, and the first-charge and special packages while they can be bought.
     ///</summary>
     public class BY_LbExtraMenuPanel : BasePanel
     {

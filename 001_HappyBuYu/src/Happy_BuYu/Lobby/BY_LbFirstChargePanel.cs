@@ -8,12 +8,12 @@ using Utilities;
 namespace Happy_BuYu.Lobby
 {
     ///<summary>
-    /// 首充礼包面板：充值在首充网页里完成，网页关闭后查询点数，
-    /// BY_LbMainMediator按点数变化调用DisplayChargeResTip
+    /// First-charge panel: the charge happens on the first-charge page; afterwards the point totals are asked
+    /// and BY_LbMainMediator calls DisplayChargeResTip with what the totals show.
     ///</summary>
     public class BY_LbFirstChargePanel : BasePanel, IWebViewClose
     {
-        // 首充礼包的ID(BY_LbData.GiftType.FIRSTBAG)
+        // gift id of the first-charge bag (BY_LbData.GiftType.FIRSTBAG)
         private const int FIRST_CHARGE_GIFT_ID = 4;
 
         public UIButton close_btn;
@@ -82,17 +82,34 @@ namespace Happy_BuYu.Lobby
             }
         }
 
+        /// <summary>
+        /// The Windows player shows the page in its own web view and queries when it closes;
+        /// elsewhere the page opens outside the game and the player confirms when done.
+        /// </summary>
         private void OpenChargeWebView()
         {
-            if (m_webView != null)
-            {
-                return;
-            }
             string strUrl = BY_CenterServerManage.GetFirstChargeURL() + "?userId=" + BY_GlobalData.g_iUserID
                 + "&userToken=" + StringUtils.EraseZeroTail(BY_GlobalData.g_szUserToken) + "&giftId=" + FIRST_CHARGE_GIFT_ID;
-            BY_LbData.m_szWebContent = "关闭充值页面后继续游戏";
-            m_webView = gameObject.AddComponent<BY_WebView>();
-            m_webView.OpenWeb(strUrl, this);
+            if (Application.platform == RuntimePlatform.WindowsPlayer)
+            {
+                if (m_webView != null)
+                {
+                    return;
+                }
+                BY_LbData.m_szWebContent = "关闭充值页面后继续游戏";
+                m_webView = gameObject.AddComponent<BY_WebView>();
+                m_webView.OpenWeb(strUrl, this);
+            }
+            else
+            {
+                PlatformAPI.OpenWebView(strUrl, "首充礼包|1", true);
+                BY_MessageBoxPanel.Instance.NormalBox("充值完成后点击确定查询到账", QueryChargeResult, -1);
+            }
+        }
+
+        private void QueryChargeResult()
+        {
+            BY_LbHttpMsgReq.SendGetPokerPointReq(DefCommon.INFULL_NORMAL);
         }
 
         public void HandleWebStart()
@@ -109,7 +126,7 @@ namespace Happy_BuYu.Lobby
             BY_LbData.m_bWebViewStart = false;
             Object.Destroy(m_webView);
             m_webView = null;
-            BY_LbHttpMsgReq.SendGetPokerPointReq(DefCommon.INFULL_NORMAL);
+            QueryChargeResult();
         }
     }
 }

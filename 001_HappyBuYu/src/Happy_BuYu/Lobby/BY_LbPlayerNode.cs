@@ -28,7 +28,7 @@ namespace Happy_BuYu.Lobby
         public int m_iBlood;
         public int m_iMaxBlood;
         public int m_iMaxGunLev;
-        // 查询点数的原因(DefCommon.INFULL_*)，0为无
+        // why the point totals were asked (DefCommon.INFULL_*), 0 none
         public int m_iInfullWay;
 
         public bool m_bTodayFirstLogin;
@@ -41,11 +41,11 @@ namespace Happy_BuYu.Lobby
 
         public Dictionary<int, UserProp> m_dicUserProp = new Dictionary<int, UserProp>();
         public Dictionary<uint, EquipmentInfoDef> m_dicEquipment = new Dictionary<uint, EquipmentInfoDef>();
-        // 购买礼包得到的装备：装备ID到UUID
+        // equipment from a bought gift bag: equipment id to uuid
         public Dictionary<int, uint> m_dicEquipByUuid = new Dictionary<int, uint>();
 
         /// <summary>
-        /// 波克点
+        /// Points
         /// </summary>
         public int Money
         {

@@ -88,7 +88,7 @@ namespace Happy_BuYu.Lobby
 
             // Resolves relative file paths used by native DLLs against the folder above the data
             // folder.
-            System.Environment.CurrentDirectory = Application.dataPath + "\\..\\";//修正dll读取相对路径的文件出错问题
+            System.Environment.CurrentDirectory = Application.dataPath + "/../";//修正dll读取相对路径的文件出错问题
             if (Application.platform == RuntimePlatform.WindowsPlayer)
             {
                 PokerWin32Notifier.setBootOk();

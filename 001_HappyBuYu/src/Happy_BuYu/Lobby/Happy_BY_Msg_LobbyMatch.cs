@@ -4,9 +4,9 @@ using PokerUtil;
 
 namespace Happy_BuYu.Lobby
 {
-	// 比赛、奖励与好友记录(BY_LbData持有；比赛信息14、奖励信息15、好友列表33的记录)
+	// Match, award and friend records held by BY_LbData (records of match info 14, award info 15, friend list 33)
 
-	// 赛程预告
+	// A coming match
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public class MatchNoticeInfo
 	{
@@ -15,7 +15,7 @@ namespace Happy_BuYu.Lobby
 		public int iEndTime;
 	}
 
-	// 名次区间的奖励
+	// Award of a rank range
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public class MatchAwardInfo
 	{
@@ -25,7 +25,7 @@ namespace Happy_BuYu.Lobby
 		public int iPropNum;
 	}
 
-	// 比赛规则条目
+	// One match rule
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public class MatchRuleInfo
 	{
@@ -33,7 +33,7 @@ namespace Happy_BuYu.Lobby
 		public string szRule;
 	}
 
-	// 正式比赛中的成绩
+	// Standing in a running match
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public class InMatchInfo
 	{
@@ -42,7 +42,7 @@ namespace Happy_BuYu.Lobby
 		public int iRank;
 	}
 
-	// 可领取的活动奖励(领取见ReceiveVirtualAwardReqDef/ReceiveRealAwardReqDef)
+	// An activity award to take (see ReceiveVirtualAwardReqDef/ReceiveRealAwardReqDef)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public class ReceiveAwardInfo
 	{
@@ -53,7 +53,7 @@ namespace Happy_BuYu.Lobby
 		public int iReceived;
 	}
 
-	// 好友，赠送时用作PresentGiftReqDef的对象
+	// A friend, the receiver of a PresentGiftReqDef
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public class FriendInfoDetail
 	{

@@ -5,10 +5,10 @@ using PokerUtil;
 
 namespace Happy_BuYu.Lobby
 {
-	// 大厅HTTP请求：每个请求以LBMsgHeadDef开头，HttpLogicDataPackDefault在发送时填入消息类型、用户ID和令牌。
-	// 消息类型见BY_LbHttpMsgReq。
+	// Lobby web requests: each begins with an LBMsgHeadDef that HttpLogicDataPackDefault fills with type, user id and token.
+	// The types are the ones BY_LbHttpMsgReq sends.
 
-	// 1 用户鉴权
+	// 1 authentication
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UserAuthenReqDef
 	{
@@ -20,14 +20,14 @@ namespace Happy_BuYu.Lobby
 		public string szMac;
 	}
 
-	// 3 道具和装备
+	// 3 props and equipment
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetPropAndEquipmentReqDef
 	{
 		public LBMsgHeadDef msgHead;
 	}
 
-	// 4 装备勋章
+	// 4 equip medals
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct EquipMedalReqDef
 	{
@@ -38,7 +38,7 @@ namespace Happy_BuYu.Lobby
 		public int[] iUnEquipUUID;
 	}
 
-	// 5 物品兑换券
+	// 5 collect exchange ticket
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct CollectExchangeTicketReqDef
 	{
@@ -49,7 +49,7 @@ namespace Happy_BuYu.Lobby
 		public int[] iCollectPropNum;
 	}
 
-	// 7 出售物品
+	// 7 sell goods
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct SellGoodsReqDef
 	{
@@ -60,7 +60,7 @@ namespace Happy_BuYu.Lobby
 		public int iSellNum;
 	}
 
-	// 8 开启礼品包：两格道具ID和数量，构造时分配
+	// 8 open a gift box: two prop ids and counts, allocated on construction
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public class PropOpenReqDef
 	{
@@ -71,7 +71,7 @@ namespace Happy_BuYu.Lobby
 		public int[] iPropNum = new int[2];
 	}
 
-	// 9 兑换欢乐点
+	// 9 exchange points
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct ExchangeHappyPointReqDef
 	{
@@ -79,7 +79,7 @@ namespace Happy_BuYu.Lobby
 		public int iHappyPointNum;
 	}
 
-	// 12 加成勋章等级
+	// 12 medal experience
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct AddMedalExpReqDef
 	{
@@ -89,28 +89,28 @@ namespace Happy_BuYu.Lobby
 		public int iPropNum;
 	}
 
-	// 13 勋章兑换券信息
+	// 13 collect info
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetCollectInfoReqDef
 	{
 		public LBMsgHeadDef msgHead;
 	}
 
-	// 14 比赛信息
+	// 14 match info
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetMatchInfoReqDef
 	{
 		public LBMsgHeadDef msgHead;
 	}
 
-	// 15 奖励信息
+	// 15 award info
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetAwardInfoReqDef
 	{
 		public LBMsgHeadDef msgHead;
 	}
 
-	// 16 领取虚拟物品奖励
+	// 16 take a virtual award
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct ReceiveVirtualAwardReqDef
 	{
@@ -118,7 +118,7 @@ namespace Happy_BuYu.Lobby
 		public int iActivityID;
 	}
 
-	// 17 领取实物奖励
+	// 17 take a real award
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct ReceiveRealAwardReqDef
 	{
@@ -136,21 +136,21 @@ namespace Happy_BuYu.Lobby
 		public string szAddress;
 	}
 
-	// 18 查询点数
+	// 18 point totals
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetPokerPointReqDef
 	{
 		public LBMsgHeadDef msgHead;
 	}
 
-	// 19 月签到信息
+	// 19 monthly sign-in info
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetDailySignInfoReqDef
 	{
 		public LBMsgHeadDef msgHead;
 	}
 
-	// 20 领取月签到奖励
+	// 20 take the sign-in award
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct ReceiveDailySignAwardReqDef
 	{
@@ -159,21 +159,21 @@ namespace Happy_BuYu.Lobby
 		public string szMonth;
 	}
 
-	// 25 补满血量
+	// 25 refill blood
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct AddFullBloodReqDef
 	{
 		public LBMsgHeadDef msgHead;
 	}
 
-	// 26 军火库信息
+	// 26 munition info
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetMunitionInfoReqDef
 	{
 		public LBMsgHeadDef msgHead;
 	}
 
-	// 27 军火库兑换
+	// 27 munition exchange
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct MunitionExchangeReqDef
 	{
@@ -181,7 +181,7 @@ namespace Happy_BuYu.Lobby
 		public int iTaskID;
 	}
 
-	// 30 礼品兑换码
+	// 30 gift exchange code
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetGiftsAwardReqDef
 	{
@@ -190,14 +190,14 @@ namespace Happy_BuYu.Lobby
 		public string szExchangCode;
 	}
 
-	// 31 商品列表
+	// 31 shop goods
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetShopGoodsReqDef
 	{
 		public LBMsgHeadDef msgHead;
 	}
 
-	// 32 购买物品
+	// 32 buy goods
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct BuyGoodsReqDef
 	{
@@ -208,14 +208,14 @@ namespace Happy_BuYu.Lobby
 		public int iCostMoney;
 	}
 
-	// 33 好友列表
+	// 33 friend list
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetFriendListReqDef
 	{
 		public LBMsgHeadDef msgHead;
 	}
 
-	// 34 赠送礼物
+	// 34 present a gift
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct PresentGiftReqDef
 	{
@@ -234,7 +234,7 @@ namespace Happy_BuYu.Lobby
 		public string szMessage;
 	}
 
-	// 35 留言邮件
+	// 35 mail
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetMailReqDef
 	{
@@ -244,14 +244,14 @@ namespace Happy_BuYu.Lobby
 		public int iReceiveType;
 	}
 
-	// 36 月度礼包信息
+	// 36 gift bag info
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GiftBagReq
 	{
 		public LBMsgHeadDef msgHead;
 	}
 
-	// 37 购买月度礼包；szCurrentNums为"数量|数量|"形式的当前余额
+	// 37 buy a gift bag; szCurrentNums holds the current balances as "n|n|"
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct BuyGiftBag
 	{
@@ -264,7 +264,7 @@ namespace Happy_BuYu.Lobby
 		public string szCurrentNums;
 	}
 
-	// 38 领取月度礼包
+	// 38 take a gift bag
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetGiftBag
 	{
@@ -274,7 +274,7 @@ namespace Happy_BuYu.Lobby
 		public string szCurrentNums;
 	}
 
-	// 39 使用炮皮
+	// 39 equip a gun skin
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct EquipGunSkinReqMsg
 	{
@@ -285,7 +285,7 @@ namespace Happy_BuYu.Lobby
 		public int iLastEndTime;
 	}
 
-	// 42 房间列表
+	// 42 room list
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetRoomListInfoReqDef
 	{
@@ -293,7 +293,7 @@ namespace Happy_BuYu.Lobby
 		public int iGameID;
 	}
 
-	// 44 订单查询
+	// 44 order query
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct OrdersQueryReq
 	{
@@ -304,7 +304,7 @@ namespace Happy_BuYu.Lobby
 		public string sCenterOrderNo;
 	}
 
-	// 45 生成订单
+	// 45 place an order
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct RequestOrdersReq
 	{
@@ -330,7 +330,7 @@ namespace Happy_BuYu.Lobby
 		public string sProductName;
 	}
 
-	// 46 提交iOS收据，收据本身随"&data="附加
+	// 46 submit an iOS receipt; the receipt itself goes as "&data="
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct IOSSubmitReceiptReq
 	{
@@ -339,7 +339,7 @@ namespace Happy_BuYu.Lobby
 		public string sCenterOrderNo;
 	}
 
-	// 47 活动分享
+	// 47 activity share
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct ActivityShareReqDef
 	{
@@ -348,7 +348,7 @@ namespace Happy_BuYu.Lobby
 		public int iActivityPeriod;
 	}
 
-	// 48 分享信息
+	// 48 share info
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetShareInfoDef
 	{
@@ -357,21 +357,21 @@ namespace Happy_BuYu.Lobby
 		public int iActivityPeriod;
 	}
 
-	// 49 炮台强化
+	// 49 gun strengthen
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GunStrengthenReqDef
 	{
 		public LBMsgHeadDef msgHead;
 	}
 
-	// 50 道具奖励
+	// 50 prop award
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetPropAwardReqDef
 	{
 		public LBMsgHeadDef msgHead;
 	}
 
-	// 51 活动排名
+	// 51 activity rank
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct ActivityRankReqDef
 	{
@@ -380,14 +380,14 @@ namespace Happy_BuYu.Lobby
 		public int iActivityPeriod;
 	}
 
-	// 52 升级礼包信息
+	// 52 level gift info
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct LevelGiftBagInfoReqDef
 	{
 		public LBMsgHeadDef msgHead;
 	}
 
-	// 53 领取升级礼包
+	// 53 take a level gift
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct ReceiveLevelGiftBagReqDef
 	{
@@ -395,21 +395,21 @@ namespace Happy_BuYu.Lobby
 		public int iGiftLevel;
 	}
 
-	// 54 开启积分宝箱
+	// 54 open the integral box
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct OpenIntegralBoxReqDef
 	{
 		public LBMsgHeadDef msgHead;
 	}
 
-	// 56 代理商信息
+	// 56 proxy info
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetProxyInfoReqDef
 	{
 		public LBMsgHeadDef msgHead;
 	}
 
-	// 57 领取军衔奖励
+	// 57 take the military rank award
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct ReceiveMRAwardReqDef
 	{
@@ -418,7 +418,7 @@ namespace Happy_BuYu.Lobby
 		public string szCurrentNums;
 	}
 
-	// 64 领取评论奖励
+	// 64 take the comment award
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct ReceiveCommentAwardReqDef
 	{

@@ -4,11 +4,11 @@ using PokerUtil;
 
 namespace Happy_BuYu.Lobby
 {
-	// 大厅HTTP应答：不带消息头，HttpDispatcher按请求的消息类型分发。每个应答以结果码开头；
-	// 第一个字节为255的应答是CommonRes错误(iResult = -1)。变长应答先是下面的头，头里的个数
-	// 决定其后紧跟的记录条数。
+	// Lobby web answers: no header, HttpDispatcher hands them over under the type of their request. Each starts with a result;
+	// an answer whose first byte is 255 is a CommonRes error (iResult -1). Variable answers start with the header below; its counts
+	// give how many records follow it.
 
-	// 错误应答
+	// Error answer
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct CommonRes
 	{
@@ -17,7 +17,7 @@ namespace Happy_BuYu.Lobby
 		public string szMsgText;
 	}
 
-	// 1 用户鉴权
+	// 1 authentication
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UserAuthenResDef
 	{
@@ -38,7 +38,7 @@ namespace Happy_BuYu.Lobby
 		public int iReceiveMRAward;
 		public int iLastCommentVersion;
 		public int iNewPlayer;
-		// 已享受双倍的购买档位，-1表示关闭双倍，0为空位
+		// Purchase tiers that had double points; -1 turns doubling off, 0 is an empty slot
 		[MyAttribute(8)]
 		public int[] iBuyPointDouble;
 		public int iMaxHP;
@@ -60,12 +60,12 @@ namespace Happy_BuYu.Lobby
 		public int iNextMonthLeftTime;
 		public int iSignLeftTime;
 		public int iSignDay;
-		// "yyyy-MM"开头
+		// starts with "yyyy-MM"
 		[MyAttribute(16)]
 		public string szMonth;
 	}
 
-	// 3 道具和装备：头，iPropNum条UserPropDef，iEquipmentNum条EquipmentInfoDef
+	// 3 props and equipment: header, iPropNum UserPropDef, iEquipmentNum EquipmentInfoDef
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetPropAndEquipmentResDef
 	{
@@ -92,7 +92,7 @@ namespace Happy_BuYu.Lobby
 		public int iExp;
 	}
 
-	// 7 出售物品
+	// 7 sell goods
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct SellGoodsResDef
 	{
@@ -105,7 +105,7 @@ namespace Happy_BuYu.Lobby
 		public int iGetNum;
 	}
 
-	// 8 开启礼品包
+	// 8 open a gift box
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct PropOpenResDef
 	{
@@ -118,7 +118,7 @@ namespace Happy_BuYu.Lobby
 		public int iUUID;
 	}
 
-	// 9 兑换欢乐点
+	// 9 exchange points
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct ExchangeHappyPointResDef
 	{
@@ -129,7 +129,7 @@ namespace Happy_BuYu.Lobby
 		public int iActivityGold;
 	}
 
-	// 18 查询点数
+	// 18 point totals
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetPokerPointResDef
 	{
@@ -139,7 +139,7 @@ namespace Happy_BuYu.Lobby
 		public int iIntegral;
 	}
 
-	// 19 月签到信息：头，iTotalDays条DailySignInfo
+	// 19 monthly sign-in info: header, iTotalDays DailySignInfo
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetDailySignInfoResDef
 	{
@@ -149,7 +149,7 @@ namespace Happy_BuYu.Lobby
 		public int iTotalDays;
 	}
 
-	// 每日签到奖励，iPropID为-1表示多件礼物
+	// Award of one sign-in day; iPropID -1 means several gifts
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct DailySignInfo
 	{
@@ -157,7 +157,7 @@ namespace Happy_BuYu.Lobby
 		public int iPropNum;
 	}
 
-	// 20 领取签到奖励：头，iGiftNum条PropInfo
+	// 20 sign-in award: header, iGiftNum PropInfo
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct ReceiveDailySignAwardResDef
 	{
@@ -167,7 +167,7 @@ namespace Happy_BuYu.Lobby
 		public int iGiftNum;
 	}
 
-	// 奖励物品，iPropID为0表示波克点
+	// An award; iPropID 0 stands for points
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct PropInfo
 	{
@@ -175,7 +175,7 @@ namespace Happy_BuYu.Lobby
 		public int iRewardNum;
 	}
 
-	// 25 补满血量
+	// 25 refill blood
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct AddFullBloodResDef
 	{
@@ -183,7 +183,7 @@ namespace Happy_BuYu.Lobby
 		public int iCostMoney;
 	}
 
-	// 26 军火库信息：头，iCollectGroupNum条MunitionInfoDef
+	// 26 munition info: header, iCollectGroupNum MunitionInfoDef
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetMunitionInfoResDef
 	{
@@ -206,7 +206,7 @@ namespace Happy_BuYu.Lobby
 		public int iIfReceived;
 	}
 
-	// 27 军火库兑换：五格消耗，iType 1为道具ID，2为装备UUID
+	// 27 munition exchange: five spent slots, iType 1 a prop id, 2 an equipment uuid
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct MunitionExchangeResDef
 	{
@@ -223,7 +223,7 @@ namespace Happy_BuYu.Lobby
 		public int iRewardNum;
 	}
 
-	// 30 礼品兑换码：头，iGoodsNum条PropInfo
+	// 30 gift exchange code: header, iGoodsNum PropInfo
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GiftAwardInfoResDef
 	{
@@ -231,7 +231,7 @@ namespace Happy_BuYu.Lobby
 		public int iGoodsNum;
 	}
 
-	// 31 商品列表：头，iSysSellGoodsNum条ShopGoodsInfo
+	// 31 shop goods: header, iSysSellGoodsNum ShopGoodsInfo
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetShopGoodsResDef
 	{
@@ -252,7 +252,7 @@ namespace Happy_BuYu.Lobby
 		public int iSaleEndTime;
 	}
 
-	// 32 购买物品
+	// 32 buy goods
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct BuyGoodsResDef
 	{
@@ -265,14 +265,14 @@ namespace Happy_BuYu.Lobby
 		public int iCostNum;
 	}
 
-	// 34 赠送礼物
+	// 34 present a gift
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct PresentGiftResDef
 	{
 		public int iResult;
 	}
 
-	// 35 留言邮件：头，iMailNum条MailInfo
+	// 35 mail: header, iMailNum MailInfo
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetMailResDef
 	{
@@ -294,8 +294,8 @@ namespace Happy_BuYu.Lobby
 		public string szPropName;
 	}
 
-	// 36 月度礼包信息：头；每个礼包一条GiftBagDef，接iGiftBagContentNum个内容。每个内容先是
-	// GiftBagType；月度权益为RightTypeGiftBagInfo，接RightsQty条GiftBagNormalGood；其它为一条GiftBagTimevalGood
+	// 36 gift bag info: header; per bag a GiftBagDef and iGiftBagContentNum entries. Each entry is a
+	// GiftBagType; monthly rights add a RightTypeGiftBagInfo and RightsQty GiftBagNormalGood, any other kind one GiftBagTimevalGood
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GiftBagRes
 	{
@@ -327,7 +327,7 @@ namespace Happy_BuYu.Lobby
 		public int RightsQty;
 	}
 
-	// 每日可领的权益物品，iPropID为0表示波克点
+	// A daily right; iPropID 0 stands for points
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GiftBagNormalGood
 	{
@@ -342,7 +342,7 @@ namespace Happy_BuYu.Lobby
 		public int iGetNum;
 	}
 
-	// 37/38 购买、领取月度礼包：头，iEquiNum条BuyEquipmentType
+	// 37/38 buy, take a gift bag: header, iEquiNum BuyEquipmentType
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct BuyGiftRes
 	{
@@ -357,7 +357,7 @@ namespace Happy_BuYu.Lobby
 		public int iUuid;
 	}
 
-	// 39 使用炮皮
+	// 39 equip a gun skin
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct EquipGunSkinResMsg
 	{
@@ -365,9 +365,9 @@ namespace Happy_BuYu.Lobby
 		public int iLastTime;
 	}
 
-	// 42 房间列表：头，iSingleServersIPNum条SingleServersIPDef2，iSingleRoomsNum条SingleRoomsDef2，
-	// iSingleRoomOnlineNum条SingleRoomOnlineDef2，iSingleServersIPNum条SingleServersIPDef3(内网地址)，
-	// 一个ProxyInfoResDef，iCount条ProxyInfoDef。IP为主机序的uint，高字节是第一段
+	// 42 room list: header, iSingleServersIPNum SingleServersIPDef2, iSingleRoomsNum SingleRoomsDef2,
+	// iSingleRoomOnlineNum SingleRoomOnlineDef2, iSingleServersIPNum SingleServersIPDef3 (intranet addresses),
+	// one ProxyInfoResDef, iCount ProxyInfoDef. An IP is a host-order uint, first octet in the high byte
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct RoomListInfoResDef
 	{
@@ -411,7 +411,7 @@ namespace Happy_BuYu.Lobby
 		public int iServerPort;
 	}
 
-	// 56 代理商信息也用这两个：头，iCount条ProxyInfoDef
+	// 56 proxy info uses these two as well: header, iCount ProxyInfoDef
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct ProxyInfoResDef
 	{
@@ -425,7 +425,7 @@ namespace Happy_BuYu.Lobby
 		public int iProxyPort;
 	}
 
-	// 44 订单查询
+	// 44 order query
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct OrdersQueryRes
 	{
@@ -439,7 +439,7 @@ namespace Happy_BuYu.Lobby
 		public int iAddActivityNum;
 	}
 
-	// 45 生成订单：其后是iExtraInfoLen字节的附加信息
+	// 45 place an order: followed by iExtraInfoLen bytes of extra info
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct RequestOrdersRes
 	{
@@ -451,14 +451,14 @@ namespace Happy_BuYu.Lobby
 		public int iExtraInfoLen;
 	}
 
-	// 46 提交iOS收据
+	// 46 submit an iOS receipt
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct IOSSubmitReceiptRes
 	{
 		public int iRes;
 	}
 
-	// 47 活动分享
+	// 47 activity share
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct ActivityShareResDef
 	{
@@ -466,7 +466,7 @@ namespace Happy_BuYu.Lobby
 		public int iActivityMoney;
 	}
 
-	// 48 分享信息
+	// 48 share info
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetShareInfoResDef
 	{
@@ -474,7 +474,7 @@ namespace Happy_BuYu.Lobby
 		public int iShareNum;
 	}
 
-	// 49 炮台强化
+	// 49 gun strengthen
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GunStrengthenResDef
 	{
@@ -483,7 +483,7 @@ namespace Happy_BuYu.Lobby
 		public int iLuckVal;
 	}
 
-	// 50 道具奖励：iActivityGoodsTypes 0为活动币，1为元宝，其它为iActivityGoodsId
+	// 50 prop award: iActivityGoodsTypes 0 activity coins, 1 yuanbao, else iActivityGoodsId
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetPropAwardResDef
 	{
@@ -494,7 +494,7 @@ namespace Happy_BuYu.Lobby
 		public int iRemainReceiveTimes;
 	}
 
-	// 51 活动排名：头，iRankSize条ActivityRankInfoDef
+	// 51 activity rank: header, iRankSize ActivityRankInfoDef
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct ActivityRankResDef
 	{
@@ -523,7 +523,7 @@ namespace Happy_BuYu.Lobby
 		public int iAwardNum;
 	}
 
-	// 52 升级礼包信息：头；每个礼包一条LevelGiftBagInfoDef，接iContentNum条LevelGiftBagAwardInfoDef
+	// 52 level gift info: header; per gift a LevelGiftBagInfoDef and iContentNum LevelGiftBagAwardInfoDef
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct LevelGiftBagInfoResDef
 	{
@@ -531,7 +531,7 @@ namespace Happy_BuYu.Lobby
 		public int iGiftNum;
 	}
 
-	// 领取后客户端把iReceiveFlag改为1，所以是类
+	// a class: the client sets iReceiveFlag to 1 in its list once taken
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public class LevelGiftBagInfoDef
 	{
@@ -540,7 +540,7 @@ namespace Happy_BuYu.Lobby
 		public int iContentNum;
 	}
 
-	// iAwardType 0为波克点，1为元宝，其它为道具iAwardId；iInvalidTime为限时道具的有效秒数
+	// iAwardType 0 points, 1 yuanbao, else prop iAwardId; iInvalidTime is the lifetime of a timed prop in seconds
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct LevelGiftBagAwardInfoDef
 	{
@@ -550,14 +550,14 @@ namespace Happy_BuYu.Lobby
 		public int iInvalidTime;
 	}
 
-	// 53 领取升级礼包
+	// 53 take a level gift
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct ReceiveLevelGiftBagResDef
 	{
 		public int iResult;
 	}
 
-	// 54 开启积分宝箱
+	// 54 open the integral box
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct OpenIntegralBoxResDef
 	{
@@ -566,25 +566,25 @@ namespace Happy_BuYu.Lobby
 		public int iAwardIntegral;
 	}
 
-	// 57 领取军衔奖励
+	// 57 take the military rank award
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct ReceiveMRAwardResDef
 	{
 		public int iResult;
 	}
 
-	// 64 领取评论奖励
+	// 64 take the comment award
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct ReceiveCommentAwardResDef
 	{
 		public int iResult;
 	}
 
-	// 公告数据(BY_LbNoicePanel)：NoticeInfo头，一条NoticeContent，接iContentLen字节UTF-8正文
+	// Notice (the hex text BY_LbNoicePanel reads from a web page): NoticeInfo, one NoticeContent, iContentLen bytes of UTF-8 text.
+	// A text starting "0000" (iNoticeNum 0) means no notice
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct NoticeInfo
 	{
-		public int iResult;
 		public int iNoticeNum;
 	}
 

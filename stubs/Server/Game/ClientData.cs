@@ -1,0 +1,144 @@
+// Stand-in for the game server (not a rebuild of it): the client's own data that the server's
+// rules read, loaded through the engine stand-in's Resources from UnityEngine.Application.dataPath
+// (the Player's data folder) and parsed with the client's own classes: fish gold and rooms from
+// GameConfig (BY_FishProfiles, BY_RoomProfiles), the fish tracks (FishTrackData) and the toll
+// gates (FishTollGateData, or the client's fixed stages of FishTollGateUtil when there is no file).
+using System;
+using System.Collections.Generic;
+using Happy_BuYu.Game;
+using Happy_BuYu.GlobalVO;
+using UnityEngine;
+
+namespace Server.Game
+{
+    public static class ClientData
+    {
+        public const string GAME_CONFIG_PATH = "HappyBY/Common/Profiles/GameConfig";
+        public const string TRACK_DATA_PATH = "HappyBY/" + FishTrackUtil.TRACK_DATA_PATH;
+        public const string TOLL_GATE_DATA_PATH = "HappyBY/" + FishTollGateUtil.TOLL_GATE_DATA_PATH;
+
+        private static readonly object s_objLock = new object();
+        private static bool s_bLoaded = false;
+
+        public static ConfGameData m_conf;
+        // big-fish tracks (the client creates single fish on them): id -> number of points (frames)
+        public static Dictionary<int, int> m_dicBigTrackLen = new Dictionary<int, int>();
+        public static List<int> m_lisBigTrackIDs = new List<int>();
+        public static Dictionary<int, TollGateInfoDef> m_dicTollGate = new Dictionary<int, TollGateInfoDef>();
+
+        public static void Load()
+        {
+            lock (s_objLock)
+            {
+                if (s_bLoaded)
+                {
+                    return;
+                }
+                s_bLoaded = true;
+                Console.WriteLine("game: client data from " + Application.dataPath);
+
+                m_conf = Resources.Load(GAME_CONFIG_PATH) as ConfGameData;
+                if (m_conf != null)
+                {
+                    BY_FishProfiles.ParseConf(m_conf);
+                    BY_RoomProfiles.ParseConfig(m_conf);
+                    BY_GameLevelProfiles.ParseConfig(m_conf);
+                    BY_PropManage.ParseConfig(m_conf);
+                    Console.WriteLine("game: " + m_conf.m_lisFishConfData.Count + " fish types, " + m_conf.m_lisRoomConfData.Count + " rooms");
+                }
+                else
+                {
+                    Console.WriteLine("game: no " + GAME_CONFIG_PATH + ": fish pay nothing and no fish are created");
+                }
+
+                FishTrackData trackData = Resources.Load(TRACK_DATA_PATH) as FishTrackData;
+                if (trackData != null)
+                {
+                    Dictionary<int, VectorTrackInfo> dicBig = new Dictionary<int, VectorTrackInfo>();
+                    Dictionary<int, VectorTrackInfo> dicSmall = new Dictionary<int, VectorTrackInfo>();
+                    Dictionary<int, VectorTrackInfo> dicGrampus = new Dictionary<int, VectorTrackInfo>();
+                    trackData.Decompression(ref dicBig, ref dicSmall, ref dicGrampus);
+                    foreach (KeyValuePair<int, VectorTrackInfo> pair in dicBig)
+                    {
+                        m_dicBigTrackLen[pair.Key] = pair.Value.vTrackPoint.Count;
+                        m_lisBigTrackIDs.Add(pair.Key);
+                    }
+                    m_lisBigTrackIDs.Sort();
+                    Console.WriteLine("game: " + m_lisBigTrackIDs.Count + " big fish tracks");
+                }
+                else
+                {
+                    Console.WriteLine("game: no " + TRACK_DATA_PATH + ": no fish are created");
+                }
+
+                FishTollGateData tollGateData = Resources.Load(TOLL_GATE_DATA_PATH) as FishTollGateData;
+                if (tollGateData != null)
+                {
+                    tollGateData.Decompression(ref m_dicTollGate);
+                }
+                if (m_dicTollGate.Count == 0)
+                {
+                    FishTollGateUtil.ParseAllTollGateData(m_dicTollGate);
+                }
+            }
+        }
+
+        public static int GetFishGold(int iFishType)
+        {
+            return BY_FishProfiles.GetFishGoldNum(iFishType);
+        }
+
+        public static int GetInitBlood()
+        {
+            return m_conf != null ? m_conf.iInitBlood : 50;
+        }
+
+        public static int GetMaxBlood()
+        {
+            return m_conf != null ? m_conf.iMaxBlood : 99;
+        }
+
+        public static int GetSuperGunShotNum()
+        {
+            return m_conf != null ? m_conf.iSuperGunShotNum : 2;
+        }
+
+        public static int GetLittleBloodTip()
+        {
+            return m_conf != null ? m_conf.iLittleBloodTip : 10;
+        }
+
+        /// <summary>
+        /// Experience needed to leave the given level (GameConfig's player level list), 0 when the
+        /// list does not reach it.
+        /// </summary>
+        public static int GetLevelExp(int iLevel)
+        {
+            if (m_conf == null || iLevel < 1 || iLevel > m_conf.m_lisPlayerLevelConf.Count)
+            {
+                return 0;
+            }
+            return m_conf.m_lisPlayerLevelConf[iLevel - 1];
+        }
+
+        public static TollGateInfoDef GetTollGate(int iTollGateID)
+        {
+            TollGateInfoDef info;
+            m_dicTollGate.TryGetValue(iTollGateID, out info);
+            return info;
+        }
+
+        public static int GetFirstTollGateID()
+        {
+            int iFirst = 0;
+            foreach (int iID in m_dicTollGate.Keys)
+            {
+                if (iFirst == 0 || iID < iFirst)
+                {
+                    iFirst = iID;
+                }
+            }
+            return iFirst;
+        }
+    }
+}

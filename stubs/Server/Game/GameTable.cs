@@ -1,0 +1,293 @@
+// Stand-in for the game server (not a rebuild of it): one table of a room: four seats, the toll
+// gate and its frame clock (50 ms a frame, as the client counts), and the fish alive in it. The
+// room sends by itself: fish created along the client's big-fish tracks (21), a boss half way
+// through each toll gate (41), toll gate changes (8) and a heartbeat every second (3).
+using System;
+using System.Collections.Generic;
+using Happy_BuYu.Game;
+using Happy_BuYu.GlobalVO;
+
+namespace Server.Game
+{
+    public class GameTable
+    {
+        public const int MAX_SEAT = 4;
+        public const int FRAME_MS = 50;
+        public const int HEARTBEAT_FRAMES = 20;
+        // fish are created one at a time, SPAWN_FRAMES apart, while fewer than the target swim
+        public const int SPAWN_FRAMES = 15;
+        public const int BASE_FISH_TARGET = 10;
+        public const int FISH_PER_PLAYER = 3;
+        // a fish is forgotten this many frames after the end of its track
+        public const int TRACK_END_MARGIN = 40;
+        public const uint FIRST_MAIN_ID = BY_FishTollGate.g_iMaxSwatchFishID + 1;
+        // main ids travel in 20 bits (UdpFishInTollGateDef)
+        public const uint LAST_MAIN_ID = (1u << 20) - 1;
+
+        public GameHost m_host;
+        public int m_iTableNum;
+        public GamePlayer[] m_arrSeats = new GamePlayer[MAX_SEAT];
+
+        public int m_iTollGateID;
+        public int m_iFrame;
+        public int m_iMaxFrame;
+        public bool m_bBossAppeared;
+        public Dictionary<uint, LiveFish> m_dicFish = new Dictionary<uint, LiveFish>();
+        private uint m_iNextMainID = FIRST_MAIN_ID;
+        public Random m_random;
+
+        public GameTable(GameHost host, int iTableNum)
+        {
+            m_host = host;
+            m_iTableNum = iTableNum;
+            m_random = new Random(host.m_iMainPort * 1000 + iTableNum + Environment.TickCount);
+            ResetTollGate(ClientData.GetFirstTollGateID());
+        }
+
+        public int GetPlayerNum()
+        {
+            int iNum = 0;
+            for (int i = 0; i < MAX_SEAT; i++)
+            {
+                if (m_arrSeats[i] != null)
+                {
+                    iNum++;
+                }
+            }
+            return iNum;
+        }
+
+        public int GetFreeSeat()
+        {
+            for (int i = 0; i < MAX_SEAT; i++)
+            {
+                if (m_arrSeats[i] == null)
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
+        private void ResetTollGate(int iTollGateID)
+        {
+            m_iTollGateID = iTollGateID;
+            m_iFrame = 0;
+            m_bBossAppeared = false;
+            m_dicFish.Clear();
+            TollGateInfoDef info = ClientData.GetTollGate(iTollGateID);
+            // toll gate time is in seconds, as the client converts it
+            m_iMaxFrame = (info != null ? info.iTollGateConTime : 600) * 1000 / FRAME_MS;
+        }
+
+        /// <summary>
+        /// One frame of the room, under the host's lock.
+        /// </summary>
+        public void Update()
+        {
+            if (GetPlayerNum() == 0)
+            {
+                if (m_iFrame != 0 || m_dicFish.Count > 0)
+                {
+                    ResetTollGate(ClientData.GetFirstTollGateID());
+                }
+                return;
+            }
+            m_iFrame++;
+
+            List<uint> lisGone = new List<uint>();
+            foreach (LiveFish fish in m_dicFish.Values)
+            {
+                if (fish.m_iEndFrame < m_iFrame)
+                {
+                    lisGone.Add(fish.m_iMainID);
+                }
+            }
+            for (int i = 0; i < lisGone.Count; i++)
+            {
+                m_dicFish.Remove(lisGone[i]);
+            }
+
+            if (m_iFrame >= m_iMaxFrame)
+            {
+                ChangeTollGate();
+                return;
+            }
+
+            if (m_iFrame % SPAWN_FRAMES == 0 && CountRegularFish() < BASE_FISH_TARGET + FISH_PER_PLAYER * GetPlayerNum())
+            {
+                CreateFish();
+            }
+
+            if (!m_bBossAppeared && m_iFrame >= m_iMaxFrame / 2)
+            {
+                m_bBossAppeared = true;
+                BossAppear();
+            }
+
+            if (m_iFrame % HEARTBEAT_FRAMES == 0)
+            {
+                UdpHeartBeatNoticeDef beat = new UdpHeartBeatNoticeDef();
+                beat.iFrameInServer = (uint)m_iFrame;
+                SendToFish(3, beat);
+            }
+        }
+
+        private int CountRegularFish()
+        {
+            int iNum = 0;
+            foreach (LiveFish fish in m_dicFish.Values)
+            {
+                if (!fish.m_bBoss)
+                {
+                    iNum++;
+                }
+            }
+            return iNum;
+        }
+
+        private uint NextMainID()
+        {
+            uint iID = m_iNextMainID;
+            m_iNextMainID = (m_iNextMainID >= LAST_MAIN_ID) ? FIRST_MAIN_ID : m_iNextMainID + 1;
+            return iID;
+        }
+
+        private int RandomTrack()
+        {
+            List<int> lisTracks = ClientData.m_lisBigTrackIDs;
+            // track ids travel in 16 bits
+            for (int iTry = 0; iTry < 8 && lisTracks.Count > 0; iTry++)
+            {
+                int iTrack = lisTracks[m_random.Next(lisTracks.Count)];
+                if (iTrack > 0 && iTrack <= 0xFFFF)
+                {
+                    return iTrack;
+                }
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// A fish of one of the room's regular types on a random big-fish track.
+        /// </summary>
+        private void CreateFish()
+        {
+            List<int> lisTypes = m_host.m_lisRegularFish;
+            int iTrack = RandomTrack();
+            if (lisTypes.Count == 0 || iTrack == 0)
+            {
+                return;
+            }
+            LiveFish fish = new LiveFish();
+            fish.m_iMainID = NextMainID();
+            fish.m_iFishType = lisTypes[m_random.Next(lisTypes.Count)];
+            fish.m_iTrackID = iTrack;
+            fish.m_iCreateFrame = m_iFrame;
+            fish.m_iEndFrame = m_iFrame + ClientData.m_dicBigTrackLen[iTrack] + TRACK_END_MARGIN;
+            m_dicFish[fish.m_iMainID] = fish;
+
+            SpeFishCreateNoticeDef notice = new SpeFishCreateNoticeDef();
+            notice.iCreateFrame = fish.m_iCreateFrame;
+            notice.iTrackOrScript = (uint)fish.m_iTrackID;
+            notice.sFishType = (short)fish.m_iFishType;
+            notice.iMainID = fish.m_iMainID;
+            notice.cIfGroupFish = 0;
+            notice.cFishLifeTime = 0;
+            notice.cCycle = 0;
+            SendToFish(21, notice);
+        }
+
+        /// <summary>
+        /// The room's boss (its fish type of the highest gold) swims a big track, cycling, until it
+        /// dies or the toll gate ends.
+        /// </summary>
+        private void BossAppear()
+        {
+            int iTrack = RandomTrack();
+            if (m_host.m_iBossFishType <= 0 || iTrack == 0)
+            {
+                return;
+            }
+            LiveFish fish = new LiveFish();
+            fish.m_iMainID = NextMainID();
+            fish.m_iFishType = m_host.m_iBossFishType;
+            fish.m_iTrackID = iTrack;
+            fish.m_iCreateFrame = m_iFrame;
+            fish.m_iEndFrame = int.MaxValue;
+            fish.m_bCycle = true;
+            fish.m_bBoss = true;
+            m_dicFish[fish.m_iMainID] = fish;
+
+            BossAppearNotice notice = new BossAppearNotice();
+            notice.cStoryId = 0;
+            notice.cNum = (byte)BY_GameGlobalParam.kBossAppear.MAX_CREATE_COUNT;
+            BossDetail detail = new BossDetail();
+            detail.iMainID = fish.m_iMainID;
+            detail.iFishType = (uint)fish.m_iFishType;
+            detail.iTrackID = (uint)fish.m_iTrackID;
+            SendToFish(41, notice, detail);
+        }
+
+        private void ChangeTollGate()
+        {
+            TollGateInfoDef info = ClientData.GetTollGate(m_iTollGateID);
+            int iNext = (info != null && ClientData.GetTollGate(info.iNextTollGateID) != null) ? info.iNextTollGateID : ClientData.GetFirstTollGateID();
+            ResetTollGate(iNext);
+
+            UdpTollGateNoticeDef notice = new UdpTollGateNoticeDef();
+            // effect 1: the client plays the change and restarts its clock at frame 0
+            notice.cShowEffect = (byte)(((m_iTollGateID & 0x3F) << 2) | 1);
+            notice.cTGSwatchAndLineup = 0;
+            SendToFish(8, notice);
+        }
+
+        public LiveFish FindFish(uint iMainID)
+        {
+            LiveFish fish;
+            m_dicFish.TryGetValue(iMainID, out fish);
+            return fish;
+        }
+
+        public void SendToMain(int iMsgType, params object[] arrParts)
+        {
+            for (int i = 0; i < MAX_SEAT; i++)
+            {
+                GamePlayer player = m_arrSeats[i];
+                if (player != null && player.m_mainSession != null)
+                {
+                    player.m_mainSession.Send(iMsgType, arrParts);
+                }
+            }
+        }
+
+        public void SendToMainExcept(GamePlayer except, int iMsgType, params object[] arrParts)
+        {
+            for (int i = 0; i < MAX_SEAT; i++)
+            {
+                GamePlayer player = m_arrSeats[i];
+                if (player != null && player != except && player.m_mainSession != null)
+                {
+                    player.m_mainSession.Send(iMsgType, arrParts);
+                }
+            }
+        }
+
+        public void SendToFish(int iMsgType, params object[] arrParts)
+        {
+            SendToFishExcept(null, iMsgType, arrParts);
+        }
+
+        public void SendToFishExcept(GamePlayer except, int iMsgType, params object[] arrParts)
+        {
+            for (int i = 0; i < MAX_SEAT; i++)
+            {
+                GamePlayer player = m_arrSeats[i];
+                if (player != null && player != except && player.m_bFishLogin && player.m_fishSession != null)
+                {
+                    player.m_fishSession.Send(iMsgType, arrParts);
+                }
+            }
+        }
+    }
+}

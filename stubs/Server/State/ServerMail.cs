@@ -1,0 +1,14 @@
+namespace Server
+{
+    /// <summary>
+    /// A present waiting in a user's mail box until the user fetches the mail.
+    /// </summary>
+    public class ServerMail
+    {
+        public int m_iToUserID;
+        public int m_iFromUserID;
+        public int m_iPropID;
+        public int m_iPropNum;
+        public string m_strMessage = string.Empty;
+    }
+}

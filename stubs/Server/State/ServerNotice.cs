@@ -1,0 +1,12 @@
+namespace Server
+{
+    /// <summary>
+    /// A lobby notice (BY_LbNoicePanel): title, date and text.
+    /// </summary>
+    public class ServerNotice
+    {
+        public string m_strTime = string.Empty;
+        public string m_strTitle = string.Empty;
+        public string m_strText = string.Empty;
+    }
+}

@@ -1,0 +1,13 @@
+namespace Server
+{
+    /// <summary>
+    /// A prop a user holds: count, used flag and expiry (unix seconds, 0 none).
+    /// </summary>
+    public class ServerProp
+    {
+        public int m_iPropID;
+        public int m_iNum;
+        public int m_iUsed;
+        public int m_iLastTime;
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace Server.Web
+{
+    /// <summary>
+    /// Thrown by a handler to refuse a request: the router answers the client's error record
+    /// (CommonRes with iResult -1, whose first byte 255 makes the dispatcher raise "baseErrorInfo").
+    /// </summary>
+    public class WebRefusal : Exception
+    {
+        public WebRefusal(string strText) : base(strText)
+        {
+        }
+    }
+}
