@@ -165,19 +165,21 @@ namespace Player
         }
 
         /// <summary>
-        /// The active panels, each with the active labels, inputs, sprites and buttons it holds
-        /// (those of panels below it are listed under those panels).
+        /// The active panels below the scene's UI roots, each with the active labels, inputs,
+        /// sprites and buttons it holds (those of panels below it are listed under those panels).
         /// </summary>
         public static string Show()
         {
             StringBuilder sb = new StringBuilder();
             List<UIPanel> lisPanels = new List<UIPanel>();
-            foreach (UnityEngine.Object obj in UnityEngine.Object.FindObjectsOfType(typeof(UIPanel)))
+            foreach (Transform root in UIRoots())
             {
-                UIPanel panel = obj as UIPanel;
-                if (panel != null && panel.gameObject.activeInHierarchy)
+                foreach (UIPanel panel in root.GetComponentsInChildren<UIPanel>())
                 {
-                    lisPanels.Add(panel);
+                    if (panel.gameObject.activeInHierarchy)
+                    {
+                        lisPanels.Add(panel);
+                    }
                 }
             }
             lisPanels.Sort((a, b) => string.CompareOrdinal(ObjectPath(a.transform), ObjectPath(b.transform)));
@@ -188,6 +190,23 @@ namespace Player
                 ShowNode(sb, panel, panel.transform, string.Empty);
             }
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// The active UI roots of the loaded scene (PlayerScenes.UIRootNames).
+        /// </summary>
+        private static List<Transform> UIRoots()
+        {
+            List<Transform> lisRoots = new List<Transform>();
+            foreach (string strName in PlayerScenes.UIRootNames(Application.loadedLevelName))
+            {
+                GameObject go = GameObject.Find("/" + strName);
+                if (go != null)
+                {
+                    lisRoots.Add(go.transform);
+                }
+            }
+            return lisRoots;
         }
 
         private static void ShowNode(StringBuilder sb, UIPanel panel, Transform t, string strRelPath)
@@ -247,8 +266,8 @@ namespace Player
         }
 
         /// <summary>
-        /// The active object at the path from a root, else the active object whose path ends with
-        /// it (the first by path).
+        /// The active object at the path from a root, else the active object below the scene's UI
+        /// roots whose path ends with it (the first by path).
         /// </summary>
         public static GameObject FindObject(string strPath)
         {
@@ -265,18 +284,17 @@ namespace Player
             string strSuffix = "/" + strPath;
             GameObject goFound = null;
             string strFoundPath = null;
-            foreach (UnityEngine.Object obj in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+            foreach (Transform root in UIRoots())
             {
-                Transform t = obj as Transform;
-                if (t == null || !t.gameObject.activeInHierarchy)
+                foreach (Transform t in root.GetComponentsInChildren<Transform>())
                 {
-                    continue;
-                }
-                string strFull = ObjectPath(t);
-                if (strFull.EndsWith(strSuffix) && (strFoundPath == null || string.CompareOrdinal(strFull, strFoundPath) < 0))
-                {
-                    goFound = t.gameObject;
-                    strFoundPath = strFull;
+                    string strFull = ObjectPath(t);
+                    if (t.gameObject.activeInHierarchy && strFull.EndsWith(strSuffix)
+                        && (strFoundPath == null || string.CompareOrdinal(strFull, strFoundPath) < 0))
+                    {
+                        goFound = t.gameObject;
+                        strFoundPath = strFull;
+                    }
                 }
             }
             return goFound;

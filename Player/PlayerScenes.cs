@@ -28,6 +28,9 @@ namespace Player
         private const int LAYER_FISH2 = 10;
         private const int LAYER_UI = 5;
 
+        // The address-lookup service that HttpDispatcher asks (Program's --lookup).
+        public static string m_strLookupURL = "http://127.0.0.1:8600/d";
+
         /// <summary>
         /// The data folder (Application.dataPath): the given one, else 001_HappyBuYu/Data found
         /// upwards from the working folder or from the program's own folder.
@@ -55,10 +58,33 @@ namespace Player
         }
 
         /// <summary>
+        /// The root objects that hold a scene's UI, where the player's screen is read: the boot
+        /// scene's own UI, the loading screen, and the UI view the scene's main script loads and
+        /// puts at the root (SceneMainScript.InitAsset).
+        /// </summary>
+        public static string[] UIRootNames(string strScene)
+        {
+            switch (strScene)
+            {
+                case LOGIN_SCENE:
+                    return new string[] { "LoginUI" };
+                case LOBBY_SCENE:
+                    return new string[] { "UILoadRoot", "BY_LobbyUI" };
+                case GAME_SCENE:
+                    return new string[] { "UILoadRoot", "BY_GameUI" };
+                default:
+                    return new string[0];
+            }
+        }
+
+        /// <summary>
         /// Sets the layer names and registers the three scenes, the boot scene first (index 0).
         /// </summary>
         public static void Register()
         {
+            // HttpDispatcher asks an address-lookup service before its first request: this machine's
+            // web server stand-in answers it.
+            PokerCommon.Net.HttpDispatcher.m_strDPlusURL = m_strLookupURL;
             LayerMask.SetLayerName(LAYER_LBUI, "LBUI");
             LayerMask.SetLayerName(LAYER_GAMEUI, "GameUI");
             LayerMask.SetLayerName(LAYER_FISH2, "Fish2");

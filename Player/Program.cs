@@ -10,7 +10,7 @@ namespace Player
     /// Does the engine player's part: sets the data folder, registers the scenes, loads the boot
     /// scene and runs the frame loop in real time, taking the player's input from standard input
     /// (see PlayerConsole) until "quit", the end of the input or Application.Quit.
-    /// Arguments: [--data &lt;dir&gt;] and the login values the lobby passes, as key=value words
+    /// Arguments: [--data &lt;dir&gt;], [--lookup &lt;url of the address-lookup service&gt;] and the login values the lobby passes, as key=value words
     /// (userid=, token=, username=, password=, hwnd=), which CmdlineManager reads from the
     /// command line.
     /// </summary>
@@ -24,6 +24,10 @@ namespace Player
                 if (args[i] == "--data" && i + 1 < args.Length)
                 {
                     strData = args[++i];
+                }
+                else if (args[i] == "--lookup" && i + 1 < args.Length)
+                {
+                    PlayerScenes.m_strLookupURL = args[++i];
                 }
             }
             string strDataPath = PlayerScenes.FindDataPath(strData);

@@ -46,6 +46,11 @@ namespace UnityEngine
                     Finish();
                     return;
                 }
+                if (m_bDone)
+                {
+                    // stopped by the routine itself (StopCoroutine, its object destroyed)
+                    return;
+                }
                 if (!bMore)
                 {
                     m_stkRoutines.Pop();

@@ -195,7 +195,7 @@ namespace UnityEngine
         // Whether Unity serializes the field of a script.
         internal static bool IsSerializedField(FieldInfo fi)
         {
-            if (fi.IsStatic || fi.IsInitOnly || fi.IsLiteral || fi.IsNotSerialized)
+            if (fi.IsStatic || fi.IsInitOnly || fi.IsLiteral || fi.IsDefined(typeof(NonSerializedAttribute), false))
             {
                 return false;
             }
@@ -233,7 +233,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            return t.IsSerializable && !t.IsAbstract && !t.IsInterface && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericType;
+            return t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !t.IsInterface && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericType;
         }
 
         private static bool IsSerializableElement(Type t)

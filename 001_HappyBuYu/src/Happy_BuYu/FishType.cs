@@ -5,7 +5,7 @@ namespace Happy_BuYu
     /// </summary>
     public enum FishType
     {
-        CARIBOU_ID = 76,            // 驯鹿 (g_iCaribou)
-        SMALL_GAME_FISH_ID = 88,    // 小游戏的小寒蝉乌鱼 (g_iSmallGameHermitCrab)
+        CARIBOU_ID = 76,            // caribou (g_iCaribou)
+        SMALL_GAME_FISH_ID = 88,    // the little game's hermit crab (g_iSmallGameHermitCrab)
     }
 }

@@ -363,6 +363,8 @@ namespace PokerCommon.Net
                 CancelInvoke("CheckDPlusLink");
             }
         }
+        // The address-lookup service; a setting, so that a run points it at this machine.
+        public static string m_strDPlusURL = "http://119.29.29.29/d";
         System.Collections.IEnumerator GetDPlusIPArr()
         {
             m_lisDplusIPS.Clear();
@@ -370,7 +372,7 @@ namespace PokerCommon.Net
             string strHost = DesEcbPKCS7Encrypt("<DESKEY>", u.Host);
             if(strHost != string.Empty)
             {
-                string url = "http://119.29.29.29/d?dn=" + strHost + "&id=<DPLUS_ID>";
+                string url = m_strDPlusURL + "?dn=" + strHost + "&id=<DPLUS_ID>";
                 WWW w = new WWW(url);
                 yield return w;   
                 if(m_lisDplusIPS.Count <= 0)

@@ -393,7 +393,7 @@ namespace PokerCommon.Net
         }
 
         /// <summary>
-        /// 接收数据: runs on a socket thread. Each complete packet is decrypted, typed by the logic
+        /// Receives data on a socket thread. Each complete packet is decrypted, typed by the logic
         /// packer and queued for GetMsg (held back while the messages are locked); then the next
         /// receive starts.
         /// </summary>
@@ -407,7 +407,7 @@ namespace PokerCommon.Net
             }
             catch (ObjectDisposedException)
             {
-                //已关闭或已切换连接
+                // closed, or the connection was switched
                 return;
             }
             catch (ArgumentException)
@@ -423,7 +423,7 @@ namespace PokerCommon.Net
 
             if (iLen <= 0)
             {
-                //服务器断开
+                // the server closed the connection
                 ExceptClose();
                 return;
             }
@@ -436,7 +436,7 @@ namespace PokerCommon.Net
                 }
                 if (m_bProxy && m_proxy.GetConnectStatus() != (int)ProxyConnectStatus.PROXY_CONNECTED)
                 {
-                    //代理应答未完
+                    // the proxy's answer is not complete yet
                     m_socket.BeginReceive(buf, 0, buf.Length, SocketFlags.None, new AsyncCallback(ReceiveCallBack), buf);
                     return;
                 }

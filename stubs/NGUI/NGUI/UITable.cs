@@ -3,52 +3,18 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UITable : MonoBehaviour
+public class UITable : UIChildLayout
 {
     public int columns = 0;
     public Vector2 padding = Vector2.zero;
-    public bool sorted = false;
-    public bool hideInactive = true;
-    public bool repositionNow = false;
-
-    private bool m_bStarted;
-
-    protected virtual void Start()
-    {
-        m_bStarted = true;
-        Reposition();
-    }
 
     protected virtual void LateUpdate()
     {
-        if (repositionNow)
-        {
-            repositionNow = false;
-            Reposition();
-        }
+        RepositionIfAsked();
     }
 
-    /// <summary>
-    /// Places the children now. Before Start it only asks for it, as NGUI does.
-    /// </summary>
-    public void Reposition()
+    protected override void Place(List<Transform> children)
     {
-        if (!m_bStarted)
-        {
-            repositionNow = true;
-            return;
-        }
-
-        List<Transform> children = new List<Transform>();
-        for (int i = 0; i < transform.childCount; ++i)
-        {
-            Transform t = transform.GetChild(i);
-            if (!hideInactive || t.gameObject.activeSelf)
-                children.Add(t);
-        }
-        if (sorted)
-            children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-
         int count = children.Count;
         Vector2[] mins = new Vector2[count];
         Vector2[] maxs = new Vector2[count];

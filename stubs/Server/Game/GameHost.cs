@@ -11,6 +11,7 @@ using System.Net.Sockets;
 using System.Threading;
 using Happy_BuYu.Game;
 using Happy_BuYu.GlobalVO;
+using PokerCommon.Model.Msg;
 
 namespace Server.Game
 {
@@ -54,8 +55,9 @@ namespace Server.Game
 
         /// <summary>
         /// Bet, gun levels and fish of the room type, as the client's BY_RoomProfiles has them. The
-        /// boss is the room's fish of the highest gold; the other fish (not groups, not the world
-        /// boss) are the regular ones.
+        /// boss is the client's boss fish (kFishType.BOSS_FISH) when the room has it, else the
+        /// room's fish of the highest gold; the other fish (not groups, not the world boss) are the
+        /// regular ones.
         /// </summary>
         private void SetRoom()
         {
@@ -79,6 +81,12 @@ namespace Server.Game
                     m_iBossFishType = iType;
                 }
             }
+            // the client's own boss fish, when the room has it
+            int iBossFish = (int)BY_GameGlobalParam.kFishType.BOSS_FISH;
+            if (lisFish.Contains(iBossFish) && ClientData.GetFishGold(iBossFish) > 0)
+            {
+                m_iBossFishType = iBossFish;
+            }
             for (int i = 0; i < lisFish.Count; i++)
             {
                 int iType = lisFish[i];
@@ -90,6 +98,19 @@ namespace Server.Game
             }
             Console.WriteLine("game: server " + m_iServerID + " room type " + m_iRoomType + " bet " + m_iBet + " guns " + m_iMinGunLevel + "-"
                 + m_iMaxGunLevel + ", " + m_lisRegularFish.Count + " fish types, boss " + m_iBossFishType);
+        }
+
+        public static GameHost FindHost(int iServerID)
+        {
+            List<GameHost> lisHosts = GameServer.GetHosts();
+            for (int i = 0; i < lisHosts.Count; i++)
+            {
+                if (lisHosts[i].m_iServerID == iServerID)
+                {
+                    return lisHosts[i];
+                }
+            }
+            return null;
         }
 
         public void Start()
@@ -290,12 +311,19 @@ namespace Server.Game
             {
                 m_dicPlayers.Remove(player.m_iUserID);
             }
+            if (player.m_mainSession != null)
+            {
+                // the connection stays open but must sign in again
+                player.m_mainSession.m_player = null;
+            }
             if (player.m_fishSession != null)
             {
+                player.m_fishSession.m_player = null;
                 player.m_fishSession.Close();
             }
             if (player.m_bulletSession != null)
             {
+                player.m_bulletSession.m_player = null;
                 player.m_bulletSession.Close();
             }
         }

@@ -146,17 +146,15 @@ namespace Server.Game
 
             if (session.m_kind == SessionKind.Bullet)
             {
+                // the bullet connection signs in by itself (it may come before the main one); it
+                // joins the player once the main connection has made one
                 GamePlayer owner = null;
-                if (cResult == AUTHEN_OK && !(host.m_dicPlayers.TryGetValue(iUserID, out owner) && owner.m_strToken == strToken))
-                {
-                    cResult = AUTHEN_FAILED;
-                }
-                if (cResult == AUTHEN_OK)
+                if (cResult == AUTHEN_OK && host.m_dicPlayers.TryGetValue(iUserID, out owner))
                 {
                     owner.m_bulletSession = session;
                     session.m_player = owner;
                 }
-                session.Send(BaseSendMsg.AUTHEN_REQ, BuildAuthenRes(host, cResult == AUTHEN_OK ? owner : null, cResult, iMoney));
+                session.Send(BaseSendMsg.AUTHEN_REQ, BuildAuthenRes(host, owner, cResult, iMoney));
                 return;
             }
 
@@ -167,10 +165,20 @@ namespace Server.Game
                 return;
             }
 
-            GamePlayer old;
-            if (host.m_dicPlayers.TryGetValue(iUserID, out old) && old.m_mainSession != session)
+            // a client sent to this server for another one (its account still sits there: the
+            // lobby's sub server id) is told where that server is (240), and reconnects to it
+            int iServerID = IPAddress.NetworkToHostOrder(req.iServerID);
+            if (iServerID != 0 && iServerID != host.m_iServerID)
             {
-                if (old.m_mainSession != null)
+                SendMiddleServer(session, GameHost.FindHost(iServerID));
+                return;
+            }
+
+            GamePlayer old;
+            if (host.m_dicPlayers.TryGetValue(iUserID, out old))
+            {
+                // signed in again: elsewhere (the old connection is kicked) or on this connection
+                if (old.m_mainSession != null && old.m_mainSession != session)
                 {
                     KickOutServerDef kick = new KickOutServerDef();
                     kick.cType = KICK_LOGIN_ELSEWHERE;
@@ -225,6 +233,31 @@ namespace Server.Game
             FishMainInfoResDef sitDownAsk = new FishMainInfoResDef();
             sitDownAsk.cChildTypeMsg = 15;
             session.Send(0x4f, sitDownAsk);
+        }
+
+        /// <summary>
+        /// 240: the game server the client asked for (game and intranet lists, one entry each), or
+        /// none when there is no such server.
+        /// </summary>
+        private static void SendMiddleServer(GameSession session, GameHost target)
+        {
+            MiddleSeverNumResDef res = new MiddleSeverNumResDef();
+            if (target == null)
+            {
+                res.iSeverNum = 0;
+                session.Send(240, res);
+                return;
+            }
+            res.iSeverNum = 1;
+            SeverInfoDef server = new SeverInfoDef();
+            byte[] arrIp = IPAddress.Loopback.GetAddressBytes();
+            server.cServerIpOne = arrIp[0];
+            server.cServerIpTwo = arrIp[1];
+            server.cServerIpThree = arrIp[2];
+            server.cServerIpFour = arrIp[3];
+            server.iServerPort = (uint)target.m_iMainPort;
+            Console.WriteLine("game: client sent on to server " + target.m_iServerID + " at port " + target.m_iMainPort);
+            session.Send(240, res, server, server);
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+// Part of the stand-in for the game's servers (not a rebuild): the state they share, seeded from Data/seed.txt.
 namespace Server
 {
     /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for the lobby web server (not a rebuild): gift bags (month cards) — their list with the
 // user's rights (36), buying one for poker money (37), the daily claim of its rights (38), and the
 // two awards paid from gift bag contents: the military rank award (57) and the comment award (64).
+// The client keeps the id and price of the last bag listed only, so the seed lists one bag.
 using System;
 using System.Collections.Generic;
 using PokerUtil;
@@ -189,8 +190,8 @@ namespace Server.Web
         }
 
         /// <summary>
-        /// Once per user: the rights items of the bag mr_award_bag (the client pays the same from
-        /// its gift bag list under id 7). Result 1 when already taken.
+        /// Once per user: the rights items of the gift bags (the client pays the same, the rights
+        /// list of its last gift bag answer). Result 1 when already taken.
         /// </summary>
         private static byte[] ReceiveMRAward(ServerState pState, ServerUser pUser, byte[] arrMsg)
         {
@@ -202,14 +203,14 @@ namespace Server.Web
                 return XConvert.ToByte(res);
             }
             pUser.m_iReceiveMRAward = 1;
-            GiveItems(pUser, pState.FindGiftBag(pState.GetSetting("mr_award_bag", 7)), true);
+            GiveItems(pState, pUser, true);
             res.iResult = 0;
             return XConvert.ToByte(res);
         }
 
         /// <summary>
-        /// Once per comment version: the non-rights items of the bag comment_award_bag (the client
-        /// pays them from its gift bag list under id 8). Result 1 for a version already rewarded.
+        /// Once per comment version: the other items of the gift bags (the client pays the same,
+        /// the content list of its last gift bag answer). Result 1 for a version already rewarded.
         /// </summary>
         private static byte[] ReceiveCommentAward(ServerState pState, ServerUser pUser, byte[] arrMsg)
         {
@@ -221,22 +222,21 @@ namespace Server.Web
                 return XConvert.ToByte(res);
             }
             pUser.m_iLastCommentVersion = req.iCommentVersion;
-            GiveItems(pUser, pState.FindGiftBag(pState.GetSetting("comment_award_bag", 8)), false);
+            GiveItems(pState, pUser, false);
             res.iResult = 0;
             return XConvert.ToByte(res);
         }
 
-        private static void GiveItems(ServerUser pUser, ServerGiftBag pBag, bool bRights)
+        private static void GiveItems(ServerState pState, ServerUser pUser, bool bRights)
         {
-            if (pBag == null)
+            foreach (ServerGiftBag pBag in pState.m_lisGiftBags)
             {
-                return;
-            }
-            foreach (ServerReward pItem in pBag.m_lisItems)
-            {
-                if ((pItem.m_iType == ITEM_MONTH_RIGHTS) == bRights)
+                foreach (ServerReward pItem in pBag.m_lisItems)
                 {
-                    pUser.AddProp(pItem.m_iPropID, pItem.m_iNum);
+                    if ((pItem.m_iType == ITEM_MONTH_RIGHTS) == bRights)
+                    {
+                        pUser.AddProp(pItem.m_iPropID, pItem.m_iNum);
+                    }
                 }
             }
         }

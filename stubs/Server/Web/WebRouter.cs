@@ -1,3 +1,4 @@
+// Part of the stand-in for the lobby web server (not a rebuild).
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -23,7 +24,8 @@ namespace Server.Web
     ///   follows ".do" in the path), ciphered by HttpAesDecMd5 (lobby web, with LBMsgHeadDef) or by
     ///   HttpAesDecMd5JalberoLobby/JalberoWeb (same keys); the signature tells them apart. The answer
     ///   goes back through the same cipher and packer; it is routed by the request's type.
-    /// - the lobby notice (GET /notice/notice.html) and the charge web page.
+    /// - the lobby notice (GET /notice/notice.html) and the charge web page;
+    /// - the address lookup (GET /d?dn=...).
     /// </summary>
     public class WebRouter
     {
@@ -76,6 +78,10 @@ namespace Server.Web
                 strQuery = System.Text.Encoding.ASCII.GetString(arrBody);
             }
 
+            if (strPath == "/d")
+            {
+                return WebAnswer.Text(DnsHandler.Lookup());
+            }
             if (strPath.EndsWith("/notice/notice.html", StringComparison.OrdinalIgnoreCase))
             {
                 lock (m_pState.m_objSync)
@@ -197,6 +203,11 @@ namespace Server.Web
                     Log("lobby type " + head.iMsgType + " user " + head.iUserID + ": " + ex.Message);
                     return Refuse("消息不完整");
                 }
+                catch (Exception ex)
+                {
+                    Log("lobby type " + head.iMsgType + " user " + head.iUserID + " failed: " + ex);
+                    return Refuse("服务器错误");
+                }
             }
         }
 
@@ -225,6 +236,11 @@ namespace Server.Web
                 {
                     Log("jalbero type " + iType + ": " + ex.Message);
                     return Refuse("消息不完整");
+                }
+                catch (Exception ex)
+                {
+                    Log("jalbero type " + iType + " failed: " + ex);
+                    return Refuse("服务器错误");
                 }
             }
         }

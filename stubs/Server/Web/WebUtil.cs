@@ -1,3 +1,4 @@
+// Part of the stand-in for the lobby web server (not a rebuild).
 using System;
 using System.Collections;
 using System.IO;

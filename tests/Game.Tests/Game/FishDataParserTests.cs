@@ -7,6 +7,8 @@ using Xunit;
 
 namespace Game.Tests
 {
+    // The lineup file is written under Application.dataPath.
+    [Collection("UnityEngine statics")]
     public class FishDataParserTests
     {
         [Fact]

@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
+    [Collection("UnityEngine statics")]
     public class GameLogicCommandTests
     {
         [Fact]

@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // BY_LbData is static: lobby tests share one collection so they never run at the same time.
-    [Collection("BY_LbData")]
+    // BY_LbData and the game globals it reads are static.
+    [Collection("UnityEngine statics")]
     public class LbMainNetCmdTests
     {
         /// <summary>

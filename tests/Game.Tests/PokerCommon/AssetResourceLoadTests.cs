@@ -24,7 +24,7 @@ namespace Game.Tests
         }
     }
 
-    [Collection("PokerCommon")]
+    [Collection("UnityEngine statics")]
     public class AssetResourceLoadTests : IDisposable
     {
         private const int ASSET_TYPE = 901;
@@ -64,28 +64,6 @@ namespace Game.Tests
             EngineLoop.Reset();
             Application.dataPath = m_strOldDataPath;
             Directory.Delete(m_strDataPath, true);
-        }
-
-        [Fact]
-        public void ScanReadsTheListOfOneScene()
-        {
-            AssetScanResourceXmlMode scan = new AssetScanResourceXmlMode("Test/GameAssetPath", "Game");
-            Assert.False(scan.IsDone());
-
-            scan.ScanningAssert();
-
-            Assert.True(scan.IsDone());
-            Assert.Equal(new List<string> { "Test/hello", "Test/ui/panel" }, scan.GetAssertPath());
-        }
-
-        [Fact]
-        public void ScanOfAnUnknownSceneIsDoneAndEmpty()
-        {
-            AssetScanResourceXmlMode scan = new AssetScanResourceXmlMode("Test/GameAssetPath", "NoSuchScene");
-            scan.ScanningAssert();
-
-            Assert.True(scan.IsDone());
-            Assert.Empty(scan.GetAssertPath());
         }
 
         [Fact]

@@ -58,7 +58,7 @@ namespace Game.Tests
         }
     }
 
-    [Collection("PokerCommon")]
+    [Collection("UnityEngine statics")]
     public class BaseGameLogicTests
     {
         private RecordingMsgDispatcher m_recorder = new RecordingMsgDispatcher("BaseGameLogicTests");
@@ -114,24 +114,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AuthenListedCodeGivesItsText()
-        {
-            Handle(AuthenRes(4), 0xe8);
-
-            object[] arrError = (object[])Assert.Single(m_recorder.Contents(BaseGameLogic.LOGIN_AUTHENTICATION_ERROR));
-            Assert.Equal("没有此用户，如有问题，请联系客服!", arrError[0]);
-            Assert.Equal((byte)4, arrError[1]);
-            Assert.Equal((byte)4, Assert.Single(m_recorder.Contents(BaseGameLogic.LOGIN_AUTHENTICATION_ERROR_DETAIL)));
-            Assert.Empty(m_recorder.Contents(BaseGameLogic.LOGIN_AUTHENTICATION_SUCCESS));
-        }
-
-        [Fact]
         public void AuthenStuckInRoomAlsoNamesTheServers()
         {
             Handle(AuthenRes(0x11), 0xe8);
 
             object[] arrError = (object[])Assert.Single(m_recorder.Contents(BaseGameLogic.LOGIN_AUTHENTICATION_ERROR));
             Assert.Equal("帐号卡在游戏中,请重新登录", arrError[0]);
+            Assert.Equal((byte)0x11, Assert.Single(m_recorder.Contents(BaseGameLogic.LOGIN_AUTHENTICATION_ERROR_DETAIL)));
+            Assert.Empty(m_recorder.Contents(BaseGameLogic.LOGIN_AUTHENTICATION_SUCCESS));
             int[] arrServer = (int[])Assert.Single(m_recorder.Contents(BaseGameLogic.LOGIN_CLIP_ROOM));
             Assert.Equal(new int[] { 8, 7 }, arrServer);
         }

@@ -123,7 +123,7 @@ namespace Game.Tests
         }
     }
 
-    [Collection("PokerCommon")]
+    [Collection("UnityEngine statics")]
     public class HttpDispatcherTests : IDisposable
     {
         private RuntimePlatform m_oldPlatform;

@@ -14,9 +14,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Tests that share the engine loop and the framework's static registries run one at a time.
-    [CollectionDefinition("PokerCommon", DisableParallelization = true)]
-    public class PokerCommonCollection
+    // Tests that change engine statics (Application.dataPath and platform, the frame loop) or the
+    // game's static registries and globals run one at a time.
+    [CollectionDefinition("UnityEngine statics", DisableParallelization = true)]
+    public class UnityEngineStaticsCollection
     {
     }
 
@@ -93,7 +94,7 @@ namespace Game.Tests
         }
     }
 
-    [Collection("PokerCommon")]
+    [Collection("UnityEngine statics")]
     public class SocketDispatcherTests
     {
         private static T WaitFor<T>(Func<T> get) where T : class

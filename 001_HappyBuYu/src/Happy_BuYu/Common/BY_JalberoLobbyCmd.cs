@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using PokerCommon.MsgIntercept.Interface;
 using PokerCommon.Net.Interface;
 using PokerCommon.Util;
 using PokerUtil;
@@ -15,7 +14,7 @@ namespace Happy_BuYu.Common
     /// name, fast registration and the phone logs. A signed-in user is announced to the lobby with
     /// the inside message "LoginSuccess", a failure with "LoginFailed" and its text.
     /// </summary>
-    public class BY_JalberoLobbyCmd : IGameLogicCommand
+    public class BY_JalberoLobbyCmd : BY_JalberoCmd
     {
         public const int CMD_RAND_REG = 26;
         public const int CMD_USER_LOGIN = 40965;
@@ -27,9 +26,6 @@ namespace Happy_BuYu.Common
 
         // Sign-in requests still waiting for their answer, with the Time.time they were sent.
         private static Dictionary<int, float> m_dicWaitRes = new Dictionary<int, float>();
-
-        private Dictionary<string, InsideDelegate> m_dicInsideMsgFunction = new Dictionary<string, InsideDelegate>();
-        private Dictionary<int, NetDelegate> m_dicNetMsgFunction = new Dictionary<int, NetDelegate>();
 
         public BY_JalberoLobbyCmd()
         {
@@ -146,26 +142,13 @@ namespace Happy_BuYu.Common
             }
         }
 
-        public void HandleInsideMsg(string strMsgType, object msgContent)
-        {
-            InsideDelegate pFunc;
-            if (m_dicInsideMsgFunction.TryGetValue(strMsgType, out pFunc))
-            {
-                pFunc(msgContent);
-            }
-        }
-
-        public void HandleNetMsg(int iMsgType, byte[] pMsg, int iLen, string strSocketDispatcherKey)
+        public override void HandleNetMsg(int iMsgType, byte[] pMsg, int iLen, string strSocketDispatcherKey)
         {
             m_dicWaitRes.Remove(iMsgType);
-            NetDelegate pFunc;
-            if (m_dicNetMsgFunction.TryGetValue(iMsgType, out pFunc))
-            {
-                pFunc(pMsg, iLen, strSocketDispatcherKey);
-            }
+            base.HandleNetMsg(iMsgType, pMsg, iLen, strSocketDispatcherKey);
         }
 
-        public void UpdateFiftyMs()
+        public override void UpdateFiftyMs()
         {
             RemoveTimeOut();
         }

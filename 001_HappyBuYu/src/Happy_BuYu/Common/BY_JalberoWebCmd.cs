@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using UnityEngine;
-using PokerCommon.MsgIntercept.Interface;
 using PokerCommon.Net.Interface;
 using PokerCommon.Util;
 using PokerUtil;
@@ -15,7 +13,7 @@ namespace Happy_BuYu.Common
     /// inside message "WebAddMoney" {amount, type}: type 2 is the exchange (which costs 600
     /// yuanbao), type 1 the sponsor points.
     /// </summary>
-    public class BY_JalberoWebCmd : IGameLogicCommand
+    public class BY_JalberoWebCmd : BY_JalberoCmd
     {
         public const int CMD_YB_EXCHANGE_MONEY = 1001;
         public const int CMD_ZANZHI_MONEY = 1002;
@@ -26,10 +24,10 @@ namespace Happy_BuYu.Common
         private const int WEB_ADD_MONEY_ZANZHI = 1;
         private const int WEB_ADD_MONEY_YB = 2;
 
-        private Dictionary<int, NetDelegate> m_dicNetMsgFunction = new Dictionary<int, NetDelegate>();
-
         public BY_JalberoWebCmd()
         {
+            m_dicInsideMsgFunction.Add("socketNotLink", HandleInSocketError);
+            m_dicInsideMsgFunction.Add("socketError", HandleInSocketError);
             m_dicNetMsgFunction.Add(CMD_YB_EXCHANGE_MONEY, HandleYBExchangeMoneyRes);
             m_dicNetMsgFunction.Add(CMD_ZANZHI_MONEY, HandleZanZhiMoneyRes);
         }
@@ -61,29 +59,18 @@ namespace Happy_BuYu.Common
             DispatcherUtil.SendMsg(iMsgType, msg, BY_GlobalData.g_strJalberoWebKey);
         }
 
-        public void HandleInsideMsg(string strMsgType, object msgContent)
+        public override void UpdateFiftyMs()
         {
-            if (strMsgType == "socketNotLink" || strMsgType == "socketError")
-            {
-                SocketDetailInfo pInfo = msgContent as SocketDetailInfo;
-                if (pInfo != null)
-                {
-                    Debug.LogError("JalberoWeb reqType:" + pInfo.reqType + " error:" + pInfo.errorContent);
-                }
-            }
+            // nothing is timed on this dispatcher
         }
 
-        public void HandleNetMsg(int iMsgType, byte[] pMsg, int iLen, string strSocketDispatcherKey)
+        private void HandleInSocketError(object msgContent)
         {
-            NetDelegate pFunc;
-            if (m_dicNetMsgFunction.TryGetValue(iMsgType, out pFunc))
+            SocketDetailInfo pInfo = msgContent as SocketDetailInfo;
+            if (pInfo != null)
             {
-                pFunc(pMsg, iLen, strSocketDispatcherKey);
+                Debug.LogError("JalberoWeb reqType:" + pInfo.reqType + " error:" + pInfo.errorContent);
             }
-        }
-
-        public void UpdateFiftyMs()
-        {
         }
 
         private void HandleYBExchangeMoneyRes(byte[] pMsg, int iLen, string strKey)

@@ -7,7 +7,7 @@ namespace Happy_BuYu.Game
     public class BY_GameGlobalParam : PokerCommon.Model.GlobalData.FactoryGlobalParams
     {
         #region s2c nametype define begin
-        // 特殊用途的鱼种 (values are fish types, see g_i... below)
+        // fish with special uses (values are fish types, see g_i... below)
         public enum kFishType
         {
             BOMB_FISH = g_iSeaUrchin,
@@ -18,15 +18,15 @@ namespace Happy_BuYu.Game
             WORLD_BOSS = g_iCorsairBrand,
         };
 
-        // 支援道具 (prop ids)
+        // support props (prop ids)
         public enum SuperWeaponType
         {
-            BLOOD = 300,        //急救箱
-            NEEDLE = 301,       //针筒
-            AIR_FORCE = 302,    //空中打击
+            BLOOD = 300,        // first-aid kit
+            NEEDLE = 301,       // syringe
+            AIR_FORCE = 302,    // air strike
         };
 
-        // 狂暴子弹的炮台状态 (GunStatus values)
+        // gun statuses of the violent shot (GunStatus values)
         public enum LogicGunStatus
         {
             GUN_TYPE_ZIDONG = (int)GunStatus.GUNBASE_VIOLENT_STATUS,
@@ -36,12 +36,12 @@ namespace Happy_BuYu.Game
         // m_screenStatus values
         public enum kBatterySWFPlaying
         {
-            BUTTERFLY = 0,      //关卡切换特效播放中
+            BUTTERFLY = 0,      // stage-change effect playing
         };
 
         public enum kIDFrameStatus
         {
-            EnterDupEnd = 2,    //副本中
+            EnterDupEnd = 2,    // in a dungeon
         };
 
         // low 2 bits of UdpTollGateNoticeDef.cShowEffect

@@ -23,7 +23,7 @@ namespace Happy_BuYu.Game
             CHANGE_GUN,
             ATTACK,
             DESTROY,
-            // 服务器炮台状态 (BY_GameGlobalParam.GunStatus)
+            // gun statuses from the server (BY_GameGlobalParam.GunStatus)
             DIE = (int)BY_GameGlobalParam.GunStatus.GUNBASE_DIZZY_STATUS,
             FROZEN = (int)BY_GameGlobalParam.GunStatus.GUNBASE_FRONST_STATUS,
         }

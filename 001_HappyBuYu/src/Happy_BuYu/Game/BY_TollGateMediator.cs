@@ -424,7 +424,7 @@ namespace Happy_BuYu.Game
                         if (item.m_iFishType == (int) BY_GameGlobalParam.kFishType.GAME_RULE)
                         {
                             BY_HermitCrabCalf tmpHermitCalf = item as BY_HermitCrabCalf;
-                            // Only a crab calf in PEEP status can eject; the first one found is
+                            // Only a crab calf still in HIDEN status can eject; the first one found is
                             // used.
                             if (tmpHermitCalf.m_eNowStatus == BY_HermitCrabCalf.ActionStatus.HIDEN)
                             {

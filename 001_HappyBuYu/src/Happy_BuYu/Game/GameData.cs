@@ -4,7 +4,7 @@ namespace Happy_BuYu.Game
 	{
 		public class PropsVO
 		{
-			// 地雷, 核弹
+			// mine, nuclear bomb
 			public const int BOMB_365 = 365;
 			public const int BOMB_368 = 368;
 		}

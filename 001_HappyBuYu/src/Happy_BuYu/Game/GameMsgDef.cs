@@ -1,6 +1,6 @@
 namespace Happy_BuYu.Game
 {
-	// 主端口小游戏消息号
+	// little-game message types of the main port
 	public enum GameMsgDef
 	{
 		GAME_LITTLEGAME_HITFISH = 0x41,

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace Happy_BuYu.Game
 {
-	// 装备 (勋章); a class because the player's list entries are updated in place.
+	// equipment (a medal); a class because the player's list entries are updated in place.
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public class UserWeapon
 	{
@@ -16,14 +16,14 @@ namespace Happy_BuYu.Game
 		public short sExperienceNum;
 	}
 
-	// 装备列表 (主端口 0x4f 子消息 12), followed by iAllWeaponNum UserWeapon records
+	// equipment list (main port 0x4f, child message 12), followed by iAllWeaponNum UserWeapon records
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UserWeaponRes
 	{
 		public int iAllWeaponNum;
 	}
 
-	// 获得装备 (主端口 0x4f 子消息 0x13)
+	// equipment gained (main port 0x4f, child message 0x13)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UserAddEquipment
 	{
@@ -31,7 +31,7 @@ namespace Happy_BuYu.Game
 		public UserWeapon userWeapon;
 	}
 
-	// 其他玩家的装备 (106), followed by usEquipmentNum UserWeapon records
+	// another player's equipment (106), followed by usEquipmentNum UserWeapon records
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UseEquipmentNotice
 	{
@@ -41,7 +41,7 @@ namespace Happy_BuYu.Game
 		public ushort usEquipmentNum;
 	}
 
-	// 装备升级 (107)
+	// equipment upgrade (107)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct EquipmentUpgradeNotice
 	{
@@ -50,7 +50,7 @@ namespace Happy_BuYu.Game
 		public UserWeapon oneWeapon;
 	}
 
-	// 装备经验 (109), followed by usEquipmentNum EquipmentExpInfo records
+	// equipment experience (109), followed by usEquipmentNum EquipmentExpInfo records
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetEquipmentExpRes
 	{

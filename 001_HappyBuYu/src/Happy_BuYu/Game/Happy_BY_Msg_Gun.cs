@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace Happy_BuYu.Game
 {
-	// 开炮 (5 上行与下行); a class because it travels boxed in inside messages.
+	// shot (5, up and down); a class because it travels boxed in inside messages.
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public class UdpShotReqDef
 	{
@@ -14,7 +14,7 @@ namespace Happy_BuYu.Game
 		public ushort usShotLevel;
 	}
 
-	// 渔网打中 (6 上行与下行, 10 世界BOSS, 39 炸弹), followed by the fish count of
+	// net hit (6 up and down, 10 world boss, 39 bomb), followed by the fish count of
 	// UdpShotDeadFishInfoDef records, then one UdpDeadFishExtraInfoDef for each record with cExtraInfo set.
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UdpShotNetReqDef
@@ -42,7 +42,7 @@ namespace Happy_BuYu.Game
 		public UInt32 iRewardGoldNum;
 	}
 
-	// 特殊子弹 (84 下行)
+	// special shot (84 down)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UdpSpeShotReqDef
 	{
@@ -51,7 +51,7 @@ namespace Happy_BuYu.Game
 		public UInt32 iAngleValueTypePos;
 	}
 
-	// 特殊子弹打中 (84, 85 上行), followed by UdpShotDeadFishInfoDef records
+	// special shot hit (84, 85 up), followed by UdpShotDeadFishInfoDef records
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UdpSpeShotNetReqDef
 	{
@@ -60,7 +60,7 @@ namespace Happy_BuYu.Game
 		public ushort iPosAndFishNum;
 	}
 
-	// 买子弹 (16); a class because the table keeps the last one or null.
+	// bullets bought (16); a class because the table keeps the last one or null.
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public class UdpBuyShotReqDef
 	{
@@ -69,7 +69,7 @@ namespace Happy_BuYu.Game
 		public int iGoldNum;
 	}
 
-	// 开炮失败 (4)
+	// shot failed (4)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UdpShotFailNoticeDef
 	{
@@ -78,7 +78,7 @@ namespace Happy_BuYu.Game
 		public byte cShotID;
 	}
 
-	// 换炮 (9)
+	// gun change (9)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UdpChangeGunReqDef
 	{
@@ -87,7 +87,7 @@ namespace Happy_BuYu.Game
 		public byte cChangGunLevel;
 	}
 
-	// 玩家附加信息 (19)
+	// player's extra info (19)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct PlayerExtraInfoNoticeDef
 	{
@@ -110,7 +110,7 @@ namespace Happy_BuYu.Game
 		public byte cHeadIcon;
 	}
 
-	// 血量 (27)
+	// blood (27)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct LifeBloodNoticeDef
 	{
@@ -119,7 +119,7 @@ namespace Happy_BuYu.Game
 		public UInt32 sLifeBloodValue;
 	}
 
-	// 能量 (28)
+	// energy (28)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct EnergyNoticeDef
 	{
@@ -128,7 +128,7 @@ namespace Happy_BuYu.Game
 		public byte cEnergyValue;
 	}
 
-	// 炮台状态消失 (33)
+	// gun status ends (33)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GunStatusDisappearNoticeDef
 	{
@@ -137,7 +137,7 @@ namespace Happy_BuYu.Game
 		public byte cRemoveGunStatus;
 	}
 
-	// 炮台状态出现 (34)
+	// gun status begins (34)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GunStatusAppearNoticeDef
 	{
@@ -148,7 +148,7 @@ namespace Happy_BuYu.Game
 		public short sInstantBloodChange;
 	}
 
-	// 使用技能 (37)
+	// skill use (37)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UseSkillReqDef
 	{
@@ -158,7 +158,7 @@ namespace Happy_BuYu.Game
 		public byte cIfExtraShotInfo;
 	}
 
-	// 使用技能回应 (38), followed by UseSkilExtraInfoDef for the ice skill
+	// skill use answer (38), followed by UseSkilExtraInfoDef for the ice skill
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UseSkillNoticeDef
 	{
@@ -176,7 +176,7 @@ namespace Happy_BuYu.Game
 		public byte[] cExtraInfo;
 	}
 
-	// 被动技能 (121)
+	// passive skill (121)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct PassiveSkillExecuteMsg
 	{
@@ -188,7 +188,7 @@ namespace Happy_BuYu.Game
 		public ushort usTargetY;
 	}
 
-	// 鱼子弹打中炮台 (32)
+	// fish bullet hits a gun (32)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct FishShotHitGunDef
 	{
@@ -197,7 +197,7 @@ namespace Happy_BuYu.Game
 		public byte cIndex;
 	}
 
-	// 支援炸弹炸鱼 (39), followed by UdpShotDeadFishInfoDef records
+	// support bomb hits fish (39), followed by UdpShotDeadFishInfoDef records
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct BombFishReq
 	{
@@ -207,7 +207,7 @@ namespace Happy_BuYu.Game
 		public ushort sPropId;
 	}
 
-	// 后勤支援 (40)
+	// logistic support (40)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct SupportReq
 	{
@@ -216,7 +216,7 @@ namespace Happy_BuYu.Game
 		public ushort sPropId;
 	}
 
-	// 选座 (98)
+	// seat choice (98)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct SelectSeatReq
 	{
@@ -226,7 +226,7 @@ namespace Happy_BuYu.Game
 		public sbyte cCostMoney;
 	}
 
-	// 最高炮等级 (110)
+	// highest gun level (110)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct GetMaxGunLevelReq
 	{
@@ -235,7 +235,7 @@ namespace Happy_BuYu.Game
 		public ushort usMaxGunLevel;
 	}
 
-	// 血量上限 (115)
+	// maximum blood (115)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct BlooUpperLimitdNoticeDef
 	{
@@ -243,7 +243,7 @@ namespace Happy_BuYu.Game
 		public short sBlooUpperLimit;
 	}
 
-	// 踢出子端口 (26)
+	// kicked out of the sub port (26)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct KickOutFishServerDef
 	{
@@ -252,7 +252,7 @@ namespace Happy_BuYu.Game
 		public byte cType;
 	}
 
-	// 波克币兑换 (113)
+	// poker coin exchange (113)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct InfullMoneyReq
 	{
@@ -263,14 +263,14 @@ namespace Happy_BuYu.Game
 		public UInt32 iPreActIcon;
 	}
 
-	// 锁定金钱以便充值 (0x72)
+	// money locked for a charge (0x72)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct HappyLockMoneyReq
 	{
 		public byte cMsgType;
 	}
 
-	// 离开原因 (118)
+	// leave reason (118)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct RecordLeaveReasonDef
 	{
@@ -278,7 +278,7 @@ namespace Happy_BuYu.Game
 		public byte cReason;
 	}
 
-	// 购买场景记录 (119); a class because the sender fills the array of a new message.
+	// buy scene record (119); a class because the sender fills the array of a new message.
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public class RecordBuySceneMsgDef
 	{
@@ -288,7 +288,7 @@ namespace Happy_BuYu.Game
 		public ushort[] cSceneCnt = new ushort[7];
 	}
 
-	// 聊天 (29)
+	// chat (29)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct PlayerTalkInfoReqDef
 	{
@@ -298,7 +298,7 @@ namespace Happy_BuYu.Game
 		public string szTalkInfo;
 	}
 
-	// 表情 (30)
+	// emote (30)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct PlayerExpressionReqDef
 	{
@@ -307,7 +307,7 @@ namespace Happy_BuYu.Game
 		public byte cExpressionIndex;
 	}
 
-	// 累计抽奖 (117)
+	// accumulated lottery (117)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct LeijiLotteryMsg
 	{
@@ -318,7 +318,7 @@ namespace Happy_BuYu.Game
 		public UInt32 iLeijiMoney;
 	}
 
-	// 世界BOSS排行 (129), followed by cRankInfoNum WorldBossRankInfo records
+	// world boss ranking (129), followed by cRankInfoNum WorldBossRankInfo records
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct WorldBossRankListNotice
 	{
@@ -337,7 +337,7 @@ namespace Happy_BuYu.Game
 		public int iBombMoney;
 	}
 
-	// 小游戏准备 (131)
+	// little game ready (131)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UdpLittleGameReadyMsg
 	{

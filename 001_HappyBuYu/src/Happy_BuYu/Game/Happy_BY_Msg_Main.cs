@@ -6,7 +6,7 @@ namespace Happy_BuYu.Game
 {
 	// Messages of the main (TCP) port; each starts with the common MsgHeadDef.
 
-	// 捕鱼道具 (0x25), followed by iAllPropNum PropInfoDef records
+	// fishing props (0x25), followed by iAllPropNum PropInfoDef records
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct BuYuUserPropInfoResDef
 	{
@@ -14,7 +14,7 @@ namespace Happy_BuYu.Game
 		public int iAllPropNum;
 	}
 
-	// 捕鱼主信息 (0x4f); the child message follows
+	// fishing main info (0x4f); the child message follows
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct FishMainInfoResDef
 	{
@@ -22,7 +22,7 @@ namespace Happy_BuYu.Game
 		public byte cChildTypeMsg;
 	}
 
-	// 玩家第二昵称 (8)
+	// player's second nickname (8)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct PlayerExtraInfoMsg
 	{
@@ -32,7 +32,7 @@ namespace Happy_BuYu.Game
 		public string szNickName2;
 	}
 
-	// 玩家波克币 (3)
+	// player's poker coins (3)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UserExtraInfoMsg
 	{
@@ -40,7 +40,7 @@ namespace Happy_BuYu.Game
 		public int iPokerMoney;
 	}
 
-	// 子端口信息 (4)
+	// sub port info (4)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct ServerUdpInfoRes
 	{
@@ -49,7 +49,7 @@ namespace Happy_BuYu.Game
 		public int iClientKickLimit;
 	}
 
-	// 查询充值后的金钱 (6 上行与下行)
+	// money query after a charge (6, up and down)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct HappySeeMoneyReq
 	{
@@ -58,7 +58,7 @@ namespace Happy_BuYu.Game
 		public UInt32 iMoney;
 	}
 
-	// 波克币兑换欢乐点 (0x44)
+	// poker coins to happy points (0x44)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct HappyClientExchangeRes
 	{
@@ -68,7 +68,7 @@ namespace Happy_BuYu.Game
 		public int iPokerPoint;
 	}
 
-	// 小游戏开始 (0x40 上行与下行), followed by iGameFishNum LittleGameFishDef records
+	// little game start (0x40, up and down), followed by iGameFishNum LittleGameFishDef records
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct LittleGameStartMsgDef
 	{
@@ -84,7 +84,7 @@ namespace Happy_BuYu.Game
 		public int iFishType;
 	}
 
-	// 小游戏打中鱼 (0x41 上行与下行)
+	// little game fish hit (0x41, up and down)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct LittleGameHitFishDef
 	{
@@ -96,7 +96,7 @@ namespace Happy_BuYu.Game
 		public int iComboTime;
 	}
 
-	// 小游戏结束 (0x42 上行与下行)
+	// little game end (0x42, up and down)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct LittleGameEndMsgDef
 	{

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace Happy_BuYu.Game
 {
-	// 任务开始 (66); a class because the player keeps the current task or null.
+	// task start (66); a class because the player keeps the current task or null.
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public class MissionStartNotice
 	{
@@ -23,7 +23,7 @@ namespace Happy_BuYu.Game
 		public int[] iPropNum = new int[3];
 	}
 
-	// 任务结束 (67)
+	// task end (67)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public class MissionFinishNotice
 	{
@@ -37,7 +37,7 @@ namespace Happy_BuYu.Game
 		public short[] sPropNum = new short[3];
 	}
 
-	// 新手任务开始 (68) 与完成 (69)
+	// beginner task start (68) and end (69)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public class UdpNewPlayerTaskMsg
 	{

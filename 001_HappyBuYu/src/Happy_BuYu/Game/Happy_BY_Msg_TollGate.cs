@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace Happy_BuYu.Game
 {
-	// 子端口登陆请求 (1)
+	// sub port login request (1)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UdpLoginReqDef
 	{
@@ -14,7 +14,7 @@ namespace Happy_BuYu.Game
 		public string szUserToken;
 	}
 
-	// 子端口登陆回应 (2), followed by (cFishNumDataLen & 63) UdpFishInTollGateDef records;
+	// sub port login answer (2), followed by (cFishNumDataLen & 63) UdpFishInTollGateDef records;
 	// bits 6-15 of cFishNumDataLen hold the whole message length.
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UdpLoginResDef
@@ -32,7 +32,7 @@ namespace Happy_BuYu.Game
 		public ushort usFreeEquipTotalTime;
 	}
 
-	// 关卡中已有的鱼
+	// a fish already in the stage
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UdpFishInTollGateDef
 	{
@@ -43,7 +43,7 @@ namespace Happy_BuYu.Game
 		public byte cCarrySkill;
 	}
 
-	// 心跳 (3)
+	// heartbeat (3)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UdpHeartBeatNoticeDef
 	{
@@ -51,7 +51,7 @@ namespace Happy_BuYu.Game
 		public UInt32 iFrameInServer;
 	}
 
-	// 关卡切换 (8)
+	// stage change (8)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UdpTollGateNoticeDef
 	{
@@ -60,7 +60,7 @@ namespace Happy_BuYu.Game
 		public ushort cTGSwatchAndLineup;
 	}
 
-	// 特殊鱼产生 (21)
+	// special fish appears (21)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct SpeFishCreateNoticeDef
 	{
@@ -76,7 +76,7 @@ namespace Happy_BuYu.Game
 		public byte cCycle;
 	}
 
-	// 鱼攻击炮台 (31)
+	// fish attacks a gun (31)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct FishAttackNoticeDef
 	{
@@ -87,7 +87,7 @@ namespace Happy_BuYu.Game
 		public UInt32 iFishInfo;
 	}
 
-	// 近战鱼攻击 (35 上行, 36 下行)
+	// melee fish attack (35 up, 36 down)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UdpMeleeAttackDef
 	{
@@ -100,7 +100,7 @@ namespace Happy_BuYu.Game
 		public byte cChangeNum;
 	}
 
-	// BOSS出场 (41), followed by cNum BossDetail records
+	// boss appears (41), followed by cNum BossDetail records
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct BossAppearNotice
 	{
@@ -117,7 +117,7 @@ namespace Happy_BuYu.Game
 		public UInt32 iTrackID;
 	}
 
-	// 玩家等级 (42)
+	// player level (42)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct CurrentPlayerLevel
 	{
@@ -127,7 +127,7 @@ namespace Happy_BuYu.Game
 		public int iPlayerExp;
 	}
 
-	// 电鳗电击 (44); a class because the sender fills the array of a new message.
+	// electric eel shock (44); a class because the sender fills the array of a new message.
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public class ElectricFishNotice
 	{
@@ -138,7 +138,7 @@ namespace Happy_BuYu.Game
 		public UInt32[] iAttackedFish = new UInt32[10];
 	}
 
-	// 副本开始 (48)
+	// dungeon start (48)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct DupModelStartDef
 	{
@@ -148,7 +148,7 @@ namespace Happy_BuYu.Game
 		public UInt32 iWorldBossFrame;
 	}
 
-	// 副本鱼潮 (50)
+	// dungeon fish tide (50)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct DupFishRoundNotiDef
 	{
@@ -158,7 +158,7 @@ namespace Happy_BuYu.Game
 		public int iLastTime;
 	}
 
-	// 鱼状态消失 (54)
+	// fish status ends (54)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct FishStatusDisappearNoticeDef
 	{
@@ -168,7 +168,7 @@ namespace Happy_BuYu.Game
 		public byte cRemoveFishSpeStatus;
 	}
 
-	// 鱼状态出现 (55)
+	// fish status begins (55)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct FishStatusAppearNoticeDef
 	{
@@ -179,7 +179,7 @@ namespace Happy_BuYu.Game
 		public UInt32 iExtraData;
 	}
 
-	// 禁止随机鱼群产生的鱼种 (102)
+	// fish types kept out of random swatches (102)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct ForbidRandSwatchCreateFish
 	{
@@ -188,7 +188,7 @@ namespace Happy_BuYu.Game
 		public ushort[] usFishType;
 	}
 
-	// 受人数影响的鱼种 (104), followed by usFishTypeNum InfulenceFishDataInfo records
+	// fish types affected by the player count (104), followed by usFishTypeNum InfulenceFishDataInfo records
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct PlayerNumInfluenceFishType
 	{
@@ -202,7 +202,7 @@ namespace Happy_BuYu.Game
 		public byte cFishType;
 	}
 
-	// 人数影响系数 (105)
+	// player count factors (105)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct PlayerNumInfluenceCoefficient
 	{
@@ -211,7 +211,7 @@ namespace Happy_BuYu.Game
 		public ushort usStartFrameIndex;
 	}
 
-	// 房间倍率信息 (112)
+	// room rate info (112)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct BetValueInfoNotice
 	{
@@ -245,7 +245,7 @@ namespace Happy_BuYu.Game
 		public UInt32[] iLotteryPropIDNum5;
 	}
 
-	// 世界BOSS被击杀 (130)
+	// world boss killed (130)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UdpWorldBossKilledNotice
 	{

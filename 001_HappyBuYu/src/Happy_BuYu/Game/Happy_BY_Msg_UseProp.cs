@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace Happy_BuYu.Game
 {
-	// 使用道具 (24); the seat in the high nibble of cPosResult, the result in the low one.
+	// prop use (24); the seat in the high nibble of cPosResult, the result in the low one.
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct UsePropReq
 	{
@@ -15,7 +15,7 @@ namespace Happy_BuYu.Game
 		public int iExtraDataC;
 	}
 
-	// 购买道具 (100)
+	// prop bought (100)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct BuyPropReq
 	{
@@ -27,7 +27,7 @@ namespace Happy_BuYu.Game
 		public UInt32 uiCostMoney;
 	}
 
-	// 释放支援 (99)
+	// support released (99)
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct RealseFishReq
 	{
@@ -39,7 +39,7 @@ namespace Happy_BuYu.Game
 		public byte cThrowPoint;
 	}
 
-	// 拾取道具
+	// prop picked up
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public struct PickPropReq
 	{

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Happy_BuYu.Game
 {
-	// 房间的累计抽奖: the amount needed and the six prizes (prop id and count)
+	// the room's accumulated lottery: the amount needed and the six prizes (prop id and count)
 	public class RoomLotteryInfo
 	{
 		public int iNeedLeijiMoney;

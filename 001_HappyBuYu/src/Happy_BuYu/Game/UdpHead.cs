@@ -1,6 +1,6 @@
 namespace Happy_BuYu.Game
 {
-	// 支援单位的上行消息号
+	// upstream message types of the support units
 	public enum UdpHead
 	{
 		CS_SHOT_SUPPORT_MINE = 39,

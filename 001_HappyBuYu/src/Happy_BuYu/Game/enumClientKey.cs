@@ -1,6 +1,6 @@
 namespace Happy_BuYu.Game
 {
-	// 子端口上行消息号
+	// upstream message types of the sub port
 	public enum enumClientKey
 	{
 		UDP_BUY_PROP_REQ = 100,

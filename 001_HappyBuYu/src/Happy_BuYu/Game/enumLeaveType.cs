@@ -1,6 +1,6 @@
 namespace Happy_BuYu.Game
 {
-	// 离开原因 (RecordLeaveReasonDef.cReason)
+	// leave reasons (RecordLeaveReasonDef.cReason)
 	public enum enumLeaveType
 	{
 		TIME_OUT = 2,

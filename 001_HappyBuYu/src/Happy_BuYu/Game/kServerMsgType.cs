@@ -1,6 +1,6 @@
 namespace Happy_BuYu.Game
 {
-	// 子端口消息号 (S_ 服务器下发, C_ 客户端上行)
+	// sub port message types (S_ from the server, C_ from the client)
 	public enum kServerMsgType
 	{
 		S_MSG_UDPLOGINRES = 2,

@@ -26,7 +26,7 @@ namespace Happy_BuYu.GlobalVO
             SKILL_ICE = 12,          // 大招冰冻技能
             NONE = UNKNOW,
             Invalid = UNKNOW,
-            // 炮台状态 (gun status ids of BY_GameGlobalParam.GunStatus)
+            // gun statuses (ids of BY_GameGlobalParam.GunStatus)
             ADD_SPEC_BARREL = (int)Happy_BuYu.Game.BY_GameGlobalParam.GunStatus.GUNBASE_VIOLENT_STATUS,
             ROBOT_FISH_CARD = (int)Happy_BuYu.Game.BY_GameGlobalParam.GunStatus.GUN_LOCK_STATUS,
             TEMPORA_LOCK_SCREEN = (int)Happy_BuYu.Game.BY_GameGlobalParam.GunStatus.GUN_FROZEN_FISH_STATUS,

@@ -31,7 +31,7 @@ namespace Happy_BuYu.GlobalVO
         public enum SERVER_ROOM_TYPE
         {
             ROOM_NONEROOM          = 0,
-            ROOM_ENTER_MIN         = ROOM_NONEROOM, // 入口类型找不到房间时的房间号
+            ROOM_ENTER_MIN         = ROOM_NONEROOM, // room number when an entry type finds no room
             ROOM_NEW_PLAYER_LEARN  = 1,
             ROOM_RAINBOW_ISLAND    = 3,
             ROOM_RAINBOW_ISLAND1   = 4,

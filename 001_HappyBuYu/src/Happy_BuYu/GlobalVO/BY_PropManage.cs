@@ -100,7 +100,7 @@ namespace Happy_BuYu.GlobalVO
 		public const int m_sc_iSocks = 621;
 
 		public const int m_sc_iSnowball = 622;
-		// 神殿扑克牌 (card props dropped in the temple rooms)
+		// temple playing cards (card props dropped in the temple rooms)
 		public const int TEMPLE_CARD_THREE = m_sc_iWeakAddSpeedCardID;
 		public const int TEMPLE_CARD_FOUR = m_sc_iMineID;
 		public const int TEMPLE_CARD_FIVE = m_sc_iWeakViolentCardID;
@@ -109,7 +109,7 @@ namespace Happy_BuYu.GlobalVO
 		public const int TEMPLE_CARD_EIGHT = m_sc_iAddSpeedCardID;
 		public const int TEMPLE_CARD_NINE = m_sc_iViolentCardID;
 		public const int TEMPLE_CARD_TEN = m_sc_iPowerAddFiveCardID;
-		// 购买途径 (RecordBuySceneMsgDef.cBuyID)
+		// buy path (RecordBuySceneMsgDef.cBuyID)
 		public enum enumBuy_Path
 		{
 			BUY_PANEL = 1,
