@@ -44,7 +44,8 @@ namespace Server.Web
             res.iBuYuLevel = pUser.m_iLevel;
             res.iBuYuExperience = pUser.m_iExp;
             res.iVipType = pUser.m_iVip;
-            res.iCenterServerID = pState.m_lisServers.Count > 0 ? pState.m_lisServers[0].m_iServerID : 0;
+            // a nonzero server id tells the client that the user still sits in that server's room
+            res.iCenterServerID = SeatedServerID(pUser.m_iUserID);
             res.iSubServerID = res.iCenterServerID;
             res.iMilitaryRankVal = pUser.m_iMilitaryRankVal;
             res.iChargeCount = pUser.m_iChargeCount;
@@ -120,6 +121,21 @@ namespace Server.Web
                 if (a != b)
                 {
                     return a.CompareTo(b);
+                }
+            }
+            return 0;
+        }
+
+        private static int SeatedServerID(int iUserID)
+        {
+            foreach (Server.Game.GameHost host in Server.Game.GameServer.GetHosts())
+            {
+                lock (host.m_objLock)
+                {
+                    if (host.m_dicPlayers.ContainsKey(iUserID))
+                    {
+                        return host.m_iServerID;
+                    }
                 }
             }
             return 0;

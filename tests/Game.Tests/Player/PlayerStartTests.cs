@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -10,6 +9,7 @@ using System.Threading;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Lobby;
 using Player;
+using PokerCommon.Net;
 using PokerCommon.Util;
 using Server;
 using Server.Web;
@@ -49,6 +49,7 @@ namespace Game.Tests
             string strOldDataPath = Application.dataPath;
             string strOldPersistent = Application.persistentDataPath;
             string strOldDir = Environment.CurrentDirectory;
+            string strOldLookup = HttpDispatcher.m_strDPlusURL;
             // The engine's log is standard output, one line a message: it is read from there.
             TextWriter oldOut = Console.Out;
             StringWriter log = new StringWriter();
@@ -60,7 +61,10 @@ namespace Game.Tests
                 ForgetGameState();
                 EngineLoop.Reset();
 
+                string strPlayerLookup = PlayerScenes.m_strLookupURL;
+                PlayerScenes.m_strLookupURL = "http://127.0.0.1:" + iPort + "/d";
                 PlayerScenes.Register();
+                PlayerScenes.m_strLookupURL = strPlayerLookup;
                 EngineLoop.LoadSceneNow(PlayerScenes.LOGIN_SCENE);
                 PlayerConsole console = new PlayerConsole(TextWriter.Null);
                 RunRealtime(() => PlayerConsole.FindObject("JalberoSimpleLogin/confirm_btn") != null, 10f);
@@ -101,6 +105,7 @@ namespace Game.Tests
                 Application.dataPath = strOldDataPath;
                 Application.persistentDataPath = strOldPersistent;
                 Environment.CurrentDirectory = strOldDir;
+                HttpDispatcher.m_strDPlusURL = strOldLookup;
                 try
                 {
                     Directory.Delete(strTemp, true);
