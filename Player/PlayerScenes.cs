@@ -158,6 +158,12 @@ namespace Player
             NewCamera("FishFigureCamera", 6f);
             NewUICamera("UICamera", null);
 
+            // The sea the guns aim at: BY_GunBase.FireSendMsg casts the gun camera's ray onto it
+            // (the fish swim at depth y = -98, on the x-z plane).
+            GameObject goSea = NewChild("SeaCollider", null);
+            goSea.transform.position = new Vector3(0f, -98f, 0f);
+            goSea.AddComponent<BoxCollider>().size = new Vector3(40f, 0.2f, 30f);
+
             GameObject goLoadRoot = NewLoadingRoot("UILoadRoot");
 
             BY_GameMain gameMain = NewChild("BY_GameMain", null).AddComponent<BY_GameMain>();
@@ -204,10 +210,14 @@ namespace Player
             return go;
         }
 
+        // A fish camera: above the sea, looking down at it (the guns sit at its bottom edge).
         private static Camera NewCamera(string strName, float fDepth)
         {
             Camera camera = NewChild(strName, null).AddComponent<Camera>();
             camera.depth = fDepth;
+            camera.fieldOfView = 60f;
+            camera.transform.position = new Vector3(0f, -88f, 0f);
+            camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
             return camera;
         }
 

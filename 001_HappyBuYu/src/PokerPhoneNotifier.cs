@@ -100,6 +100,11 @@ public class PokerPhoneNotifier
             catch (System.Exception e)
             {
                 Debug.Log("PokerPhoneNotifier.Load: " + e.Message);
+                if (e is FileNotFoundException)
+                {
+                    // not written yet: start empty, not with the keys of special_push.cf the reader may hold
+                    m_confReader.LoadStr(string.Empty);
+                }
                 return false;
             }
         }
@@ -286,9 +291,13 @@ public class PokerPhoneNotifier
             catch (System.Exception e)
             {
                 Debug.Log("PokerPhoneNotifier Load:" + FILE_DIR + "special_push.cf" + " error:" + e.Message);
-                // A missing special_push.cf also returns here, so the first push entry can never
-                // create the file.
-                return -1;
+                // A missing special_push.cf starts empty (it returned here, so the first push entry
+                // could never create the file).
+                if (!(e is FileNotFoundException))
+                {
+                    return -1;
+                }
+                m_confReader.LoadStr(string.Empty);
             }
         }
 

@@ -194,6 +194,7 @@ namespace Server
             pUser.m_iGender = Int(dicValues, "gender", 0);
             pUser.m_iIcon = Int(dicValues, "icon", 0);
             pUser.m_iNewPlayer = Int(dicValues, "newplayer", 0);
+            pUser.m_iChargeCount = Int(dicValues, "charges", 0);
             if (m_pState.FindUserById(pUser.m_iUserID) != null || m_pState.FindUserByName(pUser.m_strName) != null)
             {
                 throw Error("user " + pUser.m_iUserID + " " + pUser.m_strName + " declared twice");

@@ -214,12 +214,12 @@ namespace PokerCommon.Net
         {
             if (NeedReSend())
             {
-                // The URL changes before Send, but the flag is set only after Send, so this first
-                // send to URL2 still uses the resolved address.
+                // The flag is set before Send, so the send to URL2 goes to URL2's host (it was set
+                // after, and the backup went to the first URL's resolved address).
                 m_strReqMsg = m_strURL2 + m_strMsg + m_otherData;
                 m_cSimpleHttp = null;
-                Send();
                 m_bRetry = true;
+                Send();
             }
         }
 

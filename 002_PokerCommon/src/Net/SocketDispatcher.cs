@@ -44,6 +44,8 @@ namespace PokerCommon.Net
         private uint m_proxyPort = 0;
         private string m_proxyAimIp = "";
         private uint m_iProxyAimPort = 0;
+        // the buffer of the connection's receive; a callback with another is from a closed socket
+        private byte[] m_bufReceive = null;
 
         public SocketDispatcher(string strKey, IAesDec aesDec, IDataPack dataPack, ILogicDataPack logicDataBale)
         {
@@ -100,6 +102,7 @@ namespace PokerCommon.Net
                 if(m_socket.Connected)
                 {
                     byte[] buf = new byte[4096];
+                    m_bufReceive = buf;
                     m_socket.BeginReceive(buf, 0, buf.Length, SocketFlags.None, new AsyncCallback(ReceiveCallBack), buf);
                     m_bConnect = true;
                     m_bAlreadyClose = false;
@@ -127,7 +130,9 @@ namespace PokerCommon.Net
                 //切换代理
                 SetProxy(true);
                 m_proxy = new HttpProxy();
-                m_proxy.SetConnectInfo(m_proxyAimIp, (int)m_iProxyAimPort);
+                // No intranet address given: the tunnel goes to the server that was just tried
+                // (SetProxyServerInfo runs before Connect knows it and used to leave the aim empty).
+                m_proxy.SetConnectInfo(m_proxyAimIp != "" ? m_proxyAimIp : m_strIp, (int)(m_proxyAimIp != "" ? m_iProxyAimPort : m_iPort));
 
                 Connect(m_proxyIp, m_proxyPort, null);
             }
@@ -360,8 +365,9 @@ namespace PokerCommon.Net
 
             if (aimIp == null || aimIp == "")
             {
-                m_proxyAimIp = m_strIp;
-                m_iProxyAimPort = m_iPort;
+                // Left empty: HandleConnectError takes the server tried (m_strIp here is the old one or "").
+                m_proxyAimIp = "";
+                m_iProxyAimPort = 0;
             }
             else
             {
@@ -400,6 +406,11 @@ namespace PokerCommon.Net
         void ReceiveCallBack(IAsyncResult ar)
         {
             byte[] buf = (byte[])ar.AsyncState;
+            if (buf != m_bufReceive)
+            {
+                // the receive of a socket that ChangeConnect closed: its cancel closed the new connection
+                return;
+            }
             int iLen = 0;
             try
             {

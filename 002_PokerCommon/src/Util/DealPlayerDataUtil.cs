@@ -36,8 +36,9 @@ namespace PokerCommon.Util
                 for (int i = 0; i < Math.Abs(index); i++)
                 {
                     iServerSeat--;
-                    // Stepping backward wraps on reaching 0, so it never yields server seat 0.
-                    if (iServerSeat == 0)
+                    // Stepping backward wraps below 0, as SChangeC does (it wrapped on reaching 0,
+                    // so seat 0 never came out and -1 could).
+                    if (iServerSeat < 0)
                     {
                         iServerSeat = GDUtil.tableItem.GetMaxPlayerNum() - 1;
                     }

@@ -174,6 +174,12 @@ namespace Server.Game
                     break;
                 case 98:
                     HandleSelectSeat(player, XConvert.ToObject<SelectSeatReq>(pMsg));
+                    // the client never sends 16 (BY_GamePlayerNode.BuyShot has no caller): a seat
+                    // taken with no gold buys its shots here
+                    if (player.m_bSeatChosen && player.m_iGold == 0)
+                    {
+                        HandleBuyShot(host, player);
+                    }
                     break;
                 case 99:
                     HandleReleaseFish(host, player, XConvert.ToObject<RealseFishReq>(pMsg));

@@ -1,7 +1,7 @@
 // Stand-in for the lobby web server (not a rebuild): gift bags (month cards) — their list with the
 // user's rights (36), buying one for poker money (37), the daily claim of its rights (38), and the
 // two awards paid from gift bag contents: the military rank award (57) and the comment award (64).
-// The client keeps the id and price of the last bag listed only, so the seed lists one bag.
+// The client keeps each bag by its id (1 noble, 2 month card, 3 double package, 4 first charge).
 using System;
 using System.Collections.Generic;
 using PokerUtil;

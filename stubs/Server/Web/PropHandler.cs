@@ -105,16 +105,23 @@ namespace Server.Web
         }
 
         /// <summary>
-        /// Opens a box: every listed prop must be held; the box (first prop) gives its seeded
-        /// rewards in turn, the n-th opening the n-th reward.
+        /// Opens a box: every listed prop must be held; the box (the listed prop with seeded
+        /// rewards: the client sends a pair key first, box second, e.g. {601, 600}) gives its
+        /// seeded rewards in turn, the n-th opening the n-th reward.
         /// </summary>
         private static byte[] OpenProp(ServerState pState, ServerUser pUser, byte[] arrMsg)
         {
             PropOpenReqDef req = XConvert.ToObject<PropOpenReqDef>(arrMsg);
             PropOpenResDef res = new PropOpenResDef();
             res.iPropID = new int[] { req.iPropID[0], req.iPropID[1] };
-            List<ServerReward> lisRewards = pState.m_lisBoxRewards.FindAll(r => r.m_strKey == req.iPropID[0].ToString());
-            if (req.iPropID[0] <= 0 || lisRewards.Count == 0)
+            int iBox = 0;
+            List<ServerReward> lisRewards = new List<ServerReward>();
+            for (int i = 0; i < 2 && lisRewards.Count == 0; i++)
+            {
+                iBox = req.iPropID[i];
+                lisRewards = pState.m_lisBoxRewards.FindAll(r => r.m_strKey == iBox.ToString());
+            }
+            if (iBox <= 0 || lisRewards.Count == 0)
             {
                 res.iErrorType = OPEN_PROP_NOT_FOUND;
                 return XConvert.ToByte(res);
@@ -135,8 +142,8 @@ namespace Server.Web
                 }
             }
             int iOpened;
-            pUser.m_dicBoxOpens.TryGetValue(req.iPropID[0], out iOpened);
-            pUser.m_dicBoxOpens[req.iPropID[0]] = iOpened + 1;
+            pUser.m_dicBoxOpens.TryGetValue(iBox, out iOpened);
+            pUser.m_dicBoxOpens[iBox] = iOpened + 1;
             ServerReward pReward = lisRewards[iOpened % lisRewards.Count];
 
             res.iErrorType = 0;

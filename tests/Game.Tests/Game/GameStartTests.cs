@@ -20,7 +20,8 @@ namespace Game.Tests
 {
     // The game start through the Player's own scenes: the "Game" scene loaded with the globals the
     // lobby sets when it enters a room (user, token, the room's server on 127.0.0.1), against the
-    // web and game server stand-ins started in this process (a copy of the data folder points there).
+    // web and game server stand-ins started in this process (a copy of the data folder points there):
+    // authentication and sit-down, fish on their tracks, a seat taken and a shot answered.
     [Collection("UnityEngine statics")]
     public class GameStartTests
     {
@@ -28,7 +29,7 @@ namespace Game.Tests
         private const int ROOM_SERVER_ID = 1;
 
         [Fact]
-        public void GameStartsSitsDownAndAFishSwims()
+        public void GameStartSitsDownFishSwimAndAShotIsAnswered()
         {
             string strRoot = FindRepositoryRoot();
             string strTemp = Path.Combine(Path.GetTempPath(), "game_start_" + Path.GetRandomFileName());
@@ -42,6 +43,7 @@ namespace Game.Tests
             TextWriter oldOut = Console.Out;
             StringWriter log = new StringWriter();
             Console.SetOut(TextWriter.Synchronized(log));
+            int iGamePort = 0;
             try
             {
                 // The game server stand-in reads the client's data (fish, tracks) from the data folder.
@@ -51,7 +53,7 @@ namespace Game.Tests
                 ServerState state = SeedReader.Load(Path.Combine(strRoot, "stubs", "Server", "Data", "seed.txt"));
                 ServerUser user;
                 ServerRoom room;
-                int iGamePort = FreePorts(3);
+                iGamePort = FreePorts(3);
                 lock (state.m_objSync)
                 {
                     user = state.FindUserByName(USER_NAME);
@@ -102,6 +104,21 @@ namespace Game.Tests
                 RunRealtime(() => false, 1f);
                 Assert.NotEqual(vec3Before, fish.position);
                 Assert.Contains("[Log] Create spe fish", log.ToString());
+
+                // The player takes a seat (the gun appears, the seat buys its shots) and fires at the
+                // sea: the server takes each shot's cost from the seat's gold and echoes it back.
+                new PlayerConsole(TextWriter.Null).Execute("click BY_PlaneInfoPanel/weizhi1_spr");
+                Assert.True(RunRealtime(() => BY_PlayMainPanel.m_iMoneyNum > 0, 10f), "shots bought" + Tail(log));
+                int iGold = BY_PlayMainPanel.m_iMoneyNum;
+                RunRealtime(() => false, 1f);
+                Input.SetMousePosition(Screen.width / 2f, Screen.height * 0.7f);
+                Input.SetMouseButton(0, true);
+                RunRealtime(() => false, 1f);
+                Input.SetMouseButton(0, false);
+                BY_GamePlayerNode myPlay = GDUtil.myPlay as BY_GamePlayerNode;
+                Assert.True(RunRealtime(() => myPlay.m_iShotReqConfirCount == 0 && BY_PlayMainPanel.m_iMoneyNum < iGold, 5f), "shot answered" + Tail(log));
+                Server.Game.GameHost host = Server.Game.GameServer.GetHosts().Find(h => h.m_iMainPort == iGamePort);
+                Assert.Equal(BY_PlayMainPanel.m_iMoneyNum, host.m_dicPlayers[user.m_iUserID].m_iGold);
                 Assert.DoesNotContain("[Exception]", log.ToString());
             }
             finally
@@ -109,6 +126,7 @@ namespace Game.Tests
                 Console.SetOut(oldOut);
                 EngineLoop.Reset();
                 EngineLoop.ClearScenes();
+                LeaveGameServer(iGamePort);
                 ForgetGameState();
                 Application.dataPath = strOldDataPath;
                 Application.persistentDataPath = strOldPersistent;
@@ -144,6 +162,24 @@ namespace Game.Tests
                 }
             }
             return lisFish;
+        }
+
+        // The game server stand-ins live on in this process (the web stand-in asks them whether a user
+        // still sits in a room): the player leaves its seat there, as when its connection closes.
+        private static void LeaveGameServer(int iGamePort)
+        {
+            Server.Game.GameHost host = Server.Game.GameServer.GetHosts().Find(h => h.m_iMainPort == iGamePort);
+            if (host == null)
+            {
+                return;
+            }
+            lock (host.m_objLock)
+            {
+                foreach (Server.Game.GamePlayer player in new System.Collections.Generic.List<Server.Game.GamePlayer>(host.m_dicPlayers.Values))
+                {
+                    host.Leave(player);
+                }
+            }
         }
 
         private static string Tail(StringWriter log)
@@ -182,6 +218,7 @@ namespace Game.Tests
             BY_GlobalData.g_szUserToken = string.Empty;
             BY_GlobalData.m_serverRoomType = BY_GlobalData.SERVER_ROOM_TYPE.ROOM_NONEROOM;
             AssetUtil.m_dicAssets.Clear();
+            BY_PlayMainPanel.m_iMoneyNum = 0;
             FishTrackUtil.ClearAllTrackData();
             FishScriptUtil.ClearAllScriptData();
             FishTollGateUtil.ClearAllTollGate();

@@ -39,12 +39,18 @@ namespace PokerCommon.Net.Proxy
             {
                 return (int)ProxyConnectStatus.PROXY_CONNECTED;
             }
-            // Only this exact HTTP/1.0 status text counts as success. An "HTTP/1.1 200" reply
-            // keeps the state at connecting.
-            if(receiveStr.Contains("HTTP/1.0 200 Connection established"))
+            // A 200 status line of HTTP/1.0 or 1.1 opens the tunnel (only the exact HTTP/1.0 text
+            // did, so an HTTP/1.1 proxy was never taken).
+            if(receiveStr.StartsWith("HTTP/1.") && receiveStr.Length >= 12 && receiveStr.Substring(9, 3) == "200")
             {
                 m_bSuccess = true;
                 return (int)ProxyConnectStatus.PROXY_CONNECT_STEP_ONE_SUCCESS;
+            }
+            // Any other status refuses the tunnel: SocketDispatcher.JudgeProxyReceive reads 0 from
+            // here as failure (it used to wait for ever).
+            if (receiveStr.StartsWith("HTTP/1.") && receiveStr.Contains("\r\n\r\n"))
+            {
+                return 0;
             }
             return (int)ProxyConnectStatus.PROXY_CONNECTING;
         }
