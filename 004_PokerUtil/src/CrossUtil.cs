@@ -68,10 +68,18 @@ namespace PokerUtil
 			
 			b1 = vecPoint1.y - vecPoint1.x * K1;
 			b2 = vecPoint3.y - vecPoint3.x * K2;
+			// A vertical line against a sloped one: x is the vertical's and y lies on the other (the
+			// formula below took the vertical's 0 for a slope and gave a wrong y and a NaN x).
+			if( vecPoint1.x == vecPoint2.x || vecPoint3.x == vecPoint4.x )
+			{
+				vResult.x = ( vecPoint1.x == vecPoint2.x ) ? vecPoint1.x : vecPoint3.x;
+				vResult.y = ( vecPoint1.x == vecPoint2.x ) ? K2 * vResult.x + b2 : K1 * vResult.x + b1;
+				return vResult;
+			}
 			// From y = K1*x + b1 and y = K2*x + b2; for K1=1,b1=0 and K2=-1,b2=2 this gives y=1,
-			// then x=1.
+			// then x=1 (from the second line when the first is horizontal: 0/0 before).
 			vResult.y = ( b1 * K2 - b2 * K1 ) / ( K2 - K1 );
-			vResult.x = ( vResult.y - b1 ) / K1;
+			vResult.x = ( K1 != 0 ) ? ( vResult.y - b1 ) / K1 : ( vResult.y - b2 ) / K2;
 			
 			return vResult;
 		}

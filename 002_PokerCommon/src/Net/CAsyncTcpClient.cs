@@ -6,8 +6,8 @@ using UnityEngine;
 namespace PokerCommon.Net
 {
     /// <summary>
-    /// Connects on the calling thread with a timeout; state is static, so overlapping calls would
-    /// share one event and result.
+    /// Connects on the calling thread with a timeout. Each call waits on its own connect; the static
+    /// event and result and ConnectCallback are no longer used by Connect.
     /// </summary>
     class CAsyncTcpClient
     {
@@ -23,6 +23,7 @@ namespace PokerCommon.Net
             m_sTimeEvent.Reset();
             m_sExceptCatched = null;
             TcpClient tcpclient = null;
+            IAsyncResult ar = null;
 
 
 
@@ -47,24 +48,23 @@ namespace PokerCommon.Net
                 Debug.Log("dns connet ip:" + strConnectIP + " AddressFamily:" + strAddressFamily);
 
                 tcpclient = new TcpClient(strAddressFamily);
-                tcpclient.BeginConnect(strConnectIP, port, new AsyncCallback(ConnectCallback), tcpclient);
+                ar = tcpclient.BeginConnect(strConnectIP, port, null, tcpclient);
             }
             catch (System.Exception)
             {
                 Debug.Log("dir connet ip:" + ip + " port:" + port);
                 tcpclient = new TcpClient();
-                tcpclient.BeginConnect(ip, port, new AsyncCallback(ConnectCallback), tcpclient);
+                ar = tcpclient.BeginConnect(ip, port, null, tcpclient);
             }
             
 
-            // Blocks up to timeoutMSec; a signal means the callback finished, either successfully
-            // or with a captured exception.
-            if (m_sTimeEvent.WaitOne(timeoutMSec, false))
+            // Blocks up to timeoutMSec on this connect's own handle, and EndConnect throws its own
+            // error (the shared static event and result let another thread's connect wake this one
+            // with that one's result).
+            if (ar.AsyncWaitHandle.WaitOne(timeoutMSec, false))
             {
-                if (m_bConnectOk== true)
-                    return tcpclient;
-                else
-                    throw m_sExceptCatched;
+                tcpclient.EndConnect(ar);
+                return tcpclient;
             }
             else
             {

@@ -43,8 +43,8 @@ namespace NetComm {
 		static bool m_bConnectOk = false;
 		static ManualResetEvent m_sTimeEvent = new ManualResetEvent(false);
 		/// <summary>
-		/// All calls share one static event, flag and exception, so overlapping calls from
-		/// different threads can overwrite each other's result.
+		/// Each call waits on its own connect; the static event, flag and exception and
+		/// ConnectCallback are no longer used by it.
 		/// </summary>
 		public static TcpClient Connect(string ip, int port, int timeoutMSec){
 			m_sTimeEvent.Reset();
@@ -53,16 +53,18 @@ namespace NetComm {
 			Debug.Log("connect: " + ip + ":" + port + "  " + System.DateTime.Now.Second);
 
             TcpClient m_sTcpClient = new TcpClient();
-            m_sTcpClient.BeginConnect(getHostIp(ip), port, new AsyncCallback (ConnectCallback),m_sTcpClient);
-            // A signal means the callback finished, not that it succeeded; the flag tells which.
-            // On timeout the socket is closed and TimeoutException is thrown.
-            if(m_sTimeEvent.WaitOne(timeoutMSec,false)){
-                if (m_bConnectOk){
+            IAsyncResult ar = m_sTcpClient.BeginConnect(getHostIp(ip), port, null, m_sTcpClient);
+            // Waits on this connect's own handle and EndConnect throws its own error (the shared
+            // static event, flag and exception let another thread's connect end this wait with
+            // that one's result). On timeout the socket is closed and TimeoutException is thrown.
+            if(ar.AsyncWaitHandle.WaitOne(timeoutMSec,false)){
+                try{
+					m_sTcpClient.EndConnect(ar);
 					return m_sTcpClient;
-				}else{
+				}catch(Exception){
 					Debug.Log("connect: end " + ip + ":" + port + "  " + System.DateTime.Now.Second);
 					m_sTcpClient.Close();
-					throw m_sExceptCatched;
+					throw;
 				}				
             }else{
             	m_sTcpClient.Close();

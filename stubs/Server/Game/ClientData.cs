@@ -25,6 +25,8 @@ namespace Server.Game
         public static Dictionary<int, int> m_dicBigTrackLen = new Dictionary<int, int>();
         public static List<int> m_lisBigTrackIDs = new List<int>();
         public static Dictionary<int, TollGateInfoDef> m_dicTollGate = new Dictionary<int, TollGateInfoDef>();
+        // props a dead fish may drop (GameConfig's props that go into the bag, picked up by a click)
+        public static List<int> m_lisDropProps = new List<int>();
 
         public static void Load()
         {
@@ -44,6 +46,13 @@ namespace Server.Game
                     BY_RoomProfiles.ParseConfig(m_conf);
                     BY_GameLevelProfiles.ParseConfig(m_conf);
                     BY_PropManage.ParseConfig(m_conf);
+                    foreach (PropDescription prop in m_conf.m_lisPropConfData)
+                    {
+                        if (prop.iInPack == 1 && !BY_PropManage.NoNeedPickProp(prop.iPropID) && !BY_PropManage.ServerAutoPickProp(prop.iPropID))
+                        {
+                            m_lisDropProps.Add(prop.iPropID);
+                        }
+                    }
                     Console.WriteLine("game: " + m_conf.m_lisFishConfData.Count + " fish types, " + m_conf.m_lisRoomConfData.Count + " rooms");
                 }
                 else

@@ -39,6 +39,8 @@ namespace Server.Game
         public const int SUPER_GUN_LEVEL = 99;
         public const int PROP_FIRST_AID = 300;
         public const int PROP_NEEDLE = 301;
+        // throw points of a released guard (99), BY_BuYuMediator's five positions
+        public const int RELEASE_THROW_POINTS = 5;
         // gold a unit of poker money buys (113)
         public const int POKER_MONEY_RATE = 1;
         // blood a fish's shot takes from a gun (32)
@@ -138,7 +140,18 @@ namespace Server.Game
                     }
                 case 32:
                     {
-                        // a fish's shot hit this gun
+                        // a fish's shot (31) hit this gun: once a shot and gun
+                        FishShotHitGunDef hit = XConvert.ToObject<FishShotHitGunDef>(pMsg);
+                        List<int> lisGuns;
+                        if (!table.m_dicFishShots.TryGetValue(hit.cShotID, out lisGuns) || !lisGuns.Remove(player.m_iDisplayPos))
+                        {
+                            Console.WriteLine("game: user " + player.m_iUserID + " hit by fish shot " + hit.cShotID + ", not aimed at it");
+                            break;
+                        }
+                        if (lisGuns.Count == 0)
+                        {
+                            table.m_dicFishShots.Remove(hit.cShotID);
+                        }
                         player.m_iBlood = Math.Max(0, player.m_iBlood - FISH_SHOT_DAMAGE);
                         SendBlood(table, player);
                         break;
@@ -195,12 +208,8 @@ namespace Server.Game
                     break;
                 case 117:
                     {
-                        // the room sends no lottery (BetValueInfoNotice lists no lottery room), so
-                        // nothing is won: cRes below 10
-                        LeijiLotteryMsg res = XConvert.ToObject<LeijiLotteryMsg>(pMsg);
-                        res.cRes = 0;
-                        res.iLeijiMoney = 0;
-                        player.m_fishSession.Send(117, res);
+                        // a lottery draw (LotteryRule)
+                        player.m_fishSession.Send(117, LotteryRule.Draw(host, player, XConvert.ToObject<LeijiLotteryMsg>(pMsg)));
                         break;
                     }
                 case 118:
@@ -236,18 +245,25 @@ namespace Server.Game
                     }
                 case 127:
                     {
-                        // no activity runs in the room (no ActivityConfigMsg), so no box opens
-                        ActivityOpenBoxMsg res = XConvert.ToObject<ActivityOpenBoxMsg>(pMsg);
-                        res.cRes = 1;
-                        res.cPos = (byte)player.m_iSeat;
-                        player.m_fishSession.Send(127, res);
+                        ActivityRule.OpenBoxes(host, player, XConvert.ToObject<ActivityOpenBoxMsg>(pMsg));
                         break;
                     }
                 case (int)PropMsgType.PICK_PROP_REQ:
                     {
-                        // dead fish drop nothing here (cExtraInfo 0), so there is nothing to pick
+                        // a prop a dead fish dropped for this seat goes into the user's bag
                         PickPropReq req = XConvert.ToObject<PickPropReq>(pMsg);
-                        Console.WriteLine("game: user " + player.m_iUserID + " picks prop " + req.iClickId + ", none dropped");
+                        KeyValuePair<int, int> drop;
+                        if (!player.m_dicDrops.TryGetValue(req.iClickId, out drop))
+                        {
+                            Console.WriteLine("game: user " + player.m_iUserID + " picks prop " + req.iClickId + ", none dropped");
+                            break;
+                        }
+                        player.m_dicDrops.Remove(req.iClickId);
+                        lock (host.m_state.m_objSync)
+                        {
+                            player.m_user.AddProp(drop.Key, drop.Value);
+                        }
+                        Console.WriteLine("game: user " + player.m_iUserID + " picks prop " + drop.Key + " x" + drop.Value);
                         break;
                     }
                 default:
@@ -323,8 +339,11 @@ namespace Server.Game
             res.iTGNowFrameIndex = (uint)table.m_iFrame;
             res.cFishNumDataLen = (ushort)((iFishNum & 0x3F) | ((iHeadSize + iFishNum * iRecordSize) << 6));
             res.cDupLeftTime = 0;
-            res.iLotteryLeijiMoney = 0;
-            res.cTodayLotteryLeftCnt = 0;
+            lock (host.m_state.m_objSync)
+            {
+                res.iLotteryLeijiMoney = (uint)player.m_user.m_iLotteryMoney;
+                res.cTodayLotteryLeftCnt = (byte)LotteryRule.DrawsLeft(player.m_user);
+            }
             res.usFreeEquipID = 0;
             res.usFreeEquipLeftTime = 0;
             res.usFreeEquipTotalTime = 0;
@@ -343,6 +362,7 @@ namespace Server.Game
                 }
             }
             table.SendToFishExcept(player, 19, GameMsgUtil.BuildPlayerExtraInfo(player));
+            ActivityRule.SendConfig(host, player);
         }
 
         private static BetValueInfoNotice BuildBetValueInfo(GameHost host)
@@ -351,8 +371,6 @@ namespace Server.Game
             notice.cBetValue = (byte)host.m_iBet;
             notice.cMinGunLev = (byte)host.m_iMinGunLevel;
             notice.cMaxGunLev = (byte)host.m_iMaxGunLevel;
-            notice.cLotteryLev = 0;
-            notice.cShowLottery = 0;
             notice.iServerTime = (uint)GameMsgUtil.UnixTime();
             notice.cShendengPrice = (byte)PRICE_SHENDENG;
             notice.c99GunPrice = (byte)PRICE_99_GUN;
@@ -363,13 +381,8 @@ namespace Server.Game
             notice.cLockSkillStone = (byte)s_dicSkillStones[107];
             notice.cIceSkillStone = (byte)s_dicSkillStones[103];
             notice.cMiniHPValue = (byte)ClientData.GetLittleBloodTip();
-            // no lottery room: every entry 0
-            notice.iLotteryRoomMoney = new uint[5];
-            notice.iLotteryPropIDNum1 = new uint[6];
-            notice.iLotteryPropIDNum2 = new uint[6];
-            notice.iLotteryPropIDNum3 = new uint[6];
-            notice.iLotteryPropIDNum4 = new uint[6];
-            notice.iLotteryPropIDNum5 = new uint[6];
+            // the lottery rooms, their need and prizes, the level it opens at
+            LotteryRule.Fill(ref notice);
             return notice;
         }
 
@@ -410,7 +423,8 @@ namespace Server.Game
         /// A net (6, 84, 85) or bomb (39) of the seat touched these fish: each one alive in the
         /// table with the same type dies by KillRule; the shooter gets their gold times the bet
         /// (as the client adds it from BY_FishProfiles) and every seat gets the answer (type 6 or
-        /// 39), which carries that gold in its low 29 bits.
+        /// 39), which carries that gold in its low 29 bits; a dead fish may drop a prop for the
+        /// shooter (KillRule.Drops), kept until the shooter picks it (PICK_PROP_REQ).
         /// </summary>
         private static void ResolveNet(GameHost host, GamePlayer player, int iAnswerType, byte cShotID, List<UdpShotDeadFishInfoDef> lisFish, int iLevel)
         {
@@ -418,6 +432,7 @@ namespace Server.Game
             List<object> lisParts = new List<object>();
             lisParts.Add(null);
             int iGoldBase = 0;
+            List<object> lisExtra = new List<object>();
             for (int i = 0; i < lisFish.Count; i++)
             {
                 LiveFish fish = table.FindFish(lisFish[i].iFishMainID);
@@ -436,10 +451,27 @@ namespace Server.Game
                 dead.cFishSubID = lisFish[i].cFishSubID;
                 dead.sFishType = (ushort)fish.m_iFishType;
                 dead.cExtraInfo = 0;
+                if (ClientData.m_lisDropProps.Count > 0 && KillRule.Drops(ref player.m_iDropGold, iFishGold))
+                {
+                    // the prop waits for the shooter's click (PICK_PROP_REQ) under a click id
+                    dead.cExtraInfo = 1;
+                    int iClickID = player.m_iNextClickID;
+                    player.m_iNextClickID = (player.m_iNextClickID + 1) & 0xFF;
+                    int iPropID = ClientData.m_lisDropProps[table.m_random.Next(ClientData.m_lisDropProps.Count)];
+                    player.m_dicDrops[iClickID] = new KeyValuePair<int, int>(iPropID, 1);
+                    UdpDeadFishExtraInfoDef extra = new UdpDeadFishExtraInfoDef();
+                    extra.iDropPropInfo = new uint[5];
+                    extra.iDropPropInfo[0] = ((uint)iPropID << 16) | (1u << 8) | (uint)iClickID;
+                    extra.iRewardGoldNum = 0;
+                    lisExtra.Add(extra);
+                }
                 lisParts.Add(dead);
-                iGoldBase += iFishGold;
+                // a big catch puts a part of its gold aside for the lottery (LotteryRule)
+                iGoldBase += iFishGold - LotteryRule.Share(host, player, iFishGold);
             }
             int iDead = lisParts.Count - 1;
+            // the drops follow all the dead fish records
+            lisParts.AddRange(lisExtra);
             int iGold = iGoldBase * host.m_iBet;
             player.m_iGold += iGold;
 
@@ -711,7 +743,8 @@ namespace Server.Game
         }
 
         /// <summary>
-        /// 99: releasing a fish uses one of the prop (cUseType 0); cErrorType 1 when not held.
+        /// 99: releasing a fish uses one of the prop (cUseType 0); cErrorType 1 when not held; the
+        /// server picks where it lands (cThrowPoint).
         /// </summary>
         private static void HandleReleaseFish(GameHost host, GamePlayer player, RealseFishReq req)
         {
@@ -729,6 +762,8 @@ namespace Server.Game
                 player.m_fishSession.Send(99, res);
                 return;
             }
+            // the server throws it: one of the client's five throw points (1-based)
+            res.cThrowPoint = (byte)(player.m_table.m_random.Next(RELEASE_THROW_POINTS) + 1);
             player.m_table.SendToFish(99, res);
         }
 
@@ -797,7 +832,11 @@ namespace Server.Game
                     }
                     if (res.cErrorType == BUY_OK)
                     {
-                        user.AddProp(req.usBuyPropID, req.usBuyPropNum);
+                        if (req.usBuyPropID == ActivityRule.PROP_SNOWBALL && req.cCostType == 3)
+                        {
+                            res.usBuyPropNum = (ushort)ActivityRule.SnowballsFor(iCost);
+                        }
+                        user.AddProp(req.usBuyPropID, res.usBuyPropNum);
                     }
                 }
                 res.uiCostMoney = (uint)iCost;

@@ -131,6 +131,11 @@ namespace Server.Game
             {
                 foreach (ServerProp prop in player.m_user.m_dicProps.Values)
                 {
+                    // an activity room sends its activity props with the activity configuration (126)
+                    if (ActivityRule.IsActivityRoom(host) && ActivityRule.IsActivityProp(prop.m_iPropID))
+                    {
+                        continue;
+                    }
                     PropInfoDef info = new PropInfoDef();
                     info.iPropID = prop.m_iPropID;
                     info.iPropNum = prop.m_iNum;

@@ -44,6 +44,11 @@ namespace Server.Game
         // money of the user when the seat last looked (a rise is a top-up made on the web)
         public int m_iKnownMoney;
 
+        // props dropped for this seat by dead fish and not picked yet: click id -> prop id, number
+        public Dictionary<int, KeyValuePair<int, int>> m_dicDrops = new Dictionary<int, KeyValuePair<int, int>>();
+        public int m_iNextClickID;
+        // multiples of the fish caught since the last drop (KillRule.Drops)
+        public int m_iDropGold;
         // when each prop was last used (ms ticks), for its cooling time
         public Dictionary<int, long> m_dicPropUseTime = new Dictionary<int, long>();
         // support props used in this seat (their bombs are judged at KillRule.BOMB_LEVEL)

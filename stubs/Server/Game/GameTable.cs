@@ -1,7 +1,8 @@
 // Stand-in for the game server (not a rebuild of it): one table of a room: four seats, the toll
 // gate and its frame clock (50 ms a frame, as the client counts), and the fish alive in it. The
 // room sends by itself: fish created along the client's big-fish tracks (21), a boss half way
-// through each toll gate (41), toll gate changes (8) and a heartbeat every second (3).
+// through each toll gate (41) that shoots at the seats (31), toll gate changes (8) and a heartbeat
+// every second (3).
 using System;
 using System.Collections.Generic;
 using Happy_BuYu.Game;
@@ -23,6 +24,10 @@ namespace Server.Game
         public const uint FIRST_MAIN_ID = BY_FishTollGate.g_iMaxSwatchFishID + 1;
         // main ids travel in 20 bits (UdpFishInTollGateDef)
         public const uint LAST_MAIN_ID = (1u << 20) - 1;
+        // a boss shoots at a seat that has chosen its place this often (31)
+        public const int BOSS_ATTACK_FRAMES = 60;
+        // the octopus (kFishType.BOSS_FISH) aims at its 15 attack points, four a gun (BY_OctIceShot)
+        public const int OCTOPUS_POINTS_PER_GUN = 4;
 
         public GameHost m_host;
         public int m_iTableNum;
@@ -34,6 +39,9 @@ namespace Server.Game
         public bool m_bBossAppeared;
         public Dictionary<uint, LiveFish> m_dicFish = new Dictionary<uint, LiveFish>();
         private uint m_iNextMainID = FIRST_MAIN_ID;
+        // fish shots in flight (31): shot id -> display positions of the guns it may hit (32)
+        public Dictionary<int, List<int>> m_dicFishShots = new Dictionary<int, List<int>>();
+        private int m_iNextFishShotID;
         public Random m_random;
 
         public GameTable(GameHost host, int iTableNum)
@@ -125,6 +133,11 @@ namespace Server.Game
                 BossAppear();
             }
 
+            if (m_iFrame % BOSS_ATTACK_FRAMES == 0)
+            {
+                BossAttack();
+            }
+
             if (m_iFrame % HEARTBEAT_FRAMES == 0)
             {
                 UdpHeartBeatNoticeDef beat = new UdpHeartBeatNoticeDef();
@@ -179,12 +192,21 @@ namespace Server.Game
             {
                 return;
             }
+            SpawnFish(lisTypes[m_random.Next(lisTypes.Count)], iTrack, m_iFrame);
+        }
+
+        /// <summary>
+        /// A fish of the type on a big-fish track, created at the toll gate frame (an earlier
+        /// frame puts it further along its track), told to the table (21).
+        /// </summary>
+        public LiveFish SpawnFish(int iFishType, int iTrack, int iCreateFrame)
+        {
             LiveFish fish = new LiveFish();
             fish.m_iMainID = NextMainID();
-            fish.m_iFishType = lisTypes[m_random.Next(lisTypes.Count)];
+            fish.m_iFishType = iFishType;
             fish.m_iTrackID = iTrack;
-            fish.m_iCreateFrame = m_iFrame;
-            fish.m_iEndFrame = m_iFrame + ClientData.m_dicBigTrackLen[iTrack] + TRACK_END_MARGIN;
+            fish.m_iCreateFrame = iCreateFrame;
+            fish.m_iEndFrame = iCreateFrame + ClientData.m_dicBigTrackLen[iTrack] + TRACK_END_MARGIN;
             m_dicFish[fish.m_iMainID] = fish;
 
             SpeFishCreateNoticeDef notice = new SpeFishCreateNoticeDef();
@@ -196,13 +218,14 @@ namespace Server.Game
             notice.cFishLifeTime = 0;
             notice.cCycle = 0;
             SendToFish(21, notice);
+            return fish;
         }
 
         /// <summary>
         /// The room's boss (its fish type of the highest gold) swims a big track, cycling, until it
         /// dies or the toll gate ends.
         /// </summary>
-        private void BossAppear()
+        public void BossAppear()
         {
             int iTrack = RandomTrack();
             if (m_host.m_iBossFishType <= 0 || iTrack == 0)
@@ -227,6 +250,49 @@ namespace Server.Game
             detail.iFishType = (uint)fish.m_iFishType;
             detail.iTrackID = (uint)fish.m_iTrackID;
             SendToFish(41, notice, detail);
+        }
+
+        /// <summary>
+        /// Each boss alive shoots at one of the seats that have chosen their place (31): the
+        /// octopus at one of the attack points in front of that gun, other bosses at the seat.
+        /// </summary>
+        public void BossAttack()
+        {
+            List<GamePlayer> lisTargets = new List<GamePlayer>();
+            for (int i = 0; i < MAX_SEAT; i++)
+            {
+                if (m_arrSeats[i] != null && m_arrSeats[i].m_bSeatChosen && m_arrSeats[i].m_iDisplayPos < MAX_SEAT)
+                {
+                    lisTargets.Add(m_arrSeats[i]);
+                }
+            }
+            if (lisTargets.Count == 0)
+            {
+                return;
+            }
+            foreach (LiveFish fish in m_dicFish.Values)
+            {
+                if (!fish.m_bBoss)
+                {
+                    continue;
+                }
+                GamePlayer target = lisTargets[m_random.Next(lisTargets.Count)];
+                int iAttackPos = target.m_iSeat;
+                if (fish.m_iFishType == (int)BY_GameGlobalParam.kFishType.BOSS_FISH)
+                {
+                    iAttackPos = target.m_iDisplayPos * OCTOPUS_POINTS_PER_GUN + m_random.Next(OCTOPUS_POINTS_PER_GUN - 1);
+                }
+                int iShotID = m_iNextFishShotID;
+                m_iNextFishShotID = (m_iNextFishShotID + 1) & 0xFF;
+                m_dicFishShots[iShotID] = new List<int> { target.m_iDisplayPos };
+
+                FishAttackNoticeDef notice = new FishAttackNoticeDef();
+                notice.cAttackPos = (byte)(iAttackPos & 0x0F);
+                notice.cShotID = (byte)iShotID;
+                notice.cShotType = 0;
+                notice.iFishInfo = (fish.m_iMainID << 13) | (((uint)fish.m_iFishType & 0x7F) << 6);
+                SendToFish(31, notice);
+            }
         }
 
         private void ChangeTollGate()

@@ -58,6 +58,11 @@ namespace Server
         public int m_iPropAwardDay;
         public int m_iZanZhiDay;
         public int m_iLoginLogCount;
+        // the game's lottery (game server stand-in, LotteryRule): money put aside from big catches,
+        // and the day (yyyyMMdd) and number of today's draws
+        public int m_iLotteryMoney;
+        public int m_iLotteryDay;
+        public int m_iLotteryDraws;
 
         public int GetPropNum(int iPropID)
         {

@@ -18,14 +18,43 @@ namespace Game.Tests
         public void ClickingAnIslandTwiceEntersItsRoomsGameServer()
         {
             int iBasePort = LobbySession.FreePort();
-            using (LobbySession session = LobbySession.OpenLobby(LobbySession.DEFAULT_USER_NAME, state => NumberServers(state, iBasePort)))
+            using (LobbySession session = LobbySession.Open(LobbySession.DEFAULT_USER_NAME, state => NumberServers(state, iBasePort)))
             {
+                // The first seagull flies over the islands (along its 2 s track) 3 s after the
+                // lobby's assets are in: watched for from the login on.
+                session.Execute("type JalberoSimpleLogin/user_name " + session.m_User.m_strName);
+                session.Execute("type JalberoSimpleLogin/password " + session.m_User.m_strPassword);
+                session.Execute("click JalberoSimpleLogin/confirm_btn");
+                Assert.True(LobbySession.RunRealtime(() => GameObject.Find("seamew(Clone)") != null, 60f), "a seagull" + session.Tail());
+                Vector3 vecGull = GameObject.Find("seamew(Clone)").transform.position;
+                LobbySession.Settle(0.2f);
+                Assert.NotEqual(vecGull, GameObject.Find("seamew(Clone)").transform.position);
+                Assert.True(LobbySession.RunRealtime(() => GameObject.Find("/UILoadRoot") == null, 30f), "loading screen gone" + session.Tail());
+                LobbySession.Settle(2f);
                 ClosePopups(session);
+
                 // island_2 is room type 8 ("wwzw"), entered as type 2, served by game server 2.
                 GameObject goIsland = GameObject.Find("island_2");
                 Assert.NotNull(goIsland);
                 Camera camera = GameObject.Find("MainCamera").GetComponent<Camera>();
                 Vector3 vecScreen = camera.WorldToScreenPoint(goIsland.GetComponent<BoxCollider>().bounds.center);
+
+                // The pointer over an island shows its room's info (hover is followed on Windows
+                // only, so the platform is Windows for that moment).
+                RuntimePlatform oldPlatform = Application.platform;
+                Input.SetMousePosition(vecScreen.x, vecScreen.y);
+                try
+                {
+                    Application.platform = RuntimePlatform.WindowsPlayer;
+                    Assert.True(LobbySession.RunRealtime(() => LobbySession.IsShown("BY_LbRoomInfoPanel/IslandRelic_Info"), 3f), "room info" + session.Tail());
+                }
+                finally
+                {
+                    Application.platform = oldPlatform;
+                }
+                Assert.Equal("房间限制 [f9ff00]0[-]", LobbySession.LabelText("BY_LbRoomInfoPanel/IslandRelic_Info/infoA_lab"));
+                Assert.Equal("炮台等级 [1cffff]1-50[-]", LobbySession.LabelText("BY_LbRoomInfoPanel/IslandRelic_Info/infoB_lab"));
+                Assert.Equal("2分", LobbySession.LabelText("BY_LbRoomInfoPanel/IslandRelic_Info/mark_lab"));
 
                 ClickScreen(vecScreen);
                 LobbySession.Settle(0.6f);
@@ -41,19 +70,63 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StartButtonEntersTheBestRoomTheUserCanAfford()
+        public void StartButtonRefillsLowBloodAndEntersTheBestRoomTheUserCanAfford()
+        {
+            int iBasePort = LobbySession.FreePort();
+            // Blood below 60% of the maximum: the start button first offers a refill for points.
+            using (LobbySession session = LobbySession.OpenLobby(LobbySession.DEFAULT_USER_NAME, state =>
+            {
+                NumberServers(state, iBasePort);
+                state.FindUserByName(LobbySession.DEFAULT_USER_NAME).m_iBlood = 30;
+            }))
+            {
+                ClosePopups(session);
+                int iMoney = session.m_User.m_iMoney;
+                session.Click("BY_LbEnterGamePanel/sartgame_btn");
+                Assert.True(LobbySession.RunRealtime(() => LobbySession.IsShown("BY_MessageBoxPanel_S/confirm_btn"), 5f), "refill asked" + session.Tail());
+                Assert.Contains("恢复满血量", LobbySession.LabelText("BY_MessageBoxPanel_S/main_lab"));
+                LobbySession.Settle();
+                session.Click("BY_MessageBoxPanel_S/confirm_btn");
+
+                // Refilled by the web stand-in for recover_cost points, then room 9 (entered as
+                // type 1, server 1): the highest island room open to a level 10 gun and the
+                // user's points.
+                Assert.True(LobbySession.RunRealtime(() => Application.loadedLevelName == "Game", 10f), "game loaded" + session.Tail());
+                lock (session.m_State.m_objSync)
+                {
+                    Assert.Equal(iMoney - 1000, session.m_User.m_iMoney);
+                    Assert.Equal(session.m_User.m_iMaxHP, session.m_User.m_iBlood);
+                }
+                Assert.Equal(session.m_User.m_iMaxHP, BY_LbData.m_pLbPlayerNode.m_iBlood);
+                Assert.Equal((BY_GlobalData.SERVER_ROOM_TYPE)9, BY_GlobalData.m_serverRoomType);
+                Assert.Equal("127.0.0.1", BY_GlobalData.m_szIp);
+                Assert.Equal((uint)(iBasePort + 1), BY_GlobalData.m_iPort);
+            }
+        }
+
+        [Fact]
+        public void ActivityRoomPanelEntersItsOpenRainbowIsland()
         {
             int iBasePort = LobbySession.FreePort();
             using (LobbySession session = LobbySession.OpenLobby(LobbySession.DEFAULT_USER_NAME, state => NumberServers(state, iBasePort)))
             {
                 ClosePopups(session);
-                // Room 9 (entered as type 1, server 1): the highest island room open to a level 10
-                // gun and the user's points.
-                session.Click("BY_LbEnterGamePanel/sartgame_btn");
+                session.Click("BY_LbExtraMenuPanel/activity_btn");
+                Assert.True(LobbySession.RunRealtime(() => LobbySession.IsShown("BY_LbActivityRoomPanel/match_btn"), 5f), "activity shown" + session.Tail());
+                LobbySession.Settle();
+                session.Click("BY_LbActivityRoomPanel/match_btn");
+                Assert.True(LobbySession.IsShown("BY_LbActivityRoomPanel/SelectRoomView/room_b_btn"), "rooms offered" + session.Tail());
+
+                // Room A (type 3) has no server in the room list: not open.
+                session.Click("BY_LbActivityRoomPanel/SelectRoomView/room_a_btn");
+                Assert.True(LobbySession.RunRealtime(() => LobbySession.LabelText("BY_MessageBoxPanel_S/main_lab") == "房间未开放，稍后再来吧", 5f), "room a closed" + session.Tail());
+                Assert.Equal(PlayerScenes.LOBBY_SCENE, Application.loadedLevelName);
+
+                // Room B (type 4, entered as type 6, server 6) is open to this user.
+                session.Click("BY_LbActivityRoomPanel/SelectRoomView/room_b_btn");
                 Assert.True(LobbySession.RunRealtime(() => Application.loadedLevelName == "Game", 10f), "game loaded" + session.Tail());
-                Assert.Equal((BY_GlobalData.SERVER_ROOM_TYPE)9, BY_GlobalData.m_serverRoomType);
-                Assert.Equal("127.0.0.1", BY_GlobalData.m_szIp);
-                Assert.Equal((uint)(iBasePort + 1), BY_GlobalData.m_iPort);
+                Assert.Equal(BY_GlobalData.SERVER_ROOM_TYPE.ROOM_RAINBOW_ISLAND1, BY_GlobalData.m_serverRoomType);
+                Assert.Equal((uint)(iBasePort + 6), BY_GlobalData.m_iPort);
             }
         }
 

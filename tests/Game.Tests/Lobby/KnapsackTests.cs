@@ -29,7 +29,7 @@ namespace Game.Tests
                 UICamera.Click(PropCell("prop_600"));
                 Assert.Equal("打开", Label("BY_LbKnapsackPanel/confirm_btn/Label"));
                 session.Execute("click BY_LbKnapsackPanel/confirm_btn");
-                Assert.True(LobbySession.RunRealtime(() => node.GetPropNum(600) == iBoxes - 1, 20f), "box used" + Dump(session));
+                Assert.True(LobbySession.RunRealtime(() => node.GetPropNum(600) == iBoxes - 1, 20f), "box used" + session.Tail());
                 Assert.Equal(iMoney + 8000, node.Money);
                 Assert.Equal(iBoxes - 1, node.GetPropNum(601));
                 lock (session.m_State.m_objSync)
@@ -77,7 +77,6 @@ namespace Game.Tests
             return null;
         }
 
-        private static string Dump(LobbySession s) { System.IO.File.WriteAllText("/tmp/L2/testlog.txt", s.m_Log.ToString() + PlayerConsole.Show()); return ""; }
         private static string Label(string strPath)
         {
             GameObject go = PlayerConsole.FindObject(strPath);

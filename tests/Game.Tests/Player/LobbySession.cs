@@ -129,9 +129,9 @@ namespace Game.Tests
 
         /// <summary>
         /// Logs in with the user's password and waits until the lobby shows the user's nickname,
-        /// the loading screen has gone, and a few more seconds of the lobby have run.
+        /// the loading screen has gone, and fStaySeconds more of the lobby have run.
         /// </summary>
-        public void EnterLobby()
+        public void EnterLobby(float fStaySeconds = 3f)
         {
             Execute("type JalberoSimpleLogin/user_name " + m_User.m_strName);
             Execute("type JalberoSimpleLogin/password " + m_User.m_strPassword);
@@ -139,7 +139,7 @@ namespace Game.Tests
             Assert.True(RunRealtime(() => NameShown() == m_User.m_strNickName, 60f), "nickname shown: " + NameShown() + Tail());
             // The loading screen goes once the lobby's data is in; the lobby then stays.
             Assert.True(RunRealtime(() => GameObject.Find("/UILoadRoot") == null, 30f), "loading screen gone" + Tail());
-            RunRealtime(() => false, 3f);
+            RunRealtime(() => false, fStaySeconds);
             Assert.Equal(PlayerScenes.LOBBY_SCENE, Application.loadedLevelName);
         }
 

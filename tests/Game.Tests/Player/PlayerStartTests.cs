@@ -25,7 +25,8 @@ namespace Game.Tests
                 Assert.True(LobbySession.RunRealtime(() => errorInfo.text == "密码错误", 15f), "login error shown: " + errorInfo.text + session.Tail());
                 Assert.Equal(PlayerScenes.LOGIN_SCENE, Application.loadedLevelName);
 
-                // The right one: into the lobby, which authenticates and fills the user info panel.
+                // The right one: into the lobby, which authenticates and fills the user info panel; the
+                // loading screen goes once the lobby's data is in, and the lobby then stays.
                 session.EnterLobby();
 
                 Assert.Equal(PlayerScenes.LOBBY_SCENE, Application.loadedLevelName);

@@ -253,6 +253,7 @@ namespace Happy_BuYu.Game
             FishScriptUtil.LoadAllScriptData();
             FishRandSwatchUtil.LoadAllRandSwatchData();
             FishTollGateUtil.LoadAllTollGateData();
+            FishLineupUtil.LoadAllFishLieupData((int)BY_GlobalData.m_serverRoomType);
             BY_BossAppearTrackUtil.LoadAllTrackData();
         }
 

@@ -1325,6 +1325,8 @@ namespace Happy_BuYu.Lobby
                     _pos += _propSize;
                 }
 
+                // The points among the goods (added by BY_LbMainNetCmd) show on the user info panel.
+                m_LbPanelManager.m_lbUserInfoPanel.Init();
                 // A success reply with zero goods plays no effect and shows no message.
                 if (_lisPropInfo.Count > 0)
                 {

@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using Happy_BuYu.Game;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Fish life in the game scene: the server creates a fish on one of the client's tracks late in
+    // its life (21 with an earlier create frame); the client puts it on the board where its track
+    // has got to, it swims on along the track's points and leaves the board at the track's end.
+    [Collection("UnityEngine statics")]
+    public class FishLifeTests
+    {
+        // frames of track the fish has left when the server creates it
+        private const int LEFT_FRAMES = 50;
+
+        [Fact]
+        public void ServerFishSwimsItsTrackAndLeavesTheBoard()
+        {
+            using (GameSession session = GameSession.Open())
+            {
+                Server.Game.GameHost host = session.Host;
+                Server.Game.GamePlayer player = session.ServerPlayer;
+                Assert.True(GameSession.RunRealtime(() => BY_GameContain.Instance().GetFishs().Count > 0, 20f), "fish from the notices" + session.Tail());
+
+                Server.Game.LiveFish fish;
+                int iTrack = Server.Game.ClientData.m_lisBigTrackIDs[0];
+                int iTrackLen = Server.Game.ClientData.m_dicBigTrackLen[iTrack];
+                lock (host.m_objLock)
+                {
+                    fish = player.m_table.SpawnFish(host.m_lisRegularFish[0], iTrack, player.m_table.m_iFrame - (iTrackLen - LEFT_FRAMES));
+                }
+
+                BY_FishBase body = null;
+                Assert.True(GameSession.RunRealtime(() => (body = Find(fish.m_iMainID)) != null, 5f), "fish " + fish.m_iMainID + " on the board" + session.Tail());
+                Assert.Equal(fish.m_iFishType, body.m_iFishType);
+                Assert.False(body.m_bCycle);
+                // It starts where its track has got to, not at the track's start.
+                Assert.True(body.m_iUpdateCountNum >= iTrackLen - LEFT_FRAMES - 5, "track frame " + body.m_iUpdateCountNum);
+                Assert.True(body.m_pFishBodyInfo.activeInHierarchy);
+                Vector3 vec3Start = body.m_pFishBodyInfo.transform.position;
+                GameSession.RunRealtime(() => false, 0.5f);
+                Assert.NotEqual(vec3Start, body.m_pFishBodyInfo.transform.position);
+
+                // At the end of its track it leaves the board: out of the fish list, its body put away.
+                GameObject goBody = body.m_pFishBodyInfo;
+                Assert.True(GameSession.RunRealtime(() => Find(fish.m_iMainID) == null, LEFT_FRAMES / 20f + 5f), "fish left the board" + session.Tail());
+                Assert.False(goBody != null && goBody.activeInHierarchy, "the fish's body put away");
+                Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
+            }
+        }
+
+        private static BY_FishBase Find(uint iMainID)
+        {
+            List<BY_FishBase> lisFish = BY_GameContain.Instance().GetFishs();
+            for (int i = 0; i < lisFish.Count; i++)
+            {
+                if (lisFish[i].m_iMainID == iMainID && lisFish[i].m_fishStatus != BY_FishBase.FishStatus.FISH_DESTROY_STATUS)
+                {
+                    return lisFish[i];
+                }
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using Happy_BuYu.Game;
+using PokerCommon.Util;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Job 29, toll gates: when the room's toll gate runs out the server moves the table to the
+    // next one (8) and the client follows it (BY_GameUdpTollGateCommand, BY_TollGateMediator):
+    // the new toll gate, its clock restarted. The room's clock is moved on to a second before the
+    // end of the first toll gate (120 s long) rather than waited for.
+    [Collection("UnityEngine statics")]
+    public class TollGateTests
+    {
+        [Fact]
+        public void TheTableMovesToTheNextTollGate()
+        {
+            using (GameSession session = GameSession.Open())
+            {
+                session.TakeSeat();
+                BY_GameTableItem tableItem = GDUtil.tableItem as BY_GameTableItem;
+                Assert.Equal(1, tableItem.m_iTollGateId);
+                Server.Game.GameTable table = session.ServerPlayer.m_table;
+                lock (session.Host.m_objLock)
+                {
+                    Assert.Equal(1, table.m_iTollGateID);
+                    // one second (20 frames of 50 ms) before the end; the boss stays away
+                    table.m_bBossAppeared = true;
+                    table.m_iFrame = table.m_iMaxFrame - 20;
+                }
+                Assert.True(GameSession.RunRealtime(() => tableItem.m_iTollGateId == 2, 5f), "next toll gate" + session.Tail());
+                Assert.Equal(2, table.m_iTollGateID);
+                Assert.Equal(0, tableItem.m_screenStatus);
+                Assert.Equal(2, BY_FishTollGate.m_instance.GetNowTollGateID());
+                Assert.True(BY_FishTollGate.m_instance.GetNowTollGateFrameIndex() < 40);
+                Assert.Contains("[Log] UDP_TOLL_GATE_NOTICE_MSG cEffect:1  TollGateID:2", session.m_Log.ToString());
+                Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
+            }
+        }
+    }
+}
