@@ -1,8 +1,9 @@
 // Stand-in for the game server (not a rebuild of it): the client's own data that the server's
 // rules read, loaded through the engine stand-in's Resources from UnityEngine.Application.dataPath
 // (the Player's data folder) and parsed with the client's own classes: fish gold and rooms from
-// GameConfig (BY_FishProfiles, BY_RoomProfiles), the fish tracks (FishTrackData) and the toll
-// gates (FishTollGateData, or the client's fixed stages of FishTollGateUtil when there is no file).
+// GameConfig (BY_FishProfiles, BY_RoomProfiles), the fish tracks (FishTrackData), the fish scripts
+// (FishScriptData) and the toll gates (FishTollGateData, or the client's fixed stages of
+// FishTollGateUtil when there is no file).
 using System;
 using System.Collections.Generic;
 using Happy_BuYu.Game;
@@ -16,6 +17,7 @@ namespace Server.Game
         public const string GAME_CONFIG_PATH = "HappyBY/Common/Profiles/GameConfig";
         public const string TRACK_DATA_PATH = "HappyBY/" + FishTrackUtil.TRACK_DATA_PATH;
         public const string TOLL_GATE_DATA_PATH = "HappyBY/" + FishTollGateUtil.TOLL_GATE_DATA_PATH;
+        public const string SCRIPT_DATA_PATH = "HappyBY/Game/speUse/script";
 
         private static readonly object s_objLock = new object();
         private static bool s_bLoaded = false;
@@ -25,6 +27,9 @@ namespace Server.Game
         public static Dictionary<int, int> m_dicBigTrackLen = new Dictionary<int, int>();
         public static List<int> m_lisBigTrackIDs = new List<int>();
         public static Dictionary<int, TollGateInfoDef> m_dicTollGate = new Dictionary<int, TollGateInfoDef>();
+        // the client's fish scripts (groups released by the script's frames): id -> frames
+        public static Dictionary<int, List<ScriptFrameDef>> m_dicScripts = new Dictionary<int, List<ScriptFrameDef>>();
+        public static List<int> m_lisScriptIDs = new List<int>();
         // props a dead fish may drop (GameConfig's props that go into the bag, picked up by a click)
         public static List<int> m_lisDropProps = new List<int>();
 
@@ -78,6 +83,23 @@ namespace Server.Game
                 else
                 {
                     Console.WriteLine("game: no " + TRACK_DATA_PATH + ": no fish are created");
+                }
+
+                FishScriptData scriptData = Resources.Load(SCRIPT_DATA_PATH) as FishScriptData;
+                if (scriptData != null)
+                {
+                    scriptData.Decompression(ref m_dicScripts);
+                    foreach (KeyValuePair<int, List<ScriptFrameDef>> pair in m_dicScripts)
+                    {
+                        // a group has up to BY_FishGroup.MAX_SUB_NUM fish, all on big-fish tracks of the data
+                        if (pair.Value.Count > 0 && pair.Value.Count <= BY_FishGroup.MAX_SUB_NUM
+                            && pair.Value.TrueForAll(f => f.bBigFish && m_dicBigTrackLen.ContainsKey(f.iTrackID)))
+                        {
+                            m_lisScriptIDs.Add(pair.Key);
+                        }
+                    }
+                    m_lisScriptIDs.Sort();
+                    Console.WriteLine("game: " + m_lisScriptIDs.Count + " fish scripts for groups");
                 }
 
                 FishTollGateData tollGateData = Resources.Load(TOLL_GATE_DATA_PATH) as FishTollGateData;

@@ -329,6 +329,13 @@ namespace Server.Game
                 record.iMultiFishFlag = 0;
                 record.iTrackAndExtra = (fish.m_bCycle ? 1u << 31 : 0u) | (((uint)fish.m_iTrackID & 0xFFFF) << 15) | ((uint)fish.m_iCreateFrame & 0x7FFF);
                 record.iScriptAndExtra = 0;
+                if (fish.IsGroup())
+                {
+                    // a group: flag bit 11, its script, and the fish of it still alive
+                    record.iMainIDAndFishType = (fish.m_iMainID << 12) | (1u << 11) | ((uint)fish.m_iFishType & 0x7FF);
+                    record.iMultiFishFlag = fish.m_iSubLiveFlag;
+                    record.iScriptAndExtra = (uint)fish.m_iScriptID << 16;
+                }
                 record.cCarrySkill = 0;
                 lisParts.Add(record);
             }
@@ -417,6 +424,7 @@ namespace Server.Game
             player.m_iGold -= iCost;
             player.m_dicShotLevel[req.cShotID] = iLevel;
             player.m_table.SendToFish(5, req);
+            LittleGameRule.CountShot(host, player);
         }
 
         /// <summary>
@@ -436,20 +444,29 @@ namespace Server.Game
             for (int i = 0; i < lisFish.Count; i++)
             {
                 LiveFish fish = table.FindFish(lisFish[i].iFishMainID);
-                if (fish == null || fish.m_iFishType != lisFish[i].sFishType)
+                int iFishType = (fish == null) ? -1 : fish.GetFishType(lisFish[i].cFishSubID);
+                if (iFishType < 0 || iFishType != lisFish[i].sFishType)
                 {
                     continue;
                 }
-                int iFishGold = ClientData.GetFishGold(fish.m_iFishType);
+                int iFishGold = ClientData.GetFishGold(iFishType);
                 if (!KillRule.Dies(table.m_random, iFishGold, iLevel, lisFish.Count))
                 {
                     continue;
                 }
-                table.m_dicFish.Remove(fish.m_iMainID);
+                // a group goes when the last of its fish dies
+                if (fish.IsGroup())
+                {
+                    fish.m_iSubLiveFlag &= ~(1u << (lisFish[i].cFishSubID - 1));
+                }
+                if (!fish.IsGroup() || fish.m_iSubLiveFlag == 0)
+                {
+                    table.m_dicFish.Remove(fish.m_iMainID);
+                }
                 UdpShotDeadFishInfoDef dead = new UdpShotDeadFishInfoDef();
                 dead.iFishMainID = fish.m_iMainID;
                 dead.cFishSubID = lisFish[i].cFishSubID;
-                dead.sFishType = (ushort)fish.m_iFishType;
+                dead.sFishType = (ushort)iFishType;
                 dead.cExtraInfo = 0;
                 if (ClientData.m_lisDropProps.Count > 0 && KillRule.Drops(ref player.m_iDropGold, iFishGold))
                 {

@@ -62,5 +62,7 @@ namespace Server.Game
         public int m_iLittleGameScore;
         public int m_iLittleGameCombo;
         public bool m_bInLittleGame = false;
+        // shots fired since the little game was last offered (LittleGameRule)
+        public int m_iLittleGameShots;
     }
 }

@@ -19,6 +19,10 @@ namespace Server.Game
         public const int SPAWN_FRAMES = 15;
         public const int BASE_FISH_TARGET = 10;
         public const int FISH_PER_PLAYER = 3;
+        // every this many fish created, a group of one of the client's scripts comes instead (21, type 100)
+        public const int GROUP_EVERY = 4;
+        // the fish type of a group (FishTollGateUtil creates type 100 from its script)
+        public const int GROUP_FISH_TYPE = 100;
         // a fish is forgotten this many frames after the end of its track
         public const int TRACK_END_MARGIN = 40;
         public const uint FIRST_MAIN_ID = BY_FishTollGate.g_iMaxSwatchFishID + 1;
@@ -28,6 +32,10 @@ namespace Server.Game
         public const int BOSS_ATTACK_FRAMES = 60;
         // the octopus (kFishType.BOSS_FISH) aims at its 15 attack points, four a gun (BY_OctIceShot)
         public const int OCTOPUS_POINTS_PER_GUN = 4;
+        // a toll gate change: the closed-season sweep (8, effect 0: the fish leave, the next
+        // background comes in, BY_BackGroundContain's 110 updates of 50 ms), then the new toll gate
+        // starts (8, effect 1: its clock at frame 0)
+        public const int SWEEP_FRAMES = 120;
 
         public GameHost m_host;
         public int m_iTableNum;
@@ -37,8 +45,11 @@ namespace Server.Game
         public int m_iFrame;
         public int m_iMaxFrame;
         public bool m_bBossAppeared;
+        // frames left of a toll gate change's sweep (0: none)
+        public int m_iSweepLeft;
         public Dictionary<uint, LiveFish> m_dicFish = new Dictionary<uint, LiveFish>();
         private uint m_iNextMainID = FIRST_MAIN_ID;
+        private int m_iCreated;
         // fish shots in flight (31): shot id -> display positions of the guns it may hit (32)
         public Dictionary<int, List<int>> m_dicFishShots = new Dictionary<int, List<int>>();
         private int m_iNextFishShotID;
@@ -81,6 +92,7 @@ namespace Server.Game
         {
             m_iTollGateID = iTollGateID;
             m_iFrame = 0;
+            m_iSweepLeft = 0;
             m_bBossAppeared = false;
             m_dicFish.Clear();
             TollGateInfoDef info = ClientData.GetTollGate(iTollGateID);
@@ -98,6 +110,16 @@ namespace Server.Game
                 if (m_iFrame != 0 || m_dicFish.Count > 0)
                 {
                     ResetTollGate(ClientData.GetFirstTollGateID());
+                }
+                return;
+            }
+            if (m_iSweepLeft > 0)
+            {
+                // no fish and the clock stands still until the sweep is over
+                m_iSweepLeft--;
+                if (m_iSweepLeft == 0)
+                {
+                    SendTollGateNotice(1);
                 }
                 return;
             }
@@ -186,6 +208,12 @@ namespace Server.Game
         /// </summary>
         private void CreateFish()
         {
+            m_iCreated++;
+            if (m_iCreated % GROUP_EVERY == 0 && ClientData.m_lisScriptIDs.Count > 0)
+            {
+                SpawnGroup(ClientData.m_lisScriptIDs[m_random.Next(ClientData.m_lisScriptIDs.Count)], m_iFrame);
+                return;
+            }
             List<int> lisTypes = m_host.m_lisRegularFish;
             int iTrack = RandomTrack();
             if (lisTypes.Count == 0 || iTrack == 0)
@@ -219,6 +247,43 @@ namespace Server.Game
             notice.cCycle = 0;
             SendToFish(21, notice);
             return fish;
+        }
+
+        /// <summary>
+        /// A group of the client's script, created at the toll gate frame, told to the table (21,
+        /// group flag, script in the high half): its fish come out one by one along their tracks
+        /// (BY_FishGroup), all of them alive.
+        /// </summary>
+        public LiveFish SpawnGroup(int iScriptID, int iCreateFrame)
+        {
+            List<ScriptFrameDef> lisFrames = ClientData.m_dicScripts[iScriptID];
+            LiveFish group = new LiveFish();
+            group.m_iMainID = NextMainID();
+            group.m_iFishType = GROUP_FISH_TYPE;
+            group.m_iScriptID = iScriptID;
+            group.m_lisSubTypes = new List<int>();
+            int iLastFrame = 0;
+            for (int i = 0; i < lisFrames.Count; i++)
+            {
+                group.m_lisSubTypes.Add(lisFrames[i].iFishType);
+                group.m_iSubLiveFlag |= 1u << i;
+                iLastFrame = Math.Max(iLastFrame, lisFrames[i].iActFrameIndex + ClientData.m_dicBigTrackLen[lisFrames[i].iTrackID]);
+            }
+            group.m_iCreateFrame = iCreateFrame;
+            group.m_iEndFrame = iCreateFrame + iLastFrame + TRACK_END_MARGIN;
+            m_dicFish[group.m_iMainID] = group;
+
+            SpeFishCreateNoticeDef notice = new SpeFishCreateNoticeDef();
+            notice.iCreateFrame = iCreateFrame;
+            notice.iTrackOrScript = (uint)iScriptID << 16;
+            notice.sFishType = (short)GROUP_FISH_TYPE;
+            notice.iMainID = group.m_iMainID;
+            notice.iMultiFishFlag = 0;
+            notice.cIfGroupFish = 1;
+            notice.cFishLifeTime = 0;
+            notice.cCycle = 0;
+            SendToFish(21, notice);
+            return group;
         }
 
         /// <summary>
@@ -300,10 +365,18 @@ namespace Server.Game
             TollGateInfoDef info = ClientData.GetTollGate(m_iTollGateID);
             int iNext = (info != null && ClientData.GetTollGate(info.iNextTollGateID) != null) ? info.iNextTollGateID : ClientData.GetFirstTollGateID();
             ResetTollGate(iNext);
+            m_iSweepLeft = SWEEP_FRAMES;
+            SendTollGateNotice(0);
+        }
 
+        /// <summary>
+        /// 8: effect 0 plays the change (sweep) to this toll gate, effect 1 starts it (the client
+        /// restarts its clock at frame 0).
+        /// </summary>
+        private void SendTollGateNotice(int iEffect)
+        {
             UdpTollGateNoticeDef notice = new UdpTollGateNoticeDef();
-            // effect 1: the client plays the change and restarts its clock at frame 0
-            notice.cShowEffect = (byte)(((m_iTollGateID & 0x3F) << 2) | 1);
+            notice.cShowEffect = (byte)(((m_iTollGateID & 0x3F) << 2) | (iEffect & 3));
             notice.cTGSwatchAndLineup = 0;
             SendToFish(8, notice);
         }

@@ -1,7 +1,8 @@
 // Stand-in for the lobby web server (not a rebuild): gift bags (month cards) — their list with the
 // user's rights (36), buying one for poker money (37), the daily claim of its rights (38), and the
 // two awards paid from gift bag contents: the military rank award (57) and the comment award (64).
-// The client keeps each bag by its id (1 noble, 2 month card, 3 double package, 4 first charge).
+// The client keeps each bag by its id (1 noble, 2 month card, 3 double package, 4 first charge,
+// 7 the rank award's items, 8 the comment award's items).
 using System;
 using System.Collections.Generic;
 using PokerUtil;
@@ -16,6 +17,9 @@ namespace Server.Web
         public const int MSG_RECEIVE_GIFT_BAG = 38;
         public const int MSG_RECEIVE_MR_AWARD = 57;
         public const int MSG_RECEIVE_COMMENT_AWARD = 64;
+        // the bags whose contents the two awards pay, as the client reads them
+        public const int GIFT_RANK_AWARD = 7;
+        public const int GIFT_COMMENT_AWARD = 8;
 
         // ServerReward.m_iType of a gift bag item (the client's eGiftBag_Content_Type)
         private const int ITEM_MONTH_RIGHTS = 0;
@@ -190,8 +194,8 @@ namespace Server.Web
         }
 
         /// <summary>
-        /// Once per user: the rights items of the gift bags (the client pays the same, the rights
-        /// list of its last gift bag answer). Result 1 when already taken.
+        /// Once per user: the rights items of gift bag 7 (the client pays the same, the rights list
+        /// it keeps for gift 7). Result 1 when already taken.
         /// </summary>
         private static byte[] ReceiveMRAward(ServerState pState, ServerUser pUser, byte[] arrMsg)
         {
@@ -203,14 +207,14 @@ namespace Server.Web
                 return XConvert.ToByte(res);
             }
             pUser.m_iReceiveMRAward = 1;
-            GiveItems(pState, pUser, true);
+            GiveItems(pState, pUser, GIFT_RANK_AWARD, true);
             res.iResult = 0;
             return XConvert.ToByte(res);
         }
 
         /// <summary>
-        /// Once per comment version: the other items of the gift bags (the client pays the same,
-        /// the content list of its last gift bag answer). Result 1 for a version already rewarded.
+        /// Once per comment version: the other items of gift bag 8 (the client pays the same, the
+        /// content list it keeps for gift 8). Result 1 for a version already rewarded.
         /// </summary>
         private static byte[] ReceiveCommentAward(ServerState pState, ServerUser pUser, byte[] arrMsg)
         {
@@ -222,14 +226,14 @@ namespace Server.Web
                 return XConvert.ToByte(res);
             }
             pUser.m_iLastCommentVersion = req.iCommentVersion;
-            GiveItems(pState, pUser, false);
+            GiveItems(pState, pUser, GIFT_COMMENT_AWARD, false);
             res.iResult = 0;
             return XConvert.ToByte(res);
         }
 
-        private static void GiveItems(ServerState pState, ServerUser pUser, bool bRights)
+        private static void GiveItems(ServerState pState, ServerUser pUser, int iGiftID, bool bRights)
         {
-            foreach (ServerGiftBag pBag in pState.m_lisGiftBags)
+            foreach (ServerGiftBag pBag in pState.m_lisGiftBags.FindAll(b => b.m_iGiftID == iGiftID))
             {
                 foreach (ServerReward pItem in pBag.m_lisItems)
                 {

@@ -60,7 +60,6 @@ namespace Game.Tests
                 Assert.True(GameSession.RunRealtime(() => !BY_UIMediator.Instance.m_activityRewardPanel.gameObject.activeSelf, 10f), "reward panel closed" + session.Tail());
                 session.Click("BY_ActivityPanel/socks_btn");
                 GameSession.Settle(0.2f);
-                System.IO.File.WriteAllText("/tmp/G4-testlog.txt", session.m_Log.ToString() + Player.PlayerConsole.Show());
                 Assert.True(BY_UIMediator.Instance.m_activityExchangePanel.gameObject.activeSelf);
                 GameSession.Settle(1f);
                 session.Click("BY_ActivityExchangePanel/confirm1_btn");

@@ -8,6 +8,7 @@ namespace Game.Tests
     // Fish life in the game scene: the server creates a fish on one of the client's tracks late in
     // its life (21 with an earlier create frame); the client puts it on the board where its track
     // has got to, it swims on along the track's points and leaves the board at the track's end.
+    // Then the server sends a group of one of the client's scripts, whose fish come out one by one.
     [Collection("UnityEngine statics")]
     public class FishLifeTests
     {
@@ -15,7 +16,7 @@ namespace Game.Tests
         private const int LEFT_FRAMES = 50;
 
         [Fact]
-        public void ServerFishSwimsItsTrackAndLeavesTheBoard()
+        public void ServerFishSwimItsTrackLeaveTheBoardAndComeInScriptedGroups()
         {
             using (GameSession session = GameSession.Open())
             {
@@ -46,8 +47,29 @@ namespace Game.Tests
                 GameObject goBody = body.m_pFishBodyInfo;
                 Assert.True(GameSession.RunRealtime(() => Find(fish.m_iMainID) == null, LEFT_FRAMES / 20f + 5f), "fish left the board" + session.Tail());
                 Assert.False(goBody != null && goBody.activeInHierarchy, "the fish's body put away");
+
+                // A group (21, type 100) of one of the client's scripts: its fish come out one by one
+                // (BY_FishGroup), each of the script's type with its own sub id, and swim its track.
+                Server.Game.LiveFish group;
+                lock (host.m_objLock)
+                {
+                    group = player.m_table.SpawnGroup(Server.Game.ClientData.m_lisScriptIDs[0], player.m_table.m_iFrame);
+                }
+                List<BY_FishBase> lisShoal = null;
+                Assert.True(GameSession.RunRealtime(() => (lisShoal = FindAll(group.m_iMainID)).Count == group.m_lisSubTypes.Count, 5f),
+                    "the group's fish out" + session.Tail());
+                for (int i = 0; i < lisShoal.Count; i++)
+                {
+                    Assert.Equal(group.m_lisSubTypes[lisShoal[i].m_iSubID - 1], lisShoal[i].m_iFishType);
+                }
+                Assert.Equal(group.m_lisSubTypes.Count, new HashSet<int>(lisShoal.ConvertAll(f => f.m_iSubID)).Count);
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }
+        }
+
+        private static List<BY_FishBase> FindAll(uint iMainID)
+        {
+            return BY_GameContain.Instance().GetFishs().FindAll(f => f.m_iMainID == iMainID && f.m_fishStatus != BY_FishBase.FishStatus.FISH_DESTROY_STATUS);
         }
 
         private static BY_FishBase Find(uint iMainID)

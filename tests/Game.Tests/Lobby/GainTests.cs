@@ -8,7 +8,7 @@ namespace Game.Tests
 {
     // Job 12: rewards and mail. The presents mailed to the user arrive at login (the props and
     // a message naming the senders); the gain panel offers the military rank award of a rank 7
-    // user, whose confirm button takes it (the rights items of the gift bag: 3000 points and a
+    // user, whose confirm button takes it (the rights items of gift bag 7: 3000 points and a
     // first-aid kit in the seed).
     [Collection("UnityEngine statics")]
     public class GainTests
@@ -16,6 +16,15 @@ namespace Game.Tests
         [Fact]
         public void MailArrivesAndTheGainPanelTakesTheRankAward()
         {
+            // The gift bags the client keeps by id live in statics that an earlier session in this
+            // process filled (a Player process logs in once): this session starts without them.
+            BY_LbData.m_iMapGiftBagPrice.Clear();
+            BY_LbData.m_iMapGiftBagStartTime.Clear();
+            BY_LbData.m_iMapGiftBagEndTime.Clear();
+            BY_LbData.m_bMapTodayGetBagProp.Clear();
+            BY_LbData.m_lMapGiftBagProp.Clear();
+            BY_LbData.m_lMapGiftBagReProp.Clear();
+            BY_LbData.m_bMapSuccessBuyGiftBag.Clear();
             using (LobbySession session = LobbySession.OpenLobby(LobbySession.DEFAULT_USER_NAME,
                 state => state.FindUserByName(LobbySession.DEFAULT_USER_NAME).m_iMilitaryRankVal = 20000))
             {
@@ -32,10 +41,15 @@ namespace Game.Tests
                 Assert.Equal(2, node.GetPropNum(301));
 
                 Assert.True(LobbySession.RunRealtime(() => Label("BY_LbGainPanel/day_lab") == "中将军衔奖励", 10f), "rank award offered" + session.Tail());
-                Assert.True("3000" == Label("BY_LbGainPanel/tool1/gain_num_1_lab"), "rights " + BY_LbData.m_lisGiftBagReProp.Count + " gift " + BY_LbData.m_iGiftID);
+                Assert.Equal("3000", Label("BY_LbGainPanel/tool1/gain_num_1_lab"));
                 LobbySession.RunRealtime(() => false, 1f);
                 int iMoney = node.Money;
                 int iKits = node.GetPropNum(300);
+                int iServerKits;
+                lock (session.m_State.m_objSync)
+                {
+                    iServerKits = session.m_User.GetPropNum(300);
+                }
                 session.Execute("click BY_LbGainPanel/confirm2_btn");
                 Assert.True(LobbySession.RunRealtime(() => node.m_iReceiveMRAward == 1, 15f), "rank award taken" + session.Tail());
                 Assert.Equal(iMoney + 3000, node.Money);
@@ -44,7 +58,7 @@ namespace Game.Tests
                 {
                     Assert.Equal(1, session.m_User.m_iReceiveMRAward);
                     Assert.Equal(iMoney + 3000, session.m_User.m_iMoney);
-                    Assert.Equal(iKits + 1, session.m_User.GetPropNum(300));
+                    Assert.Equal(iServerKits + 1, session.m_User.GetPropNum(300));
                 }
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }

@@ -7,15 +7,23 @@ using Xunit;
 namespace Game.Tests
 {
     // Job 21: the waiting screen turns its spinner and locks the lobby while a web request is
-    // unanswered, and the effect panel plays the opened box with its reward, which is counted when
-    // the effect ends.
+    // unanswered, the effect panel plays the opened box with its reward, which is counted when
+    // the effect ends, and the leaving animation closes over the lobby before the game loads.
     [Collection("UnityEngine statics")]
     public class LobbyEffectTests
     {
         [Fact]
         public void WaitScreenLocksWhileWaitingAndTheBoxEffectShowsItsReward()
         {
-            using (LobbySession session = LobbySession.OpenLobby())
+            int iBasePort = LobbySession.FreePort();
+            // the rooms' game servers on free ports where nothing listens: the game scene only loads
+            using (LobbySession session = LobbySession.OpenLobby(LobbySession.DEFAULT_USER_NAME, state =>
+            {
+                foreach (var server in state.m_lisServers)
+                {
+                    server.m_iTcpPort = iBasePort + server.m_iServerID;
+                }
+            }))
             {
                 BY_LbPlayerNode node = BY_LbData.m_pLbPlayerNode;
                 session.Execute("click BY_MessageBoxPanel/confirm_btn");
@@ -52,6 +60,16 @@ namespace Game.Tests
                 Assert.Equal(iMoney, node.Money);
                 Assert.True(LobbySession.RunRealtime(() => !LobbySession.IsShown("BY_LbPlayEffectPanel/BY_baoxiang_eff"), 8f), "box effect over" + session.Tail());
                 Assert.True(LobbySession.RunRealtime(() => node.Money == iMoney + 8000, 3f), "reward counted" + session.Tail());
+
+                // The start button: the black circle shrinks over the lobby, then the game loads.
+                session.Click("BY_LbKnapsackPanel/close_btn");
+                LobbySession.Settle();
+                session.Click("BY_LbEnterGamePanel/sartgame_btn");
+                Assert.True(LobbySession.RunRealtime(() => LobbySession.IsShown("BY_LbLeaveAniPanel/loading_heiquan"), 5f), "leaving animation shown" + session.Tail());
+                Transform circle = PlayerConsole.FindObject("BY_LbLeaveAniPanel/loading_heiquan").transform;
+                Assert.True(LobbySession.RunRealtime(() => Application.loadedLevelName != PlayerScenes.LOBBY_SCENE || circle.localScale.x < 150f, 3f), "circle shrinking" + session.Tail());
+                Assert.Equal(PlayerScenes.LOBBY_SCENE, Application.loadedLevelName);
+                Assert.True(LobbySession.RunRealtime(() => Application.loadedLevelName == "Game", 10f), "game loaded" + session.Tail());
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }
         }

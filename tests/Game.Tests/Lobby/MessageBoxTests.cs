@@ -1,4 +1,5 @@
 using Happy_BuYu.GlobalVO;
+using Happy_BuYu.Lobby;
 using UnityEngine;
 using Xunit;
 
@@ -6,7 +7,7 @@ namespace Game.Tests
 {
     // Job 20: the message boxes: the long box listing the presents received at login, closed by
     // its confirm button; and the short exit box of a client older than the server's minimum
-    // version, counting down its ten seconds and then quitting (after the lobby's own question).
+    // version, counting down its ten seconds and then quitting.
     [Collection("UnityEngine statics")]
     public class MessageBoxTests
     {
@@ -22,6 +23,9 @@ namespace Game.Tests
                 Assert.True(LobbySession.RunRealtime(() => !LobbySession.IsShown("BY_MessageBoxPanel/confirm_btn"), 5f), "presents box closed" + session.Tail());
             }
 
+            // As in a new process, no day's first login is remembered (the lobby would ask before
+            // quitting); the refused authentication doesn't set one.
+            BY_LbData.m_pLbPlayerNode.m_bTodayFirstLogin = false;
             using (LobbySession session = LobbySession.Open(LobbySession.DEFAULT_USER_NAME, state => state.m_dicSettings["min_version"] = "9.0"))
             {
                 session.Execute("type JalberoSimpleLogin/user_name " + session.m_User.m_strName);
@@ -34,15 +38,9 @@ namespace Game.Tests
                 Assert.Equal("(10秒后自动关闭)", LobbySession.LabelText("BY_MessageBoxPanel_S/time_lab"));
                 Assert.True(LobbySession.RunRealtime(() => LobbySession.LabelText("BY_MessageBoxPanel_S/time_lab") == "(8秒后自动关闭)", 4f), "counting down" + session.Tail());
                 Assert.False(EngineLoop.HasQuit);
-                // At the end the box closes and exits; on the day's first login the lobby asks
-                // first whether to play (a long box with two buttons), and "no" quits.
-                Assert.True(LobbySession.RunRealtime(() => LobbySession.IsShown("BY_MessageBoxPanel/close_btn"), 10f), "asked before quitting" + session.Tail());
-                Assert.False(LobbySession.IsShown("BY_MessageBoxPanel_S/confirm_btn"));
-                Assert.Equal("您还没有玩过游戏，\n是否进入房间进行游戏？", LobbySession.LabelText("BY_MessageBoxPanel/main_lab"));
-                Assert.False(EngineLoop.HasQuit);
-                LobbySession.Settle();
-                session.Click("BY_MessageBoxPanel/close_btn");
-                Assert.True(LobbySession.RunRealtime(() => EngineLoop.HasQuit, 5f), "quit" + session.Tail());
+                // At the end the box closes and the game quits.
+                Assert.True(LobbySession.RunRealtime(() => EngineLoop.HasQuit, 10f), "quit after the countdown" + session.Tail());
+                Assert.Contains("[Warning] ExitGame -> Application.Quit", session.m_Log.ToString());
             }
         }
     }

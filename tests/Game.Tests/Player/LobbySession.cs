@@ -269,9 +269,12 @@ namespace Game.Tests
         }
 
         // The game's statics that outlive a scene: the configuration read once per process, the
-        // lobby's mediators and the login state.
+        // lobby's mediators, the login state and the lobby's player data (props, equipment, money:
+        // the boot-to-lobby path never clears them, since a process logs in once).
         public static void ForgetGameState()
         {
+            BY_LbData.InitLobbyData();
+            BY_LbData.ClearLobbyData();
             SetStatic(typeof(BY_CenterServerManage), "m_bReadManConfFile", false);
             SetStatic(typeof(BY_CenterServerManage), "m_bLoadAllConf", false);
             BY_CenterServerManage.m_ConfigData = null;
@@ -283,6 +286,8 @@ namespace Game.Tests
             BY_GlobalData.g_szUserToken = string.Empty;
             BY_GlobalData.g_bLobbyAuthenSuccess = false;
             AssetUtil.m_dicAssets.Clear();
+            // a request left unanswered by an earlier session would block its type in the next
+            BY_LbHttpMsgReq.ClearReqMsg();
         }
 
         private static void SetStatic(Type type, string strField, object value)

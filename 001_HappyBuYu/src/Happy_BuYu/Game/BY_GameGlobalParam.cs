@@ -55,10 +55,11 @@ namespace Happy_BuYu.Game
             MAX_CREATE_COUNT = 1,
         };
 
-        // content of the "LittleGameStart" inside message
+        // content of the "LittleGameStart" inside message once the little game's toll gate (100)
+        // has started: non-zero, since 0 is the server's start that first changes the toll gate
         public enum kLittleGameStatusConst
         {
-            Start = 0,
+            Start = 1,
         };
 
         public enum GunClassType

@@ -248,6 +248,9 @@ namespace Happy_BuYu.Game
 
             BY_GlobalData.g_bPlayerDead = false;
 
+            // The game's own cursor: its textures are among the assets just loaded.
+            gameObject.AddComponent<BY_MouseCursor>();
+
             m_bQuitAllGame = false;
             FishTrackUtil.LoadAllTrackData();
             FishScriptUtil.LoadAllScriptData();

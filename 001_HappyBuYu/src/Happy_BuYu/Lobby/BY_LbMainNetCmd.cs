@@ -1103,6 +1103,9 @@ namespace Happy_BuYu.Lobby
             Debug.Log("GetGiftBagInfo res:" + pInfo.iRes + " giftBagNum" + pInfo.iGiftBagNum + " len:" + pMsg.Length);
             if (pInfo.iRes == 0 && pInfo.iGiftBagNum > 0)
             {
+                // A reply replaces the contents an earlier one listed (the lobby asks at each start).
+                BY_LbData.m_lMapGiftBagProp.Clear();
+                BY_LbData.m_lMapGiftBagReProp.Clear();
                 for (int i = 0; i < pInfo.iGiftBagNum; i++)
                 {
                     GiftBagDef pGiftBagDef = XConvert.ToObject<GiftBagDef>(pMsg, ref iOffset);
@@ -1140,8 +1143,6 @@ namespace Happy_BuYu.Lobby
                             for (int k = 0; k < pRight.RightsQty; k++)
                             {
                                 GiftBagNormalGood pBagProp = XConvert.ToObject<GiftBagNormalGood>(pMsg, ref iOffset);
-                                // Appended without clearing, so a repeated info reply adds
-                                // duplicate entries.
                                 BY_LbData.m_lisGiftBagReProp.Add(pBagProp);
                             }
                         }
