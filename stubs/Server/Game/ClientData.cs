@@ -30,8 +30,11 @@ namespace Server.Game
         // the client's fish scripts (groups released by the script's frames): id -> frames
         public static Dictionary<int, List<ScriptFrameDef>> m_dicScripts = new Dictionary<int, List<ScriptFrameDef>>();
         public static List<int> m_lisScriptIDs = new List<int>();
-        // props a dead fish may drop (GameConfig's props that go into the bag, picked up by a click)
+        // props a dead fish may drop (GameConfig's props that go into the bag, and the cards, picked up
+        // by a click)
         public static List<int> m_lisDropProps = new List<int>();
+        // the client's cards (BY_PropContain flies them as BY_Card)
+        public static readonly int[] CARD_PROPS = { 305, 306, 307, 308, 365, 368, 369 };
 
         public static void Load()
         {
@@ -53,7 +56,8 @@ namespace Server.Game
                     BY_PropManage.ParseConfig(m_conf);
                     foreach (PropDescription prop in m_conf.m_lisPropConfData)
                     {
-                        if (prop.iInPack == 1 && !BY_PropManage.NoNeedPickProp(prop.iPropID) && !BY_PropManage.ServerAutoPickProp(prop.iPropID))
+                        bool bDrops = prop.iInPack == 1 || Array.IndexOf(CARD_PROPS, prop.iPropID) >= 0;
+                        if (bDrops && !BY_PropManage.NoNeedPickProp(prop.iPropID) && !BY_PropManage.ServerAutoPickProp(prop.iPropID))
                         {
                             m_lisDropProps.Add(prop.iPropID);
                         }

@@ -95,8 +95,8 @@ namespace Game.Tests
                 Assert.True(bNetOpened, "a net opened");
 
                 // Every bullet in flight ends in a net the server answers; the fish is gone from the
-                // server's table and the seat's gold, on both sides, is the shots' cost taken and the
-                // dead fish's gold (BY_FishProfiles, bet 1) given.
+                // server's table and the seat's gold, the same on both sides, is the shots' cost taken
+                // and the dead fish's gold (BY_FishProfiles, bet 1) given.
                 Server.Game.GameHost host = session.Host;
                 Assert.True(GameSession.RunRealtime(() =>
                 {
@@ -118,10 +118,10 @@ namespace Game.Tests
                     }
                 }
                 Assert.True(iCaught > 0);
-                int iExpected = iGoldBefore - setShots.Count * iLevel + iCaught;
-                Assert.True(GameSession.RunRealtime(() => BY_PlayMainPanel.m_iMoneyNum == iExpected, 10f),
-                    "gold " + BY_PlayMainPanel.m_iMoneyNum + " expected " + iExpected + session.Tail());
-                Assert.Equal(iExpected, player.m_iGold);
+                // (fish may die and go between two looks: the gold is at least that of those seen)
+                int iAtLeast = iGoldBefore - setShots.Count * iLevel + iCaught;
+                Assert.True(GameSession.RunRealtime(() => BY_PlayMainPanel.m_iMoneyNum == player.m_iGold && player.m_iGold >= iAtLeast, 10f),
+                    "gold " + BY_PlayMainPanel.m_iMoneyNum + " server " + player.m_iGold + " at least " + iAtLeast + session.Tail());
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }
         }
