@@ -28,13 +28,12 @@ namespace Game.Tests
                 int iLevel = myPlay.m_iCurGunLevel;
                 // A click on one's own seat toggles the gun level controls (the seat taken may have
                 // opened them already).
-                if (PlayerConsole_Find("BY_PlaneInfoPanel/add_gunlevel_btn") == null)
+                if (PlayerConsole_Find("BY_PlaneInfoPanel/changelevel/add_gunlevel_btn") == null)
                 {
                     session.Click("BY_PlaneInfoPanel/weizhi" + (myPlay.m_iDisplayPos + 1) + "_spr");
                     GameSession.Settle(0.2f);
                 }
-                System.IO.File.WriteAllText("/tmp/G4-testlog.txt", session.m_Log.ToString() + Player.PlayerConsole.Show() + " sat " + myPlay.m_bAlreadySitedown + " disp " + myPlay.m_iDisplayPos + " lock " + ui.m_planeInfoPanel.m_bLockOperation);
-                session.Click("BY_PlaneInfoPanel/add_gunlevel_btn");
+                session.Click("BY_PlaneInfoPanel/changelevel/add_gunlevel_btn");
                 Assert.True(GameSession.RunRealtime(() => myPlay.m_iCurGunLevel != iLevel, 5f), "gun level changed" + session.Tail());
                 Assert.Equal(myPlay.m_iCurGunLevel, session.ServerPlayer.m_iCurGunLevel);
 
