@@ -9,7 +9,7 @@ namespace Player
 {
     /// <summary>
     /// The player's input and screen as plain lines:
-    ///   click &lt;path&gt;          NGUI click on the object at that scene path
+    ///   click &lt;path&gt;          NGUI click on the object at that scene path (path#n: the n-th of same-named ones)
     ///   type &lt;path&gt; &lt;text&gt;    the text of the UIInput at that path
     ///   key &lt;KeyCode&gt;          presses a key for one frame
     ///   wait &lt;n&gt;[s|f]         lets n seconds (or n frames with "f") of the game pass
@@ -272,6 +272,13 @@ namespace Player
         public static GameObject FindObject(string strPath)
         {
             strPath = strPath.Trim().Trim('/');
+            // "path#n": the n-th active object at that path, for entries cloned under one name
+            int iHash = strPath.LastIndexOf('#');
+            int iNth;
+            if (iHash > 0 && int.TryParse(strPath.Substring(iHash + 1), out iNth) && iNth > 0)
+            {
+                return FindNth(strPath.Substring(0, iHash), iNth);
+            }
             if (strPath.Length == 0)
             {
                 return null;
@@ -298,6 +305,22 @@ namespace Player
                 }
             }
             return goFound;
+        }
+
+        private static GameObject FindNth(string strPath, int iNth)
+        {
+            string strSuffix = "/" + strPath.Trim('/');
+            foreach (Transform root in UIRoots())
+            {
+                foreach (Transform t in root.GetComponentsInChildren<Transform>())
+                {
+                    if (t.gameObject.activeInHierarchy && ("/" + ObjectPath(t)).EndsWith(strSuffix) && --iNth == 0)
+                    {
+                        return t.gameObject;
+                    }
+                }
+            }
+            return null;
         }
     }
 }

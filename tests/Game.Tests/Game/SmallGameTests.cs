@@ -27,21 +27,33 @@ namespace Game.Tests
 
                 // A user who has read the rules before (the first time they open in a Windows web
                 // view, which this host lacks).
-                PlayerPrefs.SetInt("SmallGameRule" + session.m_User.m_iUserID, 1);
-                session.Click("BY_OperationPanel/small_game_btn");
-                // The toll gate changes to the little game's (100), then its panel opens.
-                Assert.True(GameSession.RunRealtime(() => ui.m_smallGamePanel.gameObject.activeSelf, 10f), "small game panel shown" + session.Tail());
-                Assert.Equal(0, myPlay.m_iLittleGameStatus);
-                Assert.True(session.ServerPlayer.m_bInLittleGame);
-                Assert.Equal(session.ServerPlayer.m_lisLittleGameFish.Count, myPlay.m_littleGameFishs.Count);
-                Assert.False(ui.m_operationPanel.small_game_btn.gameObject.activeSelf);
-
-                // After the countdown the round puts the server's fish on the board, one by one.
-                int iFish = myPlay.m_littleGameFishs.Count;
-                Assert.True(GameSession.RunRealtime(() => myPlay.m_littleGameFishs.Count < iFish, 10f), "little game fish created" + session.Tail());
-                Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
-                PlayerPrefs.DeleteKey("SmallGameRule" + session.m_User.m_iUserID);
+                string strRuleKey = "SmallGameRule" + session.m_User.m_iUserID;
+                PlayerPrefs.SetInt(strRuleKey, 1);
+                try
+                {
+                    StartTheLittleGame(session, myPlay, ui);
+                }
+                finally
+                {
+                    PlayerPrefs.DeleteKey(strRuleKey);
+                }
             }
+        }
+
+        private static void StartTheLittleGame(GameSession session, BY_GamePlayerNode myPlay, BY_UIMediator ui)
+        {
+            session.Click("BY_OperationPanel/small_game_btn");
+            // The toll gate changes to the little game's (100), then its panel opens.
+            Assert.True(GameSession.RunRealtime(() => ui.m_smallGamePanel.gameObject.activeSelf, 10f), "small game panel shown" + session.Tail());
+            Assert.Equal(0, myPlay.m_iLittleGameStatus);
+            Assert.True(session.ServerPlayer.m_bInLittleGame);
+            Assert.Equal(session.ServerPlayer.m_lisLittleGameFish.Count, myPlay.m_littleGameFishs.Count);
+            Assert.False(ui.m_operationPanel.small_game_btn.gameObject.activeSelf);
+
+            // After the countdown the round puts the server's fish on the board, one by one.
+            int iFish = myPlay.m_littleGameFishs.Count;
+            Assert.True(GameSession.RunRealtime(() => myPlay.m_littleGameFishs.Count < iFish, 10f), "little game fish created" + session.Tail());
+            Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
         }
     }
 }
