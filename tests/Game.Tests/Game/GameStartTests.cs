@@ -39,7 +39,8 @@ namespace Game.Tests
                 GameSession.Fire(new Vector3(Screen.width / 2f, Screen.height * 0.7f, 0f));
                 BY_GamePlayerNode myPlay = GDUtil.myPlay as BY_GamePlayerNode;
                 Assert.True(GameSession.RunRealtime(() => myPlay.m_iShotReqConfirCount == 0 && BY_PlayMainPanel.m_iMoneyNum < iGold, 5f), "shot answered" + session.Tail());
-                Assert.Equal(BY_PlayMainPanel.m_iMoneyNum, session.ServerPlayer.m_iGold);
+                // a kill's coins may still be on their way: the two agree once they land
+                Assert.True(GameSession.RunRealtime(() => BY_PlayMainPanel.m_iMoneyNum == session.ServerPlayer.m_iGold, 5f), "client and server gold agree" + session.Tail());
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }
         }
