@@ -34,7 +34,7 @@ namespace Game.Tests
                 Assert.True(iBoxes > 0 && iSocks > 0, "seeded boxes and socks");
 
                 // The activity configuration (126) brought the seat's boxes and socks.
-                Assert.True(GameSession.RunRealtime(() => BY_UIMediator.Instance.m_activityPanel.gameObject.activeSelf, 5f), "activity panel shown" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => BY_UIMediator.Instance.m_activityPanel.gameObject.activeSelf, 5f), "activity panel shown" + session.Tail());
                 Assert.Equal(iBoxes, myPlay.GetPropNum(620));
                 Assert.Equal(iSocks, myPlay.GetPropNum(621));
                 Assert.Equal(iBoxes.ToString(), BY_UIMediator.Instance.m_activityPanel.giftBox_lab.text);
@@ -43,7 +43,7 @@ namespace Game.Tests
                 // Held boxes: the click opens them all; the server takes them and gives their rewards.
                 int iGold = session.ServerPlayer.m_iGold;
                 session.Click("BY_ActivityPanel/giftBox_btn");
-                Assert.True(GameSession.RunRealtime(() => myPlay.GetPropNum(620) == 0 && myPlay.GetPropNum(621) == 0, 5f), "boxes opened" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => myPlay.GetPropNum(620) == 0 && myPlay.GetPropNum(621) == 0, 5f), "boxes opened" + session.Tail());
                 lock (session.m_State.m_objSync)
                 {
                     Assert.Equal(0, user.GetPropNum(620));
@@ -53,17 +53,17 @@ namespace Game.Tests
                     Assert.Equal(iAidBoxes + 1, user.GetPropNum(300));
                 }
                 Assert.Equal(iGold + 500, session.ServerPlayer.m_iGold);
-                Assert.True(GameSession.RunRealtime(() => myPlay.GetPropNum(323) == iStones + 2, 5f), "rewards shown" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => myPlay.GetPropNum(323) == iStones + 2, 5f), "rewards shown" + session.Tail());
                 Assert.Equal("0", BY_UIMediator.Instance.m_activityPanel.giftBox_lab.text);
 
                 // No boxes left: the click opens the exchange; its first offer buys snowballs with coins.
-                Assert.True(GameSession.RunRealtime(() => !BY_UIMediator.Instance.m_activityRewardPanel.gameObject.activeSelf, 10f), "reward panel closed" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => !BY_UIMediator.Instance.m_activityRewardPanel.gameObject.activeSelf, 10f), "reward panel closed" + session.Tail());
                 session.Click("BY_ActivityPanel/socks_btn");
-                GameSession.Settle(0.2f);
+                LobbySession.Settle(0.2f);
                 Assert.True(BY_UIMediator.Instance.m_activityExchangePanel.gameObject.activeSelf);
-                GameSession.Settle(1f);
+                LobbySession.Settle(1f);
                 session.Click("BY_ActivityExchangePanel/confirm1_btn");
-                Assert.True(GameSession.RunRealtime(() => myPlay.GetPropNum(622) == 10, 5f), "snowballs bought" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => myPlay.GetPropNum(622) == 10, 5f), "snowballs bought" + session.Tail());
                 Assert.Equal(iCoins - 1, myPlay.GetPropNum(5));
                 lock (session.m_State.m_objSync)
                 {

@@ -17,7 +17,7 @@ namespace Game.Tests
         {
             using (GameSession session = GameSession.Open())
             {
-                Assert.True(GameSession.RunRealtime(() => Backgrounds().Count == 1, 5f), "one background" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => Backgrounds().Count == 1, 5f), "one background" + session.Tail());
                 // The room's backgrounds are 1 and 2 (GameConfig m_listBGID); toll gate 1 shows the first.
                 Assert.Equal(1, (GDUtil.tableItem as BY_GameTableItem).m_iTollGateId);
                 Assert.StartsWith("bg_1", Backgrounds()[0]);
@@ -29,8 +29,8 @@ namespace Game.Tests
                     Server.Game.GameTable table = host.m_lisTables.Find(t => t.m_iTableNum == GDUtil.myPlay.m_iTableNum);
                     table.m_iMaxFrame = table.m_iFrame + 1;
                 }
-                Assert.True(GameSession.RunRealtime(() => (GDUtil.tableItem as BY_GameTableItem).m_iTollGateId != 1, 5f), "toll gate changed" + session.Tail());
-                Assert.True(GameSession.RunRealtime(() => Backgrounds().Count == 1 && Backgrounds()[0].StartsWith("bg_2"), 15f), "next background" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => (GDUtil.tableItem as BY_GameTableItem).m_iTollGateId != 1, 5f), "toll gate changed" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => Backgrounds().Count == 1 && Backgrounds()[0].StartsWith("bg_2"), 15f), "next background" + session.Tail());
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }
         }

@@ -28,7 +28,7 @@ namespace Game.Tests
                 }
 
                 BY_FishBase boss = null;
-                Assert.True(GameSession.RunRealtime(() => (boss = Boss()) != null, 5f), "the boss on the board" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => (boss = Boss()) != null, 5f), "the boss on the board" + session.Tail());
                 Assert.IsType<BY_Octopus>(boss);
                 Assert.True(boss.m_bCycle);
                 Assert.Contains("[Log] UDP_BOSS_APPEAR_NOTICE", session.m_Log.ToString());
@@ -40,8 +40,8 @@ namespace Game.Tests
                     iBlood = player.m_iBlood;
                     player.m_table.BossAttack();
                 }
-                Assert.True(GameSession.RunRealtime(() => boss.m_fishStatus == BY_FishBase.FishStatus.ATTACK_FISH_STATUS, 3f), "the boss attacks" + session.Tail());
-                Assert.True(GameSession.RunRealtime(() => Blood(host, player) < iBlood && myPlay.m_iBlood == Blood(host, player), 8f),
+                Assert.True(LobbySession.RunRealtime(() => boss.m_fishStatus == BY_FishBase.FishStatus.ATTACK_FISH_STATUS, 3f), "the boss attacks" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => Blood(host, player) < iBlood && myPlay.m_iBlood == Blood(host, player), 8f),
                     "the gun hit: blood " + Blood(host, player) + " client " + myPlay.m_iBlood + " before " + iBlood + session.Tail());
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }

@@ -28,7 +28,7 @@ namespace Game.Tests
                 Assert.Equal(120, FishTollGateUtil.GetTollGate(1).iTollGateConTime);
                 Assert.Equal(2, FishTollGateUtil.GetNextTollGateID(1));
                 Assert.Equal(1, FishTollGateUtil.GetNextTollGateID(2));
-                Assert.True(GameSession.RunRealtime(() => session.m_Log.ToString().Contains("[Log] m_iRandSwatchId:0 m_iLineupId:0 m_iTollGateId:1"), 10f),
+                Assert.True(LobbySession.RunRealtime(() => session.m_Log.ToString().Contains("[Log] m_iRandSwatchId:0 m_iLineupId:0 m_iTollGateId:1"), 10f),
                     "in toll gate 1" + session.Tail());
 
                 // Boss appearance tracks (AppearAni/appearance_track.asset): a position and a rotation a frame.
@@ -45,7 +45,7 @@ namespace Game.Tests
                 Assert.True(BY_FishContain.m_animManage.gameObject.activeInHierarchy);
 
                 // The fish swim the parsed tracks.
-                Assert.True(GameSession.RunRealtime(() => BY_GameContain.Instance().GetFishs().Count > 0, 20f), "fish on the tracks" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => BY_GameContain.Instance().GetFishs().Count > 0, 20f), "fish on the tracks" + session.Tail());
                 string strLog = session.m_Log.ToString();
                 Assert.DoesNotContain("[Error]", strLog);
                 Assert.DoesNotContain("[Exception]", strLog);

@@ -22,7 +22,7 @@ namespace Game.Tests
             {
                 Server.Game.GameHost host = session.Host;
                 Server.Game.GamePlayer player = session.ServerPlayer;
-                Assert.True(GameSession.RunRealtime(() => BY_GameContain.Instance().GetFishs().Count > 0, 20f), "fish from the notices" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => BY_GameContain.Instance().GetFishs().Count > 0, 20f), "fish from the notices" + session.Tail());
 
                 Server.Game.LiveFish fish;
                 int iTrack = Server.Game.ClientData.m_lisBigTrackIDs[0];
@@ -33,19 +33,19 @@ namespace Game.Tests
                 }
 
                 BY_FishBase body = null;
-                Assert.True(GameSession.RunRealtime(() => (body = Find(fish.m_iMainID)) != null, 5f), "fish " + fish.m_iMainID + " on the board" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => (body = Find(fish.m_iMainID)) != null, 5f), "fish " + fish.m_iMainID + " on the board" + session.Tail());
                 Assert.Equal(fish.m_iFishType, body.m_iFishType);
                 Assert.False(body.m_bCycle);
                 // It starts where its track has got to, not at the track's start.
                 Assert.True(body.m_iUpdateCountNum >= iTrackLen - LEFT_FRAMES - 5, "track frame " + body.m_iUpdateCountNum);
                 Assert.True(body.m_pFishBodyInfo.activeInHierarchy);
                 Vector3 vec3Start = body.m_pFishBodyInfo.transform.position;
-                GameSession.RunRealtime(() => false, 0.5f);
+                LobbySession.RunRealtime(() => false, 0.5f);
                 Assert.NotEqual(vec3Start, body.m_pFishBodyInfo.transform.position);
 
                 // At the end of its track it leaves the board: out of the fish list, its body put away.
                 GameObject goBody = body.m_pFishBodyInfo;
-                Assert.True(GameSession.RunRealtime(() => Find(fish.m_iMainID) == null, LEFT_FRAMES / 20f + 5f), "fish left the board" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => Find(fish.m_iMainID) == null, LEFT_FRAMES / 20f + 5f), "fish left the board" + session.Tail());
                 Assert.False(goBody != null && goBody.activeInHierarchy, "the fish's body put away");
 
                 // A group (21, type 100) of one of the client's scripts: its fish come out one by one
@@ -56,7 +56,7 @@ namespace Game.Tests
                     group = player.m_table.SpawnGroup(Server.Game.ClientData.m_lisScriptIDs[0], player.m_table.m_iFrame);
                 }
                 List<BY_FishBase> lisShoal = null;
-                Assert.True(GameSession.RunRealtime(() => (lisShoal = FindAll(group.m_iMainID)).Count == group.m_lisSubTypes.Count, 5f),
+                Assert.True(LobbySession.RunRealtime(() => (lisShoal = FindAll(group.m_iMainID)).Count == group.m_lisSubTypes.Count, 5f),
                     "the group's fish out" + session.Tail());
                 for (int i = 0; i < lisShoal.Count; i++)
                 {

@@ -30,7 +30,7 @@ namespace Game.Tests
                 GameObject goDrop = null;
                 for (int iNet = 0; iNet < 30 && goDrop == null; iNet++)
                 {
-                    Assert.True(GameSession.RunRealtime(() => FirstFish(host, player) != null, 10f), "a fish to catch" + session.Tail());
+                    Assert.True(LobbySession.RunRealtime(() => FirstFish(host, player) != null, 10f), "a fish to catch" + session.Tail());
                     Server.Game.LiveFish fish = FirstFish(host, player);
                     lock (host.m_objLock)
                     {
@@ -38,11 +38,11 @@ namespace Game.Tests
                         player.m_dicShotLevel[NET_SHOT_ID] = GUN_LEVEL;
                     }
                     SendNet(fish);
-                    Assert.True(GameSession.RunRealtime(() => !Alive(host, player, fish), 5f), "fish " + fish.m_iMainID + " caught" + session.Tail());
+                    Assert.True(LobbySession.RunRealtime(() => !Alive(host, player, fish), 5f), "fish " + fish.m_iMainID + " caught" + session.Tail());
                     iCaught += Server.Game.ClientData.GetFishGold(fish.m_iFishType);
                     if (Dropped(host, player))
                     {
-                        GameSession.RunRealtime(() => (goDrop = Drop()) != null, 3f);
+                        LobbySession.RunRealtime(() => (goDrop = Drop()) != null, 3f);
                         Assert.True(goDrop != null, "the dropped prop shown" + session.Tail());
                     }
                 }
@@ -50,12 +50,12 @@ namespace Game.Tests
                 Assert.True(iCaught >= Server.Game.KillRule.DROP_GOLD);
 
                 // The coins fly to the seat: its gold rises by the fish's gold (bet 1), as the server has it.
-                Assert.True(GameSession.RunRealtime(() => BY_PlayMainPanel.m_iMoneyNum == iGoldBefore + iCaught, 10f),
+                Assert.True(LobbySession.RunRealtime(() => BY_PlayMainPanel.m_iMoneyNum == iGoldBefore + iCaught, 10f),
                     "gold " + BY_PlayMainPanel.m_iMoneyNum + " expected " + (iGoldBefore + iCaught) + session.Tail());
                 Assert.Equal(BY_PlayMainPanel.m_iMoneyNum, player.m_iGold);
 
                 // The prop waits for the player's click and goes into the bag on the server.
-                Assert.True(GameSession.RunRealtime(() =>
+                Assert.True(LobbySession.RunRealtime(() =>
                 {
                     UICamera.Click(goDrop);
                     return CountProps(session) > iPropsBefore;

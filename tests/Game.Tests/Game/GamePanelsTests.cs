@@ -31,26 +31,26 @@ namespace Game.Tests
                 if (PlayerConsole_Find("BY_PlaneInfoPanel/changelevel/add_gunlevel_btn") == null)
                 {
                     session.Click("BY_PlaneInfoPanel/weizhi" + (myPlay.m_iDisplayPos + 1) + "_spr");
-                    GameSession.Settle(0.2f);
+                    LobbySession.Settle(0.2f);
                 }
                 session.Click("BY_PlaneInfoPanel/changelevel/add_gunlevel_btn");
-                Assert.True(GameSession.RunRealtime(() => myPlay.m_iCurGunLevel != iLevel, 5f), "gun level changed" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => myPlay.m_iCurGunLevel != iLevel, 5f), "gun level changed" + session.Tail());
                 Assert.Equal(myPlay.m_iCurGunLevel, session.ServerPlayer.m_iCurGunLevel);
 
                 // Express panel: the box of expressions, one sent to the table and shown at the seat.
                 session.Click("BY_ExpressPanel/expression_btn");
-                GameSession.Settle(0.2f);
+                LobbySession.Settle(0.2f);
                 session.Click("BY_ExpressPanel/express_box/expression1_spr");
                 string strShow = "show_expression" + (myPlay.m_iDisplayPos + 1) + "_spr";
-                Assert.True(GameSession.RunRealtime(() => PlayerConsole_Find("BY_PlaneInfoPanel/" + strShow) != null, 5f), "expression shown" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => PlayerConsole_Find("BY_PlaneInfoPanel/" + strShow) != null, 5f), "expression shown" + session.Tail());
                 Assert.StartsWith("hlbu_dt_face", PlayerConsole_Find("BY_PlaneInfoPanel/" + strShow).GetComponent<UISprite>().spriteName);
 
                 // Gear menu: the leave and music buttons appear and hide again.
                 session.Click("BY_SettingPanel/set_btn");
-                GameSession.Settle(0.2f);
+                LobbySession.Settle(0.2f);
                 Assert.True(ui.m_settingPanel.leave_btn.gameObject.activeSelf);
                 session.Click("BY_SettingPanel/set_btn");
-                GameSession.Settle(0.2f);
+                LobbySession.Settle(0.2f);
                 Assert.False(ui.m_settingPanel.leave_btn.gameObject.activeSelf);
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }

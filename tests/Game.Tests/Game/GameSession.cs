@@ -72,10 +72,10 @@ namespace Game.Tests
 
         private void Start(string strUserName, int iRoomServerID, Action<ServerState> edit)
         {
-            m_strRoot = FindRepositoryRoot();
+            m_strRoot = LobbySession.FindRepositoryRoot();
             m_strTemp = Path.Combine(Path.GetTempPath(), "game_start_" + Path.GetRandomFileName());
             m_strDataPath = Path.Combine(m_strTemp, "Data");
-            CopyFolder(Path.Combine(m_strRoot, "001_HappyBuYu", "Data"), m_strDataPath);
+            LobbySession.CopyFolder(Path.Combine(m_strRoot, "001_HappyBuYu", "Data"), m_strDataPath);
 
             m_strOldDataPath = Application.dataPath;
             m_strOldPersistent = Application.persistentDataPath;
@@ -136,7 +136,7 @@ namespace Game.Tests
             EngineLoop.LoadSceneNow(PlayerScenes.GAME_SCENE);
 
             // Authenticated and seated at a table of the room's server.
-            Assert.True(RunRealtime(() => m_Log.ToString().Contains("[Log] sitedown success"), 30f), "sat down" + Tail());
+            Assert.True(LobbySession.RunRealtime(() => m_Log.ToString().Contains("[Log] sitedown success"), 30f), "sat down" + Tail());
         }
 
         /// <summary>The game server stand-in holding the room (this session's ports).</summary>
@@ -159,12 +159,12 @@ namespace Game.Tests
         {
             // The seats take clicks once the fish connection is logged in (toll gate known) and
             // the panel's entering tweens are over (BasePanel).
-            Assert.True(RunRealtime(() => m_Log.ToString().Contains("[Log] m_iRandSwatchId")
+            Assert.True(LobbySession.RunRealtime(() => m_Log.ToString().Contains("[Log] m_iRandSwatchId")
                 && PlayerConsole.FindObject("BY_PlaneInfoPanel/weizhi1_spr") != null, 20f), "fish connection and seats" + Tail());
-            RunRealtime(() => false, 1f);
+            LobbySession.RunRealtime(() => false, 1f);
             Click("BY_PlaneInfoPanel/weizhi1_spr");
-            Assert.True(RunRealtime(() => BY_PlayMainPanel.m_iMoneyNum > 0, 10f), "shots bought" + Tail());
-            RunRealtime(() => false, 1f);
+            Assert.True(LobbySession.RunRealtime(() => BY_PlayMainPanel.m_iMoneyNum > 0, 10f), "shots bought" + Tail());
+            LobbySession.RunRealtime(() => false, 1f);
         }
 
         /// <summary>Holds the left mouse button at a screen point for a while (aims and fires).</summary>
@@ -172,7 +172,7 @@ namespace Game.Tests
         {
             Input.SetMousePosition(vec3Screen.x, vec3Screen.y);
             Input.SetMouseButton(0, true);
-            RunRealtime(() => false, fSeconds);
+            LobbySession.RunRealtime(() => false, fSeconds);
             Input.SetMouseButton(0, false);
         }
 
@@ -191,12 +191,6 @@ namespace Game.Tests
             GameObject go = PlayerConsole.FindObject(strPath);
             Assert.True(go != null, "no active object at " + strPath + Tail());
             Assert.True(UICamera.Click(go), go.name + " can't be clicked" + Tail());
-        }
-
-        /// <summary>Lets the game run for a while.</summary>
-        public static void Settle(float fSeconds = 1f)
-        {
-            RunRealtime(() => false, fSeconds);
         }
 
         // The fish bodies on the board: the active children of the fish containers (BY_FishContain).
@@ -226,23 +220,6 @@ namespace Game.Tests
         {
             string strLog = m_Log.ToString();
             return "\n" + strLog.Substring(Math.Max(0, strLog.Length - 4000));
-        }
-
-        // Frames at the game's pace (one frame of game time a frame of real time), as the Player
-        // runs them, until the condition holds or the time is up.
-        public static bool RunRealtime(Func<bool> condition, float fSeconds)
-        {
-            Stopwatch clock = Stopwatch.StartNew();
-            while (clock.Elapsed.TotalSeconds < fSeconds)
-            {
-                if (condition())
-                {
-                    return true;
-                }
-                EngineLoop.RunFrame();
-                Thread.Sleep((int)(EngineLoop.FrameDeltaTime * 1000f));
-            }
-            return condition();
         }
 
         public void Dispose()
@@ -296,8 +273,8 @@ namespace Game.Tests
         // the login state.
         public static void ForgetGameState()
         {
-            SetStatic(typeof(BY_CenterServerManage), "m_bReadManConfFile", false);
-            SetStatic(typeof(BY_CenterServerManage), "m_bLoadAllConf", false);
+            LobbySession.SetStatic(typeof(BY_CenterServerManage), "m_bReadManConfFile", false);
+            LobbySession.SetStatic(typeof(BY_CenterServerManage), "m_bLoadAllConf", false);
             BY_CenterServerManage.m_ConfigData = null;
             BY_CenterServerManage.m_mapFishLobbyInfo.Clear();
             BY_CenterServerManage.m_lisProxyInfo.Clear();
@@ -313,11 +290,6 @@ namespace Game.Tests
             FishLineupUtil.ClearAllFishLieupData();
             BY_BossAppearTrackUtil.m_dicFishBossAppTrack.Clear();
             BY_FishAnimManage.m_dicFishAnimData.Clear();
-        }
-
-        private static void SetStatic(Type type, string strField, object value)
-        {
-            type.GetField(strField, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, value);
         }
 
         // The first of iCount consecutive free ports on 127.0.0.1.
@@ -350,39 +322,6 @@ namespace Game.Tests
             }
             Assert.Fail("no " + iCount + " free ports in a row");
             return 0;
-        }
-
-        // The repository holding Game.csproj: above the test's output, the working folder, or
-        // this source file.
-        public static string FindRepositoryRoot([CallerFilePath] string strSourceFile = "")
-        {
-            foreach (string strStart in new string[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory(), Path.GetDirectoryName(strSourceFile) })
-            {
-                DirectoryInfo dir = string.IsNullOrEmpty(strStart) ? null : new DirectoryInfo(strStart);
-                while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Game.csproj")))
-                {
-                    dir = dir.Parent;
-                }
-                if (dir != null)
-                {
-                    return dir.FullName;
-                }
-            }
-            Assert.Fail("no Game.csproj above " + AppContext.BaseDirectory);
-            return null;
-        }
-
-        private static void CopyFolder(string strFrom, string strTo)
-        {
-            Directory.CreateDirectory(strTo);
-            foreach (string strFile in Directory.GetFiles(strFrom))
-            {
-                File.Copy(strFile, Path.Combine(strTo, Path.GetFileName(strFile)));
-            }
-            foreach (string strDir in Directory.GetDirectories(strFrom))
-            {
-                CopyFolder(strDir, Path.Combine(strTo, Path.GetFileName(strDir)));
-            }
         }
     }
 }

@@ -25,10 +25,10 @@ namespace Game.Tests
                 Assert.Equal(session.m_User.m_iUserID, GDUtil.myPlay.m_iUserID);
 
                 // The server's fish notices put fish on the board, swimming along their tracks.
-                Assert.True(GameSession.RunRealtime(() => GameSession.LiveFish().Count > 0, 20f), "a fish appeared" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => GameSession.LiveFish().Count > 0, 20f), "a fish appeared" + session.Tail());
                 Transform fish = GameSession.LiveFish()[0];
                 Vector3 vec3Before = fish.position;
-                GameSession.RunRealtime(() => false, 1f);
+                LobbySession.RunRealtime(() => false, 1f);
                 Assert.NotEqual(vec3Before, fish.position);
                 Assert.Contains("[Log] Create spe fish", session.m_Log.ToString());
 
@@ -38,9 +38,9 @@ namespace Game.Tests
                 int iGold = BY_PlayMainPanel.m_iMoneyNum;
                 GameSession.Fire(new Vector3(Screen.width / 2f, Screen.height * 0.7f, 0f));
                 BY_GamePlayerNode myPlay = GDUtil.myPlay as BY_GamePlayerNode;
-                Assert.True(GameSession.RunRealtime(() => myPlay.m_iShotReqConfirCount == 0 && BY_PlayMainPanel.m_iMoneyNum < iGold, 5f), "shot answered" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => myPlay.m_iShotReqConfirCount == 0 && BY_PlayMainPanel.m_iMoneyNum < iGold, 5f), "shot answered" + session.Tail());
                 // a kill's coins may still be on their way: the two agree once they land
-                Assert.True(GameSession.RunRealtime(() => BY_PlayMainPanel.m_iMoneyNum == session.ServerPlayer.m_iGold, 5f), "client and server gold agree" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => BY_PlayMainPanel.m_iMoneyNum == session.ServerPlayer.m_iGold, 5f), "client and server gold agree" + session.Tail());
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }
         }

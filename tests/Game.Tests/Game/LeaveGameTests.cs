@@ -32,19 +32,19 @@ namespace Game.Tests
                     }
 
                     session.Click("BY_SettingPanel/set_btn");
-                    GameSession.Settle(0.2f);
+                    LobbySession.Settle(0.2f);
                     session.Click("BY_SettingPanel/leave_btn");
                     // The confirm box takes clicks once its opening tween has run.
-                    GameSession.Settle(1f);
+                    LobbySession.Settle(1f);
                     session.Click("BY_MessageBoxPanel_S/confirm_btn");
 
-                    Assert.True(GameSession.RunRealtime(() => Application.loadedLevelName == "NewLobby", 10f), "lobby loaded" + session.Tail());
+                    Assert.True(LobbySession.RunRealtime(() => Application.loadedLevelName == "NewLobby", 10f), "lobby loaded" + session.Tail());
                     Assert.Contains("[Log] LeaveGameToLobby -> LoadLevel NewLobby", session.m_Log.ToString());
                     // BY_GlobalData.GameToLobby: the seat's state for the lobby, no game server any more.
                     Assert.Equal(myPlay.m_iCurGlodNum, BY_GlobalData.g_iMoney);
                     Assert.Equal(0, BY_GlobalData.m_iServerID);
                     // The closed connections free the seat; its gold goes back into the user's money.
-                    Assert.True(GameSession.RunRealtime(() => { lock (session.Host.m_objLock) { return !session.Host.m_dicPlayers.ContainsKey(session.m_User.m_iUserID); } }, 5f), "seat freed" + session.Tail());
+                    Assert.True(LobbySession.RunRealtime(() => { lock (session.Host.m_objLock) { return !session.Host.m_dicPlayers.ContainsKey(session.m_User.m_iUserID); } }, 5f), "seat freed" + session.Tail());
                     lock (session.m_State.m_objSync)
                     {
                         Assert.Equal(iMoneyBefore + iGold, session.m_User.m_iMoney);

@@ -33,33 +33,33 @@ namespace Game.Tests
 
                 session.Click("BY_OperationPanel/zxjl_btn");
                 BY_ChooseLotteryPanel panel = BY_UIMediator.Instance.m_chooseLotteryPanel;
-                Assert.True(GameSession.RunRealtime(() => panel.gameObject.activeSelf, 2f), "lottery panel" + session.Tail());
-                GameSession.Settle(1f);
+                Assert.True(LobbySession.RunRealtime(() => panel.gameObject.activeSelf, 2f), "lottery panel" + session.Tail());
+                LobbySession.Settle(1f);
                 Assert.Equal(1f, panel.angry_spr.fillAmount);
 
                 session.Click("BY_ChooseLotteryPanel/check_btn");
-                Assert.True(GameSession.RunRealtime(() => BY_UIMediator.Instance.m_lotteryInfoPanel.gameObject.activeSelf, 2f), "prizes" + session.Tail());
-                GameSession.Settle(1f);
+                Assert.True(LobbySession.RunRealtime(() => BY_UIMediator.Instance.m_lotteryInfoPanel.gameObject.activeSelf, 2f), "prizes" + session.Tail());
+                LobbySession.Settle(1f);
                 session.Click("BY_LotteryInfoPanel/close_btn");
-                GameSession.Settle(1f);
+                LobbySession.Settle(1f);
 
                 int iPoints = session.m_User.GetPropNum(1);
                 int iFreeze = session.m_User.GetPropNum(222);
                 session.Click("BY_ChooseLotteryPanel/bottle_obj");
-                Assert.True(GameSession.RunRealtime(() => myPlay.m_iTodayLotteryLeftCnt == Server.Game.LotteryRule.DRAWS_A_DAY - 1, 5f), "drawn" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => myPlay.m_iTodayLotteryLeftCnt == Server.Game.LotteryRule.DRAWS_A_DAY - 1, 5f), "drawn" + session.Tail());
                 Assert.Equal(5u, myPlay.m_iLotteryLeijiMoney);
                 Assert.Equal(5, session.m_User.m_iLotteryMoney);
                 Assert.True(session.m_User.GetPropNum(1) > iPoints || session.m_User.GetPropNum(222) > iFreeze
                     || session.m_User.GetPropNum(300) > 5 || session.m_User.GetPropNum(301) > 3 || session.m_User.GetPropNum(364) > 0);
                 // The wheel turns to the prize, shows it and the panel closes (with a confirm for
                 // the bigger prizes).
-                Assert.True(GameSession.RunRealtime(() => panel.award_panel.gameObject.activeSelf, 15f), "prize shown" + session.Tail());
-                GameSession.RunRealtime(() => panel.confirm_btn.gameObject.activeSelf || !panel.gameObject.activeSelf, 3f);
+                Assert.True(LobbySession.RunRealtime(() => panel.award_panel.gameObject.activeSelf, 15f), "prize shown" + session.Tail());
+                LobbySession.RunRealtime(() => panel.confirm_btn.gameObject.activeSelf || !panel.gameObject.activeSelf, 3f);
                 if (panel.confirm_btn.gameObject.activeSelf)
                 {
                     session.Click("BY_ChooseLotteryPanel/confirm_btn");
                 }
-                Assert.True(GameSession.RunRealtime(() => !panel.gameObject.activeSelf, 5f), "lottery closed" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => !panel.gameObject.activeSelf, 5f), "lottery closed" + session.Tail());
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }
         }

@@ -64,7 +64,7 @@ namespace Game.Tests
 
                 // The mouse held on the fish nearest the gun, a little ahead of it, until a fish dies.
                 Input.SetMouseButton(0, true);
-                bool bDead = GameSession.RunRealtime(() =>
+                bool bDead = LobbySession.RunRealtime(() =>
                 {
                     observe();
                     if (dicDead.Count > 0)
@@ -89,7 +89,7 @@ namespace Game.Tests
                 BY_MouseCursor cursor = GameObject.Find("BY_GameMain").GetComponent<BY_MouseCursor>();
                 Assert.Equal(BY_MouseCursor.MouseStatus.PRESSED, GetField(cursor, "m_eMouseStatus"));
                 Input.SetMouseButton(0, false);
-                GameSession.Settle(0.1f);
+                LobbySession.Settle(0.1f);
                 Assert.Equal(BY_MouseCursor.MouseStatus.NORMAL, GetField(cursor, "m_eMouseStatus"));
                 Assert.True(bDead, "a fish shot dead (" + setShots.Count + " shots)" + session.Tail());
                 Assert.True(bNetOpened, "a net opened");
@@ -98,7 +98,7 @@ namespace Game.Tests
                 // server's table and the seat's gold, the same on both sides, is the shots' cost taken
                 // and the dead fish's gold (BY_FishProfiles, bet 1) given.
                 Server.Game.GameHost host = session.Host;
-                Assert.True(GameSession.RunRealtime(() =>
+                Assert.True(LobbySession.RunRealtime(() =>
                 {
                     observe();
                     lock (host.m_objLock)
@@ -120,7 +120,7 @@ namespace Game.Tests
                 Assert.True(iCaught > 0);
                 // (fish may die and go between two looks: the gold is at least that of those seen)
                 int iAtLeast = iGoldBefore - setShots.Count * iLevel + iCaught;
-                Assert.True(GameSession.RunRealtime(() => BY_PlayMainPanel.m_iMoneyNum == player.m_iGold && player.m_iGold >= iAtLeast, 10f),
+                Assert.True(LobbySession.RunRealtime(() => BY_PlayMainPanel.m_iMoneyNum == player.m_iGold && player.m_iGold >= iAtLeast, 10f),
                     "gold " + BY_PlayMainPanel.m_iMoneyNum + " server " + player.m_iGold + " at least " + iAtLeast + session.Tail());
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }
@@ -146,14 +146,14 @@ namespace Game.Tests
                 // A click on one's own seat shows its gun controls; - and + ask the server for the level.
                 session.Click("BY_PlaneInfoPanel/weizhi1_spr");
                 session.Click("BY_PlaneInfoPanel/changelevel/minus_gunlevel_btn");
-                Assert.True(GameSession.RunRealtime(() => myPlay.m_iCurGunLevel == iLower, 5f), "lower gun level answered" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => myPlay.m_iCurGunLevel == iLower, 5f), "lower gun level answered" + session.Tail());
                 Assert.Equal(iLower, player.m_iCurGunLevel);
                 // The buttons rest a second after each change.
-                Assert.True(GameSession.RunRealtime(() =>
+                Assert.True(LobbySession.RunRealtime(() =>
                     PlayerConsole.FindObject("BY_PlaneInfoPanel/changelevel/add_gunlevel_btn").GetComponent<BoxCollider>().enabled, 3f), "buttons back");
-                GameSession.Settle(0.2f);
+                LobbySession.Settle(0.2f);
                 session.Click("BY_PlaneInfoPanel/changelevel/add_gunlevel_btn");
-                Assert.True(GameSession.RunRealtime(() => myPlay.m_iCurGunLevel == iNewLevel, 5f), "higher gun level answered" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => myPlay.m_iCurGunLevel == iNewLevel, 5f), "higher gun level answered" + session.Tail());
                 Assert.Equal(iNewLevel, player.m_iCurGunLevel);
 
                 // A click beside the controls closes them; the gun fires shots of the new level: the server takes that cost.
@@ -161,15 +161,15 @@ namespace Game.Tests
                 Assert.Null(PlayerConsole.FindObject("BY_PlaneInfoPanel/changelevel"));
                 // (the gun takes the mouse once its change is over)
                 BY_GunBase gun = BY_GameContain.Instance().GetGun(myPlay.m_iTableNumExtra);
-                Assert.True(GameSession.RunRealtime(() => gun.GetGunStatus() == BY_GunBase.GunStatus.NORMAL, 3f), "gun changed");
+                Assert.True(LobbySession.RunRealtime(() => gun.GetGunStatus() == BY_GunBase.GunStatus.NORMAL, 3f), "gun changed");
                 int iGold = BY_PlayMainPanel.m_iMoneyNum;
                 Input.SetMousePosition(Screen.width / 2f, Screen.height * 0.7f);
                 Input.SetMouseButton(0, true);
-                bool bShot = GameSession.RunRealtime(() => BY_PlayMainPanel.m_iMoneyNum < iGold, 5f);
+                bool bShot = LobbySession.RunRealtime(() => BY_PlayMainPanel.m_iMoneyNum < iGold, 5f);
                 Input.SetMouseButton(0, false);
                 Assert.True(bShot, "a shot fired" + session.Tail());
                 Assert.Equal(iGold - iNewLevel, BY_PlayMainPanel.m_iMoneyNum);
-                Assert.True(GameSession.RunRealtime(() => myPlay.m_iShotReqConfirCount == 0, 5f), "shot answered" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => myPlay.m_iShotReqConfirCount == 0, 5f), "shot answered" + session.Tail());
                 Assert.Equal(iGold - iNewLevel, player.m_iGold);
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }

@@ -23,7 +23,7 @@ namespace Game.Tests
                 Assert.False(ui.m_operationPanel.small_game_btn.gameObject.activeSelf);
 
                 GameSession.Fire(new Vector3(Screen.width / 2f, Screen.height * 0.7f, 0f), 2f);
-                Assert.True(GameSession.RunRealtime(() => ui.m_operationPanel.small_game_btn.gameObject.activeSelf, 5f), "little game offered" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => ui.m_operationPanel.small_game_btn.gameObject.activeSelf, 5f), "little game offered" + session.Tail());
 
                 // A user who has read the rules before (the first time they open in a Windows web
                 // view, which this host lacks).
@@ -44,7 +44,7 @@ namespace Game.Tests
         {
             session.Click("BY_OperationPanel/small_game_btn");
             // The toll gate changes to the little game's (100), then its panel opens.
-            Assert.True(GameSession.RunRealtime(() => ui.m_smallGamePanel.gameObject.activeSelf, 10f), "small game panel shown" + session.Tail());
+            Assert.True(LobbySession.RunRealtime(() => ui.m_smallGamePanel.gameObject.activeSelf, 10f), "small game panel shown" + session.Tail());
             Assert.Equal(0, myPlay.m_iLittleGameStatus);
             Assert.True(session.ServerPlayer.m_bInLittleGame);
             Assert.Equal(session.ServerPlayer.m_lisLittleGameFish.Count, myPlay.m_littleGameFishs.Count);
@@ -52,7 +52,7 @@ namespace Game.Tests
 
             // After the countdown the round puts the server's fish on the board, one by one.
             int iFish = myPlay.m_littleGameFishs.Count;
-            Assert.True(GameSession.RunRealtime(() => myPlay.m_littleGameFishs.Count < iFish, 10f), "little game fish created" + session.Tail());
+            Assert.True(LobbySession.RunRealtime(() => myPlay.m_littleGameFishs.Count < iFish, 10f), "little game fish created" + session.Tail());
             Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
         }
     }

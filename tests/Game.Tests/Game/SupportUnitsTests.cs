@@ -28,11 +28,11 @@ namespace Game.Tests
 
                 Assert.Equal("2", BY_UIMediator.Instance.m_usePropPanel.prop_1_num_lab.text);
                 session.Click("BY_UsePropPanel/prop_1_btn");
-                Assert.True(GameSession.RunRealtime(() => GameObject.Find("prop3D(Clone)") != null, 5f), "guard out" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => GameObject.Find("prop3D(Clone)") != null, 5f), "guard out" + session.Tail());
                 Assert.Equal(1, session.m_User.GetPropNum(364));
-                Assert.True(GameSession.RunRealtime(() => GameObject.Find("eff_prop(Clone)") != null, 5f), "guard blast" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => GameObject.Find("eff_prop(Clone)") != null, 5f), "guard blast" + session.Tail());
                 Assert.Null(GameObject.Find("prop3D(Clone)"));
-                Assert.True(GameSession.RunRealtime(() => GameObject.Find("eff_prop(Clone)") == null, 8f), "guard gone" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => GameObject.Find("eff_prop(Clone)") == null, 8f), "guard gone" + session.Tail());
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }
         }
@@ -47,17 +47,17 @@ namespace Game.Tests
                 // A mine card has reached the gun (as BY_Card tells it): the gun turns into the
                 // mine silo and the select panel asks where to throw.
                 InsideMsgUtil.SendInsideMsg(BY_SelectPanel.GET_BOMB_PROP, new object[] { 365, 1 }, ((BY_GameGlobalParam)GDUtil.globalParams).m_strFishChildKey);
-                Assert.True(GameSession.RunRealtime(() => global::Player.PlayerConsole.FindObject("BY_SelectPanel/collisionBombArea") != null, 2f), "aim" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => global::Player.PlayerConsole.FindObject("BY_SelectPanel/collisionBombArea") != null, 2f), "aim" + session.Tail());
                 Assert.Equal(365, myPlay.m_iBombFishType);
                 Assert.NotNull(GameObject.Find("gunBase2(Clone)"));
                 // the panel takes the throw once its lock time is over
-                GameSession.Settle((BY_SelectPanel.m_attackLockTime + 300) / 1000f);
+                LobbySession.Settle((BY_SelectPanel.m_attackLockTime + 300) / 1000f);
                 Input.SetMousePosition(Screen.width / 2f, Screen.height * 0.6f);
                 session.Click("BY_SelectPanel/collisionBombArea");
 
                 // The server takes the mine; it flies out, sinks and blasts, and the camera shakes.
-                Assert.True(GameSession.RunRealtime(() => session.m_User.GetPropNum(365) == 0, 5f), "mine used" + session.Tail());
-                Assert.True(GameSession.RunRealtime(() => GameObject.Find("net_shuilei_03(Clone)") != null, 12f), "mine blast" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => session.m_User.GetPropNum(365) == 0, 5f), "mine used" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => GameObject.Find("net_shuilei_03(Clone)") != null, 12f), "mine blast" + session.Tail());
                 Assert.Equal(1, BY_SupportContain.m_iShakeType);
                 Assert.Same(BY_SupportContain.m_lisShakeData[1], BY_SupportContain.m_shake.shakeData);
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());

@@ -31,17 +31,17 @@ namespace Game.Tests
                 }
                 // The change: the closed-season sweep (the clock stands, the next background
                 // comes in) ...
-                Assert.True(GameSession.RunRealtime(() => tableItem.m_iTollGateId == 2, 5f), "toll gate change" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => tableItem.m_iTollGateId == 2, 5f), "toll gate change" + session.Tail());
                 Assert.Equal(2, table.m_iTollGateID);
                 Assert.Equal(1, tableItem.m_screenStatus);
                 Assert.Contains("[Log] UDP_TOLL_GATE_NOTICE_MSG cEffect:0  TollGateID:2", session.m_Log.ToString());
-                Assert.True(GameSession.RunRealtime(() => GameObject.Find("xiuyuqi(Clone)") != null, 2f), "sweep" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => GameObject.Find("xiuyuqi(Clone)") != null, 2f), "sweep" + session.Tail());
                 // ... then the new toll gate starts, its clock at 0, on its own background.
-                Assert.True(GameSession.RunRealtime(() => tableItem.m_screenStatus == 0, 10f), "next toll gate starts" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => tableItem.m_screenStatus == 0, 10f), "next toll gate starts" + session.Tail());
                 Assert.Contains("[Log] UDP_TOLL_GATE_NOTICE_MSG cEffect:1  TollGateID:2", session.m_Log.ToString());
                 Assert.Equal(2, BY_FishTollGate.m_instance.GetNowTollGateID());
                 Assert.True(BY_FishTollGate.m_instance.GetNowTollGateFrameIndex() < 40);
-                Assert.True(GameSession.RunRealtime(() => GameObject.Find("bg_2(Clone)") != null && GameObject.Find("bg_1(Clone)") == null, 3f), "background 2" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() => GameObject.Find("bg_2(Clone)") != null && GameObject.Find("bg_1(Clone)") == null, 3f), "background 2" + session.Tail());
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }
         }

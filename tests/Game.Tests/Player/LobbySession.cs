@@ -290,7 +290,7 @@ namespace Game.Tests
             BY_LbHttpMsgReq.ClearReqMsg();
         }
 
-        private static void SetStatic(Type type, string strField, object value)
+        internal static void SetStatic(Type type, string strField, object value)
         {
             type.GetField(strField, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, value);
         }
@@ -324,7 +324,7 @@ namespace Game.Tests
             return null;
         }
 
-        private static void CopyFolder(string strFrom, string strTo)
+        internal static void CopyFolder(string strFrom, string strTo)
         {
             Directory.CreateDirectory(strTo);
             foreach (string strFile in Directory.GetFiles(strFrom))
