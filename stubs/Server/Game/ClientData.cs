@@ -2,10 +2,13 @@
 // rules read, loaded through the engine stand-in's Resources from UnityEngine.Application.dataPath
 // (the Player's data folder) and parsed with the client's own classes: fish gold and rooms from
 // GameConfig (BY_FishProfiles, BY_RoomProfiles), the fish tracks (FishTrackData), the fish scripts
-// (FishScriptData) and the toll gates (FishTollGateData, or the client's fixed stages of
-// FishTollGateUtil when there is no file).
+// (FishScriptData), the toll gates (FishTollGateData, or the client's fixed stages of
+// FishTollGateUtil when there is no file), and each room's random swatches (FishRandSwatchData) and
+// lineups (its lineup file, read as FishLineupUtil reads it).
 using System;
 using System.Collections.Generic;
+using System.Text;
+using System.Text.RegularExpressions;
 using Happy_BuYu.Game;
 using Happy_BuYu.GlobalVO;
 using UnityEngine;
@@ -18,6 +21,9 @@ namespace Server.Game
         public const string TRACK_DATA_PATH = "HappyBY/" + FishTrackUtil.TRACK_DATA_PATH;
         public const string TOLL_GATE_DATA_PATH = "HappyBY/" + FishTollGateUtil.TOLL_GATE_DATA_PATH;
         public const string SCRIPT_DATA_PATH = "HappyBY/Game/speUse/script";
+        // + the room type (FishRandSwatchUtil, FishLineupUtil)
+        public const string RAND_SWATCH_DATA_PATH = "HappyBY/Game/speUse/rand_swatch_";
+        public const string LINEUP_DATA_PATH = "HappyBY/Game/speUse/300_";
 
         private static readonly object s_objLock = new object();
         private static bool s_bLoaded = false;
@@ -27,6 +33,9 @@ namespace Server.Game
         public static Dictionary<int, int> m_dicBigTrackLen = new Dictionary<int, int>();
         public static List<int> m_lisBigTrackIDs = new List<int>();
         public static Dictionary<int, TollGateInfoDef> m_dicTollGate = new Dictionary<int, TollGateInfoDef>();
+        // room type -> its random swatches (id -> fish) and its lineups (id -> segments)
+        public static Dictionary<int, Dictionary<int, List<FishInSwatchDef>>> m_dicRoomSwatches = new Dictionary<int, Dictionary<int, List<FishInSwatchDef>>>();
+        public static Dictionary<int, Dictionary<int, List<LineupInfoDef>>> m_dicRoomLineups = new Dictionary<int, Dictionary<int, List<LineupInfoDef>>>();
         // the client's fish scripts (groups released by the script's frames): id -> frames
         public static Dictionary<int, List<ScriptFrameDef>> m_dicScripts = new Dictionary<int, List<ScriptFrameDef>>();
         public static List<int> m_lisScriptIDs = new List<int>();
@@ -115,6 +124,22 @@ namespace Server.Game
                 {
                     FishTollGateUtil.ParseAllTollGateData(m_dicTollGate);
                 }
+
+                if (m_conf != null)
+                {
+                    foreach (RoomAttribute room in m_conf.m_lisRoomConfData)
+                    {
+                        Dictionary<int, List<FishInSwatchDef>> dicSwatches = new Dictionary<int, List<FishInSwatchDef>>();
+                        FishRandSwatchData swatchData = Resources.Load(RAND_SWATCH_DATA_PATH + room.m_iRoomID) as FishRandSwatchData;
+                        if (swatchData != null)
+                        {
+                            swatchData.Decompression(ref dicSwatches);
+                        }
+                        m_dicRoomSwatches[room.m_iRoomID] = dicSwatches;
+                        byte[] arrLineups = BY_GlobalMethod.GetFileContent(LINEUP_DATA_PATH + room.m_iRoomID);
+                        m_dicRoomLineups[room.m_iRoomID] = ParseLineups(arrLineups != null ? arrLineups : new byte[0]);
+                    }
+                }
             }
         }
 
@@ -144,6 +169,28 @@ namespace Server.Game
         }
 
         /// <summary>
+        /// The military rank of a military value (GameConfig's rank list, as
+        /// BY_MilitaryRankProfiles.GetMilitaryRankLevel reads it): the last rank reached, null below
+        /// the first.
+        /// </summary>
+        public static MilitaryRankAttribute GetMilitaryRank(int iMilitaryValue)
+        {
+            MilitaryRankAttribute rank = null;
+            if (m_conf == null || m_conf.m_lisMilitaryRankAttri == null)
+            {
+                return null;
+            }
+            foreach (MilitaryRankAttribute attr in m_conf.m_lisMilitaryRankAttri)
+            {
+                if (attr.iRankVal <= iMilitaryValue)
+                {
+                    rank = attr;
+                }
+            }
+            return rank;
+        }
+
+        /// <summary>
         /// Experience needed to leave the given level (GameConfig's player level list), 0 when the
         /// list does not reach it.
         /// </summary>
@@ -161,6 +208,83 @@ namespace Server.Game
             TollGateInfoDef info;
             m_dicTollGate.TryGetValue(iTollGateID, out info);
             return info;
+        }
+
+        public static List<FishInSwatchDef> GetRandSwatch(int iRoomType, int iSwatchID)
+        {
+            Dictionary<int, List<FishInSwatchDef>> dicSwatches;
+            List<FishInSwatchDef> lisFish = null;
+            if (m_dicRoomSwatches.TryGetValue(iRoomType, out dicSwatches))
+            {
+                dicSwatches.TryGetValue(iSwatchID, out lisFish);
+            }
+            return lisFish;
+        }
+
+        public static List<LineupInfoDef> GetLineup(int iRoomType, int iLineupID)
+        {
+            Dictionary<int, List<LineupInfoDef>> dicLineups;
+            List<LineupInfoDef> lisSegments = null;
+            if (m_dicRoomLineups.TryGetValue(iRoomType, out dicLineups))
+            {
+                dicLineups.TryGetValue(iLineupID, out lisSegments);
+            }
+            return lisSegments;
+        }
+
+        /// <summary>
+        /// A room's lineup file as FishLineupUtil reads it: XOR-ed with BY_AesOperation.gXorTable (its
+        /// position back to 0 after each '@'), "[id]" a lineup, "{start-end}" a segment of toll gate
+        /// frames (start above 0), "(script,frame)" a group released that many frames into the
+        /// segment, '@' closing it; the groups of a lineup take main ids from 100001 on, in order.
+        /// </summary>
+        private static Dictionary<int, List<LineupInfoDef>> ParseLineups(byte[] arrData)
+        {
+            StringBuilder sbText = new StringBuilder(arrData.Length);
+            int iXorIndex = 0;
+            for (int i = 0; i < arrData.Length; i++)
+            {
+                byte bPlain = (byte)(arrData[i] ^ BY_AesOperation.gXorTable[iXorIndex % 256]);
+                iXorIndex = (bPlain == (byte)'@') ? 0 : iXorIndex + 1;
+                sbText.Append((char)bPlain);
+            }
+            Dictionary<int, List<LineupInfoDef>> dicLineups = new Dictionary<int, List<LineupInfoDef>>();
+            List<LineupInfoDef> lisSegments = null;
+            LineupInfoDef segment = null;
+            int iMainID = 0;
+            foreach (Match match in Regex.Matches(sbText.ToString(), @"\[(\d+)\]|\{(\d+)-(\d+)\}|\((\d+),(\d+)\)"))
+            {
+                if (match.Groups[1].Success)
+                {
+                    lisSegments = new List<LineupInfoDef>();
+                    dicLineups[int.Parse(match.Groups[1].Value)] = lisSegments;
+                    segment = null;
+                    iMainID = BY_FishTollGate.g_iMaxSwatchFishID + 1;
+                }
+                else if (match.Groups[2].Success && lisSegments != null)
+                {
+                    segment = new LineupInfoDef();
+                    segment.iStartFrame = int.Parse(match.Groups[2].Value);
+                    segment.iEndFrame = int.Parse(match.Groups[3].Value);
+                    if (segment.iStartFrame > 0 && segment.iEndFrame >= segment.iStartFrame)
+                    {
+                        lisSegments.Add(segment);
+                    }
+                    else
+                    {
+                        segment = null;
+                    }
+                }
+                else if (match.Groups[4].Success && segment != null)
+                {
+                    FishInLineupDef group = new FishInLineupDef();
+                    group.iScriptID = int.Parse(match.Groups[4].Value);
+                    group.iActFrame = int.Parse(match.Groups[5].Value);
+                    group.iMainID = iMainID++;
+                    segment.vcFishLineup.Add(group);
+                }
+            }
+            return dicLineups;
         }
 
         public static int GetFirstTollGateID()

@@ -342,10 +342,17 @@ namespace Server.Game
             int iFishNum = lisParts.Count - 1;
             res.cMsgType = 2;
             res.cResutAndTGID = (byte)(((table.m_iTollGateID & 0x3F) << 2) | LOGIN_OK);
-            res.cTGSwatchAndLineup = 0;
+            res.cTGSwatchAndLineup = SwatchLineupRule.SwatchAndLineup(table);
             res.iTGNowFrameIndex = (uint)table.m_iFrame;
             res.cFishNumDataLen = (ushort)((iFishNum & 0x3F) | ((iHeadSize + iFishNum * iRecordSize) << 6));
             res.cDupLeftTime = 0;
+            if (table.m_dup.m_bRunning)
+            {
+                // in a duplicate (swatch and lineup 1 mark the world boss's), on its clock
+                res.cDupLeftTime = (byte)Math.Min(255, table.m_dup.GetLeftSeconds());
+                res.cTGSwatchAndLineup = (ushort)(table.m_dup.m_iDupType == DupRule.DUP_TYPE_WORLD_BOSS ? 1 : 0);
+                res.iTGNowFrameIndex = (uint)table.m_dup.m_iFrame;
+            }
             lock (host.m_state.m_objSync)
             {
                 res.iLotteryLeijiMoney = (uint)player.m_user.m_iLotteryMoney;
@@ -394,7 +401,8 @@ namespace Server.Game
         }
 
         /// <summary>
-        /// Highest gun level a seat may fire: its maximum, or the super gun while it is on.
+        /// Highest gun level a seat may fire: its maximum (times a gun status's multiplier,
+        /// GunStatusRule), or the super gun while it is on.
         /// </summary>
         private static bool CanUseLevel(GameHost host, GamePlayer player, int iLevel)
         {
@@ -402,18 +410,19 @@ namespace Server.Game
             {
                 return true;
             }
-            return iLevel >= 1 && iLevel <= player.m_iMaxGunLevel;
+            return iLevel >= 1 && iLevel <= GunStatusRule.MaxGunLevel(player);
         }
 
         /// <summary>
         /// 5: a shot costs its level times the bet. Refused (4, to the shooter) when the level is
-        /// not the seat's or the gold is short; else the gold is taken and every seat sees it.
+        /// not the seat's or the gold is short (or, in an activity room, no snowball is held:
+        /// ActivityRule); else the gold is taken and every seat sees it.
         /// </summary>
         private static void HandleShot(GameHost host, GamePlayer player, UdpShotReqDef req)
         {
             int iLevel = req.usShotLevel;
             int iCost = iLevel * host.m_iBet;
-            if (req.cPos != player.m_iSeat || !CanUseLevel(host, player, iLevel) || player.m_iGold < iCost)
+            if (req.cPos != player.m_iSeat || !CanUseLevel(host, player, iLevel) || player.m_iGold < iCost || !ActivityRule.Shoot(host, player))
             {
                 UdpShotFailNoticeDef fail = new UdpShotFailNoticeDef();
                 fail.cPos = (byte)player.m_iSeat;
@@ -431,7 +440,8 @@ namespace Server.Game
         /// A net (6, 84, 85) or bomb (39) of the seat touched these fish: each one alive in the
         /// table with the same type dies by KillRule; the shooter gets their gold times the bet
         /// (as the client adds it from BY_FishProfiles) and every seat gets the answer (type 6 or
-        /// 39), which carries that gold in its low 29 bits; a dead fish may drop a prop for the
+        /// 39), which carries the catch's activity score in its low 29 bits (ActivityRule, 125
+        /// follows); a dead fish may drop a prop for the
         /// shooter (KillRule.Drops), kept until the shooter picks it (PICK_PROP_REQ).
         /// </summary>
         private static void ResolveNet(GameHost host, GamePlayer player, int iAnswerType, byte cShotID, List<UdpShotDeadFishInfoDef> lisFish, int iLevel)
@@ -447,6 +457,12 @@ namespace Server.Game
                 int iFishType = (fish == null) ? -1 : fish.GetFishType(lisFish[i].cFishSubID);
                 if (iFishType < 0 || iFishType != lisFish[i].sFishType)
                 {
+                    continue;
+                }
+                if (table.m_dup.IsWorldBoss(fish))
+                {
+                    // the world boss dies by the duplicate's rule (DupRule, 130)
+                    table.m_dup.HitBoss(player, iLevel, lisFish.Count);
                     continue;
                 }
                 int iFishGold = ClientData.GetFishGold(iFishType);
@@ -476,6 +492,15 @@ namespace Server.Game
                     player.m_iNextClickID = (player.m_iNextClickID + 1) & 0xFF;
                     int iPropID = ClientData.m_lisDropProps[table.m_random.Next(ClientData.m_lisDropProps.Count)];
                     player.m_dicDrops[iClickID] = new KeyValuePair<int, int>(iPropID, 1);
+                    if (fish == table.m_dup.m_boss)
+                    {
+                        // a duplicate's boss gives its loot in the reward panel, never picked (DupRule)
+                        player.m_dicDrops.Remove(iClickID);
+                        lock (host.m_state.m_objSync)
+                        {
+                            player.m_user.AddProp(iPropID, 1);
+                        }
+                    }
                     UdpDeadFishExtraInfoDef extra = new UdpDeadFishExtraInfoDef();
                     extra.iDropPropInfo = new uint[5];
                     extra.iDropPropInfo[0] = ((uint)iPropID << 16) | (1u << 8) | (uint)iClickID;
@@ -495,10 +520,20 @@ namespace Server.Game
             UdpShotNetReqDef res = new UdpShotNetReqDef();
             res.cMsgType = (byte)iAnswerType;
             res.cShotID = cShotID;
-            res.iPosAndGoldNum = ((uint)player.m_iSeat << 30) | (iDead > 0 ? 1u << 29 : 0u) | ((uint)iGold & 0x1FFFFFFF);
+            int iActivityScore = ActivityRule.Score(host, player, iGoldBase);
+            res.iPosAndGoldNum = ((uint)player.m_iSeat << 30) | (iDead > 0 ? 1u << 29 : 0u) | ((uint)iActivityScore & 0x1FFFFFFF);
             res.sBetAndFishNum = (ushort)(((host.m_iBet & 0xFF) << 8) | (iDead & 0xFF));
             lisParts[0] = res;
             table.SendToFish(iAnswerType, lisParts.ToArray());
+            if (iActivityScore > 0)
+            {
+                ActivityRule.SendScore(host, player, ActivityRule.MATCH_RUNNING);
+            }
+            // the seat's mission counts its catch (MissionRule)
+            for (int i = 1; i <= iDead; i++)
+            {
+                MissionRule.CountKill(host, player, ((UdpShotDeadFishInfoDef)lisParts[i]).sFishType);
+            }
 
             if (iGoldBase > 0)
             {
@@ -611,6 +646,7 @@ namespace Server.Game
                 res.iExtraDataC = KillRule.BOMB_LEVEL;
             }
             player.m_table.SendToFish(24, res);
+            GunStatusRule.OnProp(player, iPropID);
         }
 
         /// <summary>
@@ -649,6 +685,7 @@ namespace Server.Game
                 return;
             }
             player.m_table.SendToFish(38, notice);
+            GunStatusRule.OnSkill(player, req.cSkillId);
         }
 
         /// <summary>

@@ -53,6 +53,13 @@ namespace Server.Game
         public Dictionary<int, long> m_dicPropUseTime = new Dictionary<int, long>();
         // support props used in this seat (their bombs are judged at KillRule.BOMB_LEVEL)
         public HashSet<int> m_setSupportProps = new HashSet<int>();
+        // statuses on the seat's gun (GunStatusRule): status -> frames left
+        public Dictionary<int, int> m_dicGunStatus = new Dictionary<int, int>();
+        // the gun level before a status multiplied it (back when the status ends)
+        public int m_iLevelBeforeStatus;
+        // the activity match of the table (ActivityRule): the seat's score and snowball shots in it
+        public int m_iActivityScore;
+        public int m_iActivityShots;
 
         // speed test: ticks when the probe went out
         public long m_lProbeTicks;
@@ -64,5 +71,16 @@ namespace Server.Game
         public bool m_bInLittleGame = false;
         // shots fired since the little game was last offered (LittleGameRule)
         public int m_iLittleGameShots;
+
+        // missions (MissionRule): frames until the next task starts (-1: not counting), the mission
+        // running, its frames left and the seat's catch by fish type; the newbie task running and
+        // its catch
+        public int m_iMissionWait = -1;
+        public int m_iMissionID;
+        public Happy_BuYu.Game.MissionStartNotice m_mission;
+        public int m_iMissionLeft;
+        public Dictionary<int, int> m_dicMissionKills = new Dictionary<int, int>();
+        public Happy_BuYu.Game.UdpNewPlayerTaskMsg m_newbieTask;
+        public int m_iNewbieCaught;
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the game server (not a rebuild of it): one table of a room: four seats, the toll
 // gate and its frame clock (50 ms a frame, as the client counts), and the fish alive in it. The
 // room sends by itself: fish created along the client's big-fish tracks (21), a boss half way
-// through each toll gate (41) that shoots at the seats (31), toll gate changes (8) and a heartbeat
-// every second (3).
+// through each toll gate (41) that shoots at the seats (31), toll gate changes (8), a duplicate
+// after a cycle of toll gates (DupRule) and a heartbeat every second (3). The fish of the toll
+// gate's random swatch and lineup, which the client creates by itself, it keeps unsent
+// (SwatchLineupRule).
 using System;
 using System.Collections.Generic;
 using Happy_BuYu.Game;
@@ -25,7 +27,9 @@ namespace Server.Game
         public const int GROUP_FISH_TYPE = 100;
         // a fish is forgotten this many frames after the end of its track
         public const int TRACK_END_MARGIN = 40;
-        public const uint FIRST_MAIN_ID = BY_FishTollGate.g_iMaxSwatchFishID + 1;
+        // above the ids of the client's own fish: random swatch fish 1, 2, ... (below
+        // g_iMaxSwatchFishID) and lineup fish from g_iMaxSwatchFishID + 1 on (SwatchLineupRule)
+        public const uint FIRST_MAIN_ID = BY_FishTollGate.g_iMaxSwatchFishID * 2 + 1;
         // main ids travel in 20 bits (UdpFishInTollGateDef)
         public const uint LAST_MAIN_ID = (1u << 20) - 1;
         // a boss shoots at a seat that has chosen its place this often (31)
@@ -47,6 +51,8 @@ namespace Server.Game
         public bool m_bBossAppeared;
         // frames left of a toll gate change's sweep (0: none)
         public int m_iSweepLeft;
+        // the last toll gate frame the swatch and lineup stepped (SwatchLineupRule)
+        public int m_iScheduleFrame;
         public Dictionary<uint, LiveFish> m_dicFish = new Dictionary<uint, LiveFish>();
         private uint m_iNextMainID = FIRST_MAIN_ID;
         private int m_iCreated;
@@ -54,12 +60,17 @@ namespace Server.Game
         public Dictionary<int, List<int>> m_dicFishShots = new Dictionary<int, List<int>>();
         private int m_iNextFishShotID;
         public Random m_random;
+        // the end of the table's activity match, unix seconds (ActivityRule; 0: none yet)
+        public int m_iActivityMatchEnd;
+        // the duplicates, world boss and dragon (DupRule)
+        public DupRule m_dup;
 
         public GameTable(GameHost host, int iTableNum)
         {
             m_host = host;
             m_iTableNum = iTableNum;
             m_random = new Random(host.m_iMainPort * 1000 + iTableNum + Environment.TickCount);
+            m_dup = new DupRule(this);
             ResetTollGate(ClientData.GetFirstTollGateID());
         }
 
@@ -92,9 +103,11 @@ namespace Server.Game
         {
             m_iTollGateID = iTollGateID;
             m_iFrame = 0;
+            m_iScheduleFrame = 0;
             m_iSweepLeft = 0;
             m_bBossAppeared = false;
             m_dicFish.Clear();
+            m_dup.Reset();
             TollGateInfoDef info = ClientData.GetTollGate(iTollGateID);
             // toll gate time is in seconds, as the client converts it
             m_iMaxFrame = (info != null ? info.iTollGateConTime : 600) * 1000 / FRAME_MS;
@@ -110,6 +123,28 @@ namespace Server.Game
                 if (m_iFrame != 0 || m_dicFish.Count > 0)
                 {
                     ResetTollGate(ClientData.GetFirstTollGateID());
+                }
+                return;
+            }
+            // each seat's mission clock (MissionRule)
+            for (int i = 0; i < MAX_SEAT; i++)
+            {
+                if (m_arrSeats[i] != null)
+                {
+                    MissionRule.Tick(this, m_arrSeats[i]);
+                }
+            }
+            // the seats' gun statuses and the activity match run on the room's clock
+            GunStatusRule.Tick(this);
+            ActivityRule.Tick(this);
+            if (m_dup.m_bRunning)
+            {
+                // the toll gate's clock stands while the duplicate runs; after it, the first
+                // toll gate starts once the sweep (played by the client on 49) is over
+                if (m_dup.Update())
+                {
+                    ResetTollGate(ClientData.GetFirstTollGateID());
+                    m_iSweepLeft = SWEEP_FRAMES;
                 }
                 return;
             }
@@ -143,6 +178,9 @@ namespace Server.Game
                 ChangeTollGate();
                 return;
             }
+
+            // the toll gate's random swatch and lineup, as the client plays them
+            SwatchLineupRule.Tick(this);
 
             if (m_iFrame % SPAWN_FRAMES == 0 && CountRegularFish() < BASE_FISH_TARGET + FISH_PER_PLAYER * GetPlayerNum())
             {
@@ -181,7 +219,7 @@ namespace Server.Game
             return iNum;
         }
 
-        private uint NextMainID()
+        public uint NextMainID()
         {
             uint iID = m_iNextMainID;
             m_iNextMainID = (m_iNextMainID >= LAST_MAIN_ID) ? FIRST_MAIN_ID : m_iNextMainID + 1;
@@ -362,6 +400,10 @@ namespace Server.Game
 
         private void ChangeTollGate()
         {
+            if (m_dup.TryStart())
+            {
+                return;
+            }
             TollGateInfoDef info = ClientData.GetTollGate(m_iTollGateID);
             int iNext = (info != null && ClientData.GetTollGate(info.iNextTollGateID) != null) ? info.iNextTollGateID : ClientData.GetFirstTollGateID();
             ResetTollGate(iNext);
@@ -377,7 +419,7 @@ namespace Server.Game
         {
             UdpTollGateNoticeDef notice = new UdpTollGateNoticeDef();
             notice.cShowEffect = (byte)(((m_iTollGateID & 0x3F) << 2) | (iEffect & 3));
-            notice.cTGSwatchAndLineup = 0;
+            notice.cTGSwatchAndLineup = SwatchLineupRule.SwatchAndLineup(this);
             SendToFish(8, notice);
         }
 

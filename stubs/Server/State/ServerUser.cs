@@ -63,6 +63,12 @@ namespace Server
         public int m_iLotteryMoney;
         public int m_iLotteryDay;
         public int m_iLotteryDraws;
+        // newbie tasks done (game server stand-in, MissionRule)
+        public int m_iNewbieTasks;
+        // the activity matches (game server stand-in, ActivityRule): the day (yyyyMMdd) and the
+        // day's best final score
+        public int m_iActivityDay;
+        public int m_iActivityBest;
 
         public int GetPropNum(int iPropID)
         {

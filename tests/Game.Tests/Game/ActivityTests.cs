@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using Happy_BuYu.Game;
 using PokerCommon.Util;
 using Server;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -8,7 +10,8 @@ namespace Game.Tests
     // Job 31: the activity of the activity room (Rainbow Island, room 4 on server 6): the activity
     // panel shows the seat's gift boxes and socks from the server's configuration; a click opens
     // them (the reward panel asks the server, which gives the seeded rewards), then the exchange
-    // panel buys snowballs with activity coins.
+    // panel buys snowballs with activity coins. And the room's match: snowball catches score, its
+    // end brings the result panel.
     [Collection("UnityEngine statics")]
     public class ActivityTests
     {
@@ -72,6 +75,138 @@ namespace Game.Tests
                 }
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }
+        }
+
+        // The match of the activity room: snowball shots that kill fish score their gold multiples
+        // on the seat's score panel (6 and 125); at the match's end on the room's clock the result
+        // panel opens with the score, the room's and the military rank's additions (test1: rank 4,
+        // 15%) and the final score; confirmed, the next match starts from 0.
+        [Fact]
+        public void SnowballCatchesScoreAndTheMatchEndsInTheResultPanel()
+        {
+            using (GameSession session = GameSession.Open(GameSession.DEFAULT_USER_NAME, ACTIVITY_ROOM_SERVER_ID,
+                state => state.FindUserByName(GameSession.DEFAULT_USER_NAME).AddProp(622, 200)))
+            {
+                session.TakeSeat();
+                BY_GamePlayerNode myPlay = GDUtil.myPlay as BY_GamePlayerNode;
+                Server.Game.GameHost host = session.Host;
+                Server.Game.GamePlayer player = session.ServerPlayer;
+                string strScore = "BY_ActivityScorePanel/score" + myPlay.m_iDisplayPos + "/score_lab";
+                Assert.True(LobbySession.RunRealtime(() => LobbySession.IsShown(strScore), 5f), "score panel shown" + session.Tail());
+                Assert.Equal("[fef713]0", LobbySession.LabelText(strScore));
+
+                // Snowballs at the nearest fish until one dies; every shot answered.
+                BY_FishBase target = null;
+                Vector3 vec3Last = Vector3.zero;
+                Input.SetMouseButton(0, true);
+                bool bScored = LobbySession.RunRealtime(() =>
+                {
+                    if (myPlay.m_iActivityScore > 0)
+                    {
+                        return true;
+                    }
+                    if (target == null || !OnScreen(target))
+                    {
+                        target = Nearest(myPlay);
+                        vec3Last = target != null ? Centre(target) : Vector3.zero;
+                    }
+                    if (target != null)
+                    {
+                        // a little ahead of the fish, by the bullet's flight (about 40 pixels a frame)
+                        Vector3 vec3Centre = Centre(target);
+                        Vector3 vec3Aim = vec3Centre + (vec3Centre - vec3Last) * Vector3.Distance(Gun(myPlay), vec3Centre) / 40f;
+                        vec3Last = vec3Centre;
+                        Input.SetMousePosition(vec3Aim.x, vec3Aim.y);
+                    }
+                    return false;
+                }, 20f);
+                Input.SetMouseButton(0, false);
+                Assert.True(bScored, "a catch scored" + session.Tail());
+                Assert.True(LobbySession.RunRealtime(() =>
+                {
+                    lock (host.m_objLock)
+                    {
+                        return myPlay.m_iShotReqConfirCount == 0 && player.m_dicShotLevel.Count == 0;
+                    }
+                }, 10f), "every shot answered" + session.Tail());
+                LobbySession.Settle(0.5f);
+                int iScore, iShots;
+                lock (host.m_objLock)
+                {
+                    iScore = player.m_iActivityScore;
+                    iShots = player.m_iActivityShots;
+                }
+                Assert.True(iScore > 0 && iShots > 0);
+                Assert.Equal(iScore, myPlay.m_iActivityScore);
+                Assert.Equal("[fef713]" + iScore, LobbySession.LabelText(strScore));
+                lock (session.m_State.m_objSync)
+                {
+                    Assert.Equal(200 - iShots, session.m_User.GetPropNum(622));
+                }
+
+                // The match's end comes on the room's clock: the result panel counts up to the final score.
+                lock (host.m_objLock)
+                {
+                    player.m_table.m_iActivityMatchEnd = Server.Game.GameMsgUtil.UnixTime();
+                }
+                int iFinal = iScore * (100 + 10 + 15) / 100;
+                Assert.True(LobbySession.RunRealtime(() => LobbySession.IsShown("BY_ActivityResultPanel/confirm_btn"), 10f), "result counted up" + session.Tail());
+                Assert.Equal(iScore.ToString(), LobbySession.LabelText("BY_ActivityResultPanel/score_lab"));
+                Assert.Equal("10%", LobbySession.LabelText("BY_ActivityResultPanel/room_addition_lab"));
+                Assert.Equal("15%", LobbySession.LabelText("BY_ActivityResultPanel/military_addition_lab"));
+                Assert.Equal(iFinal.ToString(), LobbySession.LabelText("BY_ActivityResultPanel/final_score_lab"));
+                Assert.Equal(iFinal.ToString(), LobbySession.LabelText("BY_ActivityResultPanel/today_max_score_lab"));
+                lock (host.m_objLock)
+                {
+                    Assert.Equal(0, player.m_iActivityScore);
+                    Assert.True(player.m_table.m_iActivityMatchEnd > Server.Game.GameMsgUtil.UnixTime());
+                }
+                session.Click("BY_ActivityResultPanel/confirm_btn");
+                LobbySession.Settle(0.2f);
+                Assert.False(LobbySession.IsShown("BY_ActivityResultPanel/score_lab"));
+                Assert.Equal(0, myPlay.m_iActivityScore);
+                Assert.Equal("[fef713]0", LobbySession.LabelText(strScore));
+                Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
+            }
+        }
+
+        // The middle of a fish's collision points on the screen.
+        private static Vector3 Centre(BY_FishBase fish)
+        {
+            Vector3 vec3 = Vector3.zero;
+            List<CollisionPoint> lisPoints = fish.GetCollision();
+            foreach (CollisionPoint point in lisPoints)
+            {
+                vec3 += new Vector3(point.x, point.y, 0f);
+            }
+            return lisPoints.Count > 0 ? vec3 / lisPoints.Count : new Vector3(-1f, -1f, 0f);
+        }
+
+        private static bool OnScreen(BY_FishBase fish)
+        {
+            Vector3 vec3 = Centre(fish);
+            return fish.m_fishStatus == BY_FishBase.FishStatus.NORMAL_FISH_STATUS
+                && vec3.x > 50f && vec3.x < Screen.width - 50f && vec3.y > 100f && vec3.y < Screen.height - 50f;
+        }
+
+        // The seat's gun on the screen.
+        private static Vector3 Gun(BY_GamePlayerNode myPlay)
+        {
+            return BY_GameContain.Instance().m_gunCamera.WorldToScreenPoint(BY_GunContain.m_arrGunPos[myPlay.m_iDisplayPos]);
+        }
+
+        // The fish on the screen nearest the seat's gun.
+        private static BY_FishBase Nearest(BY_GamePlayerNode myPlay)
+        {
+            BY_FishBase nearest = null;
+            foreach (BY_FishBase fish in BY_GameContain.Instance().GetFishs())
+            {
+                if (OnScreen(fish) && (nearest == null || Vector3.Distance(Centre(fish), Gun(myPlay)) < Vector3.Distance(Centre(nearest), Gun(myPlay))))
+                {
+                    nearest = fish;
+                }
+            }
+            return nearest;
         }
     }
 }

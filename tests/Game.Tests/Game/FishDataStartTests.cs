@@ -24,11 +24,12 @@ namespace Game.Tests
                     Assert.Equal(Server.Game.ClientData.m_dicBigTrackLen[iTrack], track.vTrackPoint.Count);
                 }
 
-                // Toll gates (toll_gate.asset): 1 -> 2 -> 1, two minutes each; the game is in the first.
+                // Toll gates (toll_gate.asset): 1 -> 2 -> 1, two minutes each, the first with random
+                // swatch 1 and lineup 1; the game is in the first.
                 Assert.Equal(120, FishTollGateUtil.GetTollGate(1).iTollGateConTime);
                 Assert.Equal(2, FishTollGateUtil.GetNextTollGateID(1));
                 Assert.Equal(1, FishTollGateUtil.GetNextTollGateID(2));
-                Assert.True(LobbySession.RunRealtime(() => session.m_Log.ToString().Contains("[Log] m_iRandSwatchId:0 m_iLineupId:0 m_iTollGateId:1"), 10f),
+                Assert.True(LobbySession.RunRealtime(() => session.m_Log.ToString().Contains("[Log] m_iRandSwatchId:1 m_iLineupId:1 m_iTollGateId:1"), 10f),
                     "in toll gate 1" + session.Tail());
 
                 // Boss appearance tracks (AppearAni/appearance_track.asset): a position and a rotation a frame.

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Happy_BuYu.Game;
+using PokerCommon.Util;
 using UnityEngine;
 using Xunit;
 
@@ -64,6 +65,94 @@ namespace Game.Tests
                 }
                 Assert.Equal(group.m_lisSubTypes.Count, new HashSet<int>(lisShoal.ConvertAll(f => f.m_iSubID)).Count);
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
+            }
+        }
+
+        // The toll gate's own schedules (toll gate 1: random swatch 1 and lineup 1 of the room): the
+        // client creates their fish on its toll gate clock, which the heartbeat carries on when the
+        // server's clock is moved on; the server keeps the same fish under the same ids (swatch
+        // fish 1, 2, ..., lineup fish from 100001 on), and a net kills a fish of the lineup.
+        [Fact]
+        public void SwatchAndLineupFishComeOnTheClientsClockUnderTheServersIDs()
+        {
+            using (GameSession session = GameSession.Open())
+            {
+                session.TakeSeat();
+                Server.Game.GameHost host = session.Host;
+                Server.Game.GamePlayer player = session.ServerPlayer;
+                Server.Game.GameTable table = player.m_table;
+                TollGateInfoDef info = Server.Game.ClientData.GetTollGate(1);
+                List<FishInSwatchDef> lisSwatch = Server.Game.ClientData.GetRandSwatch(host.m_iRoomType, info.iFishRandSwatchID);
+                LineupInfoDef segment = Server.Game.ClientData.GetLineup(host.m_iRoomType, info.iFishFixedLinupID)[0];
+                FishInLineupDef lineupGroup = segment.vcFishLineup[0];
+                Assert.Equal(BY_FishTollGate.g_iMaxSwatchFishID + 1, lineupGroup.iMainID);
+
+                // The swatch's fish come at their frames.
+                MoveClockTo(host, table, lisSwatch[0].iActFrame - 20);
+                foreach (FishInSwatchDef entry in lisSwatch)
+                {
+                    Assert.True(LobbySession.RunRealtime(() => FindAll(entry.iMainID).Count > 0, 5f), "swatch fish " + entry.iMainID + session.Tail());
+                    Server.Game.LiveFish fish = ServerFish(host, table, entry.iMainID);
+                    Assert.NotNull(fish);
+                    Assert.Equal(entry.iFishType, fish.m_iFishType);
+                    Assert.Contains(FindAll(entry.iMainID)[0].m_iFishType, fish.IsGroup() ? fish.m_lisSubTypes : new List<int> { fish.m_iFishType });
+                }
+
+                // The lineup's first group comes at its frame into the segment.
+                MoveClockTo(host, table, segment.iStartFrame + lineupGroup.iActFrame - 20);
+                uint iLineupID = (uint)lineupGroup.iMainID;
+                List<BY_FishBase> lisShoal = null;
+                Assert.True(LobbySession.RunRealtime(() => (lisShoal = FindAll(iLineupID)).Exists(f => f.m_iSubID == 1), 5f), "lineup fish" + session.Tail());
+                Server.Game.LiveFish group = ServerFish(host, table, iLineupID);
+                Assert.NotNull(group);
+                Assert.Equal(lineupGroup.iScriptID, group.m_iScriptID);
+                BY_FishBase target = lisShoal.Find(f => f.m_iSubID == 1);
+                Assert.Equal(group.m_lisSubTypes[0], target.m_iFishType);
+
+                // A net of a level 20 gun on it (the client's message 6): the server kills it, the
+                // client plays its death.
+                lock (host.m_objLock)
+                {
+                    player.m_dicShotLevel[NET_SHOT_ID] = NET_GUN_LEVEL;
+                }
+                UdpShotNetReqDef req = new UdpShotNetReqDef();
+                req.cMsgType = 6;
+                req.cShotID = NET_SHOT_ID;
+                req.iPosAndGoldNum = ((uint)GDUtil.myPlay.m_iTableNumExtra << 30) | (1u << 29);
+                req.sBetAndFishNum = 1;
+                UdpShotDeadFishInfoDef touched = new UdpShotDeadFishInfoDef();
+                touched.iFishMainID = iLineupID;
+                touched.cFishSubID = 1;
+                touched.sFishType = (ushort)target.m_iFishType;
+                DispatcherUtil.SendMsg((ushort)0x06, new List<object> { req, touched }, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+                Assert.True(LobbySession.RunRealtime(() => target.m_fishStatus != BY_FishBase.FishStatus.NORMAL_FISH_STATUS, 5f), "lineup fish killed" + session.Tail());
+                lock (host.m_objLock)
+                {
+                    Assert.Equal(-1, group.GetFishType(1));
+                }
+                Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
+            }
+        }
+
+        private const int NET_SHOT_ID = 201;
+        private const int NET_GUN_LEVEL = 20;
+
+        // Moves the table's clock on to just before a heartbeat (the client catches up on it).
+        private static void MoveClockTo(Server.Game.GameHost host, Server.Game.GameTable table, int iFrame)
+        {
+            lock (host.m_objLock)
+            {
+                Assert.Equal(1, table.m_iTollGateID);
+                Assert.True(table.m_iFrame < iFrame, "frame " + table.m_iFrame + " before " + iFrame);
+                table.m_iFrame = iFrame - iFrame % Server.Game.GameTable.HEARTBEAT_FRAMES - 1;
+            }
+        }
+
+        private static Server.Game.LiveFish ServerFish(Server.Game.GameHost host, Server.Game.GameTable table, uint iMainID)
+        {
+            lock (host.m_objLock)
+            {
+                return table.FindFish(iMainID);
             }
         }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Happy_BuYu.Game;
 using PokerCommon.Util;
 using UnityEngine;
@@ -7,7 +8,7 @@ namespace Game.Tests
 {
     // Job 32: the little game: after enough shots the server offers it to the seat (131), the
     // operation panel shows its button, a click starts it on the server (0x40) and the small game
-    // panel runs its round: after the countdown its fish swim in.
+    // panel runs its round: after the countdown its fish swim in. And the cook task (missions).
     [Collection("UnityEngine statics")]
     public class SmallGameTests
     {
@@ -38,6 +39,98 @@ namespace Game.Tests
                     PlayerPrefs.DeleteKey(strRuleKey);
                 }
             }
+        }
+
+        // The cook task: when the seat's mission clock runs out the server asks for fish swimming
+        // in the room (66); after the banner the cook task panel shows them. The seat's nets (the
+        // message BY_NetBase sends) catch them, the server ends the mission (67): the panel shows
+        // success and the reward comes into the gold.
+        [Fact]
+        public void AMissionShowsInTheCookTaskPanelAndPaysWhenItsFishAreCaught()
+        {
+            using (GameSession session = GameSession.Open())
+            {
+                session.TakeSeat();
+                Server.Game.GameHost host = session.Host;
+                Server.Game.GamePlayer player = session.ServerPlayer;
+                BY_GamePlayerNode myPlay = GDUtil.myPlay as BY_GamePlayerNode;
+                BY_CookTaskPanel panel = BY_UIMediator.Instance.m_cookTaskPanel;
+                Assert.False(panel.gameObject.activeSelf);
+                lock (host.m_objLock)
+                {
+                    player.m_iMissionWait = 1;
+                }
+                Assert.True(LobbySession.RunRealtime(() => panel.gameObject.activeSelf && panel.mission.gameObject.activeSelf, 10f), "cook task shown" + session.Tail());
+                MissionStartNotice mission;
+                int iGoldBefore;
+                lock (host.m_objLock)
+                {
+                    mission = player.m_mission;
+                    iGoldBefore = player.m_iGold;
+                }
+                Assert.NotNull(mission);
+                int iFishType = mission.sKillTypeOrCollectPropID[0];
+                int iNum = mission.cKillNumOrCollectNum[0];
+                Assert.True(iNum > 0 && mission.iRewardGoldNum > 0);
+                Assert.Equal(Happy_BuYu.GlobalVO.BY_FishProfiles.GetFishName(iFishType), panel.fish_name_lab.text);
+                Assert.Equal(iNum.ToString(), panel.fish_num_max_lab.text);
+                Assert.Equal("0", panel.fish_num_cur_lab.text);
+
+                for (int i = 0; i < iNum; i++)
+                {
+                    Server.Game.LiveFish fish = null;
+                    Assert.True(LobbySession.RunRealtime(() => (fish = SwimmingFish(host, player, iFishType)) != null, 15f), "a fish " + iFishType + " to catch" + session.Tail());
+                    lock (host.m_objLock)
+                    {
+                        // a shot of a level 20 gun in flight, as message 5 leaves it
+                        player.m_dicShotLevel[NET_SHOT_ID] = 20;
+                    }
+                    SendNet(fish);
+                    Assert.True(LobbySession.RunRealtime(() => panel.fish_num_cur_lab.text == (i + 1).ToString(), 5f), "fish " + (i + 1) + " counted" + session.Tail());
+                }
+
+                Assert.True(LobbySession.RunRealtime(() => panel.eff_result_spr.spriteName == "by_chenggong", 5f), "mission done" + session.Tail());
+                int iCatch = iNum * Server.Game.ClientData.GetFishGold(iFishType) * host.m_iBet;
+                Assert.Equal(iGoldBefore + iCatch + mission.iRewardGoldNum, player.m_iGold);
+                Assert.Equal(player.m_iGold, myPlay.m_iCurGlodNum);
+                Assert.Null(player.m_mission);
+                // The award is shown, then its gold flies to the seat's count.
+                Assert.True(LobbySession.RunRealtime(() => BY_PlayMainPanel.m_iMoneyNum == player.m_iGold, 10f),
+                    "gold shown " + BY_PlayMainPanel.m_iMoneyNum + ", expected " + player.m_iGold + session.Tail());
+                Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
+            }
+        }
+
+        private const int NET_SHOT_ID = 200;
+
+        // The client's own net message (6) for one fish touched by the net.
+        private static void SendNet(Server.Game.LiveFish fish)
+        {
+            UdpShotNetReqDef req = new UdpShotNetReqDef();
+            req.cMsgType = 6;
+            req.cShotID = NET_SHOT_ID;
+            req.iPosAndGoldNum = ((uint)GDUtil.myPlay.m_iTableNumExtra << 30) | (1u << 29);
+            req.sBetAndFishNum = 1;
+            UdpShotDeadFishInfoDef touched = new UdpShotDeadFishInfoDef();
+            touched.iFishMainID = fish.m_iMainID;
+            touched.sFishType = (ushort)fish.m_iFishType;
+            DispatcherUtil.SendMsg((ushort)0x06, new List<object> { req, touched }, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+        }
+
+        // A fish of the type in the table that the client shows by now.
+        private static Server.Game.LiveFish SwimmingFish(Server.Game.GameHost host, Server.Game.GamePlayer player, int iFishType)
+        {
+            lock (host.m_objLock)
+            {
+                foreach (Server.Game.LiveFish fish in player.m_table.m_dicFish.Values)
+                {
+                    if (fish.m_iFishType == iFishType && !fish.IsGroup() && player.m_table.m_iFrame - fish.m_iCreateFrame > 20)
+                    {
+                        return fish;
+                    }
+                }
+            }
+            return null;
         }
 
         private static void StartTheLittleGame(GameSession session, BY_GamePlayerNode myPlay, BY_UIMediator ui)

@@ -1,5 +1,8 @@
+using Happy_BuYu.Game;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Lobby;
+using PokerCommon.Util;
+using Server;
 using UnityEngine;
 using Xunit;
 
@@ -7,7 +10,8 @@ namespace Game.Tests
 {
     // Job 20: the message boxes: the long box listing the presents received at login, closed by
     // its confirm button; and the short exit box of a client older than the server's minimum
-    // version, counting down its ten seconds and then quitting.
+    // version, counting down its ten seconds and then quitting. And the gun's tips in the game
+    // (BY_GunTipsPanel), shown for a status the server puts on the seat's gun.
     [Collection("UnityEngine statics")]
     public class MessageBoxTests
     {
@@ -41,6 +45,48 @@ namespace Game.Tests
                 // At the end the box closes and the game quits.
                 Assert.True(LobbySession.RunRealtime(() => EngineLoop.HasQuit, 10f), "quit after the countdown" + session.Tail());
                 Assert.Contains("[Warning] ExitGame -> Application.Quit", session.m_Log.ToString());
+            }
+        }
+
+        // The gun's tips: the speed skill (102) of the operation panel (an eagle medal worn, skill
+        // stones held), paid by the server, puts rapid fire on the seat's gun (34): the gun tips
+        // panel shows it over the seat; at its end on the room's clock (33) the status goes.
+        [Fact]
+        public void GunTipsShowTheSpeedSkillsStatusUntilItEnds()
+        {
+            using (GameSession session = GameSession.Open(GameSession.DEFAULT_USER_NAME, GameSession.DEFAULT_ROOM_SERVER_ID, state =>
+            {
+                ServerUser user = state.FindUserByName(GameSession.DEFAULT_USER_NAME);
+                user.AddProp(323, 5);
+                user.m_lisEquips.Add(new ServerEquip { m_iUUID = 900, m_iEquipmentID = BY_EquipmentProfiles.m_scIronEagleMedalID, m_iLevel = 1, m_bEquipped = true });
+            }))
+            {
+                session.TakeSeat();
+                BY_GamePlayerNode myPlay = GDUtil.myPlay as BY_GamePlayerNode;
+                Server.Game.GamePlayer player = session.ServerPlayer;
+                BY_GunTipsPanel tips = BY_UIMediator.Instance.m_gunTipsPanel;
+                Assert.False(tips.gameObject.activeSelf);
+                Assert.True(LobbySession.RunRealtime(() => LobbySession.IsShown("BY_OperationPanel/card_bg1_btn/eff_jineng"), 5f), "speed skill ready" + session.Tail());
+                session.Click("BY_OperationPanel/card_bg1_btn");
+                Assert.True(LobbySession.RunRealtime(() => tips.gameObject.activeSelf, 5f), "gun tips shown" + session.Tail());
+                Assert.Equal("hlby_main_fh5", tips.weili_spr.spriteName);
+                Assert.True(myPlay.m_dicLogicGunStatus.ContainsKey((int)BY_GameGlobalParam.GunStatus.GUNBASE_SPEED_STATUS));
+                Assert.True(LobbySession.IsShown("BY_OperationPanel/card_mask1_spr"));
+                lock (session.m_State.m_objSync)
+                {
+                    Assert.Equal(5 - 1, session.m_User.GetPropNum(323));
+                }
+
+                // The status's end comes on the room's clock.
+                lock (session.Host.m_objLock)
+                {
+                    Assert.True(player.m_dicGunStatus.ContainsKey((int)BY_GameGlobalParam.GunStatus.GUNBASE_SPEED_STATUS));
+                    player.m_dicGunStatus[(int)BY_GameGlobalParam.GunStatus.GUNBASE_SPEED_STATUS] = 1;
+                }
+                Assert.True(LobbySession.RunRealtime(() => !myPlay.m_dicLogicGunStatus.ContainsKey((int)BY_GameGlobalParam.GunStatus.GUNBASE_SPEED_STATUS), 3f),
+                    "status ended" + session.Tail());
+                Assert.False(LobbySession.IsShown("BY_OperationPanel/card_mask1_spr"));
+                Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }
         }
     }

@@ -36,7 +36,7 @@ namespace Happy_BuYu.Game
         // m_screenStatus values
         public enum kBatterySWFPlaying
         {
-            BUTTERFLY = 0,      // stage-change effect playing
+            BUTTERFLY = 1,      // stage-change effect playing (8 with effect 0 sets it; 0 is the normal screen)
         };
 
         public enum kIDFrameStatus
