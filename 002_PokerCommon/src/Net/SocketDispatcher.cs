@@ -324,6 +324,7 @@ namespace PokerCommon.Net
             if (m_bConnect)
             {
                 m_bConnect = false;
+                m_bufReceive = null;
                 m_socket.Close();
                 //清空报错消息 在楼下重新进游戏的时候会有报错消息
                 m_queSocketExp.Clear();
