@@ -225,6 +225,9 @@ namespace Server.Game
             notice.cPos = (byte)player.m_iSeat;
             notice.cResultFlag = (byte)(bCaught ? 1 : 0);
             notice.iRewardGoldNum = bCaught ? mission.iRewardGoldNum : 0;
+            // in an activity room the reward's gold multiples are the seat's match points too, which
+            // the client shows and adds from sPropNum[0]
+            notice.sPropNum[0] = (short)ActivityRule.Score(table.m_host, player, notice.iRewardGoldNum / table.m_host.m_iBet);
             player.m_iGold += notice.iRewardGoldNum;
             player.m_mission = null;
             player.m_dicMissionKills.Clear();
