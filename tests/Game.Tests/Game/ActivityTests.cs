@@ -105,19 +105,7 @@ namespace Game.Tests
                     {
                         return true;
                     }
-                    if (target == null || !OnScreen(target))
-                    {
-                        target = Nearest(myPlay);
-                        vec3Last = target != null ? Centre(target) : Vector3.zero;
-                    }
-                    if (target != null)
-                    {
-                        // a little ahead of the fish, by the bullet's flight (about 40 pixels a frame)
-                        Vector3 vec3Centre = Centre(target);
-                        Vector3 vec3Aim = vec3Centre + (vec3Centre - vec3Last) * Vector3.Distance(Gun(myPlay), vec3Centre) / 40f;
-                        vec3Last = vec3Centre;
-                        Input.SetMousePosition(vec3Aim.x, vec3Aim.y);
-                    }
+                    GameSession.AimAhead(myPlay, ref target, ref vec3Last);
                     return false;
                 }, 20f);
                 Input.SetMouseButton(0, false);
@@ -168,45 +156,6 @@ namespace Game.Tests
                 Assert.Equal("[fef713]0", LobbySession.LabelText(strScore));
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }
-        }
-
-        // The middle of a fish's collision points on the screen.
-        private static Vector3 Centre(BY_FishBase fish)
-        {
-            Vector3 vec3 = Vector3.zero;
-            List<CollisionPoint> lisPoints = fish.GetCollision();
-            foreach (CollisionPoint point in lisPoints)
-            {
-                vec3 += new Vector3(point.x, point.y, 0f);
-            }
-            return lisPoints.Count > 0 ? vec3 / lisPoints.Count : new Vector3(-1f, -1f, 0f);
-        }
-
-        private static bool OnScreen(BY_FishBase fish)
-        {
-            Vector3 vec3 = Centre(fish);
-            return fish.m_fishStatus == BY_FishBase.FishStatus.NORMAL_FISH_STATUS
-                && vec3.x > 50f && vec3.x < Screen.width - 50f && vec3.y > 100f && vec3.y < Screen.height - 50f;
-        }
-
-        // The seat's gun on the screen.
-        private static Vector3 Gun(BY_GamePlayerNode myPlay)
-        {
-            return BY_GameContain.Instance().m_gunCamera.WorldToScreenPoint(BY_GunContain.m_arrGunPos[myPlay.m_iDisplayPos]);
-        }
-
-        // The fish on the screen nearest the seat's gun.
-        private static BY_FishBase Nearest(BY_GamePlayerNode myPlay)
-        {
-            BY_FishBase nearest = null;
-            foreach (BY_FishBase fish in BY_GameContain.Instance().GetFishs())
-            {
-                if (OnScreen(fish) && (nearest == null || Vector3.Distance(Centre(fish), Gun(myPlay)) < Vector3.Distance(Centre(nearest), Gun(myPlay))))
-                {
-                    nearest = fish;
-                }
-            }
-            return nearest;
         }
     }
 }

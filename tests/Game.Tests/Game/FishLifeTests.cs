@@ -115,16 +115,7 @@ namespace Game.Tests
                 {
                     player.m_dicShotLevel[NET_SHOT_ID] = NET_GUN_LEVEL;
                 }
-                UdpShotNetReqDef req = new UdpShotNetReqDef();
-                req.cMsgType = 6;
-                req.cShotID = NET_SHOT_ID;
-                req.iPosAndGoldNum = ((uint)GDUtil.myPlay.m_iTableNumExtra << 30) | (1u << 29);
-                req.sBetAndFishNum = 1;
-                UdpShotDeadFishInfoDef touched = new UdpShotDeadFishInfoDef();
-                touched.iFishMainID = iLineupID;
-                touched.cFishSubID = 1;
-                touched.sFishType = (ushort)target.m_iFishType;
-                DispatcherUtil.SendMsg((ushort)0x06, new List<object> { req, touched }, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+                GameSession.SendNet(NET_SHOT_ID, iLineupID, 1, target.m_iFishType);
                 Assert.True(LobbySession.RunRealtime(() => target.m_fishStatus != BY_FishBase.FishStatus.NORMAL_FISH_STATUS, 5f), "lineup fish killed" + session.Tail());
                 lock (host.m_objLock)
                 {

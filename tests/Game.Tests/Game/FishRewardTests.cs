@@ -37,7 +37,7 @@ namespace Game.Tests
                         // a shot of the gun in flight, as message 5 leaves it
                         player.m_dicShotLevel[NET_SHOT_ID] = GUN_LEVEL;
                     }
-                    SendNet(fish);
+                    GameSession.SendNet(NET_SHOT_ID, fish.m_iMainID, 0, fish.m_iFishType);
                     Assert.True(LobbySession.RunRealtime(() => !Alive(host, player, fish), 5f), "fish " + fish.m_iMainID + " caught" + session.Tail());
                     iCaught += Server.Game.ClientData.GetFishGold(fish.m_iFishType);
                     if (Dropped(host, player))
@@ -62,21 +62,6 @@ namespace Game.Tests
                 }, 5f), "prop picked" + session.Tail());
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }
-        }
-
-        // The client's own net message (6) for one fish touched by the net.
-        private static void SendNet(Server.Game.LiveFish fish)
-        {
-            UdpShotNetReqDef req = new UdpShotNetReqDef();
-            req.cMsgType = 6;
-            req.cShotID = NET_SHOT_ID;
-            req.iPosAndGoldNum = ((uint)GDUtil.myPlay.m_iTableNumExtra << 30) | (1u << 29);
-            req.sBetAndFishNum = 1;
-            UdpShotDeadFishInfoDef touched = new UdpShotDeadFishInfoDef();
-            touched.iFishMainID = fish.m_iMainID;
-            touched.sFishType = (ushort)fish.m_iFishType;
-            List<object> lisBody = new List<object> { req, touched };
-            DispatcherUtil.SendMsg((ushort)0x06, lisBody, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
         }
 
         // A fish of the table that the client shows and that dies to a level 20 net.

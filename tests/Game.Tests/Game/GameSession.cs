@@ -176,6 +176,84 @@ namespace Game.Tests
             Input.SetMouseButton(0, false);
         }
 
+        // about how far a bullet flies in a frame, on the screen
+        private const float BULLET_PIXELS_PER_FRAME = 40f;
+
+        /// <summary>
+        /// One step of aiming with the mouse: at the fish on the screen nearest the seat's gun (kept
+        /// while it stays on the screen), a little ahead of it by the bullet's flight.
+        /// </summary>
+        public static void AimAhead(BY_GamePlayerNode myPlay, ref BY_FishBase target, ref Vector3 vec3Last)
+        {
+            if (target == null || !OnScreen(target))
+            {
+                target = NearestFish(myPlay);
+                vec3Last = target != null ? Centre(target) : Vector3.zero;
+            }
+            if (target != null)
+            {
+                Vector3 vec3Centre = Centre(target);
+                Vector3 vec3Aim = vec3Centre + (vec3Centre - vec3Last) * Vector3.Distance(GunOnScreen(myPlay), vec3Centre) / BULLET_PIXELS_PER_FRAME;
+                vec3Last = vec3Centre;
+                Input.SetMousePosition(vec3Aim.x, vec3Aim.y);
+            }
+        }
+
+        // The middle of a fish's collision points on the screen.
+        public static Vector3 Centre(BY_FishBase fish)
+        {
+            List<CollisionPoint> lisPoints = fish.GetCollision();
+            Vector3 vec3 = Vector3.zero;
+            foreach (CollisionPoint point in lisPoints)
+            {
+                vec3 += new Vector3(point.x, point.y, 0f);
+            }
+            return lisPoints.Count > 0 ? vec3 / lisPoints.Count : new Vector3(-1f, -1f, 0f);
+        }
+
+        public static bool OnScreen(BY_FishBase fish)
+        {
+            Vector3 vec3 = Centre(fish);
+            return fish.m_fishStatus == BY_FishBase.FishStatus.NORMAL_FISH_STATUS
+                && vec3.x > 50f && vec3.x < Screen.width - 50f && vec3.y > 100f && vec3.y < Screen.height - 50f;
+        }
+
+        public static Vector3 GunOnScreen(BY_GamePlayerNode myPlay)
+        {
+            return BY_GameContain.Instance().m_gunCamera.WorldToScreenPoint(BY_GunContain.m_arrGunPos[myPlay.m_iDisplayPos]);
+        }
+
+        // The fish on the screen nearest the seat's gun.
+        public static BY_FishBase NearestFish(BY_GamePlayerNode myPlay)
+        {
+            BY_FishBase nearest = null;
+            Vector3 vec3Gun = GunOnScreen(myPlay);
+            foreach (BY_FishBase fish in BY_GameContain.Instance().GetFishs())
+            {
+                if (OnScreen(fish) && (nearest == null
+                    || Vector3.Distance(Centre(fish), vec3Gun) < Vector3.Distance(Centre(nearest), vec3Gun)))
+                {
+                    nearest = fish;
+                }
+            }
+            return nearest;
+        }
+
+        /// <summary>The client's own net message (6) for the shot's net touching one fish.</summary>
+        public static void SendNet(int iShotID, uint iMainID, int iSubID, int iFishType)
+        {
+            UdpShotNetReqDef req = new UdpShotNetReqDef();
+            req.cMsgType = 6;
+            req.cShotID = (byte)iShotID;
+            req.iPosAndGoldNum = ((uint)GDUtil.myPlay.m_iTableNumExtra << 30) | (1u << 29);
+            req.sBetAndFishNum = 1;
+            UdpShotDeadFishInfoDef touched = new UdpShotDeadFishInfoDef();
+            touched.iFishMainID = iMainID;
+            touched.cFishSubID = (byte)iSubID;
+            touched.sFishType = (ushort)iFishType;
+            DispatcherUtil.SendMsg((ushort)0x06, new List<object> { req, touched }, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
+        }
+
         /// <summary>A Player console command (click, type, key, wait, show).</summary>
         public void Execute(string strCommand)
         {

@@ -19,9 +19,6 @@ namespace Game.Tests
     [Collection("UnityEngine statics")]
     public class ShootingTests
     {
-        // A bullet's flight on the screen, in pixels a frame (for aiming ahead of a fish).
-        private const float BULLET_PIXELS_PER_FRAME = 40f;
-
         [Fact]
         public void ABulletThatReachesAFishOpensANetAndTheDeathComesBackWithItsGold()
         {
@@ -71,18 +68,7 @@ namespace Game.Tests
                     {
                         return true;
                     }
-                    if (target == null || !OnScreen(target))
-                    {
-                        target = NearestFish(myPlay);
-                        vec3Last = target != null ? Centre(target) : Vector3.zero;
-                    }
-                    if (target != null)
-                    {
-                        Vector3 vec3Centre = Centre(target);
-                        Vector3 vec3Aim = vec3Centre + (vec3Centre - vec3Last) * Vector3.Distance(GunOnScreen(myPlay), vec3Centre) / BULLET_PIXELS_PER_FRAME;
-                        vec3Last = vec3Centre;
-                        Input.SetMousePosition(vec3Aim.x, vec3Aim.y);
-                    }
+                    GameSession.AimAhead(myPlay, ref target, ref vec3Last);
                     return false;
                 }, 30f);
                 // (the game's cursor shows the button held)
@@ -173,45 +159,6 @@ namespace Game.Tests
                 Assert.Equal(iGold - iNewLevel, player.m_iGold);
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }
-        }
-
-        // The middle of a fish's collision points on the screen.
-        private static Vector3 Centre(BY_FishBase fish)
-        {
-            List<CollisionPoint> lisPoints = fish.GetCollision();
-            Vector3 vec3 = Vector3.zero;
-            foreach (CollisionPoint point in lisPoints)
-            {
-                vec3 += new Vector3(point.x, point.y, 0f);
-            }
-            return lisPoints.Count > 0 ? vec3 / lisPoints.Count : new Vector3(-1f, -1f, 0f);
-        }
-
-        private static bool OnScreen(BY_FishBase fish)
-        {
-            Vector3 vec3 = Centre(fish);
-            return fish.m_fishStatus == BY_FishBase.FishStatus.NORMAL_FISH_STATUS
-                && vec3.x > 50f && vec3.x < Screen.width - 50f && vec3.y > 100f && vec3.y < Screen.height - 50f;
-        }
-
-        private static Vector3 GunOnScreen(BY_GamePlayerNode myPlay)
-        {
-            return BY_GameContain.Instance().m_gunCamera.WorldToScreenPoint(BY_GunContain.m_arrGunPos[myPlay.m_iDisplayPos]);
-        }
-
-        private static BY_FishBase NearestFish(BY_GamePlayerNode myPlay)
-        {
-            BY_FishBase nearest = null;
-            Vector3 vec3Gun = GunOnScreen(myPlay);
-            foreach (BY_FishBase fish in BY_GameContain.Instance().GetFishs())
-            {
-                if (OnScreen(fish) && (nearest == null
-                    || Vector3.Distance(Centre(fish), vec3Gun) < Vector3.Distance(Centre(nearest), vec3Gun)))
-                {
-                    nearest = fish;
-                }
-            }
-            return nearest;
         }
 
         private static object GetField(object obj, string strField)

@@ -85,7 +85,7 @@ namespace Game.Tests
                         // a shot of a level 20 gun in flight, as message 5 leaves it
                         player.m_dicShotLevel[NET_SHOT_ID] = 20;
                     }
-                    SendNet(fish);
+                    GameSession.SendNet(NET_SHOT_ID, fish.m_iMainID, 0, fish.m_iFishType);
                     Assert.True(LobbySession.RunRealtime(() => panel.fish_num_cur_lab.text == (i + 1).ToString(), 5f), "fish " + (i + 1) + " counted" + session.Tail());
                 }
 
@@ -102,20 +102,6 @@ namespace Game.Tests
         }
 
         private const int NET_SHOT_ID = 200;
-
-        // The client's own net message (6) for one fish touched by the net.
-        private static void SendNet(Server.Game.LiveFish fish)
-        {
-            UdpShotNetReqDef req = new UdpShotNetReqDef();
-            req.cMsgType = 6;
-            req.cShotID = NET_SHOT_ID;
-            req.iPosAndGoldNum = ((uint)GDUtil.myPlay.m_iTableNumExtra << 30) | (1u << 29);
-            req.sBetAndFishNum = 1;
-            UdpShotDeadFishInfoDef touched = new UdpShotDeadFishInfoDef();
-            touched.iFishMainID = fish.m_iMainID;
-            touched.sFishType = (ushort)fish.m_iFishType;
-            DispatcherUtil.SendMsg((ushort)0x06, new List<object> { req, touched }, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
-        }
 
         // A fish of the type in the table that the client shows by now.
         private static Server.Game.LiveFish SwimmingFish(Server.Game.GameHost host, Server.Game.GamePlayer player, int iFishType)
