@@ -255,9 +255,7 @@ namespace Server.Game
             {
                 return;
             }
-            int iMoney;
-            m_dicBombMoney.TryGetValue(player.m_iUserID, out iMoney);
-            m_dicBombMoney[player.m_iUserID] = iMoney + iLevel * m_table.m_host.m_iBet;
+            m_dicBombMoney[player.m_iUserID] = GetBombMoney(player) + iLevel * m_table.m_host.m_iBet;
             m_bRankChanged = true;
             if (KillRule.Dies(m_table.m_random, ClientData.GetFishGold(m_boss.m_iFishType), iLevel, iFishCount))
             {
@@ -285,7 +283,8 @@ namespace Server.Game
             notice.iMainID = m_boss.m_iMainID;
             notice.iKillerID = killer.m_iUserID;
             notice.szKillerName = killer.m_strNickName;
-            notice.cMilitaryLev = (byte)Math.Max(0, MilitaryLevel(killer));
+            MilitaryRankAttribute rank = ClientData.GetMilitaryRank(killer.m_iMilitaryValue);
+            notice.cMilitaryLev = (byte)(rank != null ? rank.iLevel : 0);
             notice.iGold = iGold;
             notice.sDropProp = new short[5];
             notice.sDropPropNum = new short[5];
@@ -364,15 +363,6 @@ namespace Server.Game
             int iMoney;
             m_dicBombMoney.TryGetValue(player.m_iUserID, out iMoney);
             return iMoney;
-        }
-
-        private static int MilitaryLevel(GamePlayer player)
-        {
-            if (BY_MilitaryRankProfiles.m_lisMilitaryRankAttribute.Count == 0)
-            {
-                return 0;
-            }
-            return BY_MilitaryRankProfiles.GetMilitaryRankLevel(player.m_iMilitaryValue);
         }
 
         /// <summary>

@@ -126,15 +126,8 @@ namespace Server.Game
                 }
                 return;
             }
-            // each seat's mission clock (MissionRule)
-            for (int i = 0; i < MAX_SEAT; i++)
-            {
-                if (m_arrSeats[i] != null)
-                {
-                    MissionRule.Tick(this, m_arrSeats[i]);
-                }
-            }
-            // the seats' gun statuses and the activity match run on the room's clock
+            // the seats' missions and gun statuses and the activity match run on the room's clock
+            MissionRule.Tick(this);
             GunStatusRule.Tick(this);
             ActivityRule.Tick(this);
             if (m_dup.m_bRunning)
@@ -294,22 +287,7 @@ namespace Server.Game
         /// </summary>
         public LiveFish SpawnGroup(int iScriptID, int iCreateFrame)
         {
-            List<ScriptFrameDef> lisFrames = ClientData.m_dicScripts[iScriptID];
-            LiveFish group = new LiveFish();
-            group.m_iMainID = NextMainID();
-            group.m_iFishType = GROUP_FISH_TYPE;
-            group.m_iScriptID = iScriptID;
-            group.m_lisSubTypes = new List<int>();
-            int iLastFrame = 0;
-            for (int i = 0; i < lisFrames.Count; i++)
-            {
-                group.m_lisSubTypes.Add(lisFrames[i].iFishType);
-                group.m_iSubLiveFlag |= 1u << i;
-                iLastFrame = Math.Max(iLastFrame, lisFrames[i].iActFrameIndex + ClientData.m_dicBigTrackLen[lisFrames[i].iTrackID]);
-            }
-            group.m_iCreateFrame = iCreateFrame;
-            group.m_iEndFrame = iCreateFrame + iLastFrame + TRACK_END_MARGIN;
-            m_dicFish[group.m_iMainID] = group;
+            LiveFish group = AddGroup(NextMainID(), iScriptID, 0, iCreateFrame);
 
             SpeFishCreateNoticeDef notice = new SpeFishCreateNoticeDef();
             notice.iCreateFrame = iCreateFrame;
@@ -322,6 +300,44 @@ namespace Server.Game
             notice.cCycle = 0;
             SendToFish(21, notice);
             return group;
+        }
+
+        /// <summary>
+        /// A group of the script (BY_FishGroup: at most MAX_SUB_NUM fish, sub ids 1, 2, ...), all
+        /// on the given track, or each on its own track of the script for track 0, kept in the
+        /// table without a notice; null when the client has no such script.
+        /// </summary>
+        public LiveFish AddGroup(uint iMainID, int iScriptID, int iTrackID, int iCreateFrame)
+        {
+            List<ScriptFrameDef> lisFrames;
+            if (!ClientData.m_dicScripts.TryGetValue(iScriptID, out lisFrames) || lisFrames.Count == 0)
+            {
+                return null;
+            }
+            LiveFish group = new LiveFish();
+            group.m_iMainID = iMainID;
+            group.m_iFishType = GROUP_FISH_TYPE;
+            group.m_iScriptID = iScriptID;
+            group.m_iTrackID = iTrackID;
+            group.m_lisSubTypes = new List<int>();
+            int iLastFrame = 0;
+            for (int i = 0; i < lisFrames.Count && i < BY_FishGroup.MAX_SUB_NUM; i++)
+            {
+                group.m_lisSubTypes.Add(lisFrames[i].iFishType);
+                group.m_iSubLiveFlag |= 1u << i;
+                iLastFrame = Math.Max(iLastFrame, lisFrames[i].iActFrameIndex + TrackLength(iTrackID != 0 ? iTrackID : lisFrames[i].iTrackID));
+            }
+            group.m_iCreateFrame = iCreateFrame;
+            group.m_iEndFrame = iCreateFrame + iLastFrame + TRACK_END_MARGIN;
+            m_dicFish[iMainID] = group;
+            return group;
+        }
+
+        public static int TrackLength(int iTrackID)
+        {
+            int iLen;
+            ClientData.m_dicBigTrackLen.TryGetValue(iTrackID, out iLen);
+            return iLen;
         }
 
         /// <summary>

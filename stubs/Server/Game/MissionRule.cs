@@ -35,9 +35,20 @@ namespace Server.Game
         };
 
         /// <summary>
-        /// One frame of the seat's mission clock, under the host's lock (GameTable.Update).
+        /// One frame of the seats' mission clocks, under the host's lock (GameTable.Update).
         /// </summary>
-        public static void Tick(GameTable table, GamePlayer player)
+        public static void Tick(GameTable table)
+        {
+            for (int i = 0; i < GameTable.MAX_SEAT; i++)
+            {
+                if (table.m_arrSeats[i] != null)
+                {
+                    Tick(table, table.m_arrSeats[i]);
+                }
+            }
+        }
+
+        private static void Tick(GameTable table, GamePlayer player)
         {
             if (!player.m_bSeatChosen || !player.m_bFishLogin)
             {

@@ -91,49 +91,20 @@ namespace Server.Game
                     single.m_iFishType = fish.iFishType;
                     single.m_iTrackID = fish.iTrackOrScriptID;
                     single.m_iCreateFrame = iFrame;
-                    single.m_iEndFrame = iFrame + TrackLength(fish.iTrackOrScriptID) + GameTable.TRACK_END_MARGIN;
+                    single.m_iEndFrame = iFrame + GameTable.TrackLength(fish.iTrackOrScriptID) + GameTable.TRACK_END_MARGIN;
                     table.m_dicFish[single.m_iMainID] = single;
                     Console.WriteLine("game: table " + table.m_iTableNum + " frame " + iFrame + ": swatch fish " + single.m_iMainID + " of type " + single.m_iFishType);
                 }
             }
         }
 
-        /// <summary>
-        /// A group of the script (BY_FishGroup: at most MAX_SUB_NUM fish, sub ids 1, 2, ...), all
-        /// on the given track, or each on its own track of the script for track 0.
-        /// </summary>
+        // a group kept by the table without a notice (the client creates it by itself)
         private static void AddGroup(GameTable table, uint iMainID, int iScriptID, int iTrackID, int iFrame)
         {
-            List<ScriptFrameDef> lisFrames;
-            if (!ClientData.m_dicScripts.TryGetValue(iScriptID, out lisFrames) || lisFrames.Count == 0)
+            if (table.AddGroup(iMainID, iScriptID, iTrackID, iFrame) != null)
             {
-                return;
+                Console.WriteLine("game: table " + table.m_iTableNum + " frame " + iFrame + ": group " + iMainID + " of script " + iScriptID);
             }
-            LiveFish group = new LiveFish();
-            group.m_iMainID = iMainID;
-            group.m_iFishType = GameTable.GROUP_FISH_TYPE;
-            group.m_iScriptID = iScriptID;
-            group.m_iTrackID = iTrackID;
-            group.m_lisSubTypes = new List<int>();
-            int iLastFrame = 0;
-            for (int i = 0; i < lisFrames.Count && i < BY_FishGroup.MAX_SUB_NUM; i++)
-            {
-                group.m_lisSubTypes.Add(lisFrames[i].iFishType);
-                group.m_iSubLiveFlag |= 1u << i;
-                int iTrackLen = TrackLength(iTrackID != 0 ? iTrackID : lisFrames[i].iTrackID);
-                iLastFrame = Math.Max(iLastFrame, lisFrames[i].iActFrameIndex + iTrackLen);
-            }
-            group.m_iCreateFrame = iFrame;
-            group.m_iEndFrame = iFrame + iLastFrame + GameTable.TRACK_END_MARGIN;
-            table.m_dicFish[iMainID] = group;
-            Console.WriteLine("game: table " + table.m_iTableNum + " frame " + iFrame + ": group " + iMainID + " of script " + iScriptID);
-        }
-
-        private static int TrackLength(int iTrackID)
-        {
-            int iLen;
-            ClientData.m_dicBigTrackLen.TryGetValue(iTrackID, out iLen);
-            return iLen;
         }
     }
 }
