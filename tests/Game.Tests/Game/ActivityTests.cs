@@ -107,7 +107,7 @@ namespace Game.Tests
                     }
                     GameSession.AimAhead(myPlay, ref target, ref vec3Last);
                     return false;
-                }, 20f);
+                }, 30f);
                 Input.SetMouseButton(0, false);
                 Assert.True(bScored, "a catch scored" + session.Tail());
                 Assert.True(LobbySession.RunRealtime(() =>

@@ -181,7 +181,9 @@ namespace Game.Tests
 
         /// <summary>
         /// One step of aiming with the mouse: at the fish on the screen nearest the seat's gun (kept
-        /// while it stays on the screen), a little ahead of it by the bullet's flight.
+        /// while it stays on the screen), a little ahead of it by the bullet's flight. vec3Last
+        /// trails the fish, a quarter of the way to it each frame, so three times its distance
+        /// behind is the fish's move in a frame (fish don't move in every frame).
         /// </summary>
         public static void AimAhead(BY_GamePlayerNode myPlay, ref BY_FishBase target, ref Vector3 vec3Last)
         {
@@ -193,8 +195,8 @@ namespace Game.Tests
             if (target != null)
             {
                 Vector3 vec3Centre = Centre(target);
-                Vector3 vec3Aim = vec3Centre + (vec3Centre - vec3Last) * Vector3.Distance(GunOnScreen(myPlay), vec3Centre) / BULLET_PIXELS_PER_FRAME;
-                vec3Last = vec3Centre;
+                vec3Last += (vec3Centre - vec3Last) * 0.25f;
+                Vector3 vec3Aim = vec3Centre + (vec3Centre - vec3Last) / 3f * Vector3.Distance(GunOnScreen(myPlay), vec3Centre) / BULLET_PIXELS_PER_FRAME;
                 Input.SetMousePosition(vec3Aim.x, vec3Aim.y);
             }
         }

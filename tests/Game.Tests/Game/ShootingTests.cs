@@ -112,6 +112,22 @@ namespace Game.Tests
             }
         }
 
+        // A bullet's point inside a fish's outline on the screen is a hit, also when the fish
+        // swims slanted and the outline's right edge lies wholly right of the point; a point beside
+        // the outline is none.
+        [Fact]
+        public void ABulletPointInsideASlantedFishOutlineIsAHit()
+        {
+            List<CollisionPoint> lisFish = new List<CollisionPoint>
+            {
+                new CollisionPoint(189, 340), new CollisionPoint(211, 329), new CollisionPoint(180, 313), new CollisionPoint(158, 325)
+            };
+            Assert.True(BY_FishCollision.OccurCollision(lisFish, new List<CollisionPoint> { new CollisionPoint(179, 328) }));
+            Assert.True(BY_FishCollision.OccurCollision(lisFish, new List<CollisionPoint> { new CollisionPoint(200, 330) }));
+            Assert.False(BY_FishCollision.OccurCollision(lisFish, new List<CollisionPoint> { new CollisionPoint(160, 340) }));
+            Assert.False(BY_FishCollision.OccurCollision(lisFish, new List<CollisionPoint> { new CollisionPoint(150, 320) }));
+        }
+
         [Fact]
         public void TheGunLevelChangedWithTheMinusAndPlusButtonsIsAnsweredAndCostsTheNextShot()
         {

@@ -251,8 +251,11 @@ namespace Happy_BuYu.Game
                     bRight = true;
                     continue;
                 }
-                else if (iX < Math.Min(vPtObject[idx1].x, vPtObject[idx2].x))
+                else if (iX < Math.Min(vPtObject[idx1].x, vPtObject[idx2].x)
+                    && (iY > Math.Max(vPtObject[idx1].y, vPtObject[idx2].y) || iY < Math.Min(vPtObject[idx1].y, vPtObject[idx2].y)))
                 {
+                    // an edge wholly right of the point is skipped only when the ray passes above or
+                    // below it; one the ray crosses is counted below
                     bLeft = true;
                     continue;
                 }
