@@ -182,7 +182,7 @@ namespace Game.Tests
         /// <summary>
         /// One step of aiming with the mouse: at the fish on the screen nearest the seat's gun (kept
         /// while it stays on the screen), a little ahead of it by the bullet's flight. vec3Last
-        /// trails the fish, a quarter of the way to it each frame, so three times its distance
+        /// trails the fish, a quarter of the way to it each frame, so a third of its distance
         /// behind is the fish's move in a frame (fish don't move in every frame).
         /// </summary>
         public static void AimAhead(BY_GamePlayerNode myPlay, ref BY_FishBase target, ref Vector3 vec3Last)
