@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using Happy_BuYu.Game;
+using Happy_BuYu.Lobby;
 using UnityEngine;
 
 namespace Player
@@ -13,7 +15,12 @@ namespace Player
     ///   type &lt;path&gt; &lt;text&gt;    the text of the UIInput at that path
     ///   key &lt;KeyCode&gt;          presses a key for one frame
     ///   wait &lt;n&gt;[s|f]         lets n seconds (or n frames with "f") of the game pass
-    ///   show                  the active panels: their labels' text, sprites' names and buttons
+    ///   point &lt;x&gt; &lt;y&gt;       moves the pointer to that screen point (pixels from the bottom left)
+    ///   press / release       holds / lets go of the left mouse button (each takes a frame)
+    ///   slide &lt;path&gt; &lt;v&gt;    sets the UISlider at that path to v (0 to 1), as a drag does
+    ///   pause / resume        the app goes to the background / comes back (OnApplicationPause)
+    ///   show                  the active panels: their labels' text, sprites' names and buttons;
+    ///                         the screen's size and the screen points of the islands and fish
     ///   quit
     /// A path runs from a root object ("BY_LobbyUI/2dCamera/Anchor_Center/..."); when no root
     /// starts it, the active object whose path ends with it is taken.
@@ -89,6 +96,21 @@ namespace Player
                 case "wait":
                     Wait(strArgs);
                     break;
+                case "point":
+                    Point(strArgs);
+                    break;
+                case "press":
+                case "release":
+                    Input.SetMouseButton(0, strCommand == "press");
+                    m_iWaitFrames = Math.Max(m_iWaitFrames, 1);
+                    break;
+                case "slide":
+                    Slide(strArgs);
+                    break;
+                case "pause":
+                case "resume":
+                    EngineLoop.SendApplicationPause(strCommand == "pause");
+                    break;
                 case "show":
                     m_output.Write(Show());
                     break;
@@ -96,7 +118,7 @@ namespace Player
                     m_bQuit = true;
                     break;
                 default:
-                    m_output.WriteLine("unknown command: " + strCommand + " (click, type, key, wait, show, quit)");
+                    m_output.WriteLine("unknown command: " + strCommand + " (click, type, key, wait, point, press, release, slide, pause, resume, show, quit)");
                     break;
             }
             m_output.Flush();
@@ -144,6 +166,40 @@ namespace Player
             m_iWaitFrames = Math.Max(m_iWaitFrames, 1);
         }
 
+        private void Point(string strArgs)
+        {
+            string[] arrArgs = strArgs.Split(new char[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
+            float fX, fY;
+            if (arrArgs.Length != 2 || !float.TryParse(arrArgs[0], NumberStyles.Float, CultureInfo.InvariantCulture, out fX)
+                || !float.TryParse(arrArgs[1], NumberStyles.Float, CultureInfo.InvariantCulture, out fY))
+            {
+                m_output.WriteLine("point needs a screen point: point <x> <y>");
+                return;
+            }
+            Input.SetMousePosition(fX, fY);
+        }
+
+        private void Slide(string strArgs)
+        {
+            int iSpace = strArgs.LastIndexOf(' ');
+            string strPath = iSpace < 0 ? strArgs : strArgs.Substring(0, iSpace);
+            GameObject go = FindObject(strPath);
+            UISlider slider = go == null ? null : go.GetComponent<UISlider>();
+            float fValue;
+            if (slider == null)
+            {
+                m_output.WriteLine("no active slider at " + strPath);
+            }
+            else if (iSpace < 0 || !float.TryParse(strArgs.Substring(iSpace + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out fValue))
+            {
+                m_output.WriteLine("slide needs a value from 0 to 1: slide <path> <value>");
+            }
+            else
+            {
+                slider.value = fValue;
+            }
+        }
+
         private void Wait(string strAmount)
         {
             bool bFrames = strAmount.EndsWith("f");
@@ -189,7 +245,58 @@ namespace Player
                 sb.AppendLine("panel " + ObjectPath(panel.transform));
                 ShowNode(sb, panel, panel.transform, string.Empty);
             }
+            ShowPointTargets(sb);
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// The screen's size and where the objects that the game hit-tests with the pointer stand
+        /// on it: the lobby's islands (BY_LbIslandPanel) and the game's fish, those of the little
+        /// game too (BY_GunBase, BY_SmallGameFish: the middle of their collision points).
+        /// </summary>
+        private static void ShowPointTargets(StringBuilder sb)
+        {
+            sb.AppendLine("pointer: " + Screen.width + "x" + Screen.height + " screen, x from the left, y from the bottom");
+            GameObject goCamera = GameObject.Find("MainCamera");
+            if (Application.loadedLevelName == PlayerScenes.LOBBY_SCENE && goCamera != null && goCamera.GetComponent<Camera>() != null)
+            {
+                foreach (int iRoomID in BY_LbIslandPanel.RoomIDArr)
+                {
+                    GameObject goIsland = GameObject.Find("island_" + iRoomID);
+                    BoxCollider box = goIsland == null ? null : goIsland.GetComponent<BoxCollider>();
+                    if (box != null && goIsland.activeInHierarchy)
+                    {
+                        AppendPoint(sb, "island " + goIsland.name, goCamera.GetComponent<Camera>().WorldToScreenPoint(box.bounds.center));
+                    }
+                }
+            }
+            BY_GameContain gameContain = Camera.main == null ? null : Camera.main.GetComponent<BY_GameContain>();
+            if (Application.loadedLevelName == PlayerScenes.GAME_SCENE && gameContain != null)
+            {
+                foreach (BY_FishBase fish in gameContain.GetFishs())
+                {
+                    List<CollisionPoint> lisPoints = fish.GetCollision();
+                    if (fish.m_fishStatus != BY_FishBase.FishStatus.NORMAL_FISH_STATUS || lisPoints.Count == 0)
+                    {
+                        continue;
+                    }
+                    Vector3 vec3Middle = Vector3.zero;
+                    foreach (CollisionPoint point in lisPoints)
+                    {
+                        vec3Middle += new Vector3(point.x, point.y, 0f);
+                    }
+                    AppendPoint(sb, "fish " + fish.m_iMainID + "." + fish.m_iSubID + " type " + fish.m_iFishType, vec3Middle / lisPoints.Count);
+                }
+            }
+        }
+
+        // One target on the screen; those off it are left out.
+        private static void AppendPoint(StringBuilder sb, string strWhat, Vector3 vec3Screen)
+        {
+            if (vec3Screen.x >= 0f && vec3Screen.x <= Screen.width && vec3Screen.y >= 0f && vec3Screen.y <= Screen.height)
+            {
+                sb.AppendLine("  " + strWhat + ": " + (int)vec3Screen.x + " " + (int)vec3Screen.y);
+            }
         }
 
         /// <summary>

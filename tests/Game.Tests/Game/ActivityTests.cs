@@ -98,17 +98,17 @@ namespace Game.Tests
                 // Snowballs at the nearest fish until one dies; every shot answered.
                 BY_FishBase target = null;
                 Vector3 vec3Last = Vector3.zero;
-                Input.SetMouseButton(0, true);
+                session.Execute("press");
                 bool bScored = LobbySession.RunRealtime(() =>
                 {
                     if (myPlay.m_iActivityScore > 0)
                     {
                         return true;
                     }
-                    GameSession.AimAhead(myPlay, ref target, ref vec3Last);
+                    session.AimAhead(myPlay, ref target, ref vec3Last);
                     return false;
                 }, 30f);
-                Input.SetMouseButton(0, false);
+                session.Execute("release");
                 Assert.True(bScored, "a catch scored" + session.Tail());
                 Assert.True(LobbySession.RunRealtime(() =>
                 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -167,13 +168,19 @@ namespace Game.Tests
             LobbySession.RunRealtime(() => false, 1f);
         }
 
-        /// <summary>Holds the left mouse button at a screen point for a while (aims and fires).</summary>
-        public static void Fire(Vector3 vec3Screen, float fSeconds = 1f)
+        /// <summary>Holds the left mouse button at a screen point for a while (aims and fires), with the Player's lines.</summary>
+        public void Fire(Vector3 vec3Screen, float fSeconds = 1f)
         {
-            Input.SetMousePosition(vec3Screen.x, vec3Screen.y);
-            Input.SetMouseButton(0, true);
+            Point(vec3Screen);
+            Execute("press");
             LobbySession.RunRealtime(() => false, fSeconds);
-            Input.SetMouseButton(0, false);
+            Execute("release");
+        }
+
+        /// <summary>The Player's point line: the pointer to that screen point.</summary>
+        public void Point(Vector3 vec3Screen)
+        {
+            Execute(string.Format(CultureInfo.InvariantCulture, "point {0} {1}", vec3Screen.x, vec3Screen.y));
         }
 
         // about how far a bullet flies in a frame, on the screen
@@ -185,7 +192,7 @@ namespace Game.Tests
         /// trails the fish, a quarter of the way to it each frame, so a third of its distance
         /// behind is the fish's move in a frame (fish don't move in every frame).
         /// </summary>
-        public static void AimAhead(BY_GamePlayerNode myPlay, ref BY_FishBase target, ref Vector3 vec3Last)
+        public void AimAhead(BY_GamePlayerNode myPlay, ref BY_FishBase target, ref Vector3 vec3Last)
         {
             if (target == null || !OnScreen(target))
             {
@@ -197,7 +204,7 @@ namespace Game.Tests
                 Vector3 vec3Centre = Centre(target);
                 vec3Last += (vec3Centre - vec3Last) * 0.25f;
                 Vector3 vec3Aim = vec3Centre + (vec3Centre - vec3Last) / 3f * Vector3.Distance(GunOnScreen(myPlay), vec3Centre) / BULLET_PIXELS_PER_FRAME;
-                Input.SetMousePosition(vec3Aim.x, vec3Aim.y);
+                Point(vec3Aim);
             }
         }
 

@@ -36,7 +36,7 @@ namespace Game.Tests
                 // sea: the server takes each shot's cost from the seat's gold and echoes it back.
                 session.TakeSeat();
                 int iGold = BY_PlayMainPanel.m_iMoneyNum;
-                GameSession.Fire(new Vector3(Screen.width / 2f, Screen.height * 0.7f, 0f));
+                session.Fire(new Vector3(Screen.width / 2f, Screen.height * 0.7f, 0f));
                 BY_GamePlayerNode myPlay = GDUtil.myPlay as BY_GamePlayerNode;
                 Assert.True(LobbySession.RunRealtime(() => myPlay.m_iShotReqConfirCount == 0 && BY_PlayMainPanel.m_iMoneyNum < iGold, 5f), "shot answered" + session.Tail());
                 // a kill's coins may still be on their way: the two agree once they land

@@ -60,7 +60,7 @@ namespace Game.Tests
                 };
 
                 // The mouse held on the fish nearest the gun, a little ahead of it, until a fish dies.
-                Input.SetMouseButton(0, true);
+                session.Execute("press");
                 bool bDead = LobbySession.RunRealtime(() =>
                 {
                     observe();
@@ -68,13 +68,13 @@ namespace Game.Tests
                     {
                         return true;
                     }
-                    GameSession.AimAhead(myPlay, ref target, ref vec3Last);
+                    session.AimAhead(myPlay, ref target, ref vec3Last);
                     return false;
                 }, 30f);
                 // (the game's cursor shows the button held)
                 BY_MouseCursor cursor = GameObject.Find("BY_GameMain").GetComponent<BY_MouseCursor>();
                 Assert.Equal(BY_MouseCursor.MouseStatus.PRESSED, GetField(cursor, "m_eMouseStatus"));
-                Input.SetMouseButton(0, false);
+                session.Execute("release");
                 LobbySession.Settle(0.1f);
                 Assert.Equal(BY_MouseCursor.MouseStatus.NORMAL, GetField(cursor, "m_eMouseStatus"));
                 Assert.True(bDead, "a fish shot dead (" + setShots.Count + " shots)" + session.Tail());
@@ -165,10 +165,10 @@ namespace Game.Tests
                 BY_GunBase gun = BY_GameContain.Instance().GetGun(myPlay.m_iTableNumExtra);
                 Assert.True(LobbySession.RunRealtime(() => gun.GetGunStatus() == BY_GunBase.GunStatus.NORMAL, 3f), "gun changed");
                 int iGold = BY_PlayMainPanel.m_iMoneyNum;
-                Input.SetMousePosition(Screen.width / 2f, Screen.height * 0.7f);
-                Input.SetMouseButton(0, true);
+                session.Point(new Vector3(Screen.width / 2f, Screen.height * 0.7f, 0f));
+                session.Execute("press");
                 bool bShot = LobbySession.RunRealtime(() => BY_PlayMainPanel.m_iMoneyNum < iGold, 5f);
-                Input.SetMouseButton(0, false);
+                session.Execute("release");
                 Assert.True(bShot, "a shot fired" + session.Tail());
                 Assert.Equal(iGold - iNewLevel, BY_PlayMainPanel.m_iMoneyNum);
                 Assert.True(LobbySession.RunRealtime(() => myPlay.m_iShotReqConfirCount == 0, 5f), "shot answered" + session.Tail());

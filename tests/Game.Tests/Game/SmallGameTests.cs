@@ -23,7 +23,7 @@ namespace Game.Tests
                 BY_UIMediator ui = BY_UIMediator.Instance;
                 Assert.False(ui.m_operationPanel.small_game_btn.gameObject.activeSelf);
 
-                GameSession.Fire(new Vector3(Screen.width / 2f, Screen.height * 0.7f, 0f), 2f);
+                session.Fire(new Vector3(Screen.width / 2f, Screen.height * 0.7f, 0f), 2f);
                 Assert.True(LobbySession.RunRealtime(() => ui.m_operationPanel.small_game_btn.gameObject.activeSelf, 5f), "little game offered" + session.Tail());
 
                 // A user who has read the rules before (the first time they open in a Windows web

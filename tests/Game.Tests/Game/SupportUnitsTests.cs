@@ -52,7 +52,7 @@ namespace Game.Tests
                 Assert.NotNull(GameObject.Find("gunBase2(Clone)"));
                 // the panel takes the throw once its lock time is over
                 LobbySession.Settle((BY_SelectPanel.m_attackLockTime + 300) / 1000f);
-                Input.SetMousePosition(Screen.width / 2f, Screen.height * 0.6f);
+                session.Point(new Vector3(Screen.width / 2f, Screen.height * 0.6f, 0f));
                 session.Click("BY_SelectPanel/collisionBombArea");
 
                 // The server takes the mine; it flies out, sinks and blasts, and the camera shakes.

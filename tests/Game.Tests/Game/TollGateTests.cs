@@ -125,21 +125,21 @@ namespace Game.Tests
                 Assert.IsType<BY_RedDragen>(dragon);
 
                 BY_DupRewardPanel rewardPanel = BY_UIMediator.Instance.m_dupRewardPanel;
-                Input.SetMouseButton(0, true);
+                session.Execute("press");
                 bool bReward = LobbySession.RunRealtime(() =>
                 {
                     List<CollisionPoint> lisPoints = dragon.GetCollision();
                     if (lisPoints.Count > 0)
                     {
-                        Input.SetMousePosition(lisPoints[0].x, lisPoints[0].y);
+                        session.Point(new Vector3(lisPoints[0].x, lisPoints[0].y, 0f));
                     }
                     else
                     {
-                        Input.SetMouseButton(0, false);
+                        session.Execute("release");
                     }
                     return rewardPanel.gameObject.activeSelf;
                 }, 12f);
-                Input.SetMouseButton(0, false);
+                session.Execute("release");
                 Assert.True(bReward, "reward panel" + session.Tail());
                 Assert.Equal(myPlay.m_strNickName, rewardPanel.kill_player_lab.text);
                 // the first of the loot: the dragon's gold (BY_FishProfiles) times the bet

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Lobby;
 using Player;
@@ -33,16 +34,17 @@ namespace Game.Tests
                 LobbySession.Settle(2f);
                 ClosePopups(session);
 
-                // island_2 is room type 8 ("wwzw"), entered as type 2, served by game server 2.
-                GameObject goIsland = GameObject.Find("island_2");
-                Assert.NotNull(goIsland);
-                Camera camera = GameObject.Find("MainCamera").GetComponent<Camera>();
-                Vector3 vecScreen = camera.WorldToScreenPoint(goIsland.GetComponent<BoxCollider>().bounds.center);
+                // island_2 is room type 8 ("wwzw"), entered as type 2, served by game server 2;
+                // the Player's show tells where it stands on the screen.
+                string strShown = PlayerConsole.Show();
+                Match match = Regex.Match(strShown, @"island island_2: (\d+) (\d+)");
+                Assert.True(match.Success, strShown);
+                string strPoint = "point " + match.Groups[1].Value + " " + match.Groups[2].Value;
 
                 // The pointer over an island shows its room's info (hover is followed on Windows
                 // only, so the platform is Windows for that moment).
                 RuntimePlatform oldPlatform = Application.platform;
-                Input.SetMousePosition(vecScreen.x, vecScreen.y);
+                session.Execute(strPoint);
                 try
                 {
                     Application.platform = RuntimePlatform.WindowsPlayer;
@@ -56,10 +58,10 @@ namespace Game.Tests
                 Assert.Equal("炮台等级 [1cffff]1-50[-]", LobbySession.LabelText("BY_LbRoomInfoPanel/IslandRelic_Info/infoB_lab"));
                 Assert.Equal("2分", LobbySession.LabelText("BY_LbRoomInfoPanel/IslandRelic_Info/mark_lab"));
 
-                ClickScreen(vecScreen);
+                Click(session);
                 LobbySession.Settle(0.6f);
                 Assert.Equal(PlayerScenes.LOBBY_SCENE, Application.loadedLevelName);
-                ClickScreen(vecScreen);
+                Click(session);
 
                 Assert.True(LobbySession.RunRealtime(() => Application.loadedLevelName == "Game", 10f), "game loaded" + session.Tail());
                 Assert.Equal((BY_GlobalData.SERVER_ROOM_TYPE)8, BY_GlobalData.m_serverRoomType);
@@ -154,13 +156,12 @@ namespace Game.Tests
             LobbySession.Settle();
         }
 
-        // A left click of the mouse at that point of the screen, one frame down.
-        private static void ClickScreen(Vector3 vecScreen)
+        // A left click of the mouse where the pointer is, with the Player's lines.
+        private static void Click(LobbySession session)
         {
-            Input.SetMousePosition(vecScreen.x, vecScreen.y);
-            Input.SetMouseButton(0, true);
+            session.Execute("press");
             LobbySession.RunRealtime(() => false, 0.1f);
-            Input.SetMouseButton(0, false);
+            session.Execute("release");
             LobbySession.RunRealtime(() => false, 0.1f);
         }
     }

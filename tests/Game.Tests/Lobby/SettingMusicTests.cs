@@ -31,8 +31,8 @@ namespace Game.Tests
                 Assert.Equal(BY_GlobalData.g_fShotVolum, panel.shot_filled_slider.value, 3);
 
                 // The player drags the background and shot sliders.
-                panel.bg_filled_slider.value = 0.8f;
-                panel.shot_filled_slider.value = 0.5f;
+                session.Execute("slide BY_MusicPanel/bg_filled_spr 0.8");
+                session.Execute("slide BY_MusicPanel/shot_filled_spr 0.5");
                 Assert.Equal(256, panel.bg_filled_spr.width);
                 Assert.Equal(0.8f, Source("bgMusic").volume, 3);
                 Assert.Equal(0.5f, Source("shotMusic").volume, 3);
