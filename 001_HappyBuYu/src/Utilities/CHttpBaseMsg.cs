@@ -8,15 +8,11 @@ namespace Utilities
     public class CHttpBaseMsg
     {
         /// <summary>
-        /// The player's balances after a charge, as the lobby's poker point answer carries them.
+        /// The answer a charge listener's notifyChargeSucceed is handed (ChinaUnicomCharge); nothing reads it.
         /// </summary>
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
         public struct GameRefreshUserDataRes
         {
-            public int iResult;
-            public int iHappyPoint;
-            public int iPokerMoney;
-            public int iIntegral;
         }
     }
 }
