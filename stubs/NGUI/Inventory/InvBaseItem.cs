@@ -1,8 +1,5 @@
 // Stand-in for NGUI's inventory example InvBaseItem: an item kind of a database (its name, the
-// equipment slot it goes in, the level range it drops at, its base stats and icon).
-using System.Collections.Generic;
-using UnityEngine;
-
+// equipment slot it goes in, the level range it drops at, its icon).
 [System.Serializable]
 public class InvBaseItem
 {
@@ -27,8 +24,6 @@ public class InvBaseItem
     public Slot slot = Slot.None;
     public int minItemLevel = 1;
     public int maxItemLevel = 50;
-    public List<InvStat> stats = new List<InvStat>();
-    public Color color = Color.white;
     public UIAtlas iconAtlas;
     public string iconName = "";
 }

@@ -1,6 +1,5 @@
 // Stand-in for NGUI's inventory example InvGameItem: one item a player holds, of an item kind
-// (baseItem), with a quality and an item level that scale the kind's stats.
-using System.Collections.Generic;
+// (baseItem), with a quality and an item level.
 using UnityEngine;
 
 [System.Serializable]
@@ -30,11 +29,6 @@ public class InvGameItem
     public int itemLevel = 1;
 
     private InvBaseItem m_baseItem;
-
-    public InvGameItem(int id)
-    {
-        mBaseItemID = id;
-    }
 
     public InvGameItem(int id, InvBaseItem bi)
     {
@@ -69,15 +63,6 @@ public class InvGameItem
     }
 
     /// <summary>
-    /// How much quality and level scale the stats: 0.5 at Junk, +0.1 a grade, times
-    /// itemLevel / 50.
-    /// </summary>
-    public float statMultiplier
-    {
-        get { return (0.5f + 0.1f * (int)quality) * itemLevel / 50f; }
-    }
-
-    /// <summary>
     /// Color of the item's name: grey for the worst grades, through white, green and blue, to
     /// purple and orange for the best.
     /// </summary>
@@ -92,37 +77,5 @@ public class InvGameItem
             if (quality == Quality.Epic) return new Color(0.7f, 0.3f, 1f, 1f);
             return new Color(1f, 0.6f, 0.1f, 1f);
         }
-    }
-
-    /// <summary>
-    /// The kind's stats scaled by statMultiplier (at least 1 each when the base is positive),
-    /// one entry per stat and modifier.
-    /// </summary>
-    public List<InvStat> CalculateStats()
-    {
-        List<InvStat> result = new List<InvStat>();
-        if (baseItem == null)
-            return result;
-        float mult = statMultiplier;
-        foreach (InvStat bs in baseItem.stats)
-        {
-            int amount = Mathf.RoundToInt(mult * bs.amount);
-            if (amount == 0 && bs.amount > 0)
-                amount = 1;
-            InvStat same = result.Find(s => s.id == bs.id && s.modifier == bs.modifier);
-            if (same != null)
-            {
-                same.amount += amount;
-            }
-            else
-            {
-                InvStat stat = new InvStat();
-                stat.id = bs.id;
-                stat.modifier = bs.modifier;
-                stat.amount = amount;
-                result.Add(stat);
-            }
-        }
-        return result;
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UICamera: the event source of NGUI. NGUI's camera raycasts the pointer
 // against colliders and sends OnHover/OnPress/OnClick/OnDrag/OnDrop/OnSelect to the object hit.
-// Here the Player (or a test) names the object: Click/Press/Hover/Drag/DragAndDrop/Select act as
-// the pointer would, Notify sends one message as NGUI does.
+// Here the Player (or a test) names the object: Click/Press/Hover/Drag/Select act as the pointer
+// would, Notify sends one message as NGUI does.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -122,23 +122,6 @@ public class UICamera : MonoBehaviour
         Notify(go, "OnPress", true);
         Notify(go, "OnDrag", delta);
         Notify(go, "OnPress", false);
-        return true;
-    }
-
-    /// <summary>
-    /// Drags the object onto the target and lets go: press on the dragged object, OnDrag, then
-    /// OnDrop(dragged) to the target and the release to the dragged object.
-    /// </summary>
-    public static bool DragAndDrop(GameObject dragged, GameObject target)
-    {
-        if (!IsHittable(dragged) || !IsHittable(target))
-            return false;
-        Hover(dragged);
-        Notify(dragged, "OnPress", true);
-        Notify(dragged, "OnDrag", Vector2.zero);
-        Hover(target);
-        Notify(target, "OnDrop", dragged);
-        Notify(dragged, "OnPress", false);
         return true;
     }
 

@@ -10,7 +10,6 @@ public class UIEventListener : MonoBehaviour
     public delegate void ObjectDelegate(GameObject go, GameObject obj);
 
     public VoidDelegate onClick;
-    public VoidDelegate onDoubleClick;
     public BoolDelegate onHover;
     public BoolDelegate onPress;
     public BoolDelegate onSelect;
@@ -20,11 +19,6 @@ public class UIEventListener : MonoBehaviour
     void OnClick()
     {
         if (onClick != null) onClick(gameObject);
-    }
-
-    void OnDoubleClick()
-    {
-        if (onDoubleClick != null) onDoubleClick(gameObject);
     }
 
     void OnHover(bool isOver)

@@ -28,12 +28,6 @@ public class UIPanel : MonoBehaviour
         set { mDepth = value; }
     }
 
-    public UIDrawCall.Clipping clipping
-    {
-        get { return mClipping; }
-        set { mClipping = value; }
-    }
-
     /// <summary>
     /// Clip region: x and y are its center, z and w its width and height.
     /// </summary>
@@ -156,11 +150,6 @@ public class UIPanel : MonoBehaviour
     public static UIPanel Find(Transform trans)
     {
         return Find(trans, false, -1);
-    }
-
-    public static UIPanel Find(Transform trans, bool createIfMissing)
-    {
-        return Find(trans, createIfMissing, -1);
     }
 
     /// <summary>

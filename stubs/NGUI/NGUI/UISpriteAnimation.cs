@@ -1,6 +1,6 @@
 // Stand-in for NGUI's UISpriteAnimation: plays the sprites of the atlas whose names start with
-// namePrefix, in name order, on the sprite of its object, framesPerSecond frames a second, looping
-// or once (then it disables itself).
+// namePrefix, in name order, on the sprite of its object, mFPS frames a second, looping (mLoop) or
+// once (then it disables itself).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -16,12 +16,6 @@ public class UISpriteAnimation : MonoBehaviour
     private int m_iIndex;
     private float m_fDelta;
 
-    public int framesPerSecond
-    {
-        get { return mFPS; }
-        set { mFPS = value; }
-    }
-
     public string namePrefix
     {
         get { return mPrefix; }
@@ -33,12 +27,6 @@ public class UISpriteAnimation : MonoBehaviour
                 m_bFramesBuilt = false;
             }
         }
-    }
-
-    public bool loop
-    {
-        get { return mLoop; }
-        set { mLoop = value; }
     }
 
     private void RebuildFrames()

@@ -41,15 +41,6 @@ public abstract class UITweener : MonoBehaviour
     private float m_fDirection = 1f;
 
     /// <summary>
-    /// Share of the tween done, 0 to 1, before method and curve are applied.
-    /// </summary>
-    public float tweenFactor
-    {
-        get { return m_fFactor; }
-        set { m_fFactor = Mathf.Clamp01(value); }
-    }
-
-    /// <summary>
     /// Factor change a second, signed by the direction of play.
     /// </summary>
     public float amountPerDelta
@@ -143,14 +134,6 @@ public abstract class UITweener : MonoBehaviour
     public void PlayReverse()
     {
         Play(false);
-    }
-
-    /// <summary>
-    /// Plays in the other direction than the last one.
-    /// </summary>
-    public void Toggle()
-    {
-        Play(m_fDirection < 0f);
     }
 
     /// <summary>

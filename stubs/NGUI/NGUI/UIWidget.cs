@@ -72,19 +72,6 @@ public class UIWidget : MonoBehaviour
     }
 
     /// <summary>
-    /// The panel this widget belongs to: the nearest UIPanel among its parents (or on itself).
-    /// </summary>
-    public UIPanel panel
-    {
-        get
-        {
-            if (m_panel != null && NGUITools.IsChild(m_panel.transform, transform))
-                return m_panel;
-            return UIPanel.Find(transform);
-        }
-    }
-
-    /// <summary>
     /// Offset of the pivot inside the widget rectangle: (0,0) bottom-left to (1,1) top-right.
     /// </summary>
     public Vector2 pivotOffset
