@@ -32,22 +32,10 @@ namespace UnityEngine
             }
         }
 
-        public AnimationClip clip
-        {
-            get { return m_clip; }
-            set { m_clip = value; }
-        }
-
         public WrapMode wrapMode
         {
             get { return m_eWrapMode; }
             set { m_eWrapMode = value; }
-        }
-
-        public bool playAutomatically
-        {
-            get { return m_bPlayAutomatically; }
-            set { m_bPlayAutomatically = value; }
         }
 
         // The clips a view lists: "name:length:WrapMode" items separated by ',' or ';'.
@@ -101,27 +89,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isPlaying
-        {
-            get
-            {
-                foreach (AnimationState state in States())
-                {
-                    if (state.enabled)
-                    {
-                        return true;
-                    }
-                }
-                return false;
-            }
-        }
-
-        public bool IsPlaying(string name)
-        {
-            AnimationState state = this[name];
-            return state != null && state.enabled;
-        }
-
         public bool Play()
         {
             return Play(PlayMode.StopSameLayer);
@@ -162,53 +129,11 @@ namespace UnityEngine
             return true;
         }
 
-        // No blending is visible here: the cross fade plays the state at once.
-        public void CrossFade(string animation)
-        {
-            Play(animation);
-        }
-
-        public void CrossFade(string animation, float fadeLength)
-        {
-            Play(animation);
-        }
-
-        public void CrossFade(string animation, float fadeLength, PlayMode mode)
-        {
-            Play(animation, mode);
-        }
-
         public void Stop()
         {
             foreach (AnimationState state in States())
             {
                 state.StopAndRewind();
-            }
-        }
-
-        public void Stop(string name)
-        {
-            AnimationState state = this[name];
-            if (state != null)
-            {
-                state.StopAndRewind();
-            }
-        }
-
-        public void Rewind()
-        {
-            foreach (AnimationState state in States())
-            {
-                state.time = 0f;
-            }
-        }
-
-        public void Rewind(string name)
-        {
-            AnimationState state = this[name];
-            if (state != null)
-            {
-                state.time = 0f;
             }
         }
 
@@ -234,23 +159,6 @@ namespace UnityEngine
         {
             AnimationState state = this[name];
             return state != null ? state.clip : null;
-        }
-
-        public void RemoveClip(string clipName)
-        {
-            OwnStates();
-            m_lisStates.RemoveAll(s => s.name == clipName);
-        }
-
-        public void RemoveClip(AnimationClip clip)
-        {
-            OwnStates();
-            m_lisStates.RemoveAll(s => s.clip == clip);
-        }
-
-        public int GetClipCount()
-        {
-            return States().Count;
         }
 
         public IEnumerator GetEnumerator()

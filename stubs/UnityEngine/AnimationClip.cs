@@ -5,9 +5,7 @@ namespace UnityEngine
     public sealed class AnimationClip : Object
     {
         internal float m_fLength = 1f;
-        internal float m_fFrameRate = 30f;
         internal WrapMode m_eWrapMode = WrapMode.Default;
-        internal bool m_bLegacy = true;
 
         public AnimationClip()
         {
@@ -19,22 +17,10 @@ namespace UnityEngine
             set { m_fLength = value < 0f ? 0f : value; }
         }
 
-        public float frameRate
-        {
-            get { return m_fFrameRate; }
-            set { m_fFrameRate = value; }
-        }
-
         public WrapMode wrapMode
         {
             get { return m_eWrapMode; }
             set { m_eWrapMode = value; }
-        }
-
-        public bool legacy
-        {
-            get { return m_bLegacy; }
-            set { m_bLegacy = value; }
         }
     }
 }

@@ -47,28 +47,10 @@ namespace UnityEngine
             set { Sync(); m_fTime = value; }
         }
 
-        public float normalizedTime
-        {
-            get { float fLength = length; return fLength > 0f ? time / fLength : 0f; }
-            set { time = value * length; }
-        }
-
         public float speed
         {
             get { return m_fSpeed; }
             set { Sync(); m_fSpeed = value; }
-        }
-
-        public float normalizedSpeed
-        {
-            get { float fLength = length; return fLength > 0f ? m_fSpeed / fLength : 0f; }
-            set { speed = value * length; }
-        }
-
-        public float weight
-        {
-            get { return m_fWeight; }
-            set { m_fWeight = value; }
         }
 
         public int layer

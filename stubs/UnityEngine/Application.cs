@@ -36,24 +36,9 @@ namespace UnityEngine
             set { s_strPersistentDataPath = value; }
         }
 
-        public static string streamingAssetsPath
-        {
-            get { return dataPath + "/StreamingAssets"; }
-        }
-
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 
         public static bool isPlaying { get; set; } = true;
-
-        public static bool isEditor
-        {
-            get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor; }
-        }
-
-        public static bool isMobilePlatform
-        {
-            get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer || platform == RuntimePlatform.WP8Player; }
-        }
 
         public static bool runInBackground { get; set; }
 
@@ -61,18 +46,11 @@ namespace UnityEngine
 
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
-        public static string version { get; set; } = "1.0";
-
         // ---- levels ----
 
         public static string loadedLevelName
         {
             get { return s_strLoadedLevelName; }
-        }
-
-        public static int loadedLevel
-        {
-            get { return s_iLoadedLevel; }
         }
 
         public static bool isLoadingLevel
@@ -84,17 +62,6 @@ namespace UnityEngine
         public static void LoadLevel(string name)
         {
             EngineLoop.RequestLoadLevel(name);
-        }
-
-        public static void LoadLevel(int index)
-        {
-            string strName = EngineLoop.SceneName(index);
-            if (strName == null)
-            {
-                Debug.LogError("Level " + index + " couldn't be loaded because it has not been added to the build settings.");
-                return;
-            }
-            EngineLoop.RequestLoadLevel(strName);
         }
 
         // ---- quitting ----

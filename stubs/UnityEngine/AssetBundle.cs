@@ -134,11 +134,6 @@ namespace UnityEngine
             return lisNames;
         }
 
-        public bool Contains(string name)
-        {
-            return AssetNames().Contains(name);
-        }
-
         public Object Load(string name)
         {
             return Load(name, null);

@@ -6,16 +6,10 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_bDone;
-        internal float m_fProgress;
 
         public bool isDone
         {
             get { return m_bDone; }
-        }
-
-        public float progress
-        {
-            get { return m_bDone ? 1f : m_fProgress; }
         }
     }
 }

@@ -12,8 +12,6 @@ namespace UnityEngine
         {
             m_strMenu = menuName;
         }
-
-        public string componentMenu { get { return m_strMenu; } }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]

@@ -1,5 +1,5 @@
 // Part of the stand-in for the Unity engine: a sound source. No sound plays; the source keeps the play position of its
-// clip over real (unscaled) game time, times pitch: a clip that does not loop stops at its end, and one-shots keep the
+// clip over real (unscaled) game time: a clip that does not loop stops at its end, and one-shots keep the
 // source playing until the last of them ends. playOnAwake is kept but not acted on (engine components get no Awake here).
 namespace UnityEngine
 {
@@ -9,7 +9,6 @@ namespace UnityEngine
         internal float m_fVolume = 1f;
         internal float m_fPitch = 1f;
         internal bool m_bLoop;
-        internal bool m_bMute;
         internal bool m_bPlayOnAwake = true;
         internal float m_fSpatialBlend;
         internal bool m_bPlaying;
@@ -30,22 +29,10 @@ namespace UnityEngine
             set { m_fVolume = value < 0f ? 0f : (value > 1f ? 1f : value); }
         }
 
-        public float pitch
-        {
-            get { return m_fPitch; }
-            set { Sync(); m_fPitch = value; }
-        }
-
         public bool loop
         {
             get { return m_bLoop; }
             set { Sync(); m_bLoop = value; }
-        }
-
-        public bool mute
-        {
-            get { return m_bMute; }
-            set { m_bMute = value; }
         }
 
         // 0 plays as a 2D sound, 1 fully as a 3D sound placed at the source.
@@ -59,22 +46,6 @@ namespace UnityEngine
         {
             get { return m_bPlayOnAwake; }
             set { m_bPlayOnAwake = value; }
-        }
-
-        public bool isPlaying
-        {
-            get
-            {
-                Sync();
-                return (m_bPlaying && !m_bPaused) || Time.unscaledTime < m_fOneShotsEnd;
-            }
-        }
-
-        // The play position in the clip, in seconds.
-        public float time
-        {
-            get { Sync(); return m_fPosition; }
-            set { Sync(); m_fPosition = value < 0f ? 0f : value; }
         }
 
         public void Play()

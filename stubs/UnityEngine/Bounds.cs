@@ -15,7 +15,6 @@ namespace UnityEngine
         }
 
         public Vector3 center { get { return m_vecCenter; } set { m_vecCenter = value; } }
-        public Vector3 size { get { return m_vecExtents * 2f; } set { m_vecExtents = value * 0.5f; } }
         public Vector3 extents { get { return m_vecExtents; } set { m_vecExtents = value; } }
         public Vector3 min { get { return m_vecCenter - m_vecExtents; } set { SetMinMax(value, max); } }
         public Vector3 max { get { return m_vecCenter + m_vecExtents; } set { SetMinMax(min, value); } }
@@ -29,68 +28,6 @@ namespace UnityEngine
         public void Encapsulate(Vector3 point)
         {
             SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
-        }
-
-        public void Encapsulate(Bounds bounds)
-        {
-            Encapsulate(bounds.min);
-            Encapsulate(bounds.max);
-        }
-
-        public void Expand(float amount)
-        {
-            amount *= 0.5f;
-            m_vecExtents += new Vector3(amount, amount, amount);
-        }
-
-        public void Expand(Vector3 amount)
-        {
-            m_vecExtents += amount * 0.5f;
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 vecMin = min;
-            Vector3 vecMax = max;
-            return point.x >= vecMin.x && point.x <= vecMax.x && point.y >= vecMin.y && point.y <= vecMax.y
-                && point.z >= vecMin.z && point.z <= vecMax.z;
-        }
-
-        public bool Intersects(Bounds bounds)
-        {
-            Vector3 vecMin = min;
-            Vector3 vecMax = max;
-            Vector3 vecOtherMin = bounds.min;
-            Vector3 vecOtherMax = bounds.max;
-            return vecMin.x <= vecOtherMax.x && vecMax.x >= vecOtherMin.x && vecMin.y <= vecOtherMax.y
-                && vecMax.y >= vecOtherMin.y && vecMin.z <= vecOtherMax.z && vecMax.z >= vecOtherMin.z;
-        }
-
-        public bool IntersectRay(Ray ray)
-        {
-            float fDistance;
-            return IntersectRay(ray, out fDistance);
-        }
-
-        // Slab test; the distance is 0 when the origin lies inside.
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            float fNear;
-            float fFar;
-            int iAxis;
-            bool bHit = SlabTest(ray.origin, ray.direction, min, max, out fNear, out fFar, out iAxis);
-            distance = bHit ? Math.Max(fNear, 0f) : 0f;
-            return bHit && fFar >= 0f;
-        }
-
-        public Vector3 ClosestPoint(Vector3 point)
-        {
-            return Vector3.Min(Vector3.Max(point, min), max);
-        }
-
-        public float SqrDistance(Vector3 point)
-        {
-            return (ClosestPoint(point) - point).sqrMagnitude;
         }
 
         // Intersects the line origin + t * direction with the box [min, max]; iAxis is the axis of the entry face.

@@ -14,11 +14,9 @@ namespace UnityEngine
         internal float m_fOrthographicSize = 5f;
         internal float m_fFieldOfView = 60f;
         internal float m_fNearClipPlane = 0.3f;
-        internal float m_fFarClipPlane = 1000f;
         internal float m_fAspect = -1f;
         internal float m_fDepth;
         internal int m_iCullingMask = -1;
-        internal CameraClearFlags m_eClearFlags = CameraClearFlags.Skybox;
         internal Color m_colBackground = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0.019607844f);
         internal Rect m_rect = new Rect(0f, 0f, 1f, 1f);
 
@@ -68,16 +66,11 @@ namespace UnityEngine
             }
         }
 
-        public static int allCamerasCount { get { return allCameras.Length; } }
-
         public bool orthographic { get { return m_bOrthographic; } set { m_bOrthographic = value; } }
         public float orthographicSize { get { return m_fOrthographicSize; } set { m_fOrthographicSize = value; } }
         public float fieldOfView { get { return m_fFieldOfView; } set { m_fFieldOfView = value; } }
-        public float nearClipPlane { get { return m_fNearClipPlane; } set { m_fNearClipPlane = value; } }
-        public float farClipPlane { get { return m_fFarClipPlane; } set { m_fFarClipPlane = value; } }
         public float depth { get { return m_fDepth; } set { m_fDepth = value; } }
         public int cullingMask { get { return m_iCullingMask; } set { m_iCullingMask = value; } }
-        public CameraClearFlags clearFlags { get { return m_eClearFlags; } set { m_eClearFlags = value; } }
         public Color backgroundColor { get { return m_colBackground; } set { m_colBackground = value; } }
 
         // The viewport rectangle, normalized to the screen.
@@ -100,9 +93,6 @@ namespace UnityEngine
             }
         }
 
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
-
         // Width over height of the viewport unless set.
         public float aspect
         {
@@ -116,11 +106,6 @@ namespace UnityEngine
                 return rectPixels.height > 0f ? rectPixels.width / rectPixels.height : 1f;
             }
             set { m_fAspect = value; }
-        }
-
-        public void ResetAspect()
-        {
-            m_fAspect = -1f;
         }
 
         // ---- projections ----

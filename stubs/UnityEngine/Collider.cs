@@ -10,7 +10,6 @@ namespace UnityEngine
         private static readonly List<Collider> s_lisAll = new List<Collider>();
 
         internal bool m_bEnabled = true;
-        internal bool m_bIsTrigger;
 
         public Collider()
         {
@@ -26,31 +25,10 @@ namespace UnityEngine
             set { m_bEnabled = value; }
         }
 
-        public bool isTrigger
-        {
-            get { return m_bIsTrigger; }
-            set { m_bIsTrigger = value; }
-        }
-
         // The world-space box around the collider.
         public virtual Bounds bounds
         {
             get { return new Bounds(transform.position, Vector3.zero); }
-        }
-
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            if (!IsLive() || !RaycastShape(ray, maxDistance, out hitInfo))
-            {
-                hitInfo = new RaycastHit();
-                return false;
-            }
-            return true;
-        }
-
-        public Vector3 ClosestPointOnBounds(Vector3 position)
-        {
-            return bounds.ClosestPoint(position);
         }
 
         // Each shape intersects the ray with itself; a ray that starts inside the shape does not hit it, as in Unity.

@@ -1,6 +1,6 @@
 // Part of the stand-in for the Unity engine: the frame loop and the scene, driven by the Player and by tests.
 //
-// Each RunFrame(): a pending level load is done; Time advances (deltaTime = FrameDeltaTime * timeScale);
+// Each RunFrame(): a pending level load is done; Time advances (deltaTime = FrameDeltaTime);
 // Start runs for scripts not started yet; Update; due invokes; coroutines
 // (null, WaitForSeconds, WWW, AsyncOperation, nested); LateUpdate; WaitForEndOfFrame coroutines; due destroys
 // (OnDisable, OnDestroy); a requested quit (OnApplicationQuit). Script exceptions are logged and the loop goes on.
@@ -34,7 +34,7 @@ namespace UnityEngine
             public Action m_build;
         }
 
-        // Game time a frame lasts (before timeScale).
+        // Game time a frame lasts.
         public static float FrameDeltaTime = 1f / 30f;
 
         [ThreadStatic]
@@ -77,11 +77,6 @@ namespace UnityEngine
             s_lisScenes.Add(entry);
         }
 
-        public static bool HasScene(string name)
-        {
-            return SceneIndex(name) >= 0;
-        }
-
         internal static int SceneIndex(string name)
         {
             for (int i = 0; i < s_lisScenes.Count; i++)
@@ -92,11 +87,6 @@ namespace UnityEngine
                 }
             }
             return -1;
-        }
-
-        internal static string SceneName(int index)
-        {
-            return index >= 0 && index < s_lisScenes.Count ? s_lisScenes[index].m_strName : null;
         }
 
         internal static bool IsLoadingLevel
@@ -502,18 +492,6 @@ namespace UnityEngine
                 }
             }
             s_lisInvokes.RemoveAll(e => e.m_bCancelled);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            foreach (InvokeEntry e in s_lisInvokes)
-            {
-                if (!e.m_bCancelled && ReferenceEquals(e.m_target, target) && (method == null || e.m_strMethod == method))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         private static void RunInvokes()

@@ -5,27 +5,7 @@ namespace UnityEngine
 {
     public static class GUI
     {
-        private static Color s_colColor = Color.white;
         private static bool s_bEnabled = true;
-        private static int s_iDepth;
-
-        public static Color color
-        {
-            get { return s_colColor; }
-            set { s_colColor = value; }
-        }
-
-        public static bool enabled
-        {
-            get { return s_bEnabled; }
-            set { s_bEnabled = value; }
-        }
-
-        public static int depth
-        {
-            get { return s_iDepth; }
-            set { s_iDepth = value; }
-        }
 
         // Labels, boxes and textures only draw, and nothing is drawn here.
         public static void Label(Rect position, string text)

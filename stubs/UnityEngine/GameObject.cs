@@ -32,14 +32,6 @@ namespace UnityEngine
             }
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         public Transform transform { get { return m_transform; } }
         public GameObject gameObject { get { return this; } }
         public int layer { get { return m_iLayer; } set { m_iLayer = value; } }
@@ -137,17 +129,6 @@ namespace UnityEngine
             return c;
         }
 
-        public Component AddComponent(string className)
-        {
-            Type t = EngineLoop.FindType(className, typeof(Component));
-            if (t == null)
-            {
-                Debug.LogError("AddComponent: no component type named " + className);
-                return null;
-            }
-            return AddComponent(t);
-        }
-
         internal Component AddComponentNoMessages(Type componentType)
         {
             Component c = (Component)Activator.CreateInstance(componentType, true);
@@ -185,35 +166,10 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_lisComponents)
-            {
-                if ((c.GetType().Name == type || c.GetType().FullName == type) && !c.m_bDestroyed)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> lis = new List<T>();
             CollectComponents(lis);
-            return lis.ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> lis = new List<Component>();
-            foreach (Component c in m_lisComponents)
-            {
-                if (type.IsInstanceOfType(c) && !c.m_bDestroyed)
-                {
-                    lis.Add(c);
-                }
-            }
             return lis.ToArray();
         }
 
@@ -250,23 +206,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            foreach (Transform t in m_transform.AllInTree())
-            {
-                if (!t.m_gameObject.ActiveInTree)
-                {
-                    continue;
-                }
-                Component c = t.m_gameObject.GetComponent(type);
-                if (c != null)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return GetComponentsInChildren<T>(false);
@@ -286,25 +225,6 @@ namespace UnityEngine
             return lis.ToArray();
         }
 
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            List<Component> lis = new List<Component>();
-            foreach (Transform t in m_transform.AllInTree())
-            {
-                if (!includeInactive && !t.m_gameObject.ActiveInTree)
-                {
-                    continue;
-                }
-                lis.AddRange(t.m_gameObject.GetComponents(type));
-            }
-            return lis.ToArray();
-        }
-
         // ---- shortcut properties ----
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -313,16 +233,6 @@ namespace UnityEngine
         public Animation animation { get { return GetComponent<Animation>(); } }
 
         // ---- messages ----
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
 
         public void SendMessage(string methodName, SendMessageOptions options)
         {
@@ -335,68 +245,6 @@ namespace UnityEngine
             if (!bFound && options == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool bFound = false;
-            foreach (Transform t in m_transform.AllInTree())
-            {
-                if (t.m_gameObject.activeInHierarchy)
-                {
-                    bFound |= ScriptMessages.SendToObject(t.m_gameObject, methodName, parameter);
-                }
-            }
-            if (!bFound && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void SendMessageUpwards(string methodName)
-        {
-            SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, object value)
-        {
-            SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options)
-        {
-            SendMessageUpwards(methodName, null, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool bFound = false;
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-            {
-                if (t.m_gameObject.activeInHierarchy)
-                {
-                    bFound |= ScriptMessages.SendToObject(t.m_gameObject, methodName, value);
-                }
-            }
-            if (!bFound && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
             }
         }
 

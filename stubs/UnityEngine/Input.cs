@@ -1,5 +1,5 @@
 // Part of the stand-in for the Unity engine: mouse and keyboard input. Nothing is read from a device: the Player or a
-// test sets the state (SetMousePosition, SetMouseButton, PressKey, ReleaseKey, SetKey, SetAxis) and the engine loop calls
+// test sets the state (SetMousePosition, SetMouseButton, PressKey, ReleaseKey, SetKey) and the engine loop calls
 // BeginFrame at the start of every frame, so GetKeyDown/GetMouseButtonDown (and ...Up) are true only in the first frame
 // that sees the change.
 using System;
@@ -47,11 +47,6 @@ namespace UnityEngine
             lock (s_lock) { return ValidButton(button) && s_arrMouseUp[button]; }
         }
 
-        public static bool GetKey(KeyCode key)
-        {
-            lock (s_lock) { return IsMouseKey(key) ? GetMouseButton(key - KeyCode.Mouse0) : s_setKeysHeld.Contains(key); }
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             lock (s_lock) { return IsMouseKey(key) ? GetMouseButtonDown(key - KeyCode.Mouse0) : s_setKeysDown.Contains(key); }
@@ -60,58 +55,6 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key)
         {
             lock (s_lock) { return IsMouseKey(key) ? GetMouseButtonUp(key - KeyCode.Mouse0) : s_setKeysUp.Contains(key); }
-        }
-
-        public static bool GetKey(string name)
-        {
-            return GetKey(KeyFromName(name));
-        }
-
-        public static bool GetKeyDown(string name)
-        {
-            return GetKeyDown(KeyFromName(name));
-        }
-
-        public static bool GetKeyUp(string name)
-        {
-            return GetKeyUp(KeyFromName(name));
-        }
-
-        public static bool anyKey
-        {
-            get
-            {
-                lock (s_lock)
-                {
-                    return s_setKeysHeld.Count > 0 || Array.IndexOf(s_arrMouseHeld, true) >= 0;
-                }
-            }
-        }
-
-        public static bool anyKeyDown
-        {
-            get
-            {
-                lock (s_lock)
-                {
-                    return s_setKeysDown.Count > 0 || Array.IndexOf(s_arrMouseDown, true) >= 0;
-                }
-            }
-        }
-
-        // An axis the Player or a test has not set reads 0, as an idle device does.
-        public static float GetAxis(string axisName)
-        {
-            lock (s_lock)
-            {
-                float fValue;
-                return s_dicAxes.TryGetValue(axisName, out fValue) ? fValue : 0f;
-            }
-        }
-
-        public static float GetAxisRaw(string axisName)
-        {
-            return GetAxis(axisName);
         }
 
         // ---- what the Player and tests set ----
@@ -178,11 +121,6 @@ namespace UnityEngine
             }
         }
 
-        public static void SetAxis(string axisName, float value)
-        {
-            lock (s_lock) { s_dicAxes[axisName] = value; }
-        }
-
         // Releases everything and forgets all state (for tests).
         public static void Reset()
         {
@@ -234,52 +172,6 @@ namespace UnityEngine
         private static bool IsMouseKey(KeyCode key)
         {
             return key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2;
-        }
-
-        // Unity's key names: "a", "1", "escape", "return", "enter", "space", "up", "f1", "left shift", "mouse 0"...
-        private static KeyCode KeyFromName(string name)
-        {
-            string strName = name == null ? string.Empty : name.Trim().ToLowerInvariant();
-            if (strName.Length == 1 && strName[0] >= 'a' && strName[0] <= 'z')
-            {
-                return KeyCode.A + (strName[0] - 'a');
-            }
-            if (strName.Length == 1 && strName[0] >= '0' && strName[0] <= '9')
-            {
-                return KeyCode.Alpha0 + (strName[0] - '0');
-            }
-            if (strName.Length >= 2 && strName[0] == 'f')
-            {
-                int iF;
-                if (int.TryParse(strName.Substring(1), out iF) && iF >= 1 && iF <= 12)
-                {
-                    return KeyCode.F1 + (iF - 1);
-                }
-            }
-            switch (strName)
-            {
-                case "backspace": return KeyCode.Backspace;
-                case "tab": return KeyCode.Tab;
-                case "return": return KeyCode.Return;
-                case "enter": return KeyCode.KeypadEnter;
-                case "escape": return KeyCode.Escape;
-                case "space": return KeyCode.Space;
-                case "delete": return KeyCode.Delete;
-                case "up": return KeyCode.UpArrow;
-                case "down": return KeyCode.DownArrow;
-                case "right": return KeyCode.RightArrow;
-                case "left": return KeyCode.LeftArrow;
-                case "right shift": return KeyCode.RightShift;
-                case "left shift": return KeyCode.LeftShift;
-                case "right ctrl": return KeyCode.RightControl;
-                case "left ctrl": return KeyCode.LeftControl;
-                case "right alt": return KeyCode.RightAlt;
-                case "left alt": return KeyCode.LeftAlt;
-                case "mouse 0": return KeyCode.Mouse0;
-                case "mouse 1": return KeyCode.Mouse1;
-                case "mouse 2": return KeyCode.Mouse2;
-            }
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
         }
     }
 }

@@ -36,12 +36,6 @@ namespace UnityEngine
             CopyPropertiesFromMaterial(source);
         }
 
-        public Shader shader
-        {
-            get { return m_shader; }
-            set { m_shader = value; }
-        }
-
         // -1 until set: the shader's queue applies.
         public int renderQueue
         {
@@ -68,18 +62,6 @@ namespace UnityEngine
             set { Vector4 v = GetVector("_MainTex_ST"); SetVector("_MainTex_ST", new Vector4(v.x, v.y, value.x, value.y)); }
         }
 
-        public Vector2 mainTextureScale
-        {
-            get { Vector4 v = GetVector("_MainTex_ST"); return new Vector2(v.x, v.y); }
-            set { Vector4 v = GetVector("_MainTex_ST"); SetVector("_MainTex_ST", new Vector4(value.x, value.y, v.z, v.w)); }
-        }
-
-        public bool HasProperty(string propertyName)
-        {
-            return m_dicColors.ContainsKey(propertyName) || m_dicFloats.ContainsKey(propertyName)
-                || m_dicVectors.ContainsKey(propertyName) || m_dicTextures.ContainsKey(propertyName);
-        }
-
         public void SetColor(string propertyName, Color color)
         {
             OwnTables();
@@ -90,28 +72,6 @@ namespace UnityEngine
         {
             Color col;
             return m_dicColors.TryGetValue(propertyName, out col) ? col : Color.white;
-        }
-
-        public void SetFloat(string propertyName, float value)
-        {
-            OwnTables();
-            m_dicFloats[propertyName] = value;
-        }
-
-        public float GetFloat(string propertyName)
-        {
-            float fValue;
-            return m_dicFloats.TryGetValue(propertyName, out fValue) ? fValue : 0f;
-        }
-
-        public void SetInt(string propertyName, int value)
-        {
-            SetFloat(propertyName, value);
-        }
-
-        public int GetInt(string propertyName)
-        {
-            return (int)GetFloat(propertyName);
         }
 
         public void SetVector(string propertyName, Vector4 vector)

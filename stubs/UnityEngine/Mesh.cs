@@ -1,4 +1,5 @@
-// Part of the stand-in for the Unity engine: a mesh kept in memory (vertices, uv, colours, normals, triangles, bounds).
+// Part of the stand-in for the Unity engine: a mesh kept in memory (vertices, uv, triangles, and the normals and bounds
+// it computes).
 // Nothing is drawn. The getters return copies and the setters take copies, as in Unity, so a shallow copy made by
 // Object.Instantiate never shares changes with its original.
 using System;
@@ -19,8 +20,6 @@ namespace UnityEngine
         {
         }
 
-        public int vertexCount { get { return m_arrVertices.Length; } }
-
         // Setting the vertices recomputes the bounds, as Unity does.
         public Vector3[] vertices
         {
@@ -32,50 +31,10 @@ namespace UnityEngine
             }
         }
 
-        public Vector3[] normals
-        {
-            get { return (Vector3[])m_arrNormals.Clone(); }
-            set { m_arrNormals = CheckLength(value, "normals"); }
-        }
-
         public Vector2[] uv
         {
             get { return (Vector2[])m_arrUv.Clone(); }
             set { m_arrUv = CheckLength(value, "uv"); }
-        }
-
-        public Vector2[] uv2
-        {
-            get { return (Vector2[])m_arrUv2.Clone(); }
-            set { m_arrUv2 = CheckLength(value, "uv2"); }
-        }
-
-        public Color[] colors
-        {
-            get { return (Color[])m_arrColors.Clone(); }
-            set { m_arrColors = CheckLength(value, "colors"); }
-        }
-
-        public Color32[] colors32
-        {
-            get
-            {
-                Color32[] arrResult = new Color32[m_arrColors.Length];
-                for (int i = 0; i < arrResult.Length; ++i)
-                {
-                    arrResult[i] = m_arrColors[i];
-                }
-                return arrResult;
-            }
-            set
-            {
-                Color[] arrColors = new Color[value == null ? 0 : value.Length];
-                for (int i = 0; i < arrColors.Length; ++i)
-                {
-                    arrColors[i] = value[i];
-                }
-                m_arrColors = CheckLength(arrColors, "colors32");
-            }
         }
 
         // Unity refuses triangles that index past the vertices and keeps the old ones.
@@ -102,12 +61,6 @@ namespace UnityEngine
             }
         }
 
-        public Bounds bounds
-        {
-            get { return m_bounds; }
-            set { m_bounds = value; }
-        }
-
         // A separate mesh with the same data (arrays are never changed in place, so they can be shared).
         internal Mesh Copy(string strName)
         {
@@ -121,17 +74,6 @@ namespace UnityEngine
             copy.m_arrTriangles = m_arrTriangles;
             copy.m_bounds = m_bounds;
             return copy;
-        }
-
-        public void Clear()
-        {
-            m_arrVertices = new Vector3[0];
-            m_arrNormals = new Vector3[0];
-            m_arrUv = new Vector2[0];
-            m_arrUv2 = new Vector2[0];
-            m_arrColors = new Color[0];
-            m_arrTriangles = new int[0];
-            m_bounds = new Bounds();
         }
 
         public void RecalculateBounds()

@@ -6,12 +6,6 @@ namespace UnityEngine
         internal Mesh m_sharedMesh;
         internal int m_iMeshOwnerId;
 
-        public Mesh sharedMesh
-        {
-            get { return m_sharedMesh; }
-            set { m_sharedMesh = value; m_iMeshOwnerId = 0; }
-        }
-
         // The object's own mesh: the first read copies the shared mesh (or makes an empty one), as in Unity.
         public Mesh mesh
         {

@@ -3,14 +3,7 @@ namespace UnityEngine
 {
     public class ParticleEmitter : Component
     {
-        internal bool m_bEnabled = true;
         internal bool m_bEmit = true;
-
-        public bool enabled
-        {
-            get { return m_bEnabled; }
-            set { m_bEnabled = value; }
-        }
 
         public bool emit
         {

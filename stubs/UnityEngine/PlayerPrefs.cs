@@ -146,14 +146,6 @@ namespace UnityEngine
             }
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            lock (s_lock)
-            {
-                Values[key] = value;
-            }
-        }
-
         public static void SetString(string key, string value)
         {
             lock (s_lock)
@@ -162,31 +154,12 @@ namespace UnityEngine
             }
         }
 
-        public static int GetInt(string key)
-        {
-            return GetInt(key, 0);
-        }
-
         public static int GetInt(string key, int defaultValue)
         {
             lock (s_lock)
             {
                 object value;
                 return Values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
-            }
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            lock (s_lock)
-            {
-                object value;
-                return Values.TryGetValue(key, out value) && value is float ? (float)value : defaultValue;
             }
         }
 

@@ -7,13 +7,6 @@ namespace UnityEngine
         private static int s_iLevel = 3;
         private static int s_iAntiAliasing = 0;
 
-        public static string[] names { get { return (string[])s_arrNames.Clone(); } }
-
-        public static int GetQualityLevel()
-        {
-            return s_iLevel;
-        }
-
         public static void SetQualityLevel(int index)
         {
             SetQualityLevel(index, true);

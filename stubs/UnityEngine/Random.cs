@@ -26,12 +26,6 @@ namespace UnityEngine
             s_uW = s_uZ * 1812433253u + 1u;
         }
 
-        public static int seed
-        {
-            get { return s_iSeed; }
-            set { InitState(value); }
-        }
-
         private static uint NextUInt()
         {
             uint t = s_uX ^ (s_uX << 11);
@@ -68,16 +62,6 @@ namespace UnityEngine
             return min + (max - min) * value;
         }
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                double dAngle = value * 2.0 * Math.PI;
-                float fRadius = (float)Math.Sqrt(value);
-                return new Vector2(fRadius * (float)Math.Cos(dAngle), fRadius * (float)Math.Sin(dAngle));
-            }
-        }
-
         public static Vector3 onUnitSphere
         {
             get
@@ -87,11 +71,6 @@ namespace UnityEngine
                 float fR = (float)Math.Sqrt(Math.Max(0f, 1f - fZ * fZ));
                 return new Vector3(fR * (float)Math.Cos(dAngle), fR * (float)Math.Sin(dAngle), fZ);
             }
-        }
-
-        public static Vector3 insideUnitSphere
-        {
-            get { return onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0); }
         }
     }
 }

@@ -17,9 +17,7 @@ namespace UnityEngine
         }
 
         public Vector3 point { get { return m_vecPoint; } set { m_vecPoint = value; } }
-        public Vector3 normal { get { return m_vecNormal; } set { m_vecNormal = value; } }
         public float distance { get { return m_fDistance; } set { m_fDistance = value; } }
         public Collider collider { get { return m_collider; } }
-        public Transform transform { get { return m_collider != null ? m_collider.transform : null; } }
     }
 }

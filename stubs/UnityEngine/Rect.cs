@@ -16,65 +16,10 @@ namespace UnityEngine
             m_fHeight = height;
         }
 
-        public Rect(Vector2 position, Vector2 size)
-            : this(position.x, position.y, size.x, size.y)
-        {
-        }
-
-        public Rect(Rect source)
-            : this(source.x, source.y, source.width, source.height)
-        {
-        }
-
-        public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
-
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax)
-        {
-            return new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
-        }
-
-        public void Set(float x, float y, float width, float height)
-        {
-            m_fX = x;
-            m_fY = y;
-            m_fWidth = width;
-            m_fHeight = height;
-        }
-
         public float x { get { return m_fX; } set { m_fX = value; } }
         public float y { get { return m_fY; } set { m_fY = value; } }
         public float width { get { return m_fWidth; } set { m_fWidth = value; } }
         public float height { get { return m_fHeight; } set { m_fHeight = value; } }
-
-        public Vector2 position
-        {
-            get { return new Vector2(m_fX, m_fY); }
-            set { m_fX = value.x; m_fY = value.y; }
-        }
-
-        public Vector2 size
-        {
-            get { return new Vector2(m_fWidth, m_fHeight); }
-            set { m_fWidth = value.x; m_fHeight = value.y; }
-        }
-
-        public Vector2 center
-        {
-            get { return new Vector2(m_fX + m_fWidth / 2f, m_fY + m_fHeight / 2f); }
-            set { m_fX = value.x - m_fWidth / 2f; m_fY = value.y - m_fHeight / 2f; }
-        }
-
-        public Vector2 min
-        {
-            get { return new Vector2(xMin, yMin); }
-            set { xMin = value.x; yMin = value.y; }
-        }
-
-        public Vector2 max
-        {
-            get { return new Vector2(xMax, yMax); }
-            set { xMax = value.x; yMax = value.y; }
-        }
 
         // Setting a min edge keeps the max edge in place, as in Unity.
         public float xMin
@@ -104,16 +49,6 @@ namespace UnityEngine
         public bool Contains(Vector2 point)
         {
             return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            return Contains(new Vector2(point.x, point.y));
-        }
-
-        public bool Overlaps(Rect other)
-        {
-            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
         }
 
         public static bool operator ==(Rect lhs, Rect rhs)

@@ -20,11 +20,6 @@ namespace UnityEngine
             return AssetFiles.Load(Folder, path, systemTypeInstance);
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return AssetFiles.Load(Folder, path, typeof(T)) as T;
-        }
-
         // Unloads the loaded assets that nothing references any more.
         public static AsyncOperation UnloadUnusedAssets()
         {
@@ -32,11 +27,6 @@ namespace UnityEngine
             AsyncOperation op = new AsyncOperation();
             op.m_bDone = true;
             return op;
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            AssetFiles.Forget(assetToUnload);
         }
     }
 }

@@ -8,22 +8,9 @@ namespace UnityEngine
         private static int s_iHeight = 720;
         private static bool s_bFullScreen = false;
         private static bool s_bShowCursor = true;
-        private static float s_fDpi = 96f;
 
         public static int width { get { return s_iWidth; } }
         public static int height { get { return s_iHeight; } }
-
-        public static float dpi
-        {
-            get { return s_fDpi; }
-            set { s_fDpi = value; }
-        }
-
-        public static bool fullScreen
-        {
-            get { return s_bFullScreen; }
-            set { s_bFullScreen = value; }
-        }
 
         public static bool showCursor
         {
@@ -40,11 +27,6 @@ namespace UnityEngine
             s_iWidth = width;
             s_iHeight = height;
             s_bFullScreen = fullscreen;
-        }
-
-        public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
-        {
-            SetResolution(width, height, fullscreen);
         }
     }
 }

@@ -104,11 +104,6 @@ namespace UnityEngine
             return Call(target, name, null, out result);
         }
 
-        internal static bool Has(object target, string name)
-        {
-            return FindMethod(target.GetType(), name) != null;
-        }
-
         // SendMessage to every script on one object (disabled scripts too, as Unity does).
         internal static bool SendToObject(GameObject go, string name, object arg)
         {

@@ -36,7 +36,5 @@ namespace UnityEngine
         }
 
         public int renderQueue { get { return m_iRenderQueue; } }
-
-        public bool isSupported { get { return true; } }
     }
 }

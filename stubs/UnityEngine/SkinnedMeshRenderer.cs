@@ -3,17 +3,5 @@ namespace UnityEngine
 {
     public class SkinnedMeshRenderer : Renderer
     {
-        internal Mesh m_sharedMesh;
-
-        public Mesh sharedMesh
-        {
-            get { return m_sharedMesh; }
-            set { m_sharedMesh = value; }
-        }
-
-        internal override Mesh MeshForBounds()
-        {
-            return m_sharedMesh;
-        }
     }
 }

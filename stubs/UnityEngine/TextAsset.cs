@@ -9,10 +9,6 @@ namespace UnityEngine
         private byte[] m_byBytes = new byte[0];
         private string m_strText;
 
-        public TextAsset()
-        {
-        }
-
         internal TextAsset(string name, byte[] bytes)
         {
             this.name = name;

@@ -46,50 +46,6 @@ namespace UnityEngine
             set { throw new InvalidOperationException("Texture2D height is read-only; use Resize."); }
         }
 
-        public TextureFormat format { get { return m_eFormat; } }
-
-        public int mipmapCount { get { return m_bMipmap ? 1 + (int)Math.Floor(Math.Log(Math.Max(Math.Max(m_iWidth, m_iHeight), 1), 2)) : 1; } }
-
-        // How many times Apply has been called.
-        public int updateCount { get { return m_iUpdateCount; } }
-
-        public Color GetPixel(int x, int y)
-        {
-            if (m_iWidth == 0 || m_iHeight == 0)
-            {
-                return Color.clear;
-            }
-            // Out of range coordinates are clamped, as for a texture in clamp mode.
-            x = Math.Min(Math.Max(x, 0), m_iWidth - 1);
-            y = Math.Min(Math.Max(y, 0), m_iHeight - 1);
-            return m_arrPixels[y * m_iWidth + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= m_iWidth || y >= m_iHeight)
-            {
-                return;
-            }
-            OwnPixels();
-            m_arrPixels[y * m_iWidth + x] = color;
-        }
-
-        public Color[] GetPixels()
-        {
-            return (Color[])m_arrPixels.Clone();
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            if (colors == null || colors.Length != m_arrPixels.Length)
-            {
-                throw new ArgumentException("Texture2D.SetPixels: size of data to be filled was larger than the size of data available.");
-            }
-            m_arrPixels = (Color[])colors.Clone();
-            m_iPixelsOwnerId = GetInstanceID();
-        }
-
         public Color32[] GetPixels32()
         {
             Color32[] arrResult = new Color32[m_arrPixels.Length];
@@ -100,39 +56,10 @@ namespace UnityEngine
             return arrResult;
         }
 
-        public void SetPixels32(Color32[] colors)
-        {
-            if (colors == null || colors.Length != m_arrPixels.Length)
-            {
-                throw new ArgumentException("Texture2D.SetPixels32: size of data to be filled was larger than the size of data available.");
-            }
-            Color[] arrPixels = new Color[colors.Length];
-            for (int i = 0; i < colors.Length; ++i)
-            {
-                arrPixels[i] = colors[i];
-            }
-            m_arrPixels = arrPixels;
-            m_iPixelsOwnerId = GetInstanceID();
-        }
-
-        public bool Resize(int width, int height)
-        {
-            m_iWidth = Math.Max(width, 0);
-            m_iHeight = Math.Max(height, 0);
-            m_arrPixels = new Color[m_iWidth * m_iHeight];
-            m_iPixelsOwnerId = GetInstanceID();
-            return true;
-        }
-
         // Uploads the pixels to the graphics card in Unity; here it only counts the update.
         public void Apply()
         {
             ++m_iUpdateCount;
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
-            Apply();
         }
 
         // Copies a rectangle of the screen (origin bottom left) to (destX, destY). The screen holds only the colour
@@ -160,11 +87,6 @@ namespace UnityEngine
                     }
                 }
             }
-        }
-
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
-        {
-            ReadPixels(source, destX, destY);
         }
 
         // A PNG file of the pixels: RGB for formats without alpha, RGBA otherwise.

@@ -1,6 +1,5 @@
 // Part of the stand-in for the Unity engine: frame time, advanced by the EngineLoop
 // (game time by a fixed step a frame, real time from a clock).
-using System;
 using System.Diagnostics;
 
 namespace UnityEngine
@@ -22,12 +21,6 @@ namespace UnityEngine
         public static float realtimeSinceStartup
         {
             get { return (float)s_stopwatch.Elapsed.TotalSeconds; }
-        }
-
-        public static float timeScale
-        {
-            get { return s_fTimeScale; }
-            set { s_fTimeScale = Math.Max(0f, value); }
         }
 
         internal static void AdvanceFrame(float frameDelta)

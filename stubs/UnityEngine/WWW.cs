@@ -27,10 +27,6 @@ namespace UnityEngine
         {
         }
 
-        public WWW(string url, byte[] postData) : this(url, postData, null)
-        {
-        }
-
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             m_strUrl = url;
@@ -138,30 +134,15 @@ namespace UnityEngine
             m_bDone = true;
         }
 
-        public string url
-        {
-            get { return m_strUrl; }
-        }
-
         public bool isDone
         {
             get { return m_bDone; }
-        }
-
-        public float progress
-        {
-            get { return m_bDone ? 1f : 0f; }
         }
 
         // null when the download went well.
         public string error
         {
             get { return m_bDone ? m_strError : null; }
-        }
-
-        public byte[] bytes
-        {
-            get { return m_bDone ? m_byData : new byte[0]; }
         }
 
         public string text
