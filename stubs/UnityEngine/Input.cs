@@ -32,11 +32,6 @@ namespace UnityEngine
             get { lock (s_lock) { return s_vecMousePosition; } }
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            lock (s_lock) { return ValidButton(button) && s_arrMouseHeld[button]; }
-        }
-
         public static bool GetMouseButtonDown(int button)
         {
             lock (s_lock) { return ValidButton(button) && s_arrMouseDown[button]; }

@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UICamera: the event source of NGUI. NGUI's camera raycasts the pointer
 // against colliders and sends OnHover/OnPress/OnClick/OnDrag/OnDrop/OnSelect to the object hit.
-// Here the Player (or a test) names the object: Click/Press/Hover/Drag/Select act as the pointer
-// would, Notify sends one message as NGUI does.
+// Here the Player (or a test) names the object: Click/Hover/Select act as the pointer would,
+// Notify sends one message as NGUI does.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -13,14 +13,6 @@ public class UICamera : MonoBehaviour
     {
         get { return s_selected; }
         set { Select(value); }
-    }
-
-    /// <summary>
-    /// The object the pointer is over.
-    /// </summary>
-    public static GameObject hoveredObject
-    {
-        get { return s_hovered; }
     }
 
     private static GameObject s_selected;
@@ -67,18 +59,6 @@ public class UICamera : MonoBehaviour
     }
 
     /// <summary>
-    /// Presses (true) or releases (false) the pointer on the object: OnPress(state).
-    /// </summary>
-    public static bool Press(GameObject go, bool state)
-    {
-        if (!IsHittable(go))
-            return false;
-        Hover(go);
-        Notify(go, "OnPress", state);
-        return true;
-    }
-
-    /// <summary>
     /// A click as the pointer makes it: hover, OnPress(true), OnPress(false), selection, OnClick.
     /// False (and nothing sent) when the object cannot be hit: missing, inactive, or without an
     /// enabled collider, as a disabled button cannot be clicked in NGUI.
@@ -109,20 +89,6 @@ public class UICamera : MonoBehaviour
             Notify(old, "OnSelect", false);
         if (go != null)
             Notify(go, "OnSelect", true);
-    }
-
-    /// <summary>
-    /// Drags from the object by delta (pixels): press, OnDrag(delta), release.
-    /// </summary>
-    public static bool Drag(GameObject go, Vector2 delta)
-    {
-        if (!IsHittable(go))
-            return false;
-        Hover(go);
-        Notify(go, "OnPress", true);
-        Notify(go, "OnDrag", delta);
-        Notify(go, "OnPress", false);
-        return true;
     }
 
     protected virtual void OnDestroy()

@@ -6,7 +6,8 @@ using Xunit;
 namespace Game.Tests
 {
     // Job 14: the welfare panel that opens on the day's first login: the daily sign-in and the
-    // level gift tab, each reward shown on the gain panel.
+    // level gift tab, each reward shown on the gain panel; the comment gift paid when the app comes
+    // back from the comment page.
     [Collection("UnityEngine statics")]
     public class WelfareTests
     {
@@ -44,6 +45,28 @@ namespace Game.Tests
                 lock (session.m_State.m_objSync)
                 {
                     Assert.Equal(iMoney + 5000, session.m_User.m_iMoney);
+                }
+
+                // The comment gift: the comment page opened, the app away and back; the award (gift
+                // bag 8 of the seed: 2000 points and 2 of prop 301) is asked for, paid once, and the
+                // tab leaves the menu.
+                LobbySession.Settle(2f);
+                UICamera.Click(MenuButton("好评送礼"));
+                Assert.True(LobbySession.RunRealtime(() => PlayerConsole.FindObject("BY_LbWelfarePanel/CommentView/confirm_btn") != null, 5f), "comment tab shown" + session.Tail());
+                iMoney = node.Money;
+                int iProp = node.GetPropNum(301);
+                session.Execute("click BY_LbWelfarePanel/CommentView/confirm_btn");
+                session.Execute("pause");
+                LobbySession.Settle(0.5f);
+                Assert.Equal(iMoney, node.Money);
+                session.Execute("resume");
+                Assert.True(LobbySession.RunRealtime(() => node.Money == iMoney + 2000, 10f), "comment gift paid" + session.Tail());
+                Assert.Equal(iProp + 2, node.GetPropNum(301));
+                Assert.Contains("DisplayMainTips:恭喜获得2000波克点,2", session.m_Log.ToString());
+                Assert.Null(MenuButton("好评送礼"));
+                lock (session.m_State.m_objSync)
+                {
+                    Assert.Equal(iMoney + 2000, session.m_User.m_iMoney);
                 }
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }

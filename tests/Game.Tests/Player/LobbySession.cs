@@ -285,6 +285,8 @@ namespace Game.Tests
             BY_GlobalData.g_iUserID = 0;
             BY_GlobalData.g_szUserToken = string.Empty;
             BY_GlobalData.g_bLobbyAuthenSuccess = false;
+            // (set by the game's fish connection: the lobby's sign-in opens only before it)
+            BY_GlobalData.g_bLoginSuccess = false;
             AssetUtil.m_dicAssets.Clear();
             // a request left unanswered by an earlier session would block its type in the next
             BY_LbHttpMsgReq.ClearReqMsg();

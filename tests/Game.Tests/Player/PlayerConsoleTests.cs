@@ -8,7 +8,7 @@ namespace Game.Tests
 {
     // The Player's pointer lines in the game: show lists each fish on the screen with the middle of
     // its collision points (where the game hit-tests shots); point and press there reach the
-    // engine's Input and the gun fires at it; release lets go.
+    // engine's Input and the gun fires at it; after release it fires no more.
     [Collection("UnityEngine statics")]
     public class PlayerConsoleTests
     {
@@ -40,9 +40,12 @@ namespace Game.Tests
                 int iGold = BY_PlayMainPanel.m_iMoneyNum;
                 session.Execute("press");
                 Assert.True(LobbySession.RunRealtime(() => BY_PlayMainPanel.m_iMoneyNum < iGold, 5f), "a shot fired" + session.Tail());
-                Assert.True(Input.GetMouseButton(0));
+                // released, the gun stops: no shot is bought any more
                 session.Execute("release");
-                Assert.False(Input.GetMouseButton(0));
+                LobbySession.Settle(0.5f);
+                iGold = BY_PlayMainPanel.m_iMoneyNum;
+                LobbySession.Settle(1f);
+                Assert.True(BY_PlayMainPanel.m_iMoneyNum >= iGold, "no shot after the release" + session.Tail());
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }
         }

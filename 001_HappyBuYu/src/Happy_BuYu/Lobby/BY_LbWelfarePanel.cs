@@ -761,6 +761,28 @@ namespace Happy_BuYu.Lobby
             PlatformAPI.OpenApp("https://itunes.apple.com/cn/app/id1018142183");
         }
 
+        // The app comes back from the comment page that OnComment opened: the comment award is asked for.
+        void OnApplicationPause(bool bPause)
+        {
+            if (bPause || !commentView.m_bComment)
+            {
+                return;
+            }
+            commentView.m_commentEndTime = System.DateTime.UtcNow.Ticks / 10000;
+            commentView.m_bComment = false;
+            // szCurrentNums as the gift bag claims send it: the user's count of each item the award
+            // pays (gift 8's contents, the list the answer's handler pays from), money for prop 0.
+            BY_LbData.m_iGiftID = 8;
+            BY_LbPlayerNode node = BY_LbData.GetLbPlayerNode();
+            string strProp = string.Empty;
+            for (int i = 0; i < BY_LbData.m_lisGiftBagProp.Count; i++)
+            {
+                int iPropID = BY_LbData.m_lisGiftBagProp[i].m_GiftBag.iPropID;
+                strProp = strProp + (iPropID == 0 ? node.Money : node.GetPropNum(iPropID)) + "|";
+            }
+            BY_LbHttpMsgReq.SendReceiveCommentAwardReq(BY_CenterServerManage.GetSubVersion(), strProp);
+        }
+
         public void OnMoreGame()
         {
             
