@@ -6,11 +6,10 @@ using System.IO;
 public class BY_WebView : MonoBehaviour
 {
     /// <summary>
-    /// The helper exe and its result file sit in the working directory, using Windows path
-    /// separators.
+    /// The helper exe and its result file sit in the working directory.
     /// </summary>
-    public static string run_path = Environment.CurrentDirectory + "\\ActiForm.exe";
-    public static string check_path = Environment.CurrentDirectory + "\\result.dat";
+    public static string run_path = Path.Combine(Environment.CurrentDirectory, "ActiForm.exe");
+    public static string check_path = Path.Combine(Environment.CurrentDirectory, "result.dat");
 
     private IWebViewClose m_webViewClose;
 

@@ -8,7 +8,8 @@ namespace Game.Tests
 {
     // Job 32: the little game: after enough shots the server offers it to the seat (131), the
     // operation panel shows its button, a click starts it on the server (0x40) and the small game
-    // panel runs its round: after the countdown its fish swim in. And the cook task (missions).
+    // panel runs its round: its rules page first, after the countdown its fish swim in. And the
+    // cook task (missions).
     [Collection("UnityEngine statics")]
     public class SmallGameTests
     {
@@ -26,10 +27,10 @@ namespace Game.Tests
                 GameSession.Fire(new Vector3(Screen.width / 2f, Screen.height * 0.7f, 0f), 2f);
                 Assert.True(LobbySession.RunRealtime(() => ui.m_operationPanel.small_game_btn.gameObject.activeSelf, 5f), "little game offered" + session.Tail());
 
-                // A user who has read the rules before (the first time they open in a Windows web
-                // view, which this host lacks).
+                // A user who has never read the rules: they open first (the web view's stand-in,
+                // closed by itself a second later).
                 string strRuleKey = "SmallGameRule" + session.m_User.m_iUserID;
-                PlayerPrefs.SetInt(strRuleKey, 1);
+                Assert.False(PlayerPrefs.HasKey(strRuleKey));
                 try
                 {
                     StartTheLittleGame(session, myPlay, ui);
@@ -128,6 +129,12 @@ namespace Game.Tests
             Assert.True(session.ServerPlayer.m_bInLittleGame);
             Assert.Equal(session.ServerPlayer.m_lisLittleGameFish.Count, myPlay.m_littleGameFishs.Count);
             Assert.False(ui.m_operationPanel.small_game_btn.gameObject.activeSelf);
+
+            // The rules page shows first; once it is closed the countdown starts.
+            Assert.True(ui.m_smallGamePanel.mask_lab.gameObject.activeSelf);
+            Assert.Equal("关闭规则页面后开始游戏", ui.m_smallGamePanel.mask_lab.text);
+            Assert.True(PlayerPrefs.HasKey("SmallGameRule" + session.m_User.m_iUserID));
+            Assert.True(LobbySession.RunRealtime(() => !ui.m_smallGamePanel.mask_lab.gameObject.activeSelf, 5f), "rules page closed" + session.Tail());
 
             // After the countdown the round puts the server's fish on the board, one by one.
             int iFish = myPlay.m_littleGameFishs.Count;
