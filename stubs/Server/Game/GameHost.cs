@@ -57,7 +57,7 @@ namespace Server.Game
         /// Bet, gun levels and fish of the room type, as the client's BY_RoomProfiles has them. The
         /// boss is the client's boss fish (kFishType.BOSS_FISH) when the room has it, else the
         /// room's fish of the highest gold; the other fish (not groups, not the duplicates' bosses,
-        /// DupRule) are the regular ones.
+        /// DupRule, not the little game's, LittleGameRule) are the regular ones.
         /// </summary>
         private void SetRoom()
         {
@@ -71,7 +71,7 @@ namespace Server.Game
             {
                 int iType = lisFish[i];
                 int iGold = ClientData.GetFishGold(iType);
-                if (iType == 100 || DupRule.IsDupBoss(iType) || iGold <= 0 || iType > 0x7FF)
+                if (iType == 100 || DupRule.IsDupBoss(iType) || LittleGameRule.IsLittleGameFish(iType) || iGold <= 0 || iType > 0x7FF)
                 {
                     continue;
                 }
@@ -91,7 +91,7 @@ namespace Server.Game
             {
                 int iType = lisFish[i];
                 int iGold = ClientData.GetFishGold(iType);
-                if (iType != m_iBossFishType && iType != 100 && !DupRule.IsDupBoss(iType) && iGold > 0 && iType <= 0x7FF)
+                if (iType != m_iBossFishType && iType != 100 && !DupRule.IsDupBoss(iType) && !LittleGameRule.IsLittleGameFish(iType) && iGold > 0 && iType <= 0x7FF)
                 {
                     m_lisRegularFish.Add(iType);
                 }

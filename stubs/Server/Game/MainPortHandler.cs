@@ -1,9 +1,9 @@
 // Stand-in for the game server (not a rebuild of it): the main and bullet connections. Answers the
 // requests of the client's BaseSendMsg (authentication 0xe8, sit down 0xe9, escape 210, keep-alive
 // 0xef, speed test 0xf1) and of BY_GameLogicCommand and its panels (money refresh 6, the little
-// game 0x40-0x42), and sends what the client expects around them: the udp info (4), poker money
-// (3), props (0x25), equipment (0x4f/12), the sit-down invitation (0x4f/15), player notices
-// (0xd0, 8) and the ready notice (0xd1).
+// game 0x40-0x42, its fish and hits by LittleGameRule), and sends what the client expects around
+// them: the udp info (4), poker money (3), props (0x25), equipment (0x4f/12), the sit-down
+// invitation (0x4f/15), player notices (0xd0, 8) and the ready notice (0xd1).
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -31,9 +31,10 @@ namespace Server.Game
         public const byte TEST_PROBE = 0;
         public const byte TEST_ECHO = 1;
         public const byte TEST_RESULT = 2;
-        // little game: seconds, fish a round, combo bonus in tenths of the fish's score a step
+        // little game: seconds, fish a round (enough for the whole round: the client puts one up
+        // every half second but in the last three seconds, and ends the round when they run out)
         public const int LITTLE_GAME_TIME = 30;
-        public const int LITTLE_GAME_FISH = 10;
+        public const int LITTLE_GAME_FISH = (LITTLE_GAME_TIME - 3) * 2;
 
         public static void Handle(GameHost host, GameSession session, int iMsgType, byte[] pMsg)
         {
@@ -382,7 +383,7 @@ namespace Server.Game
             List<object> lisParts = new List<object>();
             lisParts.Add(res);
             player.m_lisLittleGameFish.Clear();
-            if (player.m_table == null || host.m_lisRegularFish.Count == 0)
+            if (player.m_table == null)
             {
                 res.iRes = 1;
             }
@@ -392,7 +393,7 @@ namespace Server.Game
                 res.iTime = LITTLE_GAME_TIME;
                 for (int i = 0; i < LITTLE_GAME_FISH; i++)
                 {
-                    int iType = host.m_lisRegularFish[player.m_table.m_random.Next(host.m_lisRegularFish.Count)];
+                    int iType = LittleGameRule.RoundFish(player.m_table.m_random);
                     player.m_lisLittleGameFish.Add(iType);
                     LittleGameFishDef fish = new LittleGameFishDef();
                     fish.iFishType = iType;
@@ -409,17 +410,28 @@ namespace Server.Game
 
         /// <summary>
         /// 0x41: a hit fish scores its gold times the bet; hits in a row without a miss add a combo
-        /// bonus of a tenth of the score a step. The gold goes to the seat as the client adds it.
+        /// bonus of a tenth of the score a step. A hit bomb costs its gold times the bet and breaks
+        /// the combo (LittleGameRule). The gold goes to the seat as the client adds it. The index is
+        /// the fish's sub id, which the client counts from 1 in the order of the round's fish.
         /// </summary>
         private static void HandleLittleGameHit(GameHost host, GamePlayer player, LittleGameHitFishDef req)
         {
             LittleGameHitFishDef res = new LittleGameHitFishDef();
             res.iIndex = req.iIndex;
             res.cIfMissBefore = req.cIfMissBefore;
-            if (player.m_bInLittleGame && req.iIndex >= 0 && req.iIndex < player.m_lisLittleGameFish.Count)
+            if (player.m_bInLittleGame && req.iIndex >= 1 && req.iIndex <= player.m_lisLittleGameFish.Count)
             {
-                player.m_iLittleGameCombo = (req.cIfMissBefore != 0) ? 0 : player.m_iLittleGameCombo + 1;
-                res.iScore = ClientData.GetFishGold(player.m_lisLittleGameFish[req.iIndex]) * host.m_iBet;
+                int iType = player.m_lisLittleGameFish[req.iIndex - 1];
+                res.iScore = ClientData.GetFishGold(iType) * host.m_iBet;
+                if (iType == LittleGameRule.BOMB)
+                {
+                    player.m_iLittleGameCombo = 0;
+                    res.iScore = -Math.Min(res.iScore, Math.Max(0, player.m_iGold));
+                }
+                else
+                {
+                    player.m_iLittleGameCombo = (req.cIfMissBefore != 0) ? 0 : player.m_iLittleGameCombo + 1;
+                }
                 res.iComboScore = res.iScore * player.m_iLittleGameCombo / 10;
                 res.iComboTime = player.m_iLittleGameCombo;
                 player.m_iGold += res.iScore + res.iComboScore;

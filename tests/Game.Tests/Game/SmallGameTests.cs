@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using Happy_BuYu.Game;
+using Player;
 using PokerCommon.Util;
 using UnityEngine;
 using Xunit;
@@ -8,8 +10,8 @@ namespace Game.Tests
 {
     // Job 32: the little game: after enough shots the server offers it to the seat (131), the
     // operation panel shows its button, a click starts it on the server (0x40) and the small game
-    // panel runs its round: its rules page first, after the countdown its fish swim in. And the
-    // cook task (missions).
+    // panel runs its round: its rules page first, after the countdown its fish come up and a click
+    // on a hermit crab scores. And the cook task (missions).
     [Collection("UnityEngine statics")]
     public class SmallGameTests
     {
@@ -139,7 +141,56 @@ namespace Game.Tests
             // After the countdown the round puts the server's fish on the board, one by one.
             int iFish = myPlay.m_littleGameFishs.Count;
             Assert.True(LobbySession.RunRealtime(() => myPlay.m_littleGameFishs.Count < iFish, 10f), "little game fish created" + session.Tail());
+
+            // A hermit crab that has just come up, as the Player's show lists it, is clicked
+            // through the console's lines: it scores on the panel and in the seat's gold.
+            Server.Game.GameHost host = session.Host;
+            Server.Game.GamePlayer player = session.ServerPlayer;
+            int iGoldBefore;
+            lock (host.m_objLock)
+            {
+                iGoldBefore = player.m_iGold;
+            }
+            Assert.Equal("0", ui.m_smallGamePanel.score_lab.text);
+            HashSet<string> setSeen = null;
+            Match crab = null;
+            Assert.True(LobbySession.RunRealtime(() => (crab = NewCrab(PlayerConsole.Show(), ref setSeen)) != null, 10f), "a crab shown" + session.Tail());
+            session.Execute("point " + crab.Groups[2].Value + " " + crab.Groups[3].Value);
+            session.Execute("press");
+            LobbySession.RunRealtime(() => false, 0.1f);
+            session.Execute("release");
+            Assert.True(LobbySession.RunRealtime(() => ui.m_smallGamePanel.score_lab.text != "0", 3f), "crab " + crab.Groups[1].Value + " scored" + session.Tail());
+            int iScore = int.Parse(ui.m_smallGamePanel.score_lab.text);
+            Assert.True(iScore >= Server.Game.ClientData.GetFishGold(Server.Game.LittleGameRule.CRAB) * host.m_iBet);
+            lock (host.m_objLock)
+            {
+                Assert.Equal(iGoldBefore + iScore, player.m_iGold);
+            }
+            Assert.Equal(player.m_iGold, myPlay.m_iCurGlodNum);
             Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
+        }
+
+        // The first hermit crab in the show's list of fish that an earlier show didn't list.
+        private static Match NewCrab(string strShown, ref HashSet<string> setSeen)
+        {
+            MatchCollection crabs = Regex.Matches(strShown, @"fish (\d+\.\d+) type 88: (\d+) (\d+)");
+            Match found = null;
+            foreach (Match crab in crabs)
+            {
+                if (setSeen != null && found == null && !setSeen.Contains(crab.Groups[1].Value))
+                {
+                    found = crab;
+                }
+            }
+            if (setSeen == null)
+            {
+                setSeen = new HashSet<string>();
+            }
+            foreach (Match crab in crabs)
+            {
+                setSeen.Add(crab.Groups[1].Value);
+            }
+            return found;
         }
     }
 }
