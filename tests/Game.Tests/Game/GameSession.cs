@@ -110,8 +110,9 @@ namespace Game.Tests
             }
             Assert.NotNull(m_User);
             Assert.NotNull(m_Room);
-            m_iWebPort = FreePorts(1);
             Server.Game.GameServer.Start(m_State, m_iGamePort, m_iGamePort + 1);
+            // (chosen once the game ports are taken, or it may be one of them)
+            m_iWebPort = FreePorts(1);
             new WebServer(m_State).Start(m_iWebPort);
             string strCenter = Path.Combine(m_strDataPath, "Resources", "HappyBY", "Common", "Profiles", "centerManager.txt");
             File.WriteAllText(strCenter, File.ReadAllText(strCenter).Replace("127.0.0.1:8600", "127.0.0.1:" + m_iWebPort));
