@@ -258,7 +258,8 @@ namespace Player
         {
             sb.AppendLine("pointer: " + Screen.width + "x" + Screen.height + " screen, x from the left, y from the bottom");
             GameObject goCamera = GameObject.Find("MainCamera");
-            if (Application.loadedLevelName == PlayerScenes.LOBBY_SCENE && goCamera != null && goCamera.GetComponent<Camera>() != null)
+            Camera camera = goCamera == null ? null : goCamera.GetComponent<Camera>();
+            if (Application.loadedLevelName == PlayerScenes.LOBBY_SCENE && camera != null)
             {
                 foreach (int iRoomID in BY_LbIslandPanel.RoomIDArr)
                 {
@@ -266,7 +267,7 @@ namespace Player
                     BoxCollider box = goIsland == null ? null : goIsland.GetComponent<BoxCollider>();
                     if (box != null && goIsland.activeInHierarchy)
                     {
-                        AppendPoint(sb, "island " + goIsland.name, goCamera.GetComponent<Camera>().WorldToScreenPoint(box.bounds.center));
+                        AppendPoint(sb, "island " + goIsland.name, camera.WorldToScreenPoint(box.bounds.center));
                     }
                 }
             }

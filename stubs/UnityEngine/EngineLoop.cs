@@ -105,7 +105,7 @@ namespace UnityEngine
             s_strPendingLevel = name;
         }
 
-        // Loads a scene at once: destroys the scene's objects (but those kept by DontDestroyOnLoad),
+        // Loads a scene at once: destroys the scene's objects,
         // builds the registered scene (scripts added by the builder get Awake/OnEnable once it returns, so the
         // builder may set their fields first, as the editor would), then sends OnLevelWasLoaded.
         public static void LoadSceneNow(string name)
@@ -119,7 +119,7 @@ namespace UnityEngine
             s_strPendingLevel = null;
             foreach (GameObject go in s_lisObjects.ToArray())
             {
-                if (!go.m_bDestroyed && go.m_transform.m_parent == null && !go.m_bDontDestroyOnLoad)
+                if (!go.m_bDestroyed && go.m_transform.m_parent == null)
                 {
                     DestroyNow(go);
                 }
@@ -228,7 +228,7 @@ namespace UnityEngine
             return condition();
         }
 
-        // Destroys every object (DontDestroyOnLoad ones too), cancels invokes and coroutines, forgets the
+        // Destroys every object, cancels invokes and coroutines, forgets the
         // loaded level and the quit flag, resets Time and the PlayerPrefs cache. Registered scenes stay.
         public static void Reset()
         {

@@ -11,7 +11,6 @@ namespace UnityEngine
         internal bool m_bActiveSelf = true;
         // a template (a loaded prefab): never in the scene, gets no script messages
         internal bool m_bIsAsset;
-        internal bool m_bDontDestroyOnLoad;
         private int m_iLayer;
         private string m_strTag = "Untagged";
 

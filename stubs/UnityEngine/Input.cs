@@ -23,7 +23,6 @@ namespace UnityEngine
         private static HashSet<KeyCode> s_setKeysPendingUp = new HashSet<KeyCode>();
         private static HashSet<KeyCode> s_setKeysDown = new HashSet<KeyCode>();
         private static HashSet<KeyCode> s_setKeysUp = new HashSet<KeyCode>();
-        private static Dictionary<string, float> s_dicAxes = new Dictionary<string, float>();
 
         // ---- what the scripts read ----
 
@@ -131,7 +130,6 @@ namespace UnityEngine
                 s_setKeysPendingUp.Clear();
                 s_setKeysDown.Clear();
                 s_setKeysUp.Clear();
-                s_dicAxes.Clear();
             }
         }
 

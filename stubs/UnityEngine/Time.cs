@@ -11,7 +11,6 @@ namespace UnityEngine
         private static float s_fDeltaTime;
         private static float s_fUnscaledTime;
         private static int s_iFrameCount;
-        private static float s_fTimeScale = 1f;
 
         public static float time { get { return s_fTime; } }
         public static float deltaTime { get { return s_fDeltaTime; } }
@@ -27,7 +26,7 @@ namespace UnityEngine
         {
             s_iFrameCount++;
             s_fUnscaledTime += frameDelta;
-            s_fDeltaTime = frameDelta * s_fTimeScale;
+            s_fDeltaTime = frameDelta;
             s_fTime += s_fDeltaTime;
         }
 
@@ -37,7 +36,6 @@ namespace UnityEngine
             s_fDeltaTime = 0f;
             s_fUnscaledTime = 0f;
             s_iFrameCount = 0;
-            s_fTimeScale = 1f;
         }
     }
 }

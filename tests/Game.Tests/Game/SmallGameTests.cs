@@ -173,22 +173,15 @@ namespace Game.Tests
         // The first hermit crab in the show's list of fish that an earlier show didn't list.
         private static Match NewCrab(string strShown, ref HashSet<string> setSeen)
         {
-            MatchCollection crabs = Regex.Matches(strShown, @"fish (\d+\.\d+) type 88: (\d+) (\d+)");
+            bool bFirstLook = setSeen == null;
+            setSeen = setSeen ?? new HashSet<string>();
             Match found = null;
-            foreach (Match crab in crabs)
+            foreach (Match crab in Regex.Matches(strShown, @"fish (\d+\.\d+) type 88: (\d+) (\d+)"))
             {
-                if (setSeen != null && found == null && !setSeen.Contains(crab.Groups[1].Value))
+                if (setSeen.Add(crab.Groups[1].Value) && !bFirstLook && found == null)
                 {
                     found = crab;
                 }
-            }
-            if (setSeen == null)
-            {
-                setSeen = new HashSet<string>();
-            }
-            foreach (Match crab in crabs)
-            {
-                setSeen.Add(crab.Groups[1].Value);
             }
             return found;
         }
