@@ -117,11 +117,11 @@ namespace Common.Panel
                 {
                     m_funConfirm = confun;
                     m_iPrice = tem.iPokerMoney;
-                    // In RMB mode num_lab is left unchanged and keeps the text from the previous
-                    // show.
+                    // In RMB mode the price is shown as "￥" plus the number, with no coin icon.
                     if (Happy_BuYu.Common.GamePlatform.Instance().m_bRMBInfull)
                     {
                         money_spr.gameObject.SetActive(false);
+                        num_lab.text = "￥" + m_iPrice;
                     }
                     else
                     {
