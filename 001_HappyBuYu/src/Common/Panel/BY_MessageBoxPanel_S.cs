@@ -101,6 +101,7 @@ namespace Common.Panel
             m_ConfirmCall = confirmCall;
             m_CancelCall = cancelCall;
             m_TimeCall = timeCall;
+            CancelInvoke("TimeCount");
             if (time > 0)
             {
                 m_iLeftTime = time;
