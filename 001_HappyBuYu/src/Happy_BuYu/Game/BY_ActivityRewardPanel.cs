@@ -206,10 +206,13 @@ namespace Happy_BuYu.Game
                 tweenScale.to = Vector3.zero;
                 tweenScale.duration = 0.8f;
                 tweenScale.delay = 0.5f + (dropProps.Count - i) * 0.8f;
-                // Each item's scale tween calls RewardFinal when it ends. The first call tears
-                // down every slot, so later tweens are destroyed with their objects.
-                tweenScale.eventReceiver = gameObject;
-                tweenScale.callWhenFinished = "RewardFinal";
+                // Only the last item's scale tween calls RewardFinal when it ends. That call tears
+                // down every slot, so the other tweens are destroyed with their objects.
+                if (i == dropProps.Count - 1)
+                {
+                    tweenScale.eventReceiver = gameObject;
+                    tweenScale.callWhenFinished = "RewardFinal";
+                }
                 tweenScale.style = UITweener.Style.Once;
                 tweenScale.ResetToBeginning();
                 tweenScale.PlayForward();
