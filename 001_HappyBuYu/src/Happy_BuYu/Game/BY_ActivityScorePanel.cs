@@ -250,8 +250,8 @@ namespace Happy_BuYu.Game
 
                     int iCount = playerNode.m_strNickName.Length;
                     // Keeps the first 2 and last 2 characters, so "abcdef" becomes "ab**ef". A
-                    // name under 2 characters throws here.
-                    szNickName = playerNode.m_strNickName.Substring(0, 2) + "**" + playerNode.m_strNickName.Substring(iCount - 2, 2);
+                    // name under 2 characters is shown as is.
+                    szNickName = iCount < 2 ? playerNode.m_strNickName : playerNode.m_strNickName.Substring(0, 2) + "**" + playerNode.m_strNickName.Substring(iCount - 2, 2);
                 }
                 SetNickName(iDisplayPos, szNickName);
                 SetActivityScore(iDisplayPos, playerNode.m_iActivityScore.ToString());
