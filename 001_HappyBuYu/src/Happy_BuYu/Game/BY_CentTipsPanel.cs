@@ -305,6 +305,8 @@ namespace Happy_BuYu.Game
             // The panel alpha is reset because the previous fade may have left it at 0.
             gameObject.GetComponent<UIPanel>().alpha = 1;
             gameObject.GetComponent<UIPanel>().Refresh();
+            m_alpha.ResetToBeginning();
+            m_alpha.enabled = false;
 
             m_animation.Stop();
             m_animation.Play("BY_BSJS");
