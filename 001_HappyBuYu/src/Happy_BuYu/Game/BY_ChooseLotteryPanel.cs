@@ -803,8 +803,8 @@ namespace Happy_BuYu.Game
 			
 			UpdateLotteryPrecent();
 			
-			foreach(GameObject item in this.m_lisRoomObj)
-				item.gameObject.SetActive(true);
+			for(int i = 0; i < this.m_lisRoomObj.Count && i < m_lisRoomType.Count; i++)
+				this.m_lisRoomObj[i].gameObject.SetActive(true);
 			
 			for(int i = 0; i < m_lisRoomType.Count; i++)
 			{
