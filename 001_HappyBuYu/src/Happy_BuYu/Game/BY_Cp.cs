@@ -63,6 +63,7 @@ namespace Happy_BuYu.Game
             iTween.ScaleTo(m_dropPropObj, hashTable0);
 
             hashTable0 = new Hashtable();
+            hashTable0.Add("position", m_vAimPos);
             hashTable0.Add("speed", 800f);
             hashTable0.Add("islocal", true);
             // Both the move and the shrink wait until the 0.3 s grow tween has finished.
