@@ -168,9 +168,9 @@ namespace Happy_BuYu.Game
                         playerNode.m_strNickName = new string(name_list.ToArray());
                         int iLen = playerNode.m_strNickName.Length;
                         // The masked name keeps the first two and last two characters, e.g.
-                        // "abcdef" becomes "ab**ef". This needs at least 2 characters after
-                        // stripping.
-                        playerName = playerNode.m_strNickName.Substring(0, 2) + "**" + playerNode.m_strNickName.Substring(iLen - 2, 2);
+                        // "abcdef" becomes "ab**ef". A name under 2 characters after stripping
+                        // is shown as is.
+                        playerName = iLen < 2 ? playerNode.m_strNickName : playerNode.m_strNickName.Substring(0, 2) + "**" + playerNode.m_strNickName.Substring(iLen - 2, 2);
                     }
                 }
                
