@@ -144,24 +144,25 @@ namespace Happy_BuYu.Game
 		/// </summary>
 		public void InitEleFishes(uint[] fishides)
 		{
-			Dictionary<int,int> dicMainSub = new Dictionary<int,int>();
+			Dictionary<uint,int> dicMainSub = new Dictionary<uint,int>();
 			for (int i = 0; i < fishides.Length;i++)
 			{
 				int mainId = (int)(fishides[i] >> 8);
 				int subId =  (int)fishides[i] & 0xff;
 				if (mainId > 0)
 				{
-					// Add throws if two ids share a main ID.
-					dicMainSub.Add(mainId,subId);
+					// Keyed by the whole packed id so fish of one group sharing a main ID are all kept.
+					dicMainSub[fishides[i]] = subId;
 				}
 			}
 			Debug.Log("DicMainSub Count:"+dicMainSub.Count);
 			List<BY_FishBase> fishs = BY_GameContain.Instance().GetFishs();
 			foreach (BY_FishBase fish in fishs)
 			{
-				if (dicMainSub.ContainsKey(fish.m_iMainID) && fish.m_iSubID == dicMainSub[fish.m_iMainID] )
+				uint fishKey = (uint)(fish.m_iMainID << 8 | fish.m_iSubID);
+				if (dicMainSub.ContainsKey(fishKey))
 				{
-					Debug.Log("DicMainSub Count:"+fish.m_iMainID+" sub:"+dicMainSub[fish.m_iMainID]);
+					Debug.Log("DicMainSub Count:"+fish.m_iMainID+" sub:"+dicMainSub[fishKey]);
 					// Turn the head on only once, for the first fish found.
 					if (!m_goEleBegin.activeSelf)
 					{
@@ -180,8 +181,8 @@ namespace Happy_BuYu.Game
 					m_lisEleFish.Add(fish);
 					// 第二步 产生若干的电网
 					AddElectric(fish.m_pFishBodyInfo.transform.position,go,goEnd);
-					// Remove the match so the same main ID cannot link twice.
-					dicMainSub.Remove(fish.m_iMainID);
+					// Remove the match so the same fish cannot link twice.
+					dicMainSub.Remove(fishKey);
 				}
 			}
 		}
