@@ -826,9 +826,9 @@ namespace Happy_BuYu.Game
 			{
 				temp = AssetUtil.GetAsset(eResource.OTHER, "Game/fishStatus/prefab/fishStatus_1_big") as GameObject;
 			}
+			temp.transform.parent = m_pFishBodyInfo.transform;
 			temp.transform.localPosition = Vector3.zero;
 			temp.transform.localRotation = Quaternion.Euler(Vector3.zero);
-			temp.transform.parent = m_pFishBodyInfo.transform;
 			m_dicSpeStatus[BY_GameGlobalParam.FishSpeStatus.ELECTRIC_FISH_STATUS] = temp;
 		}
 
@@ -861,9 +861,8 @@ namespace Happy_BuYu.Game
 		}
 
 		/// <summary>
-		/// Only the listed targets have guards. Any other target, including DEAD, NORMAL and
-		/// DESTROY, is always accepted, so a second Dead call on an already dead fish still
-		/// succeeds here.
+		/// Only the listed targets have guards. Any other target, including NORMAL and
+		/// DESTROY, is always accepted. DEAD is refused for a fish already dead or destroyed.
 		/// </summary>
 		protected virtual bool ChangeFishStatus(FishStatus changeStatus)//鱼的状态变化，只有状态变化成功的情况下，鱼才能执行相应的操作
 		{//如果鱼的状态发生变化，那么就需要及时通知鱼的管理器鱼的状态已经发生变化，让其进行一些逻辑上的处理
@@ -882,6 +881,13 @@ namespace Happy_BuYu.Game
 					break;
 				case FishStatus.CALL_FISH_STATUS:
 					if (m_fishStatus != FishStatus.NORMAL_FISH_STATUS)
+					{
+						return false;
+					}
+					break;
+				case FishStatus.DEAD_FISH_STATUS:
+					if (m_fishStatus == FishStatus.DEAD_FISH_STATUS || 
+						m_fishStatus == FishStatus.FISH_DESTROY_STATUS)
 					{
 						return false;
 					}
