@@ -73,7 +73,7 @@ namespace Happy_BuYu.Game
                 return true;
             }
 
-            if (GetLastFrame() >= m_iNowFrameIndex)
+            if (m_iNowFrameIndex >= GetLastFrame())
             {
                 return true;
             }
