@@ -393,6 +393,7 @@ namespace Happy_BuYu.Game
             // Ticks / 10000 gives milliseconds, since one tick is 100 ns. The step timers in
             // Update count from this value.
             m_iLastTime = DateTime.UtcNow.Ticks / 10000;
+            m_iFastLastTime = m_iLastTime;
             m_bStart = true;
 
             m_collisionOperator = new BY_CollisionOperator(m_shotContain, m_fishContain, m_netContain,
