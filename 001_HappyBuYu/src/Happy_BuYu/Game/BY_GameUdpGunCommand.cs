@@ -619,7 +619,7 @@ namespace Happy_BuYu.Game
 					bool bLongTime = Convert.ToBoolean (gunStatusAppearNoticeDef.cContinuedTime >> 7);
 					int continuedTime = 0;
 					if (bLongTime) {
-						continuedTime = (int)(gunStatusAppearNoticeDef.cContinuedTime & 7620);
+						continuedTime = (int)(gunStatusAppearNoticeDef.cContinuedTime & 127) * 60;
 					} else {
 						continuedTime = (int)(gunStatusAppearNoticeDef.cContinuedTime & 127);
 					}
@@ -655,10 +655,10 @@ namespace Happy_BuYu.Game
 						}, globalParam.m_strFishChildKey);
 					}
 					if (logicGunStatus.iGunStatus == 3 && player.m_dicLogicGunStatus.ContainsKey (8)) {
-						LogicGunStatus removedStatus = myPlay.m_dicLogicGunStatus [8];
-						myPlay.m_dicLogicGunStatus.Remove (removedStatus.iGunStatus);
+						LogicGunStatus removedStatus = player.m_dicLogicGunStatus [8];
+						player.m_dicLogicGunStatus.Remove (removedStatus.iGunStatus);
 						InsideMsgUtil.SendInsideMsg ("removeGunStatus", new int[] {
-							myPlay.m_iTableNumExtra,
+							pos,
 							removedStatus.iGunStatus
 						}, globalParam.m_strFishChildKey);
 					}
