@@ -70,9 +70,9 @@ namespace Happy_BuYu.Game
             base.SetDropPropInfo(generalInfo, vAimPos, parent);
             float fWidthScale = (float)Screen.width / 1200f;
             float fHeightScale = (float)Screen.height / 720f;
-            // This scales a field of this instance again on each call. A reused object compounds
-            // the scale.
-            m_LotteryPos.x = m_LotteryPos.x * fWidthScale / fHeightScale;
+            // This scales the base x of the lottery position on each call, so a reused object
+            // gets the same result.
+            m_LotteryPos.x = 530f * fWidthScale / fHeightScale;
 
             m_iExtraData =  generalInfo.m_iExtraData;
             m_iLeijiGold = generalInfo.m_iLeijiGold;
