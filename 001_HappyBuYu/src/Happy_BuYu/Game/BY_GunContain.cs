@@ -198,6 +198,9 @@ namespace Happy_BuYu.Game
 			if(m_arrGun[iPos] == null)
 			{
 				Debug.Log("ChangeToNormalGun m_arrGun[iPos] == null pos:" + iPos );
+				m_arrBSpeGun[iPos] = false;
+				m_arrDelayChangeGun[iPos] = 0;
+				return;
 			}
             m_arrGun[iPos].Show();
 			m_arrBSpeGun[iPos] = false;
