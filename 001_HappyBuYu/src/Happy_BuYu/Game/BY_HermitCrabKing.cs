@@ -33,6 +33,7 @@ namespace Happy_BuYu.Game {
             }
 
             m_iAttackTimes = 0;
+            m_lisShottedID.Clear();
 
             if (m_goFirePos == null) {
                 m_goFirePos = new GameObject("firePos");
@@ -71,6 +72,10 @@ namespace Happy_BuYu.Game {
                 }
 
                 m_iAttackTarget = (tableItem.m_ArrSPlayers[iTarget] as BY_GamePlayerNode).m_iDisplayPos;
+
+                if (!m_lisShottedID.Contains(iShotId)) {
+                    m_lisShottedID.Add(iShotId);
+                }
 
                 PlayAnimation("attack1");
             }
