@@ -153,7 +153,7 @@ namespace Happy_BuYu.Game {
 			}else{
 				// 设置NGUI层级
 				m_iExtraRandomFlyTime			=	0;	
-				// Raised here and lowered again in Destroy for every prop except 1, so the pooled
+				// Raised here and lowered again in Destroy for every prop except 1, 620 and 621, so the pooled
 				// sprite's depth goes back to where it was.
 				spItem.depth					=	spItem.depth	+	1;
 			}
@@ -494,7 +494,7 @@ namespace Happy_BuYu.Game {
 				PokerCommon.Util.InsideMsgUtil.SendInsideMsg(MYSELF_ITEM_DESTORY,m_iPropId,(GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
 			}
 			// 特殊处理
-			if(m_iPropId	!=	1){
+			if(m_iPropId	!=	1	&&	m_iPropId	!=	620	&&	m_iPropId	!=	621){
 				UISprite			sp			=	m_dropPropObj.GetComponent<UISprite>();
 				sp.depth							=	sp.depth	-	1;
 			}
