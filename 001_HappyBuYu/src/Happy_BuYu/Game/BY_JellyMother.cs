@@ -101,7 +101,7 @@ namespace Happy_BuYu.Game
 
                     // Retargeting the current shot before launch just changes the target; an
                     // already-launched shot is forwarded to its urchin.
-                    if (m_iShotID == shotID)
+                    if (m_iShotID == shotID && !m_lisShottedID.Contains(shotID))
                     {
                         m_iTarget = (tableItem.m_ArrSPlayers[attackPos] as BY_GamePlayerNode).m_iDisplayPos;
                     }
