@@ -27,7 +27,7 @@ namespace Happy_BuYu.Game
 		private string m_dead_effect_key = "Game/effect/fish/prefab/eff_dead_1002";
 
 		/// <summary>
-		/// Indexed by track ID minus one, so a track ID must be 1 to 3; index 0 is never reached
+		/// Indexed by track ID, so a track ID must be 1 to 3; index 0 is never reached
 		/// through SetFishInfo.
 		/// </summary>
 		private readonly Vector3[] m_position = {
@@ -48,7 +48,7 @@ namespace Happy_BuYu.Game
 			m_iPos = fishGeneralInfo.iTrackID;
 			base.SetFishInfo (fishGeneralInfo);
 			m_bCycle = true;
-			m_pFishBodyInfo.transform.localPosition = m_position[m_iPos - 1];
+			m_pFishBodyInfo.transform.localPosition = m_position[m_iPos];
 			m_pFishBodyInfo.transform.rotation = Quaternion.Euler(Vector3.zero);
 			BY_GameTableItem tableItem = (BY_GameTableItem)GDUtil.tableItem;
 			// Life is counted in frames and looked up by main ID; a missing entry throws here.
