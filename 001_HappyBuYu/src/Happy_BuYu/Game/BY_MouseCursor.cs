@@ -4,8 +4,8 @@ using PokerCommon.Util;
 namespace Happy_BuYu.Game
 {
 	/// <summary>
-	/// Draws the game's own cursor with OnGUI, centred on the mouse. Its textures are loaded in the
-	/// constructor, so the assets must be available when the component is created.
+	/// Draws the game's own cursor with OnGUI, centred on the mouse. Its textures are loaded in
+	/// Awake, so the assets must be available when the component wakes.
 	/// </summary>
 	public class BY_MouseCursor : MonoBehaviour  
 	{
@@ -33,6 +33,10 @@ namespace Happy_BuYu.Game
 		private uint m_iCount;
 		
 		public BY_MouseCursor()
+		{
+		}
+		
+		private void Awake()
 		{
             m_normalTexture = AssetUtil.GetAsset(GameType.JHBY, "Common/Cursor/CursorPic_a") as Texture2D;
 			m_pressedTexture = AssetUtil.GetAsset(GameType.JHBY, "Common/Cursor/CursorPic_b") as Texture2D;
