@@ -743,7 +743,7 @@ namespace Happy_BuYu.Game
 						}
 						ohterPlayerNode.m_strNickName = new string(listNickName.ToArray());
 						int length = ohterPlayerNode.m_strNickName.Length;
-						strNickName = ohterPlayerNode.m_strNickName.Substring(0,2) + "**" + ohterPlayerNode.m_strNickName.Substring(length-2,2);
+						strNickName = length < 2 ? ohterPlayerNode.m_strNickName : ohterPlayerNode.m_strNickName.Substring(0,2) + "**" + ohterPlayerNode.m_strNickName.Substring(length-2,2);
 					}
 				}
 				
