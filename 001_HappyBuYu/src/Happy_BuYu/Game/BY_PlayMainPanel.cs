@@ -32,6 +32,7 @@ namespace Happy_BuYu.Game
 
         private UnityEngine.GameObject m_blood_eff;//玩家斧头即将消失要提醒玩家获取
         private Dictionary<int, bool> m_dicNetDelayTips = new Dictionary<int, bool>();
+        private bool m_bTimeOutSent = false;
 
         public UILabel player_lev_lab;
         public UILabel name_lab;
@@ -91,6 +92,7 @@ namespace Happy_BuYu.Game
         public void Init()
         {
             m_iMoneyNum = 0;//游戏内金币数值初始化
+            m_bTimeOutSent = false;
             this.gameObject.SetActive(true);
             version_num_lab.text = BY_CenterServerManage.m_sVersion;
             // Refreshes the avatar and level every second, since the icon can expire against
@@ -276,10 +278,11 @@ namespace Happy_BuYu.Game
             {
                 trueClose = 300;
             }
-            // Runs every frame once past the limit, so the leave record and exit box can be sent
-            // more than once.
-            if (intervalSec > trueClose)
+            // Runs once past the limit, so the leave record and exit box are sent a single time
+            // per Init.
+            if (intervalSec > trueClose && !m_bTimeOutSent)
             {
+                m_bTimeOutSent = true;
                 RecordLeaveReasonDef record = new RecordLeaveReasonDef();
                 record.cReason = (byte)enumLeaveType.TIME_OUT;
                 DispatcherUtil.SendMsg((ushort)enumClientKey.UDP_RECORD_LEAVE_REASON,
