@@ -39,9 +39,8 @@ namespace Happy_BuYu.Game
             float fX = Screen.width / 1200.0f;
             float fY = Screen.height / 720.0f;
             // Corrects the gold target's x for aspect ratio, e.g. 1920x1080 gives fX 1.6, fY 1.5,
-            // so -490 becomes about -522.7. The field is static, so each new container scales it
-            // again.
-            m_goldPos.x = m_goldPos.x * fX / fY;
+            // so -490 becomes about -522.7. Each new container scales from -490 again.
+            m_goldPos.x = -490.0f * fX / fY;
         }
 
         private static Vector3 m_goldPos = new Vector3(-490, 270, 0);
