@@ -315,6 +315,7 @@ namespace Happy_BuYu.Game
         private void MoveLuckBar()
         {
             this.collisionAllArea.gameObject.SetActive(true);
+            this.luckbar_bg_spr.gameObject.SetActive(true);
             this.prop_num.gameObject.SetActive(true);
             this.prop_num.text = "x" + m_iLeftPropNum + "";
             switch (this.m_iPropId)
@@ -478,9 +479,11 @@ namespace Happy_BuYu.Game
             req.sExtraDataA = (short)vec.x;
             req.sExtraDataB = (short)vec.y;
             DispatcherUtil.SendMsg((int)ReqMsg.REQ_USE_PROP, req,(GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);
-            // The fade starts on the first send. Any further queued positions keep sending from
-            // Update until Hide resets the panel.
-            NoDisplay();
+            // The fade starts once the last queued position has been sent.
+            if (this.m_queAimPos.Count == 0)
+            {
+                NoDisplay();
+            }
         }
 
         /// <summary>
