@@ -182,7 +182,7 @@ namespace Happy_BuYu.Game
                                                    m_fishTollGate.GetNowTollGateFrameIndex());
                 // A start frame already in the past takes effect at once instead of waiting, so a
                 // late message never leaves the coefficient stale.
-                if (tableItem.m_iDelayInfluenceTime < 0)
+                if (tableItem.m_iDelayInfluenceTime <= 0)
                 {
                     tableItem.m_iDelayInfluenceTime = 0;
                     tableItem.m_iCurInfluenceCoefficient = playerNuminfluence.cCoefficient;
