@@ -41,10 +41,10 @@ namespace Happy_BuYu.Game
         //return the distance of the two Collision Point
         public static double GetLength(CollisionPoint ptStart, CollisionPoint ptEnd)
         {
-            ptStart.x -= ptEnd.x;
-            ptStart.y -= ptEnd.y;
-            float fFirstPow = ptStart.x * ptStart.x;
-            float fSecondPow = ptStart.y * ptStart.y;
+            int iDx = ptStart.x - ptEnd.x;
+            int iDy = ptStart.y - ptEnd.y;
+            float fFirstPow = iDx * iDx;
+            float fSecondPow = iDy * iDy;
             return Math.Sqrt(fFirstPow + fSecondPow);
         }
     }
@@ -136,7 +136,7 @@ namespace Happy_BuYu.Game
                     continue;
                 if (vPtObject[idx2].x - vPtObject[idx1].x == 0) //垂线
                 {
-                    SQ = iRound * iRound - ((dis1 - ptCircle.x) * (dis1 - ptCircle.x));
+                    SQ = iRound * iRound - ((vPtObject[idx1].x - ptCircle.x) * (vPtObject[idx1].x - ptCircle.x));
                     if (SQ >= 0)
                     {
                         y1 = ptCircle.y + (int)Math.Sqrt(SQ);
@@ -157,8 +157,8 @@ namespace Happy_BuYu.Game
                         return true;
 
                 }
-                fSlop = (vPtObject[idx2].y - vPtObject[idx1].y) / (vPtObject[idx2].x - vPtObject[idx1].x);
-                k = vPtObject[idx2].y - (int)fSlop * vPtObject[idx2].x;
+                fSlop = (float)(vPtObject[idx2].y - vPtObject[idx1].y) / (vPtObject[idx2].x - vPtObject[idx1].x);
+                k = vPtObject[idx2].y - (int)(fSlop * vPtObject[idx2].x);
                 fA = (ptCircle.x * ptCircle.x) + (k - ptCircle.y) * (k - ptCircle.y) - iRound * iRound;
                 fB = (int)(2 * ptCircle.x - 2 * fSlop * (k - ptCircle.y));
                 fN = (int)(1 + fSlop * fSlop);
@@ -200,7 +200,7 @@ namespace Happy_BuYu.Game
                     p2_idx = 0;
                 }
 
-                for (int iPolygon2pt = 0; iPolygon2pt < vPtPolygon2.Count - 1; iPolygon2pt++)
+                for (int iPolygon2pt = 0; iPolygon2pt < vPtPolygon2.Count; iPolygon2pt++)
                 {
                     int p3_idx = iPolygon2pt;
                     int p4_idx = iPolygon2pt + 1;
