@@ -348,7 +348,7 @@ namespace Happy_BuYu.Game
             for (int i = 0; i < paths.Length; i++)
             {
                 // Only names ending in ".dat" are read; the ID is taken from the part after the
-                // last '/'.
+                // last '/' or '\'.
                 string typeDat = paths[i].Substring(paths[i].Length - 4, 4);
                 if (typeDat != ".dat")
                     continue;
@@ -359,7 +359,7 @@ namespace Happy_BuYu.Game
                     return;
                 }
                 int ID = -1;
-                string[] ss_id = paths[i].Split('/');
+                string[] ss_id = paths[i].Split('/', '\\');
                 for (int j = 0; j < ss_id.Length; j++)
                 {
                     if (ss_id[j].Contains(".dat"))
