@@ -312,9 +312,9 @@ namespace Happy_BuYu.Game
                                     frameinfo.iY = short.Parse( strData1[iTempIndex] ) * 0.01f;
                                     iTempIndex++;
 
-                                    // An '@' right after ')' makes the outer loop skip it; reading
-                                    // that byte throws when ')' is the last byte of the buffer.
-                                    sbyte cPrVal = System.Convert.ToSByte( textBuf[iInnerScamIndex + 1] );
+                                    // An '@' right after ')' makes the outer loop skip it; when
+                                    // ')' is the last byte of the buffer there is nothing to skip.
+                                    sbyte cPrVal = iInnerScamIndex + 1 < iDataLen ? System.Convert.ToSByte( textBuf[iInnerScamIndex + 1] ) : (sbyte)0;
                                     if( cPrVal == '@' )
                                     {
                                         bFlag = true;
@@ -388,9 +388,9 @@ namespace Happy_BuYu.Game
 
                 //解析文件名，获取脚本ID
                 int iScriptID = -1;
-                // Only '/' is treated as a separator, so a path built with '\' keeps the folder in
-                // the name and int.Parse fails.
-                string[] strID = files[i].Split( '/' );
+                // Both '/' and '\' are treated as separators, so only the file name remains in the
+                // last segment.
+                string[] strID = files[i].Split( '/', '\\' );
                 for( int m = 0; m < strID.Length; ++m )
                 {
                     if( strID[m].Contains( ".dat" ) )
