@@ -333,9 +333,8 @@ namespace Happy_BuYu.Game
                 }
 
                 int iCurTrackID = -1;
-                // Splits on '/' only. With '\' separators the segment holding ".dat" is the whole
-                // path, and int.Parse throws.
-                string[] splitArr = theFiles[j].Split('/');
+                // Splits on both '/' and '\', so the segment holding ".dat" is the file name.
+                string[] splitArr = theFiles[j].Split('/', '\\');
                 for (int i = 0; i < splitArr.Length; i++)
                 {
                     if (splitArr[i].Contains(".dat"))
