@@ -181,9 +181,14 @@ namespace Happy_BuYu.GlobalVO
 
         public static string GetWebMainUrl()
         {
-            string szValue = GetWebUrl().Substring(7); //去掉前面的http://
+            string szUrl = GetWebUrl();
+            if (szUrl.Length < 7)
+            {
+                return string.Empty;
+            }
+            string szValue = szUrl.Substring(7); //去掉前面的http://
             int index = szValue.IndexOf('/');
-            return "http://" + szValue.Substring(0, index);
+            return "http://" + (index >= 0 ? szValue.Substring(0, index) : szValue);
         }
 
         public static string GetWebBackUrl()
