@@ -138,9 +138,9 @@ namespace Happy_BuYu.GlobalVO
 					BY_PropManage.m_dicPorpPromptMap.Add(current.iPropID, current.strPropPrompt);
 				}
 			}
-			// Set to true here, so the PlayerPrefs pruning in GetPropPromptContent is skipped
+			// Reset here, so the PlayerPrefs pruning in GetPropPromptContent runs again
 			// after every parse.
-			BY_PropManage.m_bPropPromptInit = true;
+			BY_PropManage.m_bPropPromptInit = false;
 			return true;
 		}
 
