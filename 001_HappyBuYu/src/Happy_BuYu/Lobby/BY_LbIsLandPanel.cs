@@ -767,7 +767,7 @@ namespace Happy_BuYu.Lobby
                 // through the whole of hour 10.
                 if (iBengHour <= iEndHour)
                 {
-                    if (iNowHour >= iBengHour && iNowHour <= iEndHour)
+                    if ((iNowHour >= iBengHour && iNowHour <= iEndHour) || iNowHour + 24 <= iEndHour)
                     {
                         roomList.Add(pFishLobbyInfo[r]);
                     }
