@@ -859,7 +859,7 @@ public class BY_LbKnapsackPanel : BasePanel
 
         if (iNum < 0)
         {
-            for (int i = m_lisEquipViewInfo.Count - 1; i >= curDic.Count ; --i)
+            for (int i = m_lisEquipViewInfo.Count - 1, iKeep = m_lisEquipViewInfo.Count + iNum; i >= iKeep ; --i)
             {
                 m_lisEquipViewInfo[i].DestoryEquip();
                 m_lisEquipViewInfo.RemoveAt(i);
