@@ -272,9 +272,9 @@ namespace Happy_BuYu.Lobby
 
         /// <summary>
         /// Advances the server time in whole seconds, for a caller polling every fifty
-        /// milliseconds. Ticks/10000 gives milliseconds. The sync point moves on by the full
-        /// elapsed time, so any leftover fraction of a second is dropped: an elapsed 1999 ms adds 1
-        /// second and discards 999 ms. Nothing happens until a server time above zero is known.
+        /// milliseconds. Ticks/10000 gives milliseconds. The sync point moves on by whole seconds
+        /// only, so any leftover fraction of a second carries over: an elapsed 1999 ms adds 1
+        /// second and keeps 999 ms. Nothing happens until a server time above zero is known.
         /// </summary>
         public void UpdateFiftyMs()
         {
@@ -282,7 +282,7 @@ namespace Happy_BuYu.Lobby
             if (BY_GlobalData.g_iServerTime > 0 && (lCurrTime - BY_GlobalData.g_iLastSynServerTime) >= 1000)
             {
                 BY_GlobalData.g_iServerTime += (int)(lCurrTime - BY_GlobalData.g_iLastSynServerTime) / 1000;
-                BY_GlobalData.g_iLastSynServerTime = lCurrTime;
+                BY_GlobalData.g_iLastSynServerTime = lCurrTime - (lCurrTime - BY_GlobalData.g_iLastSynServerTime) % 1000;
             }
         }
 
