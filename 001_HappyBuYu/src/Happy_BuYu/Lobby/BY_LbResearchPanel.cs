@@ -342,16 +342,15 @@ namespace Happy_BuYu.Lobby
 			// close button is re-enabled in DelayUpdateStatus, and InitResearchProcess turns the
 			// craft colliders back on through ButtonCan and ButtonCannot.
 			close_btn.gameObject.collider.enabled = false;
+			// After 3.3 seconds the effect is hidden, the reward is shown and the data is
+			// refreshed.
+			Invoke("DelayUpdateStatus",3.3f);
 			foreach(ResearchViewInfo info in m_lisResearchInfo)
 			{
 				info.research_but.gameObject.collider.enabled = false;
 				if(info.iTaskID == m_iRequstResearchID)
 				{
-					// After 3.3 seconds the effect is hidden, the reward is shown and the data is
-					// refreshed.
-					Invoke("DelayUpdateStatus",3.3f);
 					info.goResearchEff.SetActive(true);
-					break;
 				}
 			}
 		}
