@@ -169,6 +169,24 @@ namespace UserFobidden
   public static extern long GetWindowLong(IntPtr hWnd, int index);
   [DllImport("user32.dll")]
   public static extern long SetWindowLong(IntPtr hWnd, int index, IntPtr dwNewLong);
+  [DllImport("user32.dll", EntryPoint = "GetWindowLong")]
+  private static extern int GetWindowLong32(IntPtr hWnd, int index);
+  [DllImport("user32.dll", EntryPoint = "GetWindowLongPtr")]
+  private static extern IntPtr GetWindowLongPtr64(IntPtr hWnd, int index);
+  [DllImport("user32.dll", EntryPoint = "SetWindowLong")]
+  private static extern int SetWindowLong32(IntPtr hWnd, int index, IntPtr dwNewLong);
+  [DllImport("user32.dll", EntryPoint = "SetWindowLongPtr")]
+  private static extern IntPtr SetWindowLongPtr64(IntPtr hWnd, int index, IntPtr dwNewLong);
+
+  private static IntPtr GetWndPtr(IntPtr hWnd, int index)
+  {
+   return IntPtr.Size == 8 ? GetWindowLongPtr64(hWnd, index) : new IntPtr(GetWindowLong32(hWnd, index));
+  }
+
+  private static IntPtr SetWndPtr(IntPtr hWnd, int index, IntPtr value)
+  {
+   return IntPtr.Size == 8 ? SetWindowLongPtr64(hWnd, index, value) : new IntPtr(SetWindowLong32(hWnd, index, value));
+  }
 
   static IntPtr oldWndProc;
   /// <summary>
@@ -231,11 +249,14 @@ namespace UserFobidden
 
   public static string GetCmdline()
   {
-   return GetCommandLineA();
+   return Marshal.PtrToStringAnsi(GetCommandLinePtr());
   }
 
   [DllImport("Kernel32.dll")]
   public static extern string GetCommandLineA();
+
+  [DllImport("Kernel32.dll", EntryPoint = "GetCommandLineA")]
+  private static extern IntPtr GetCommandLinePtr();
 
   [DllImport("user32.dll")]
   public static extern uint SendMessage(int hWnd, uint Msg, uint wParam, uint lParam);
@@ -304,9 +325,9 @@ namespace UserFobidden
 
     // The previous window procedure must be saved before replacing it, since unhandled messages
     // and unhooking depend on it.
-    oldWndProc = (IntPtr)GetWindowLong(PlatformAPI_WIN32.GetCurrentWindowHandle(), PlatformAPI_WIN32.GWL_WNDPROC);
+    oldWndProc = GetWndPtr(PlatformAPI_WIN32.GetCurrentWindowHandle(), PlatformAPI_WIN32.GWL_WNDPROC);
     hookedWndProc = new WindowProc(PlatformAPI_WIN32.WindowProc2);
-    PlatformAPI_WIN32.SetWindowLong(PlatformAPI_WIN32.GetCurrentWindowHandle(), PlatformAPI_WIN32.GWL_WNDPROC, Marshal.GetFunctionPointerForDelegate(hookedWndProc));
+    SetWndPtr(PlatformAPI_WIN32.GetCurrentWindowHandle(), PlatformAPI_WIN32.GWL_WNDPROC, Marshal.GetFunctionPointerForDelegate(hookedWndProc));
 
     // The flag makes repeated hook calls do nothing, so oldWndProc is never overwritten with the
     // hook itself.
@@ -325,7 +346,7 @@ namespace UserFobidden
 
     Utilities.Logger.LogDebug("Unhook wnd proc.");
 
-    SetWindowLong(GetCurrentWindowHandle(), GWL_WNDPROC, oldWndProc);
+    SetWndPtr(GetCurrentWindowHandle(), GWL_WNDPROC, oldWndProc);
    }
   }
 
