@@ -36,6 +36,7 @@ namespace PokerCommon.Net
         private WebHeaderCollection responseHeaders;
         private bool m_bIsDone = false;
         private bool m_bCancelAsync = false;
+        private System.Collections.Generic.List<string> m_lisRedirectUrls = new System.Collections.Generic.List<string>();
         /// <summary>
         /// Connect timeout in seconds. SyncVisit multiplies it by 1000 before passing it to
         /// CAsyncTcpClient.Connect.
@@ -84,8 +85,7 @@ namespace PokerCommon.Net
 
         /// <summary>
         /// Blocking request. Errors are never thrown to the caller; they are stored in error and
-        /// isDone is set. The return value is whatever body the last successful parse stored, which
-        /// may be null.
+        /// isDone is set. The return value is the body this visit parsed, which may be null.
         /// </summary>
         public byte[] SyncVisit(string url)
         {
@@ -99,6 +99,7 @@ namespace PokerCommon.Net
 
                 m_bIsDone = false;
                 m_strError = null;
+                m_sBytes = null;
 
                 string host;
                 int port;
@@ -157,6 +158,7 @@ namespace PokerCommon.Net
                     nStream.Close();
                     m_sTcpClient.Close();
 
+                    m_bIsDone = true;
                     return null;
                 }
                 // get all of the buffer and parse response headers
@@ -174,8 +176,14 @@ namespace PokerCommon.Net
                 // HTTP/1.1 302 Found
                 if (StatusCode == 302 && responseHeaders["Location"] != null)
                 {
+                    string location = responseHeaders["Location"];
+                    if (location == url || m_lisRedirectUrls.Contains(location))
+                        throw new Exception("Redirect loop " + location);
+                    m_lisRedirectUrls.Add(url);
                     this.Host = null; // 设置为null以利用根据转向的url重新计算新host
-                    return SyncVisit(responseHeaders["Location"]);
+                    byte[] redirected = SyncVisit(location);
+                    m_lisRedirectUrls.Remove(url);
+                    return redirected;
                 }
 
                 // Check Status Code
@@ -263,13 +271,16 @@ namespace PokerCommon.Net
         // parse chunked body 
         private void ParseChunckData(byte[] buffer, int startIndex)
         {
-            string str = Encoding.GetString(buffer, startIndex, buffer.Length - startIndex);
-            StringReader htReader = new StringReader(str);
+            MemoryStream result = new MemoryStream();
+            int pos = startIndex;
 
-            String strResult = "";
-            while (htReader.Peek() > -1)
+            while (pos < buffer.Length)
             {
-                string strLine = htReader.ReadLine();
+                int lineEnd = Array.IndexOf(buffer, (byte)'\n', pos);
+                if (lineEnd < 0)
+                    lineEnd = buffer.Length;
+                string strLine = System.Text.Encoding.ASCII.GetString(buffer, pos, lineEnd - pos).TrimEnd('\r');
+                pos = lineEnd + 1;
                 Match m = System.Text.RegularExpressions.Regex.Match(strLine, "^[0-9a-fA-F]{1,15}$");
                 if (m.Success)
                 {
@@ -277,7 +288,10 @@ namespace PokerCommon.Net
                     {
                         int len = int.Parse(m.Value, System.Globalization.NumberStyles.HexNumber);
                         if (len > 0)
-                            strResult += htReader.ReadLine();
+                        {
+                            result.Write(buffer, pos, Math.Max(0, Math.Min(len, buffer.Length - pos)));
+                            pos += len + 2;
+                        }
                     }
                     catch (Exception ex)
                     {
@@ -288,8 +302,8 @@ namespace PokerCommon.Net
                     break;
             }
 
-            Debug.Log("len: " + strResult.Length + " " + strResult);
-            m_sBytes = Encoding.GetBytes(strResult);
+            Debug.Log("len: " + result.Length);
+            m_sBytes = result.ToArray();
         }
 
         // seperate header and body
