@@ -141,7 +141,7 @@ namespace PokerCommon.Net.Proxy
                     buffer = System.Text.Encoding.UTF8.GetBytes(lpszReturnBuf);
                     // Accumulates the 2-byte method reply across calls. m_lBuffPos counts the
                     // bytes received so far.
-                    CopyData(m_szProxyBuff, buffer, 2 - m_lBuffPos, m_lBuffPos);
+                    CopyData(m_szProxyBuff, buffer, Math.Min(2 - m_lBuffPos, buffer.Length), m_lBuffPos);
                     m_lBuffPos += lLength;
                     if (2 > m_lBuffPos)
                     {
@@ -160,8 +160,8 @@ namespace PokerCommon.Net.Proxy
                         lPktLen = 4;
                         if (0 == m_lDestHostLen)
                         {
-                            // BitConverter uses host byte order, so the address and port bytes are
-                            // copied as they lie in memory.
+                            // BitConverter uses host byte order, so the address bytes are copied as
+                            // they lie in memory; the port below goes high byte first.
                             buffer = System.BitConverter.GetBytes((uint)m_ulDestAddress);
                             CopyData(m_szProxyBuff, buffer, 4, lPktLen);
                             lPktLen += 4;
@@ -173,7 +173,7 @@ namespace PokerCommon.Net.Proxy
                             CopyData(m_szProxyBuff, buffer, m_lDestHostLen, lPktLen);
                             lPktLen += (long)m_lDestHostLen;
                         }
-                        buffer = System.BitConverter.GetBytes(m_nDestPort);
+                        buffer = new Byte[] { (Byte)(m_nDestPort >> 8), (Byte)m_nDestPort };
                         CopyData(m_szProxyBuff, buffer, 2, lPktLen);
                         lPktLen += 2;
                         m_lBuffPos = 0;
@@ -191,7 +191,7 @@ namespace PokerCommon.Net.Proxy
                         {
                             m_szProxyBuff[i] = buffer[i];
                         }
-                        m_szProxyBuff[0] = 0x05;
+                        m_szProxyBuff[0] = 0x01;
                         m_szProxyBuff[1] = (Byte)m_lAuthUserLen;
                         m_szProxyBuff[2 + m_lAuthUserLen] = (Byte)m_lAuthPwdLen;
                         lPktLen = 3 + m_lAuthUserLen + m_lAuthPwdLen;
@@ -206,13 +206,13 @@ namespace PokerCommon.Net.Proxy
                 else if (2L == m_lProxyState)
                 {
                     buffer = System.Text.Encoding.UTF8.GetBytes(lpszReturnBuf);
-                    CopyData(m_szProxyBuff, buffer, 2 - m_lBuffPos, m_lBuffPos);
+                    CopyData(m_szProxyBuff, buffer, Math.Min(2 - m_lBuffPos, buffer.Length), m_lBuffPos);
                     m_lBuffPos += lLength;
                     if (2 > m_lBuffPos)
                     {
                         lPktLen = -3;
                     }
-                    else if ((0xFF == m_szProxyBuff[1]) || (0x05 != m_szProxyBuff[0]))
+                    else if ((0xFF == m_szProxyBuff[1]) || (0x01 != m_szProxyBuff[0]))
                     {
                         lPktLen = -1;
                     }
@@ -240,7 +240,7 @@ namespace PokerCommon.Net.Proxy
                             CopyData(m_szProxyBuff, buffer, m_lDestHostLen, lPktLen);
                             lPktLen += m_lDestHostLen;
                         }
-                        buffer = System.BitConverter.GetBytes(m_nDestPort);
+                        buffer = new Byte[] { (Byte)(m_nDestPort >> 8), (Byte)m_nDestPort };
                         CopyData(m_szProxyBuff, buffer, 2, lPktLen);
                         lPktLen += 2;
                         m_lBuffPos = 0;
@@ -252,7 +252,7 @@ namespace PokerCommon.Net.Proxy
                     buffer = System.Text.Encoding.UTF8.GetBytes(lpszReturnBuf);
                     // The SOCKS5 request reply is read as 10 bytes, which matches an IPv4
                     // bound-address reply. On success the state stays at 3.
-                    CopyData(m_szProxyBuff, buffer, 10 - m_lBuffPos, m_lBuffPos);
+                    CopyData(m_szProxyBuff, buffer, Math.Min(10 - m_lBuffPos, buffer.Length), m_lBuffPos);
                     m_lBuffPos += lLength;
                     if (10 > m_lBuffPos)
                     {
@@ -279,7 +279,7 @@ namespace PokerCommon.Net.Proxy
                     lPktLen = 9;
                     m_szProxyBuff[0] = 0x04;
                     m_szProxyBuff[1] = (Byte)(m_bProxyConnect ? 0x01 : 0x02);
-                    buffer = System.BitConverter.GetBytes(m_nDestPort);
+                    buffer = new Byte[] { (Byte)(m_nDestPort >> 8), (Byte)m_nDestPort };
                     CopyData(m_szProxyBuff, buffer, 2, 2);
                     if (0L != m_lDestHostLen)
                     {
@@ -307,7 +307,7 @@ namespace PokerCommon.Net.Proxy
                 else if (1L == m_lProxyState)
                 {
                     buffer = System.Text.Encoding.UTF8.GetBytes(lpszReturnBuf);
-                    CopyData(m_szProxyBuff, buffer, 8 - m_lBuffPos, m_lBuffPos);
+                    CopyData(m_szProxyBuff, buffer, Math.Min(8 - m_lBuffPos, buffer.Length), m_lBuffPos);
                     m_lBuffPos += lLength;
                     if (8L > m_lBuffPos)
                     {
@@ -389,7 +389,7 @@ namespace PokerCommon.Net.Proxy
                     m_lBuffPos += lLength;
                     m_szProxyBuff[m_lBuffPos] = 0;
 
-                    String strBuff = System.Text.Encoding.UTF8.GetString(m_szProxyBuff);
+                    String strBuff = System.Text.Encoding.UTF8.GetString(m_szProxyBuff, 0, (int)m_lBuffPos);
                     // Waits until the complete header block has arrived before the status is read.
                     if (-1 == strBuff.IndexOf("\r\n\r\n"))
                     {
