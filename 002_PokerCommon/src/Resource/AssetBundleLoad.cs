@@ -168,10 +168,15 @@ namespace PokerCommon.Resource
 
         private void LoadAsset()
         {
+            if (m_iCurLoadIndex >= m_lisLoadAssetPath.Count)
+            {
+                Next();
+                return;
+            }
             // Missing bundle files are skipped without a progress report, so the progress count
             // can jump.
             String strFileName = m_strAssetBundlePath + m_lisLoadAssetPath[m_iCurLoadIndex] + ".dat";
-            strFileName = strFileName.Replace("/", "\\");
+            strFileName = strFileName.Replace("/", Path.DirectorySeparatorChar.ToString());
             strFileName = strFileName.Replace("file:\\\\", "file://");
             if (!File.Exists(strFileName))
             {
