@@ -48,6 +48,17 @@ namespace PokerCommon.Resource
         private int m_iCurLoadIndex = 0;
         private IEnumerator StarLoadAsset()
         {
+            if (m_lisLoadAssetPath.Count == 0)
+            {
+                Resources.UnloadUnusedAssets();
+                CancelInvoke();
+                if (m_assetScanMode is Object) Destroy(m_assetScanMode as Object);
+                else m_assetScanMode = null;
+                Destroy(this);
+                m_assetLoadEvent.LoadAssetFinal();
+                yield break;
+            }
+
             //每帧加载一个资源
             for (int i = 0; i < m_lisLoadAssetPath.Count; i++)
             {
@@ -87,8 +98,8 @@ namespace PokerCommon.Resource
                 m_assetLoadEvent.SetCurrentProcess(m_lisLoadAssetPath.Count, m_iCurLoadIndex);
             }
 
-            // With an empty path list this block is never reached, so the component is not
-            // destroyed and LoadAssetFinal is not called.
+            // With an empty path list this block is never reached; StarLoadAsset finishes that
+            // case itself.
             if (m_iCurLoadIndex >= m_lisLoadAssetPath.Count)
             {
                 Resources.UnloadUnusedAssets();
