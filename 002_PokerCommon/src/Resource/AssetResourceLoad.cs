@@ -55,29 +55,31 @@ namespace PokerCommon.Resource
 
         private void LoadAsset()
         {
-            // An empty path list makes the first tick throw, because index 0 is read before any
-            // count check.
-            String strPath=m_lisLoadAssetPath[m_iCurLoadIndex];
-            // A missing resource yields null, which is still cached under its key; GetAsset then
-            // warns that the resource is null.
-            UnityEngine.Object obj = Resources.Load(AssetUtil.resRelativeDir + strPath);
-            if (obj is GameObject)
+            // An empty path list skips loading and goes straight to completion.
+            if (m_iCurLoadIndex < m_lisLoadAssetPath.Count)
             {
-                GameObject goEntityPrefab = GameObject.Instantiate(obj) as GameObject;
-                goEntityPrefab.transform.parent = m_wearehous.transform;
-                goEntityPrefab.transform.localPosition = new Vector3(0, 0, 0);
-                goEntityPrefab.SetActive(false);
-                goEntityPrefab.name = goEntityPrefab.name.Replace("(Clone)", "");
-                AssetUtil.SetAsset(m_iType, strPath, goEntityPrefab);
-            }
-            else
-            {
-                AssetUtil.SetAsset(m_iType, strPath, obj);
-            }
+                String strPath=m_lisLoadAssetPath[m_iCurLoadIndex];
+                // A missing resource yields null, which is still cached under its key; GetAsset then
+                // warns that the resource is null.
+                UnityEngine.Object obj = Resources.Load(AssetUtil.resRelativeDir + strPath);
+                if (obj is GameObject)
+                {
+                    GameObject goEntityPrefab = GameObject.Instantiate(obj) as GameObject;
+                    goEntityPrefab.transform.parent = m_wearehous.transform;
+                    goEntityPrefab.transform.localPosition = new Vector3(0, 0, 0);
+                    goEntityPrefab.SetActive(false);
+                    goEntityPrefab.name = goEntityPrefab.name.Replace("(Clone)", "");
+                    AssetUtil.SetAsset(m_iType, strPath, goEntityPrefab);
+                }
+                else
+                {
+                    AssetUtil.SetAsset(m_iType, strPath, obj);
+                }
 
-            if (m_assetLoadEvent != null)
-            {
-                m_assetLoadEvent.SetCurrentProcess(m_lisLoadAssetPath.Count, m_iCurLoadIndex + 1);
+                if (m_assetLoadEvent != null)
+                {
+                    m_assetLoadEvent.SetCurrentProcess(m_lisLoadAssetPath.Count, m_iCurLoadIndex + 1);
+                }
             }
 
             // Completion is checked before the index is advanced; CancelInvoke stops further
