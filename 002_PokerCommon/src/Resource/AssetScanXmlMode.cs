@@ -24,7 +24,7 @@ namespace PokerCommon.Resource
             m_strFileName = AssetUtil.GetAssetPath() + "Resources/" + AssetUtil.resRelativeDir + strFileName + ".dat";
             m_strSceneName = strSceneName;
 
-            m_strFileName = m_strFileName.Replace("/", "\\");
+            m_strFileName = m_strFileName.Replace("/", System.IO.Path.DirectorySeparatorChar.ToString());
             m_strFileName = m_strFileName.Replace("file:\\\\", "file://");
         }
         public void ScanningAssert()
