@@ -329,7 +329,7 @@ namespace NetComm
         protected Packet readLockData()
         {
             Packet pkg = null;
-            m_cAutoEvent.WaitOne(1);
+            m_cAutoEvent.WaitOne();
             if (m_cPackList.Count > 0)
             {
                 pkg = (Packet)m_cPackList[0];
@@ -341,14 +341,14 @@ namespace NetComm
 
         protected void pushLockPkg(Packet pkg)
         {
-            m_cAutoEvent.WaitOne(1);
+            m_cAutoEvent.WaitOne();
             m_cPackList.Add(pkg);
             m_cAutoEvent.Set();
         }
 
         protected void clearLockPkg()
         {
-            m_cAutoEvent.WaitOne(1);
+            m_cAutoEvent.WaitOne();
             m_cPackList.Clear();
             m_cAutoEvent.Set();
         }
@@ -358,7 +358,7 @@ namespace NetComm
         /// </summary>
         protected void pushPkgFront(Packet pkg)
         {
-            m_cAutoEvent.WaitOne(1);
+            m_cAutoEvent.WaitOne();
             m_cPackList.Insert(0, pkg);
             m_cAutoEvent.Set();
         }
