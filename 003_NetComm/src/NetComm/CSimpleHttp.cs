@@ -7,6 +7,7 @@ using NetComm.Interface;
 using PokerCommon.Net;
 using System.Text.RegularExpressions;
 using System.IO;
+using System.Collections.Generic;
 
 
 
@@ -47,6 +48,7 @@ namespace NetComm {
         private WebHeaderCollection responseHeaders;
         private bool m_bIsDone;
         private bool m_bCancelAsync;
+        private List<string> m_lisRedirectUrls = new List<string>();
 		private int m_iConnectTimeOut;
 		public int ConnectTimeOut{
 			set{
@@ -79,6 +81,7 @@ namespace NetComm {
 				}
 				m_bIsDone = false;
 				m_strError = null;
+				m_sBytes = null;
 				m_sTcpClient = new TcpClient();
                 string host;
                 int port;
@@ -127,10 +130,11 @@ namespace NetComm {
                 } while (bytesAll <= 1048576);
                 
                 
-                // An empty reply returns null without setting the error or done flag.
+                // An empty reply returns null and marks the visit done without setting the error.
                 if (memoryStream.Length == 0) {
                     stream.Close();
                     m_sTcpClient.Close();
+                    m_bIsDone = true;
                     return null;
                 }
                 
@@ -142,10 +146,17 @@ namespace NetComm {
                 m_sTcpClient.Close();
                 m_sTcpClient = null;
                 // The host is cleared so the redirect target's host goes in the Host header.
-                // Redirects recurse with no depth limit.
+                // A redirect back to an address already in the chain is an error.
                 if (StatusCode == 302 && responseHeaders["Location"] != null) {
+                    string location = responseHeaders["Location"];
+                    if (location == url || m_lisRedirectUrls.Contains(location)) {
+                        throw new Exception("Redirect loop " + location);
+                    }
+                    m_lisRedirectUrls.Add(url);
                     setHost(null);
-                    return SyncVisit(responseHeaders["Location"]);
+                    byte[] redirected = SyncVisit(location);
+                    m_lisRedirectUrls.Remove(url);
+                    return redirected;
                 } else {
                     // Any status outside 200–299 is thrown so it lands in the error string; the
                     // body parsed above is still returned.
@@ -262,8 +273,8 @@ namespace NetComm {
 
         
         /// <summary>
-        /// Treats each hex size line as followed by a single data line and joins those lines,
-        /// dropping line breaks; parsing stops at the first line that is not a size.
+        /// Reads each hex size line and then that many bytes of data, joining the chunks;
+        /// parsing stops at the first line that is not a size.
         /// </summary>
         private void ParseChunckData(byte[] buffer, int startIndex) {
         	string str;
@@ -283,7 +294,18 @@ namespace NetComm {
                 try {
 					int len = int.Parse(m.Value, System.Globalization.NumberStyles.HexNumber);
                		if(len > 0){
-						strData += textReader.ReadLine();
+						StringBuilder chunk = new StringBuilder();
+						int got = 0;
+						while (got < len && textReader.Peek() > -1) {
+							string piece = ((char)textReader.Read()).ToString();
+							if (char.IsHighSurrogate(piece[0]) && textReader.Peek() > -1) {
+								piece += (char)textReader.Read();
+							}
+							chunk.Append(piece);
+							got += Encoding.GetByteCount(piece);
+						}
+						strData += chunk.ToString();
+						textReader.ReadLine();
                		}
                	}catch(Exception e) {
                     Debug.Log("ParseResponseHeader:"+e.Message);
