@@ -47,10 +47,13 @@ namespace PokerUtil
 			for (int i = 0; i < parts.Length; ++i)
 			{
 				// Every part starts hidden and not emitting until its begin time comes.
-				parts[i].active = false;
-				ParticleEmitter emiter = parts[i].GetComponent<ParticleEmitter>() as ParticleEmitter;
-				if (emiter != null)
-					emiter.emit = false;
+				if (parts[i] != null)
+				{
+					parts[i].active = false;
+					ParticleEmitter emiter = parts[i].GetComponent<ParticleEmitter>() as ParticleEmitter;
+					if (emiter != null)
+						emiter.emit = false;
+				}
 				// State 0 is waiting, 1 is emitting and 2 is done; each part moves forward only.
 				states[i] = 0;
 			}
