@@ -46,6 +46,33 @@ namespace PokerUtil {
 		[DllImport("user32.dll",EntryPoint = "SetWindowLong")]  
 		public static extern long SetWindowLong(IntPtr hWnd,int index,IntPtr dwNewLong);  
 		
+		[DllImport("user32.dll",EntryPoint = "GetWindowLong")]  
+		private static extern int GetWindowLong32(IntPtr hWnd,int index);
+		
+		[DllImport("user32.dll",EntryPoint = "SetWindowLong")]  
+		private static extern int SetWindowLong32(IntPtr hWnd,int index,IntPtr dwNewLong);  
+		
+		[DllImport("user32.dll",EntryPoint = "GetWindowLongPtr")]  
+		private static extern IntPtr GetWindowLongPtr64(IntPtr hWnd,int index);
+		
+		[DllImport("user32.dll",EntryPoint = "SetWindowLongPtr")]  
+		private static extern IntPtr SetWindowLongPtr64(IntPtr hWnd,int index,IntPtr dwNewLong);  
+		
+		private static IntPtr GetWndProcPtr(IntPtr hWnd)
+		{
+			if (IntPtr.Size == 8)
+				return GetWindowLongPtr64(hWnd, GWL_WNDPROC);
+			return new IntPtr(GetWindowLong32(hWnd, GWL_WNDPROC));
+		}
+		
+		private static void SetWndProcPtr(IntPtr hWnd, IntPtr proc)
+		{
+			if (IntPtr.Size == 8)
+				SetWindowLongPtr64(hWnd, GWL_WNDPROC, proc);
+			else
+				SetWindowLong32(hWnd, GWL_WNDPROC, proc);
+		}
+		
 		[DllImport("user32.dll",EntryPoint = "CallWindowProc")]  
 		public static extern int CallWindowProc( IntPtr oldWndProc, IntPtr hwnd, uint msg, uint wParam, int lParam );  
 		
@@ -158,9 +185,9 @@ namespace PokerUtil {
 			{  
 				// The previous procedure is saved before replacing it, so unhandled messages can
 				// go on to it and unhooking can restore it.
-				oldWndProc = (IntPtr)UnityWindowMsg.GetWindowLong(GetCurrentWindowHandle(), GWL_WNDPROC);
+				oldWndProc = GetWndProcPtr(GetCurrentWindowHandle());
 				g_pHookProc = new WindowProc(WindowProc2);
-				UnityWindowMsg.SetWindowLong(GetCurrentWindowHandle(), GWL_WNDPROC, Marshal.GetFunctionPointerForDelegate(g_pHookProc));
+				SetWndProcPtr(GetCurrentWindowHandle(), Marshal.GetFunctionPointerForDelegate(g_pHookProc));
 				// The callback passed in is only called for message 0x0500.
 				g_pWinProc = proc;  
 				IsWndHooked = true;  
@@ -173,7 +200,7 @@ namespace PokerUtil {
 			{
 				// The flag is cleared first, so a second unhook call does nothing.
 				IsWndHooked = false; 
-				UnityWindowMsg.SetWindowLong(GetCurrentWindowHandle(), GWL_WNDPROC, oldWndProc);
+				SetWndProcPtr(GetCurrentWindowHandle(), oldWndProc);
 			} 
 		}  
 
