@@ -513,11 +513,11 @@ namespace Happy_BuYu.Game
             // here (ticks / 10000).
             if ((BY_GlobalData.g_iServerTime > 0) && ((ticks - BY_GlobalData.g_iLastSynServerTime) >= 1000L))
             {
-                // Only whole seconds are added, but the remaining milliseconds are dropped because
-                // the sync mark moves to now. Example: with 1050 ms elapsed, one second is added
-                // and the leftover 50 ms is lost, so the local clock can drift behind the server.
+                // Only whole seconds are added, and the sync mark moves on by those seconds, so the
+                // remaining milliseconds carry over. Example: with 1050 ms elapsed, one second is
+                // added and the leftover 50 ms counts toward the next.
                 BY_GlobalData.g_iServerTime += (int)(ticks - BY_GlobalData.g_iLastSynServerTime) / 1000;
-                BY_GlobalData.g_iLastSynServerTime = ticks;
+                BY_GlobalData.g_iLastSynServerTime = ticks - (ticks - BY_GlobalData.g_iLastSynServerTime) % 1000;
                 // The day check runs only when the server time lands on a multiple of 100 seconds.
                 // If a step skips over such a value, the check waits until the next one it hits.
                 if ((BY_GlobalData.g_iServerTime % 100) == 0)
