@@ -47,6 +47,10 @@ namespace Game.Tests
             Assert.Equal(-3f, lisFrames[0].iY, 3);
             Assert.False(lisFrames[1].bBigFish);
             Assert.Equal(0.5f, lisFrames[1].iY, 3);
+
+            // A file may end right after a frame's closing bracket.
+            FishScriptUtil.ParseFishScriptFile(FishDataFile.Write("[8,1](1,12,5,3,0,0)"), dicScripts);
+            Assert.Single(dicScripts[8]);
         }
 
         [Fact]

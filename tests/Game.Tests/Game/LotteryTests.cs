@@ -36,6 +36,16 @@ namespace Game.Tests
                 Assert.True(LobbySession.RunRealtime(() => panel.gameObject.activeSelf, 2f), "lottery panel" + session.Tail());
                 LobbySession.Settle(1f);
                 Assert.Equal(1f, panel.angry_spr.fillAmount);
+                // Only the rooms with a lottery have their buttons.
+                int iRooms = 0;
+                for (int i = 1; i < 20; i++)
+                {
+                    iRooms += tableItem.m_dicRoomLotteryMap.ContainsKey(i) ? 1 : 0;
+                }
+                for (int i = 1; i <= 5; i++)
+                {
+                    Assert.Equal(i <= iRooms, LobbySession.IsShown("BY_ChooseLotteryPanel/chooseRoom/Room0" + i));
+                }
 
                 session.Click("BY_ChooseLotteryPanel/check_btn");
                 Assert.True(LobbySession.RunRealtime(() => BY_UIMediator.Instance.m_lotteryInfoPanel.gameObject.activeSelf, 2f), "prizes" + session.Tail());

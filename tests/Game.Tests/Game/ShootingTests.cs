@@ -128,6 +128,24 @@ namespace Game.Tests
             Assert.False(BY_FishCollision.OccurCollision(lisFish, new List<CollisionPoint> { new CollisionPoint(150, 320) }));
         }
 
+        // A net's circle that a fish outline's edge crosses is a hit, for a slanted edge and for an
+        // upright one; a circle away from the outline is none.
+        [Fact]
+        public void ANetCircleCrossedByAFishOutlineEdgeIsAHit()
+        {
+            List<CollisionPoint> lisSlanted = new List<CollisionPoint>
+            {
+                new CollisionPoint(100, 100), new CollisionPoint(200, 150), new CollisionPoint(150, 300)
+            };
+            Assert.True(BY_FishCollision.PtInCircle(lisSlanted, new CollisionPoint(150, 130), 10));
+            Assert.False(BY_FishCollision.PtInCircle(lisSlanted, new CollisionPoint(400, 400), 10));
+            List<CollisionPoint> lisUpright = new List<CollisionPoint>
+            {
+                new CollisionPoint(100, 0), new CollisionPoint(100, 200), new CollisionPoint(300, 100)
+            };
+            Assert.True(BY_FishCollision.PtInCircle(lisUpright, new CollisionPoint(105, 100), 10));
+        }
+
         [Fact]
         public void TheGunLevelChangedWithTheMinusAndPlusButtonsIsAnsweredAndCostsTheNextShot()
         {

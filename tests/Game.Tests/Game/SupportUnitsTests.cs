@@ -50,6 +50,9 @@ namespace Game.Tests
                 Assert.True(LobbySession.RunRealtime(() => global::Player.PlayerConsole.FindObject("BY_SelectPanel/collisionBombArea") != null, 2f), "aim" + session.Tail());
                 Assert.Equal(365, myPlay.m_iBombFishType);
                 Assert.NotNull(GameObject.Find("gunBase2(Clone)"));
+                // The luck bar shows the mine and how many are left to throw.
+                Assert.True(LobbySession.RunRealtime(() => LobbySession.IsShown("BY_SelectPanel/luckbar_bg_spr/prop_365"), 2f), "mine on the luck bar" + session.Tail());
+                Assert.Equal("x1", LobbySession.LabelText("BY_SelectPanel/luckbar_bg_spr/prop_num"));
                 // the panel takes the throw once its lock time is over
                 LobbySession.Settle((BY_SelectPanel.m_attackLockTime + 300) / 1000f);
                 session.Point(new Vector3(Screen.width / 2f, Screen.height * 0.6f, 0f));

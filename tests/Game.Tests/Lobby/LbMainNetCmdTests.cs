@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using Happy_BuYu.Common;
+using Happy_BuYu.GlobalVO;
 using Happy_BuYu.Lobby;
 using PokerUtil;
 using Xunit;
@@ -76,6 +78,25 @@ namespace Game.Tests
 
             // Blood above the maximum is cut back after the reload.
             Assert.Equal(50, pNode.m_iBlood);
+        }
+
+        // The server clock goes on in whole seconds and keeps the milliseconds left over for the
+        // next step, so it doesn't fall behind the server's.
+        [Fact]
+        public void ServerClockKeepsTheMillisecondsLeftOver()
+        {
+            int iServerTime = BY_GlobalData.g_iServerTime;
+            long lLastSyn = BY_GlobalData.g_iLastSynServerTime;
+            long lNow = DateTime.UtcNow.Ticks / 10000;
+            BY_GlobalData.g_iServerTime = 1000;
+            BY_GlobalData.g_iLastSynServerTime = lNow - 1500;
+
+            new BY_LbMainNetCmd().UpdateFiftyMs();
+
+            Assert.Equal(1001, BY_GlobalData.g_iServerTime);
+            Assert.Equal(lNow - 500, BY_GlobalData.g_iLastSynServerTime);
+            BY_GlobalData.g_iServerTime = iServerTime;
+            BY_GlobalData.g_iLastSynServerTime = lLastSyn;
         }
     }
 }

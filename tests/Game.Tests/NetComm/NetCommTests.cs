@@ -119,18 +119,9 @@ namespace Game.Tests
             {
                 using (TcpClient peer = listener.AcceptTcpClient())
                 {
-                    NetworkStream stream = peer.GetStream();
-                    StringBuilder req = new StringBuilder();
-                    byte[] buf = new byte[1024];
-                    while (req.ToString().IndexOf("\r\n\r\n") < 0)
-                    {
-                        int n = stream.Read(buf, 0, buf.Length);
-                        if (n <= 0)
-                            break;
-                        req.Append(Encoding.ASCII.GetString(buf, 0, n));
-                    }
-                    stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 5\r\n\r\nhello"));
-                    return req.ToString();
+                    string strRequest = ReadRequest(peer);
+                    peer.GetStream().Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 5\r\n\r\nhello"));
+                    return strRequest;
                 }
             });
 
@@ -148,7 +139,37 @@ namespace Game.Tests
             Assert.Null(http.getError());
             Assert.Equal(200, http.StatusCode);
             Assert.Equal("hello", http.getText());
+
+            // A server that takes the request and closes without a reply ends the next visit too,
+            // with no body left from the one before.
+            server = Task.Run(() =>
+            {
+                using (TcpClient peer = listener.AcceptTcpClient())
+                {
+                    return ReadRequest(peer);
+                }
+            });
+            http.SyncVisit("http://127.0.0.1:" + iPort + "/lobby/login?uid=4");
+            Assert.StartsWith("GET /lobby/login?uid=4 ", server.Result);
+            Assert.True(http.isDone());
+            Assert.Null(http.getText());
             listener.Stop();
+        }
+
+        /// <summary>The request line and headers a client sent, read up to the blank line.</summary>
+        private static string ReadRequest(TcpClient peer)
+        {
+            NetworkStream stream = peer.GetStream();
+            StringBuilder req = new StringBuilder();
+            byte[] buf = new byte[1024];
+            while (req.ToString().IndexOf("\r\n\r\n") < 0)
+            {
+                int n = stream.Read(buf, 0, buf.Length);
+                if (n <= 0)
+                    break;
+                req.Append(Encoding.ASCII.GetString(buf, 0, n));
+            }
+            return req.ToString();
         }
     }
 }

@@ -75,6 +75,20 @@ namespace Game.Tests
             Assert.False(scan.IsDone());
         }
 
+        // A scene the list has no assets for loads nothing and still finishes.
+        [Fact]
+        public void LoaderFinishesAnEmptyList()
+        {
+            GameObject warehouse = new GameObject("wearseHouse");
+            AssetResourceLoad load = warehouse.AddComponent<AssetResourceLoad>();
+            RecordingAssetLoadEvent loadEvent = new RecordingAssetLoadEvent();
+
+            load.StartLoad(new AssetScanResourceXmlMode("Test/GameAssetPath", "NoSuchScene"), new List<IAssetScanMode>(), loadEvent, ASSET_TYPE, warehouse);
+
+            Assert.True(EngineLoop.RunUntil(() => loadEvent.m_iFinalCount > 0, 300));
+            Assert.Empty(loadEvent.m_lisProcess);
+        }
+
         [Fact]
         public void LoaderPutsEveryListedAssetInTheCache()
         {
