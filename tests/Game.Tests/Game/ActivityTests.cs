@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 31: the activity of the activity room (Rainbow Island, room 4 on server 6): the activity
+    // The activity of the activity room (Rainbow Island, room 4 on server 6): the activity
     // panel shows the seat's gift boxes and socks from the server's configuration; a click opens
     // them (the reward panel asks the server, which gives the seeded rewards), then the exchange
     // panel buys snowballs with activity coins. And the room's match: snowball catches score, its

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 34: the game's background (BY_BackGroundContain): the room's background of the toll gate
+    // The game's background (BY_BackGroundContain): the room's background of the toll gate
     // the server is in, and, when the server moves the table to its next toll gate (8), the
     // sweep to the next background of the room, which then replaces the first.
     [Collection("UnityEngine statics")]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 33: the game's panels as a user uses them once seated: the play main panel shows the
+    // The game's panels as a user uses them once seated: the play main panel shows the
     // seat's gold, the plane info panel raises the gun level (the server answers for the seat), the
     // express panel sends an expression that the server shows at the seat, and the gear menu opens.
     [Collection("UnityEngine statics")]

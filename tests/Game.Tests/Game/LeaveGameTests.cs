@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 5: leaving the game for the lobby as a user does (the gear menu's leave button, then the
+    // Leaving the game for the lobby as a user does (the gear menu's leave button, then the
     // confirm box): the player's state goes back into the lobby's globals, the game server lets the
     // seat go with its gold back in the user's money, and the lobby scene is loaded.
     [Collection("UnityEngine statics")]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 30, the lottery: the room's lotteries come with its bet notice (112); with the bottle
+    // The lottery: the room's lotteries come with its bet notice (112); with the bottle
     // full (lottery money the user put aside before, as big catches do) the seated player opens
     // the lottery from the operation panel, looks at the prizes, and draws (117): the wheel stops
     // at the prize the server chose, which the user gets, and the bottle is emptied.

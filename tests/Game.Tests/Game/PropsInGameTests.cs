@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 27, props in the game: from the prop bar (BY_UsePropPanel) the seated player buys a lamp
+    // Props in the game: from the prop bar (BY_UsePropPanel) the seated player buys a lamp
     // pack (100, after the confirm box) and uses a lamp (99), which then cools down, and uses a
     // freeze card (24: the server takes one, the screen freezes for the passive ice shot).
     [Collection("UnityEngine statics")]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 32: the little game: after enough shots the server offers it to the seat (131), the
+    // The little game: after enough shots the server offers it to the seat (131), the
     // operation panel shows its button, a click starts it on the server (0x40) and the small game
     // panel runs its round: its rules page first, after the countdown its fish come up and a click
     // on a hermit crab scores. And the cook task (missions).

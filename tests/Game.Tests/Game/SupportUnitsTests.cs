@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 28, support units: the camera shake sits on the main camera with its presets, and a lamp
+    // Support units: the camera shake sits on the main camera with its presets, and a lamp
     // used from the prop bar (99) calls its guard (BY_SupportContain, BY_SupportGuard): the body
     // flies out, blasts and goes back to the pool; a mine is aimed on the select panel (24) and
     // thrown (BY_Mine, BY_SupportMine): it sinks, blasts and the camera shakes.

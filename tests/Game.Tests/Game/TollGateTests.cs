@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 29, toll gates: when the room's toll gate runs out the server moves the table to the
+    // Toll gates: when the room's toll gate runs out the server moves the table to the
     // next one (8) and the client follows it (BY_GameUdpTollGateCommand, BY_TollGateMediator):
     // the sweep to the new toll gate's background, then the new toll gate with its clock
     // restarted. The room's clock is moved on to a second before the
@@ -48,7 +48,7 @@ namespace Game.Tests
             }
         }
 
-        // Job 29, the world boss duplicate (DupRule): when the cycle's last toll gate (2) ends the
+        // The world boss duplicate (DupRule): when the cycle's last toll gate (2) ends the
         // server starts the room's duplicate, first the world boss's (48, type 2); the client
         // enters dup mode, shows the dup info panel with the table's rank (129) and gets the world
         // boss (BY_CorsairBrand). The boss is killed (130: the killer, its gold); the duplicate
@@ -96,7 +96,7 @@ namespace Game.Tests
             }
         }
 
-        // Job 29, the dragon duplicate (DupRule, the room's second kind, type 1): after the
+        // The dragon duplicate (DupRule, the room's second kind, type 1): after the
         // warning the client enters dup mode and the red dragon (BY_RedDragen, a BY_DupBoss)
         // enters; the player's shots kill it (the server's kill rule made certain), its reward
         // panel (BY_DupRewardPanel) shows the killer's loot and the duplicate ends (49).

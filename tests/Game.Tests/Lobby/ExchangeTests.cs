@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 11: the exchange panel (extra menu's exchange button): a gift code pays its seeded
+    // The exchange panel (extra menu's exchange button): a gift code pays its seeded
     // goods once (WELCOME: 5000 points and two first-aid kits); the same code again is refused.
     [Collection("UnityEngine statics")]
     public class ExchangeTests

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 12: rewards and mail. The presents mailed to the user arrive at login (the props and
+    // Rewards and mail. The presents mailed to the user arrive at login (the props and
     // a message naming the senders); the gain panel offers the military rank award of a rank 7
     // user, whose confirm button takes it (the rights items of gift bag 7: 3000 points and a
     // first-aid kit in the seed).

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 9, charge/infull: the charge panel opened from the extra menu exchanges poker money for
+    // Charge/infull: the charge panel opened from the extra menu exchanges poker money for
     // points through the web stand-in; an offer the poker money doesn't cover asks to charge, and
     // the charge (on this platform the pay web page) adds nothing.
     [Collection("UnityEngine statics")]

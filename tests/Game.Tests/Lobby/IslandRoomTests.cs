@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 7, islands and rooms: an island chosen with the mouse in the lobby's 3D view (first click
+    // Islands and rooms: an island chosen with the mouse in the lobby's 3D view (first click
     // selects it, the second enters its room), and the start button choosing a room itself; both
     // end in Application.LoadLevel("Game") with the globals the game scene reads (room type and
     // the room's game server from the web stand-in's room list).

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 10: the knapsack from the lobby's bag button: open a box (600 with its key 601) and
+    // The knapsack from the lobby's bag button: open a box (600 with its key 601) and
     // sell a first-aid kit (300), through the panel's own buttons.
     [Collection("UnityEngine statics")]
     public class KnapsackTests

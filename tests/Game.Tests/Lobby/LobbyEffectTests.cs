@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 21: the waiting screen turns its spinner and locks the lobby while a web request is
+    // The waiting screen turns its spinner and locks the lobby while a web request is
     // unanswered, the effect panel plays the opened box with its reward, which is counted when
     // the effect ends, and the leaving animation closes over the lobby before the game loads.
     [Collection("UnityEngine statics")]

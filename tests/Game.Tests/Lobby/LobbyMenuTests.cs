@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 6, the lobby's menus: the user info panel shows the user's data from the web stand-in,
+    // The lobby's menus: the user info panel shows the user's data from the web stand-in,
     // and every button of the main menu, the extra menu and the user info panel opens its panel.
     [Collection("UnityEngine statics")]
     public class LobbyMenuTests

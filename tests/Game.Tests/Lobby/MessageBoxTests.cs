@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 20: the message boxes: the long box listing the presents received at login, closed by
+    // The message boxes: the long box listing the presents received at login, closed by
     // its confirm button; and the short exit box of a client older than the server's minimum
     // version, counting down its ten seconds and then quitting. And the gun's tips in the game
     // (BY_GunTipsPanel), shown for a status the server puts on the seat's gun.

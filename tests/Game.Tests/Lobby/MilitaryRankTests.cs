@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 19: the military rank panel from the shop's rank button (the progress to the next rank
+    // The military rank panel from the shop's rank button (the progress to the next rank
     // and a card per rank), and the rank-up panel when points bought for poker money carry the
     // military value over the next rank.
     [Collection("UnityEngine statics")]

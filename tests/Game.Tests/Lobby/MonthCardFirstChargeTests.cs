@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 15: the month card bought from the extra menu for poker money through its confirm box
+    // The month card bought from the extra menu for poker money through its confirm box
     // (the web stand-in takes the money and starts the 30 days), and the first-charge offer of a
     // user who never charged, whose charge page is answered unpaid: nothing arrives.
     [Collection("UnityEngine statics")]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 17: the lobby notice, downloaded from the web stand-in's notice page at the lobby's
+    // The lobby notice, downloaded from the web stand-in's notice page at the lobby's
     // start, shown by the extra menu's notice button; seeing it clears the new-notice mark.
     [Collection("UnityEngine statics")]
     public class NoticeTests

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 16: a prop presented to another player from the knapsack's present button: not to
+    // A prop presented to another player from the knapsack's present button: not to
     // oneself; to test2 the web stand-in takes it from the giver and mails it to test2.
     [Collection("UnityEngine statics")]
     public class PresentTests

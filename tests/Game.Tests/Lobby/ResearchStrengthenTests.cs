@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 13: research (the study button: crafting a seeded munition task) and strengthening the
+    // Research (the study button: crafting a seeded munition task) and strengthening the
     // gun (the smithing button: the knapsack's strengthen view), through the panels' buttons.
     [Collection("UnityEngine statics")]
     public class ResearchStrengthenTests

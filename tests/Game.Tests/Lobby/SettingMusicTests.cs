@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 18: the lobby's settings menu opens the music panel; a volume slider moved sets the
+    // The lobby's settings menu opens the music panel; a volume slider moved sets the
     // lobby's music sources (MusicManage) and is saved; confirm puts the default volumes back.
     [Collection("UnityEngine statics")]
     public class SettingMusicTests

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 8, the shop: opened from the main menu, a prop bought through the confirm dialog (the web
+    // The shop: opened from the main menu, a prop bought through the confirm dialog (the web
     // stand-in checks and takes the poker money), a purchase the stand-in refuses, and yuanbao
     // exchanged for points on the purchase web.
     [Collection("UnityEngine statics")]

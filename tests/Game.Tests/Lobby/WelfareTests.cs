@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 14: the welfare panel that opens on the day's first login: the daily sign-in and the
+    // The welfare panel that opens on the day's first login: the daily sign-in and the
     // level gift tab, each reward shown on the gain panel; the comment gift paid when the app comes
     // back from the comment page.
     [Collection("UnityEngine statics")]
