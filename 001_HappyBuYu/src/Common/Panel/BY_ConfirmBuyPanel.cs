@@ -95,7 +95,7 @@ namespace Common.Panel
             tool_spr.spriteName = spr.spriteName;
 
             yellow_lab.text = name;
-            white_lab.text = SomeClass.RemoveEmoji(desc);
+            white_lab.text = ExtensionUtil.RemoveEmoji(desc);
             SetVisible(true);
         }
 

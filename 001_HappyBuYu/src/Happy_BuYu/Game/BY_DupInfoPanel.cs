@@ -85,7 +85,7 @@ namespace Happy_BuYu.Game
 
             // Compares with the number on the label, so the pop plays only when the reward has
             // risen since the last update.
-            if (gameItem.m_iMyWorldBossBombMoney > SomeClass.ToInt(dup_my_money_lab.text))
+            if (gameItem.m_iMyWorldBossBombMoney > ExtensionUtil.ToInt(dup_my_money_lab.text))
             {
                 dup_my_money_scale.ResetToBeginning();
                 dup_my_money_scale.PlayForward();

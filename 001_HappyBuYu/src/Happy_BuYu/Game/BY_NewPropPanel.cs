@@ -108,7 +108,7 @@ namespace Happy_BuYu.Game
                 this.confirm2_spr.gameObject.SetActive(false);
                 // The receive button moves into the "use" button's slot, since that button is
                 // hidden for a skin.
-                SomeClass.SetLocalPositionX(this.confirm_spr.gameObject.transform, this.confirm2_spr.gameObject.transform.localPosition.x);
+                ExtensionUtil.SetLocalPositionX(this.confirm_spr.gameObject.transform, this.confirm2_spr.gameObject.transform.localPosition.x);
                 this.prop_icon_zi_spr.gameObject.SetActive(false);
                 this.prop_icon_zi_spr2.gameObject.SetActive(false);
                 this.prop_zi_pao.gameObject.SetActive(true);
@@ -124,7 +124,7 @@ namespace Happy_BuYu.Game
                 this.prop_icon_spr.atlas = m_atlasEquipment;
                 this.confirm1_spr.gameObject.SetActive(false);
                 this.confirm2_spr.gameObject.SetActive(false);
-                SomeClass.SetLocalPositionX(this.confirm_spr.gameObject.transform, 0);
+                ExtensionUtil.SetLocalPositionX(this.confirm_spr.gameObject.transform, 0);
                 this.prop_icon_zi_spr.gameObject.SetActive(true);
                 this.prop_icon_zi_spr2.gameObject.SetActive(true);
                 this.prop_zi_pao.gameObject.SetActive(false);

@@ -725,7 +725,7 @@ namespace Happy_BuYu.Game
             else if (iFreeEquipID == 1020 && card_bg1_btn.gameObject.activeSelf)
             {
                 equip_tips_lab.gameObject.SetActive(true);
-                SomeClass.SetLocalPositionY(equip_tips_lab.transform, card_bg1_btn.transform.localPosition.y);
+                ExtensionUtil.SetLocalPositionY(equip_tips_lab.transform, card_bg1_btn.transform.localPosition.y);
             }
         }
 

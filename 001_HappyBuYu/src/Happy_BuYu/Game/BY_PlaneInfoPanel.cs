@@ -672,8 +672,8 @@ namespace Happy_BuYu.Game
 			// state of changelevel.
 			if(player.m_iDisplayPos == iDisplayPos)
 			{
-				SomeClass.SetLocalPositionX(changegun_btn.gameObject.transform,m_arrGunUIPosX[iDisplayPos]);
-				SomeClass.SetLocalPositionX(changelevel.gameObject.transform,m_arrGunUIPosX[iDisplayPos]);
+				ExtensionUtil.SetLocalPositionX(changegun_btn.gameObject.transform,m_arrGunUIPosX[iDisplayPos]);
+				ExtensionUtil.SetLocalPositionX(changelevel.gameObject.transform,m_arrGunUIPosX[iDisplayPos]);
 				changegun_btn.gameObject.SetActive(!changegun_btn.gameObject.activeSelf);
 				changelevel.gameObject.SetActive(!changelevel.gameObject.activeSelf);
 				playInfo_detail_mask.gameObject.SetActive(changelevel.gameObject.activeSelf);

@@ -633,7 +633,7 @@ namespace Happy_BuYu.Lobby
 				if(prop!=null)
 				{
 					research_lab.text = prop.GetPropName()+"X"+iNum;
-					research_detail_lab.text = SomeClass.RemoveEmoji(prop.strPropDepict[1]);
+					research_detail_lab.text = ExtensionUtil.RemoveEmoji(prop.strPropDepict[1]);
 				}
 				research_prop_spr.gameObject.SetActive(true);
 				research_equip_spr.gameObject.SetActive(false);
@@ -645,7 +645,7 @@ namespace Happy_BuYu.Lobby
 				if(att!=null)
 				{
 					research_lab.text = att.m_szName;
-					research_detail_lab.text = SomeClass.RemoveEmoji(att.m_szExplain);
+					research_detail_lab.text = ExtensionUtil.RemoveEmoji(att.m_szExplain);
 				}
 				research_prop_spr.gameObject.SetActive(false);
 				research_equip_spr.gameObject.SetActive(true);

@@ -6,7 +6,7 @@ using System;
 /// <summary>
 /// 通用的一些方法扩展
 /// </summary>
-public static class SomeClass
+public static class ExtensionUtil
 {
     /// <summary>
     /// 去掉表情
