@@ -191,10 +191,10 @@ namespace PokerCommon.BaseBusiness
 
         public virtual void HandleEscapeNotice(byte[] pMsg, int iLen)
         {
-            EscapeNoticeDef @object = XConvert.ToObject<EscapeNoticeDef>(pMsg);
+            EscapeNoticeDef escapeNotice = XConvert.ToObject<EscapeNoticeDef>(pMsg);
             // The IDs are swapped in place, so m_iUserID comparisons below use host order.
-            @object.iUserID = IPAddress.HostToNetworkOrder(@object.iUserID);
-            @object.iExpTime = IPAddress.HostToNetworkOrder(@object.iExpTime);
+            escapeNotice.iUserID = IPAddress.HostToNetworkOrder(escapeNotice.iUserID);
+            escapeNotice.iExpTime = IPAddress.HostToNetworkOrder(escapeNotice.iExpTime);
             FactoryPlayerNode[] mArrCPlayers = GDUtil.tableItem.m_ArrCPlayers;
             for (int i = 0; i < mArrCPlayers.Length; i++)
             {
@@ -206,7 +206,7 @@ namespace PokerCommon.BaseBusiness
                 // nulled. The server seat is indexed through the node's own m_iTableNumExtra, so
                 // that read must happen before the client entry is cleared. If no seat matches,
                 // nothing is removed, but the escape notice is still sent.
-                if (mArrCPlayers[i].m_iUserID == @object.iUserID)
+                if (mArrCPlayers[i].m_iUserID == escapeNotice.iUserID)
                 {
                     InsideMsgUtil.SendInsideMsg("playerRemoveCommand", i);
                     GDUtil.tableItem.m_ArrSPlayers[mArrCPlayers[i].m_iTableNumExtra] = null;
@@ -214,7 +214,7 @@ namespace PokerCommon.BaseBusiness
                     break;
                 }
             }
-            InsideMsgUtil.SendInsideMsg("escapeNoticeMsg", (int) @object.cTableNumExtra);
+            InsideMsgUtil.SendInsideMsg("escapeNoticeMsg", (int) escapeNotice.cTableNumExtra);
         }
 
         public virtual void HandleInsideMsg(string strMsgType, object msgContent)
@@ -223,9 +223,9 @@ namespace PokerCommon.BaseBusiness
 
         public virtual void HandleKickOutServerMsg(byte[] pMsg, int iLen)
         {
-            KickOutServerDef @object = XConvert.ToObject<KickOutServerDef>(pMsg);
+            KickOutServerDef kickOut = XConvert.ToObject<KickOutServerDef>(pMsg);
             string str = "";
-            switch (@object.cType)
+            switch (kickOut.cType)
             {
                 case 3:
                     str = "您的游戏点不足,请回大厅充值!";
@@ -279,24 +279,24 @@ namespace PokerCommon.BaseBusiness
                     break;
 
                 default:
-                    str = "帐号异常!!!" + @object.cType;
+                    str = "帐号异常!!!" + kickOut.cType;
                     break;
             }
-            InsideMsgUtil.SendInsideMsg("kickOutServrMsgCommand", new object[] { str, @object.cType });
+            InsideMsgUtil.SendInsideMsg("kickOutServrMsgCommand", new object[] { str, kickOut.cType });
         }
 
         public virtual void HandleLotteryBringNotice(byte[] pMsg, int iLen)
         {
-            ActivityMsgNoticeClient @object = XConvert.ToObject<ActivityMsgNoticeClient>(pMsg);
+            ActivityMsgNoticeClient activityNotice = XConvert.ToObject<ActivityMsgNoticeClient>(pMsg);
             // Only types 4 and 1 are handled. They credit prop 5 and prop 3 with iGetNum
             // respectively, and any other type is ignored.
-            if (@object.iType == 4)
+            if (activityNotice.iType == 4)
             {
-                GDUtil.myPlay.AddProp(5, @object.iGetNum, 0, 0);
+                GDUtil.myPlay.AddProp(5, activityNotice.iGetNum, 0, 0);
             }
-            else if (@object.iType == 1)
+            else if (activityNotice.iType == 1)
             {
-                GDUtil.myPlay.AddProp(3, @object.iGetNum, 0, 0);
+                GDUtil.myPlay.AddProp(3, activityNotice.iGetNum, 0, 0);
             }
         }
 
@@ -320,15 +320,15 @@ namespace PokerCommon.BaseBusiness
         {
             Debug.Log("HandlePlayerInfoNotice");
             int iOffset = 0;
-            PlayerInfoNoticeDef @object = XConvert.ToObject<PlayerInfoNoticeDef>(pMsg, ref iOffset);
-            List<PlayerInfoResExtraDef> list = this.UnPackPlayerInfo(pMsg, @object.cPlayerNum, ref iOffset);
+            PlayerInfoNoticeDef playerInfoNotice = XConvert.ToObject<PlayerInfoNoticeDef>(pMsg, ref iOffset);
+            List<PlayerInfoResExtraDef> list = this.UnPackPlayerInfo(pMsg, playerInfoNotice.cPlayerNum, ref iOffset);
             // Each snapshot is sized by GetMaxPlayerNum, and the loops index these arrays by
             // m_ArrCPlayers positions.
-            int[] numArray = new int[GDUtil.tableItem.GetMaxPlayerNum()];
-            int[] numArray2 = new int[GDUtil.tableItem.GetMaxPlayerNum()];
-            int[] numArray3 = new int[GDUtil.tableItem.GetMaxPlayerNum()];
-            int[] numArray4 = new int[GDUtil.tableItem.GetMaxPlayerNum()];
-            GDUtil.tableItem.m_iPlayerNum = @object.cPlayerNum;
+            int[] arrOldUserIDs = new int[GDUtil.tableItem.GetMaxPlayerNum()];
+            int[] arrNewUserIDs = new int[GDUtil.tableItem.GetMaxPlayerNum()];
+            int[] arrOldServerSeats = new int[GDUtil.tableItem.GetMaxPlayerNum()];
+            int[] arrNewServerSeats = new int[GDUtil.tableItem.GetMaxPlayerNum()];
+            GDUtil.tableItem.m_iPlayerNum = playerInfoNotice.cPlayerNum;
             // Takes the "before" snapshot of user IDs and server seat numbers in client-slot
             // order. This must happen before the seat arrays are rewritten, because the diff at
             // the end depends on it.
@@ -336,33 +336,33 @@ namespace PokerCommon.BaseBusiness
             {
                 if (GDUtil.tableItem.m_ArrCPlayers[i] != null)
                 {
-                    numArray[i] = GDUtil.tableItem.m_ArrCPlayers[i].m_iUserID;
-                    numArray3[i] = GDUtil.tableItem.m_ArrCPlayers[i].m_iTableNumExtra;
+                    arrOldUserIDs[i] = GDUtil.tableItem.m_ArrCPlayers[i].m_iUserID;
+                    arrOldServerSeats[i] = GDUtil.tableItem.m_ArrCPlayers[i].m_iTableNumExtra;
                 }
             }
             // list has exactly cPlayerNum entries, so indexing by j is in range. Seats are not
             // cleared first, so a player who is missing from this notice keeps their server seat
             // entry.
-            for (int j = 0; j < @object.cPlayerNum; j++)
+            for (int j = 0; j < playerInfoNotice.cPlayerNum; j++)
             {
-                PlayerInfoResExtraDef def2 = list[j];
-                if (def2.iUserID != GDUtil.globalParams.m_iUserId)
+                PlayerInfoResExtraDef playerInfo = list[j];
+                if (playerInfo.iUserID != GDUtil.globalParams.m_iUserId)
                 {
                     // A fresh node is created only when the seat is empty or holds someone else.
                     // If the same user is still in the seat, the existing node is kept, so state
                     // not carried in this message survives the refresh.
-                    if ((GDUtil.tableItem.m_ArrSPlayers[def2.cTableNumExtra] == null) || (GDUtil.tableItem.m_ArrSPlayers[def2.cTableNumExtra].m_iUserID != def2.iUserID))
+                    if ((GDUtil.tableItem.m_ArrSPlayers[playerInfo.cTableNumExtra] == null) || (GDUtil.tableItem.m_ArrSPlayers[playerInfo.cTableNumExtra].m_iUserID != playerInfo.iUserID))
                     {
-                        GDUtil.tableItem.m_ArrSPlayers[def2.cTableNumExtra] = (FactoryPlayerNode) Activator.CreateInstance(GDUtil.getPlayerType());
+                        GDUtil.tableItem.m_ArrSPlayers[playerInfo.cTableNumExtra] = (FactoryPlayerNode) Activator.CreateInstance(GDUtil.getPlayerType());
                     }
                 }
                 else
                 {
                     // The local player's seat always points at the shared myPlay object, so
                     // updates made through either reference stay in step.
-                    GDUtil.tableItem.m_ArrSPlayers[def2.cTableNumExtra] = GDUtil.myPlay;
+                    GDUtil.tableItem.m_ArrSPlayers[playerInfo.cTableNumExtra] = GDUtil.myPlay;
                 }
-                this.InitPlayInfo(GDUtil.tableItem.m_ArrSPlayers[def2.cTableNumExtra], def2);
+                this.InitPlayInfo(GDUtil.tableItem.m_ArrSPlayers[playerInfo.cTableNumExtra], playerInfo);
             }
             for (int k = 0; k < GDUtil.tableItem.m_ArrSPlayers.Length; k++)
             {
@@ -375,47 +375,47 @@ namespace PokerCommon.BaseBusiness
             {
                 if (GDUtil.tableItem.m_ArrCPlayers[m] != null)
                 {
-                    numArray2[m] = GDUtil.tableItem.m_ArrCPlayers[m].m_iUserID;
-                    numArray4[m] = GDUtil.tableItem.m_ArrCPlayers[m].m_iTableNumExtra;
+                    arrNewUserIDs[m] = GDUtil.tableItem.m_ArrCPlayers[m].m_iUserID;
+                    arrNewServerSeats[m] = GDUtil.tableItem.m_ArrCPlayers[m].m_iTableNumExtra;
                 }
             }
             // Compares the before and after snapshots slot by slot. A slot going from empty to
             // occupied raises an add pair, occupied to empty raises a remove pair, and a different
             // occupant raises remove then add. The remove must go first so screens drop the old
             // player before drawing the new one. A user ID of zero is treated as an empty seat.
-            for (int n = 0; n < numArray.Length; n++)
+            for (int n = 0; n < arrOldUserIDs.Length; n++)
             {
-                if ((numArray[n] == 0) && (numArray2[n] != 0))
+                if ((arrOldUserIDs[n] == 0) && (arrNewUserIDs[n] != 0))
                 {
                     InsideMsgUtil.SendInsideMsg("playerAddCommand", n);
-                    InsideMsgUtil.SendInsideMsg("playerAddServerCommand", numArray4[n]);
+                    InsideMsgUtil.SendInsideMsg("playerAddServerCommand", arrNewServerSeats[n]);
                 }
-                else if ((numArray[n] != 0) && (numArray2[n] == 0))
+                else if ((arrOldUserIDs[n] != 0) && (arrNewUserIDs[n] == 0))
                 {
                     InsideMsgUtil.SendInsideMsg("playerRemoveCommand", n);
-                    InsideMsgUtil.SendInsideMsg("playerRemoveServerCommand", numArray3[n]);
+                    InsideMsgUtil.SendInsideMsg("playerRemoveServerCommand", arrOldServerSeats[n]);
                 }
-                else if (numArray[n] != numArray2[n])
+                else if (arrOldUserIDs[n] != arrNewUserIDs[n])
                 {
                     InsideMsgUtil.SendInsideMsg("playerRemoveCommand", n);
-                    InsideMsgUtil.SendInsideMsg("playerRemoveServerCommand", numArray3[n]);
+                    InsideMsgUtil.SendInsideMsg("playerRemoveServerCommand", arrOldServerSeats[n]);
                     InsideMsgUtil.SendInsideMsg("playerAddCommand", n);
-                    InsideMsgUtil.SendInsideMsg("playerAddServerCommand", numArray4[n]);
+                    InsideMsgUtil.SendInsideMsg("playerAddServerCommand", arrNewServerSeats[n]);
                 }
             }
         }
 
         public virtual void HandleReadyNotice(byte[] pMsg, int iLen)
         {
-            ReadyNoticeDef @object = XConvert.ToObject<ReadyNoticeDef>(pMsg);
+            ReadyNoticeDef readyNotice = XConvert.ToObject<ReadyNoticeDef>(pMsg);
             // This assumes the seat is occupied. An empty server seat would throw here.
-            GDUtil.tableItem.m_ArrSPlayers[@object.cTableNumExtra].m_iIfReady = 1;
+            GDUtil.tableItem.m_ArrSPlayers[readyNotice.cTableNumExtra].m_iIfReady = 1;
         }
 
         public virtual void HandleSitdownRes(byte[] pMsg, int iLen)
         {
-            SitDownResDef @object = XConvert.ToObject<SitDownResDef>(pMsg);
-            switch (@object.cResult)
+            SitDownResDef sitDownRes = XConvert.ToObject<SitDownResDef>(pMsg);
+            switch (sitDownRes.cResult)
             {
                 case 0:
                     InsideMsgUtil.SendInsideMsg("userSitDownError", "入座状态异常!");
@@ -428,11 +428,11 @@ namespace PokerCommon.BaseBusiness
                     break;
 
                 case 1:
-                    GDUtil.myPlay.m_iTableNum = @object.iTableNum;
-                    GDUtil.myPlay.m_iRoomNum = @object.cRoomNum;
-                    GDUtil.myPlay.m_iTableNumExtra = @object.cTableNumExtra;
+                    GDUtil.myPlay.m_iTableNum = sitDownRes.iTableNum;
+                    GDUtil.myPlay.m_iRoomNum = sitDownRes.cRoomNum;
+                    GDUtil.myPlay.m_iTableNumExtra = sitDownRes.cTableNumExtra;
                     GDUtil.tableItem.m_ArrSPlayers[GDUtil.myPlay.m_iTableNumExtra] = GDUtil.myPlay;
-                    InsideMsgUtil.SendInsideMsg("userSitDownSuccess", @object.cTableNumExtra);
+                    InsideMsgUtil.SendInsideMsg("userSitDownSuccess", sitDownRes.cTableNumExtra);
                     break;
 
                 case 9:
@@ -472,26 +472,26 @@ namespace PokerCommon.BaseBusiness
                     break;
 
                 default:
-                    InsideMsgUtil.SendInsideMsg("userSitDownError", "帐号异常!!!" + @object.cResult);
+                    InsideMsgUtil.SendInsideMsg("userSitDownError", "帐号异常!!!" + sitDownRes.cResult);
                     break;
             }
         }
 
         public virtual void HandleTestNetRes(byte[] pMsg, int iLen)
         {
-            TestNetMsgDef def2 = XConvert.ToObject<TestNetMsgDef>(pMsg);
+            TestNetMsgDef testMsg = XConvert.ToObject<TestNetMsgDef>(pMsg);
             // cType 0 is the server's first probe, which is answered straight away. Any other type
             // carries a measured delay for the seat given in cTableNumExtra.
-            if (def2.cType == 0)
+            if (testMsg.cType == 0)
             {
-                BaseSendMsg.SendTestSecond(def2, GDUtil.globalParams.m_strKey);
+                BaseSendMsg.SendTestSecond(testMsg, GDUtil.globalParams.m_strKey);
             }
             else
             {
-                FactoryPlayerNode node = GDUtil.tableItem.m_ArrSPlayers[def2.cTableNumExtra];
-                node.m_iNetSpeed = (int) def2.iDelayTime;
+                FactoryPlayerNode node = GDUtil.tableItem.m_ArrSPlayers[testMsg.cTableNumExtra];
+                node.m_iNetSpeed = (int) testMsg.iDelayTime;
                 Debug.Log("playNode.netSpeed:" + node.m_iNetSpeed);
-                InsideMsgUtil.SendInsideMsg("testSpeedRefuse", def2.cTableNumExtra);
+                InsideMsgUtil.SendInsideMsg("testSpeedRefuse", testMsg.cTableNumExtra);
                 // Only the local player's own result starts the 4-second one-shot timer, which
                 // sends the next speed test. This keeps the test repeating roughly every 4 seconds
                 // after each reply.
@@ -646,11 +646,11 @@ namespace PokerCommon.BaseBusiness
             }
             for (int i = 0; i < iMiddleNum; i++)
             {
-                SeverInfoDef def2 = XConvert.ToObject<SeverInfoDef>(pMsg, ref iOffset);
+                SeverInfoDef serverInfo = XConvert.ToObject<SeverInfoDef>(pMsg, ref iOffset);
                 if ((strWebIntranetIp == null) && (iWebIntranetPort == 0))
                 {
-                    strWebIntranetIp = def2.cServerIpOne + "." + def2.cServerIpTwo + "." + def2.cServerIpThree + "." + def2.cServerIpFour;
-                    iWebIntranetPort = def2.iServerPort;
+                    strWebIntranetIp = serverInfo.cServerIpOne + "." + serverInfo.cServerIpTwo + "." + serverInfo.cServerIpThree + "." + serverInfo.cServerIpFour;
+                    iWebIntranetPort = serverInfo.iServerPort;
                 }
             }
             globalParams.SetOnlyGameInfo(strGameServerIntranetIp, iGameServerIntranetPort, strWebIntranetIp, iWebIntranetPort);
