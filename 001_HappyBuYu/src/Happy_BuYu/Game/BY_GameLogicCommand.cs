@@ -47,7 +47,7 @@ namespace Happy_BuYu.Game
                     BaseSendMsg.SendAuthenReq(GDUtil.globalParams.m_strKey);
                     // The send time is stored in whole seconds. UpdateFiftyMs compares it against
                     // a 15-second authentication timeout.
-                    this.m_SendAuthenReqTime = DateTime.UtcNow.Ticks / 0x989680L;
+                    this.m_SendAuthenReqTime = DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond;
                     break;
 
                 case "socketNotLink":
@@ -62,9 +62,9 @@ namespace Happy_BuYu.Game
 
                 case "loginClipRoom":
                     {
-                        int[] numArray = (int[]) msgContent;
-                        BY_GlobalData.m_iCentServerID = numArray[0];
-                        BY_GlobalData.m_iServerID = numArray[1];
+                        int[] arrServerIDs = (int[]) msgContent;
+                        BY_GlobalData.m_iCentServerID = arrServerIDs[0];
+                        BY_GlobalData.m_iServerID = arrServerIDs[1];
                         Debug.LogError("LOGIN_CLIP_ROOM m_iServerID:" + BY_GlobalData.m_iServerID);
                         break;
                     }
@@ -119,18 +119,18 @@ namespace Happy_BuYu.Game
                 case "kickOutServrMsgCommand":
                     {
                         Debug.Log("BaseGameLogic.KICK_OUT_SERVER_MSG_COMMAND");
-                        object[] objArray = (object[]) msgContent;
-                        string str = objArray[0].ToString();
-                        sbyte num3 = (sbyte) objArray[1];
+                        object[] arrKickOut = (object[]) msgContent;
+                        string str = arrKickOut[0].ToString();
+                        sbyte cReason = (sbyte) arrKickOut[1];
                         // Reason 0x20 means the daily loss limit was reached, and the game exits.
                         // Reason 3 leads to the top-up flow. Every other reason invalidates the
                         // token first and then exits.
-                        if (num3 == 0x20)
+                        if (cReason == 0x20)
                         {
                             BY_MessageBoxPanel.Instance.ExitBox("您的输分已超过当日最大限制，请明日再来~", new MessageCallBack(GamePlatform.Instance().ExitGame));
                             break;
                         }
-                        if (num3 != 3)
+                        if (cReason != 3)
                         {
                             GamePlatform.Instance().TokenInvalid();
                             BY_MessageBoxPanel.Instance.ExitBox(str, new MessageCallBack(GamePlatform.Instance().ExitGame));
@@ -141,19 +141,19 @@ namespace Happy_BuYu.Game
                     }
                 case "loginAuthencationError":
                     {
-                        object[] objArray2 = msgContent as object[];
-                        string str2 = objArray2[0].ToString();
-                        int num4 = (byte) objArray2[1];
+                        object[] arrAuthenError = msgContent as object[];
+                        string strAuthenError = arrAuthenError[0].ToString();
+                        int iErrorCode = (byte) arrAuthenError[1];
                         // These authentication error codes invalidate the stored token before
                         // exiting. All other codes only return to the lobby and keep the token.
-                        if (((num4 == 3) || (num4 == 14)) || ((num4 == 4) || ((num4 == 6) || (num4 == 0x16) || (num4 == 0x1f))))
+                        if (((iErrorCode == 3) || (iErrorCode == 14)) || ((iErrorCode == 4) || ((iErrorCode == 6) || (iErrorCode == 0x16) || (iErrorCode == 0x1f))))
                         {
                             GamePlatform.Instance().TokenInvalid();
-                            BY_MessageBoxPanel.Instance.ExitBox(str2, new MessageCallBack(GamePlatform.Instance().ExitGame));
+                            BY_MessageBoxPanel.Instance.ExitBox(strAuthenError, new MessageCallBack(GamePlatform.Instance().ExitGame));
                         }
                         else
                         {
-                            BY_MessageBoxPanel.Instance.ExitBox(str2, new MessageCallBack(GamePlatform.Instance().LeaveGameToLobby));
+                            BY_MessageBoxPanel.Instance.ExitBox(strAuthenError, new MessageCallBack(GamePlatform.Instance().LeaveGameToLobby));
                         }
                         break;
                     }
@@ -189,7 +189,7 @@ namespace Happy_BuYu.Game
                         HappySeeMoneyReq req2 = new HappySeeMoneyReq();
                         DispatcherUtil.SendMsg(6, req2);
                         // The refresh time is in milliseconds (ticks / 10000).
-                        tableItemUserNode.m_activeTime = DateTime.UtcNow.Ticks / 0x2710L;
+                        tableItemUserNode.m_activeTime = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
                         Debug.Log("Game Refresh Money For Infull");
                         break;
                     }
@@ -203,10 +203,10 @@ namespace Happy_BuYu.Game
             {
                 // When notice type 4 arrives, any held prop 5 (the prop that a top-up also adds)
                 // is used up in full before the base handling runs.
-                int num = GDUtil.myPlay.GetPropNum(5);
-                if (num > 0)
+                int iCoinNum = GDUtil.myPlay.GetPropNum(5);
+                if (iCoinNum > 0)
                 {
-                    GDUtil.myPlay.UseProp(5, num);
+                    GDUtil.myPlay.UseProp(5, iCoinNum);
                 }
             }
             base.HandleLotteryBringNotice(pMsg, iLen);
@@ -235,8 +235,8 @@ namespace Happy_BuYu.Game
                 case 0x4f:
                     {
                         iOffset = 0;
-                        FishMainInfoResDef def2 = XConvert.ToObject<FishMainInfoResDef>(pMsg, ref iOffset);
-                        this.HandleFishMain(def2.cChildTypeMsg, pMsg, ref iOffset);
+                        FishMainInfoResDef fishMainInfo = XConvert.ToObject<FishMainInfoResDef>(pMsg, ref iOffset);
+                        this.HandleFishMain(fishMainInfo.cChildTypeMsg, pMsg, ref iOffset);
                         return;
                     }
                 case 8:
@@ -324,10 +324,10 @@ namespace Happy_BuYu.Game
                         {
                             // The gained points are the new absolute balance minus the old one.
                             // Example: old 500, server 1500, so the message says 1000.
-                            int num = tableItemUserNode.m_iCurGlodNum;
+                            int iOldGold = tableItemUserNode.m_iCurGlodNum;
                             tableItemUserNode.m_iCurGlodNum = (int)req2.iMoney;
-                            int num2 = tableItemUserNode.m_iCurGlodNum - num;
-                            string word = "充值成功，获得" + num2 + "波克点";
+                            int iAddGold = tableItemUserNode.m_iCurGlodNum - iOldGold;
+                            string word = "充值成功，获得" + iAddGold + "波克点";
                             if (BY_GameWebNetCmd.m_iAddMilitary > 0)
                             {
                                 word = string.Concat(new object[] { word, "、", BY_GameWebNetCmd.m_iAddMilitary, "军功" });
@@ -339,7 +339,7 @@ namespace Happy_BuYu.Game
                                 tableItemUserNode.AddProp(5, BY_GameWebNetCmd.m_iAddActivityCoin, 0, 0);
                             }
                             GamePlatform.Instance().InfullEnd(word);
-                            InsideMsgUtil.SendInsideMsg("InfullAddInfo", new object[] { num2, BY_GameWebNetCmd.m_iAddMilitary }, globalParams.m_strFishChildKey);
+                            InsideMsgUtil.SendInsideMsg("InfullAddInfo", new object[] { iAddGold, BY_GameWebNetCmd.m_iAddMilitary }, globalParams.m_strFishChildKey);
                             // The pending web bonuses are cleared after use, so a later refresh
                             // cannot credit them twice.
                             BY_GameWebNetCmd.m_iAddMilitary = 0;
@@ -364,8 +364,8 @@ namespace Happy_BuYu.Game
                             // carry over from the header read.
                             for (int i = 0; i < obj2.iGameFishNum; i++)
                             {
-                                LittleGameFishDef def3 = XConvert.ToObject<LittleGameFishDef>(pMsg, ref iOffset);
-                                tableItemUserNode.m_littleGameFishs.Add(def3);
+                                LittleGameFishDef littleGameFish = XConvert.ToObject<LittleGameFishDef>(pMsg, ref iOffset);
+                                tableItemUserNode.m_littleGameFishs.Add(littleGameFish);
                             }
                             InsideMsgUtil.SendInsideMsg("LittleGameStart", 0, globalParams.m_strFishChildKey);
                         }
@@ -452,7 +452,7 @@ namespace Happy_BuYu.Game
                         // messages are ignored, including the list add.
                         if (myPlay.m_iTableNumExtra == equipment.iPos)
                         {
-                            uint num2 = 0;
+                            uint iUnUseEquipUWID = 0;
                             Debug.Log("equipmentReqiWillUWID:" + equipment.userWeapon.sPropID);
                             // The item is auto-equipped, and a new-player task is reported, only
                             // when JudgeDisplayMedal returns 0.
@@ -461,9 +461,9 @@ namespace Happy_BuYu.Game
                                 Debug.Log("equipmentReqiWillUWID:" + equipment.userWeapon.iUWID);
                                 UseEquipmentReq data = new UseEquipmentReq();
                                 data.cPos = (byte)myPlay.m_iTableNumExtra;
-                                // num2 is always 0 here, so the request never names an item to
-                                // unequip.
-                                data.iUnUseEquipUWID = num2;
+                                // iUnUseEquipUWID is always 0 here, so the request never names an
+                                // item to unequip.
+                                data.iUnUseEquipUWID = iUnUseEquipUWID;
                                 data.iWillUseEquipUWID = equipment.userWeapon.iUWID;
                                 DispatcherUtil.SendMsg(0x61, data, globalParams.m_strFishChildKey);
                                 InsideMsgUtil.SendInsideMsg("newPlayerTask", new object[] { 4, equipment.userWeapon.sPropID, 1 }, globalParams.m_strFishChildKey);
@@ -479,34 +479,34 @@ namespace Happy_BuYu.Game
         {
             // The time is in milliseconds (10,000 ticks per ms). It is taken before
             // base.UpdateFiftyMs so the later check can measure how long the base update took.
-            long ticks = DateTime.UtcNow.Ticks / 0x2710L;
+            long ticks = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
             BY_GamePlayerNode myPlay = GDUtil.myPlay as BY_GamePlayerNode;
             base.UpdateFiftyMs();
             // The time is in whole seconds (10,000,000 ticks per second). It is used for the
             // keep-alive and authentication timeouts.
-            long num2 = DateTime.UtcNow.Ticks / 0x989680L;
+            long lNowSecond = DateTime.UtcNow.Ticks / TimeSpan.TicksPerSecond;
             // The keep-alive is sent only after authentication, at most once every 31 seconds or
             // more. m_lastKeepTime starts at 0, so the first tick after authentication sends one
             // at once.
-            if (this.m_bAuthenSucess && ((num2 - this.m_lastKeepTime) > 30L))
+            if (this.m_bAuthenSucess && ((lNowSecond - this.m_lastKeepTime) > 30L))
             {
                 BaseSendMsg.SendKeepAlive(GDUtil.globalParams.m_strKey);
-                this.m_lastKeepTime = num2;
+                this.m_lastKeepTime = lNowSecond;
             }
             // This timeout applies only once an authentication request has gone out (nonzero
             // time). If no success arrives within 15 seconds, the player is sent to the lobby.
             // Resetting the send time stops the box from being raised again on every tick,
             // although it can show again 15 seconds later.
-            if ((!this.m_bAuthenSucess && (this.m_SendAuthenReqTime != 0L)) && ((num2 - this.m_SendAuthenReqTime) > 15L))
+            if ((!this.m_bAuthenSucess && (this.m_SendAuthenReqTime != 0L)) && ((lNowSecond - this.m_SendAuthenReqTime) > 15L))
             {
                 BY_MessageBoxPanel.Instance.ExitBox("服务器连接失败，请重试", new MessageCallBack(GamePlatform.Instance().LeaveGameToLobby));
-                this.m_SendAuthenReqTime = num2;
+                this.m_SendAuthenReqTime = lNowSecond;
             }
             // This only logs when the base update plus the lines above took more than 2 ms. It has
             // no other effect.
-            if (((DateTime.UtcNow.Ticks / 0x2710L) - ticks) > 2L)
+            if (((DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond) - ticks) > 2L)
             {
-                Debug.Log("datetime0:" + ((DateTime.UtcNow.Ticks / 0x2710L) - ticks));
+                Debug.Log("datetime0:" + ((DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond) - ticks));
             }
             // The clock advances only after it has been seeded (g_iServerTime > 0) and at least
             // 1000 ms have passed since the last sync mark. Both values are kept in milliseconds
