@@ -249,12 +249,12 @@ namespace Happy_BuYu.Game
             for (int i = 0; i < fish.Count; i++)
             {
                 BY_FishBase tempFish = fish[i];
-                UdpShotDeadFishInfoDef def1 = new UdpShotDeadFishInfoDef();
-                def1.sFishType = (ushort)tempFish.m_iFishType;
-                def1.iFishMainID = (uint)tempFish.m_iMainID;
-                def1.cFishSubID = (byte)tempFish.m_iSubID;
-                def1.cExtraInfo = 0;
-                msgList.Add(def1);
+                UdpShotDeadFishInfoDef deadFishInfo = new UdpShotDeadFishInfoDef();
+                deadFishInfo.sFishType = (ushort)tempFish.m_iFishType;
+                deadFishInfo.iFishMainID = (uint)tempFish.m_iMainID;
+                deadFishInfo.cFishSubID = (byte)tempFish.m_iSubID;
+                deadFishInfo.cExtraInfo = 0;
+                msgList.Add(deadFishInfo);
             }
 
             DispatcherUtil.SendMsg((int)EventInfo.SEND_SHOT_SPECIAL_EXPLOSION, msgList, (GDUtil.globalParams as BY_GameGlobalParam).m_strFishChildKey);

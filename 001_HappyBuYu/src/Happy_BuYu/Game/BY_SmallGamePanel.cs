@@ -121,9 +121,9 @@ namespace Happy_BuYu.Game
 			m_iSmallGameScore = 0;
 			m_bSmallGameEnd = false;
 			m_iSmallGameCountdownNum = 0;
-			BY_GamePlayerNode bY_GamePlayerNode = GDUtil.myPlay as BY_GamePlayerNode;
-			m_iSmallGameTime = bY_GamePlayerNode.m_iLittleGameTotalTime;
-			m_iSmallGameTotalTime = bY_GamePlayerNode.m_iLittleGameTotalTime;
+			BY_GamePlayerNode myPlay = GDUtil.myPlay as BY_GamePlayerNode;
+			m_iSmallGameTime = myPlay.m_iLittleGameTotalTime;
+			m_iSmallGameTotalTime = myPlay.m_iLittleGameTotalTime;
 			// Fill fraction of time left over total; divides by m_iSmallGameTotalTime, so a zero
 			// total gives NaN here. Init sets both to the same value, so the bar starts full.
 			time_spr.fillAmount = 1f * (float)m_iSmallGameTime / (float)m_iSmallGameTotalTime;
@@ -386,9 +386,9 @@ namespace Happy_BuYu.Game
 
 		private void CreateLittleGameFish()
 		{
-			BY_GamePlayerNode bY_GamePlayerNode = GDUtil.myPlay as BY_GamePlayerNode;
+			BY_GamePlayerNode myPlay = GDUtil.myPlay as BY_GamePlayerNode;
 			// Running out of queued fish ends the round early, before the timer does.
-			if (bY_GamePlayerNode.m_littleGameFishs.Count <= 0)
+			if (myPlay.m_littleGameFishs.Count <= 0)
 			{
 				SmallGameEnd();
 				return;
@@ -404,7 +404,7 @@ namespace Happy_BuYu.Game
 				m_lisWSYMainID.Remove(m_iMainID);
 				m_lisYSYMainID.Add(m_iMainID);
 				FishGeneralInfo idleFishGeneral = BY_GameContain.Instance().GetIdleFishGeneral();
-				idleFishGeneral.iFishType = bY_GamePlayerNode.m_littleGameFishs[0].iFishType;
+				idleFishGeneral.iFishType = myPlay.m_littleGameFishs[0].iFishType;
 				idleFishGeneral.bBigFish = false;
 				idleFishGeneral.iMainID = m_iMainID;
 				idleFishGeneral.iSubID = m_iSubID;
@@ -416,7 +416,7 @@ namespace Happy_BuYu.Game
 				BY_GameContain.Instance().AddFishGeneral(idleFishGeneral, BY_FishTollGate.generalType.RANDSWITCH);
 				// The queue is used from the front; only the first entry's type is read for each
 				// spawn.
-				bY_GamePlayerNode.m_littleGameFishs.RemoveAt(0);
+				myPlay.m_littleGameFishs.RemoveAt(0);
 			}
 		}
 

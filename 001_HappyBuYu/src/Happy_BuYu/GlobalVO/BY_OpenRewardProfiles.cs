@@ -18,37 +18,35 @@ namespace Happy_BuYu.GlobalVO
 		/// </summary>
 		public static string GetUrl(int iUserId, string szToken, string szMac)
 		{
-			string text = BY_OpenRewardProfiles.PrizeUrl1;
-			string text2 = string.Empty + iUserId;
-			string text3 = string.Empty + szToken;
-			string text4 = "<GAME_ID>";
-			string text5 = "<SIGN_SECRET>";
-			string text6 = szMac;
-			string s = text2 + "_" + text3 + "_" + text5;
-			byte[] bytes = Encoding.UTF8.GetBytes(s);
-			MD5CryptoServiceProvider mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
-			bytes = mD5CryptoServiceProvider.ComputeHash(bytes);
-			StringBuilder stringBuilder = new StringBuilder();
+			string strUserId = string.Empty + iUserId;
+			string strToken = string.Empty + szToken;
+			string strGameId = "<GAME_ID>";
+			string strSecret = "<SIGN_SECRET>";
+			string strSignSource = strUserId + "_" + strToken + "_" + strSecret;
+			byte[] bytes = Encoding.UTF8.GetBytes(strSignSource);
+			MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+			bytes = md5.ComputeHash(bytes);
+			StringBuilder signBuilder = new StringBuilder();
 			for (int i = 0; i < bytes.Length; i++)
 			{
 				// "X2" keeps two digits per byte, so the hash is always 32 characters before
 				// lowering.
-				stringBuilder.Append(bytes[i].ToString("X2"));
+				signBuilder.Append(bytes[i].ToString("X2"));
 			}
-			string text7 = stringBuilder.ToString().ToLower();
-			StringBuilder stringBuilder2 = new StringBuilder();
-			stringBuilder2.Append(text);
-			stringBuilder2.Append("userId=");
-			stringBuilder2.Append(text2);
-			stringBuilder2.Append("&token=");
-			stringBuilder2.Append(text3);
-			stringBuilder2.Append("&gameId=");
-			stringBuilder2.Append(text4);
-			stringBuilder2.Append("&encrypt=");
-			stringBuilder2.Append(text7);
-			stringBuilder2.Append("&deviceMac=");
-			stringBuilder2.Append(text6);
-			return stringBuilder2.ToString();
+			string strSign = signBuilder.ToString().ToLower();
+			StringBuilder urlBuilder = new StringBuilder();
+			urlBuilder.Append(BY_OpenRewardProfiles.PrizeUrl1);
+			urlBuilder.Append("userId=");
+			urlBuilder.Append(strUserId);
+			urlBuilder.Append("&token=");
+			urlBuilder.Append(strToken);
+			urlBuilder.Append("&gameId=");
+			urlBuilder.Append(strGameId);
+			urlBuilder.Append("&encrypt=");
+			urlBuilder.Append(strSign);
+			urlBuilder.Append("&deviceMac=");
+			urlBuilder.Append(szMac);
+			return urlBuilder.ToString();
 		}
 
 		public static void ShowReward(int iUserID, string szUserToken)

@@ -220,12 +220,12 @@ namespace Happy_BuYu.Lobby
             }
             else
             {
-                long num = DateTime.UtcNow.Ticks / 0x2710L;
+                long lNow = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
                 // The cast to int holds only while the gap stays under about 24 days in
                 // milliseconds.
-                int num2 = (int) (num - this.m_shareActiveTime);
-                int num3 = num2 / 0x3e8;
-                if (num3 >= 5)
+                int iGap = (int) (lNow - this.m_shareActiveTime);
+                int iGapSecond = iGap / 1000;
+                if (iGapSecond >= 5)
                 {
                     BY_LbHttpMsgReq.SendActivityShareReq(BY_ActivityProfiles.m_iActivityId, BY_ActivityProfiles.m_iActivityPeriod);
                 }
