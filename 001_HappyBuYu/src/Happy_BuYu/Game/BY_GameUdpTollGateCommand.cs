@@ -28,17 +28,16 @@ namespace Happy_BuYu.Game
 		
 		public void HandleInsideMsg(string strMsgType, object msgContent)
 		{
-			BY_GameGlobalParam bY_GameGlobalParam = GDUtil.globalParams as BY_GameGlobalParam;
-			BY_GameTableItem bY_GameTableItem = GDUtil.tableItem as BY_GameTableItem;
-			string text = strMsgType;
-			switch (text)
+			BY_GameGlobalParam globalParam = GDUtil.globalParams as BY_GameGlobalParam;
+			BY_GameTableItem tableItem = GDUtil.tableItem as BY_GameTableItem;
+			switch (strMsgType)
 			{
 			case "socketLinkSuccess":
 				Debug.Log("udpLoginReq");
 				this.m_bLinkSuccess = true;
 				break;
 			case "socketNotLink":
-				Debug.Log("无法连接子端口 ip: " + bY_GameGlobalParam.m_strFishChildKey);
+				Debug.Log("无法连接子端口 ip: " + globalParam.m_strFishChildKey);
 				Debug.Log((msgContent as SocketDetailInfo).errorContent);
 				if (BY_GameMain.m_bQuitAllGame)
 				{
@@ -53,13 +52,13 @@ namespace Happy_BuYu.Game
 			case "fishOutBoard":
 			{
 				int[] array = (int[])msgContent;
-				bY_GameTableItem.m_fishSpeStatusData.RemoveFishAllSpeStatus(array[0], array[1]);
+				tableItem.m_fishSpeStatusData.RemoveFishAllSpeStatus(array[0], array[1]);
 				break;
 			}
 			case "LittleGameStart":
 			{
-				BY_GamePlayerNode bY_GamePlayerNode = GDUtil.myPlay as BY_GamePlayerNode;
-				if (bY_GamePlayerNode.m_iLittleGameStatus == 0)
+				BY_GamePlayerNode myPlay = GDUtil.myPlay as BY_GamePlayerNode;
+				if (myPlay.m_iLittleGameStatus == 0)
 				{
 					// Entering a little game resets the link flag and the delay counter so that
 					// the next successful link sends a fresh login request after the same delay.
@@ -67,14 +66,14 @@ namespace Happy_BuYu.Game
 					this.m_iCurDelaySendLoginReq = 20;
 					// Stage 100 is set while the little game is running; a content of 0 selects
 					// screen status 1, any other value status 0.
-					bY_GameTableItem.m_iTollGateId = 100;
+					tableItem.m_iTollGateId = 100;
 					if ((int)msgContent == 0)
 					{
-						bY_GameTableItem.m_screenStatus = 1;
+						tableItem.m_screenStatus = 1;
 					}
 					else
 					{
-						bY_GameTableItem.m_screenStatus = 0;
+						tableItem.m_screenStatus = 0;
 					}
 				}
 				break;
@@ -86,54 +85,54 @@ namespace Happy_BuYu.Game
 		
 		public void HandleNetMsg(int iMsgType, byte[] pMsg, int iLen, string strSocketDispatcherKey)
 		{
-			BY_GamePlayerNode bY_GamePlayerNode = GDUtil.myPlay as BY_GamePlayerNode;
-			BY_GameGlobalParam bY_GameGlobalParam = GDUtil.globalParams as BY_GameGlobalParam;
-			BY_GameTableItem bY_GameTableItem = GDUtil.tableItem as BY_GameTableItem;
+			BY_GamePlayerNode myPlay = GDUtil.myPlay as BY_GamePlayerNode;
+			BY_GameGlobalParam globalParam = GDUtil.globalParams as BY_GameGlobalParam;
+			BY_GameTableItem tableItem = GDUtil.tableItem as BY_GameTableItem;
 			switch (iMsgType)
 			{
 			case 2:
 			{
-				int num = 0;
-				UdpLoginResDef udpLoginResDef = XConvert.ToObject<UdpLoginResDef>(pMsg, ref num);
+				int iOffset = 0;
+				UdpLoginResDef udpLoginResDef = XConvert.ToObject<UdpLoginResDef>(pMsg, ref iOffset);
 				// The low 2 bits are the login result and the remaining bits are the stage ID; a
 				// result of 0 ends the session and sends the player back to the lobby.
-				int num2 = (int)(udpLoginResDef.cResutAndTGID & 3);
-				if (num2 == 0)
+				int iResult = (int)(udpLoginResDef.cResutAndTGID & 3);
+				if (iResult == 0)
 				{
-					Debug.Log("cResult:" + num2);
+					Debug.Log("cResult:" + iResult);
 					BY_MessageBoxPanel.Instance.ExitBox("登陆失败，请重新登入", new MessageCallBack(GamePlatform.Instance().LeaveGameToLobby));
 					return;
 				}
-				bY_GamePlayerNode.m_bUdpLoginSuccess = true;
-				bY_GamePlayerNode.m_iLotteryLeijiMoney = udpLoginResDef.iLotteryLeijiMoney;
-				bY_GamePlayerNode.m_iTodayLotteryLeftCnt = (int)udpLoginResDef.cTodayLotteryLeftCnt;
-				bY_GamePlayerNode.m_iFreeEquipID = (int)udpLoginResDef.usFreeEquipID;
-				bY_GamePlayerNode.m_iFreeEquipLeftTime = (int)udpLoginResDef.usFreeEquipLeftTime;
-				bY_GamePlayerNode.m_iFreeEquipGetTime = (int)udpLoginResDef.usFreeEquipTotalTime;
+				myPlay.m_bUdpLoginSuccess = true;
+				myPlay.m_iLotteryLeijiMoney = udpLoginResDef.iLotteryLeijiMoney;
+				myPlay.m_iTodayLotteryLeftCnt = (int)udpLoginResDef.cTodayLotteryLeftCnt;
+				myPlay.m_iFreeEquipID = (int)udpLoginResDef.usFreeEquipID;
+				myPlay.m_iFreeEquipLeftTime = (int)udpLoginResDef.usFreeEquipLeftTime;
+				myPlay.m_iFreeEquipGetTime = (int)udpLoginResDef.usFreeEquipTotalTime;
 				// Shifting out the 2 result bits leaves the stage ID; e.g. a byte of 0x0D gives
 				// result 1 and stage 3.
-				bY_GameTableItem.m_iTollGateId = (int)(udpLoginResDef.cResutAndTGID >> 2);
+				tableItem.m_iTollGateId = (int)(udpLoginResDef.cResutAndTGID >> 2);
 				// The low byte is the random swatch ID and the bits above it are the lineup ID.
-				bY_GameTableItem.m_iRandSwatchId = (int)(udpLoginResDef.cTGSwatchAndLineup & 255);
-				bY_GameTableItem.m_iLineupId = (int)(udpLoginResDef.cTGSwatchAndLineup >> 8);
-				bY_GameTableItem.m_iServerFrameIndex = (int)udpLoginResDef.iTGNowFrameIndex;
+				tableItem.m_iRandSwatchId = (int)(udpLoginResDef.cTGSwatchAndLineup & 255);
+				tableItem.m_iLineupId = (int)(udpLoginResDef.cTGSwatchAndLineup >> 8);
+				tableItem.m_iServerFrameIndex = (int)udpLoginResDef.iTGNowFrameIndex;
 				Debug.Log(string.Concat(new object[]
 				{
 					"m_iRandSwatchId:",
-					bY_GameTableItem.m_iRandSwatchId,
+					tableItem.m_iRandSwatchId,
 					" m_iLineupId:",
-					bY_GameTableItem.m_iLineupId,
+					tableItem.m_iLineupId,
 					" m_iTollGateId:",
-					bY_GameTableItem.m_iTollGateId
+					tableItem.m_iTollGateId
 				}));
 				// The low 6 bits give the number of fish records that follow the header, so at
 				// most 63 fish are listed.
-				int num3 = (int)(udpLoginResDef.cFishNumDataLen & 63);
-				int num4 = (int)(udpLoginResDef.cFishNumDataLen >> 6 & 1023);
+				int iFishNum = (int)(udpLoginResDef.cFishNumDataLen & 63);
+				int iMsgLen = (int)(udpLoginResDef.cFishNumDataLen >> 6 & 1023);
 				// Bits 6-15 of cFishNumDataLen carry the total message length; a mismatch with
 				// iLen means the packet is truncated or malformed, so login is abandoned before
 				// any fish data is read.
-				if (num4 != iLen)
+				if (iMsgLen != iLen)
 				{
 					BY_MessageBoxPanel.Instance.ExitBox("登陆失败，请重新登入", new MessageCallBack(GamePlatform.Instance().LeaveGameToLobby));
 					return;
@@ -144,37 +143,37 @@ namespace Happy_BuYu.Game
 					// boss round (type 2); any other value is the ordinary bonus round (type 1).
 					if (udpLoginResDef.cTGSwatchAndLineup == 1)
 					{
-						bY_GameTableItem.m_iDupType = 2;
-						bY_GameTableItem.m_iWorldBoss = 1;
+						tableItem.m_iDupType = 2;
+						tableItem.m_iWorldBoss = 1;
 					}
 					else
 					{
-						bY_GameTableItem.m_iDupType = 1;
-						bY_GameTableItem.m_iWorldBoss = 0;
+						tableItem.m_iDupType = 1;
+						tableItem.m_iWorldBoss = 0;
 					}
-					bY_GameTableItem.m_iDupLeftTime = (int)udpLoginResDef.cDupLeftTime;
-					bY_GameTableItem.m_screenStatus = 2;
+					tableItem.m_iDupLeftTime = (int)udpLoginResDef.cDupLeftTime;
+					tableItem.m_screenStatus = 2;
 				}
 				int objectSize = XConvert.GetObjectSize<UdpFishInTollGateDef>();
-				int num5 = 0;
+				int iFishOffset = 0;
 				// The entry lists are cleared before refilling so a repeated login reply does not
 				// duplicate fish from the previous stage.
-				bY_GameTableItem.m_iEnterMainIDs.Clear();
-				bY_GameTableItem.m_iEnterSubIDs.Clear();
-				bY_GameTableItem.m_lisEnterFishCreateInfo.Clear();
-				for (int i = 0; i < num3; i++)
+				tableItem.m_iEnterMainIDs.Clear();
+				tableItem.m_iEnterSubIDs.Clear();
+				tableItem.m_lisEnterFishCreateInfo.Clear();
+				for (int i = 0; i < iFishNum; i++)
 				{
-					// Each fish record starts at a fixed stride after the header; num is the
-					// header size returned by the first read, so records are read at num, num +
-					// size, num + 2*size and so on.
-					num5 = num + i * objectSize;
+					// Each fish record starts at a fixed stride after the header; iOffset is the
+					// header size returned by the first read, so records are read at iOffset,
+					// iOffset + size, iOffset + 2*size and so on.
+					iFishOffset = iOffset + i * objectSize;
 					// Stops at the first record that would run past the buffer, keeping only the
 					// complete records read so far.
-					if (num5 + objectSize > pMsg.Length)
+					if (iFishOffset + objectSize > pMsg.Length)
 					{
 						break;
 					}
-					UdpFishInTollGateDef udpFishInTollGateDef = XConvert.ToObject<UdpFishInTollGateDef>(pMsg, ref num5);
+					UdpFishInTollGateDef udpFishInTollGateDef = XConvert.ToObject<UdpFishInTollGateDef>(pMsg, ref iFishOffset);
 					LogicSpeFishCreateInfo logicSpeFishCreateInfo = new LogicSpeFishCreateInfo();
 					// iMainIDAndFishType packs the main ID in bits 12 and up, a group flag in bit
 					// 11 and the fish type in bits 0-10.
@@ -198,23 +197,23 @@ namespace Happy_BuYu.Game
 					}
 					logicSpeFishCreateInfo.iEnterTrackID = (int)(udpFishInTollGateDef.iScriptAndExtra & 65535u);
 					logicSpeFishCreateInfo.iCarrySkill = udpFishInTollGateDef.cCarrySkill;
-					bY_GameTableItem.m_lisEnterFishCreateInfo.Add(logicSpeFishCreateInfo);
+					tableItem.m_lisEnterFishCreateInfo.Add(logicSpeFishCreateInfo);
 				}
 				// The stage clock is backdated by the server's current frame at 50 ms per frame,
 				// so local elapsed time lines up with server frames; e.g. frame 200 moves the
 				// start 10000 ms into the past.
-				bY_GameTableItem.m_iTollGateStartTime = DateTime.UtcNow.Ticks / 10000L;
-				bY_GameTableItem.m_iTollGateStartTime -= (long)((int)udpLoginResDef.iTGNowFrameIndex * 50);
+				tableItem.m_iTollGateStartTime = DateTime.UtcNow.Ticks / 10000L;
+				tableItem.m_iTollGateStartTime -= (long)((int)udpLoginResDef.iTGNowFrameIndex * 50);
 				BY_GlobalData.g_bLoginSuccess = true;
 				break;
 			}
 			case 3:
 			{
 				UdpHeartBeatNoticeDef udpHeartBeatNoticeDef = XConvert.ToObject<UdpHeartBeatNoticeDef>(pMsg);
-				bY_GameTableItem.m_iServerFrameIndex = (int)udpHeartBeatNoticeDef.iFrameInServer;
+				tableItem.m_iServerFrameIndex = (int)udpHeartBeatNoticeDef.iFrameInServer;
 				CurrentPlayerLevel currentPlayerLevel = new CurrentPlayerLevel();
 				currentPlayerLevel.cMsgType = 42;
-				DispatcherUtil.SendMsg(42, currentPlayerLevel, bY_GameGlobalParam.m_strFishChildKey);
+				DispatcherUtil.SendMsg(42, currentPlayerLevel, globalParam.m_strFishChildKey);
 				break;
 			}
 			case 8:
@@ -226,60 +225,60 @@ namespace Happy_BuYu.Game
 				byte b = (byte)(udpTollGateNoticeDef.cShowEffect & 3);
 				if (b == 0)
 				{
-					bY_GameTableItem.m_screenStatus = 1;
+					tableItem.m_screenStatus = 1;
 				}
 				else
 				{
-					bY_GameTableItem.m_screenStatus = 0;
-					bY_GameTableItem.m_iTollGateStartTime = DateTime.UtcNow.Ticks / 10000L;
-					bY_GameTableItem.m_iServerFrameIndex = 0;
+					tableItem.m_screenStatus = 0;
+					tableItem.m_iTollGateStartTime = DateTime.UtcNow.Ticks / 10000L;
+					tableItem.m_iServerFrameIndex = 0;
 				}
-				bY_GameTableItem.m_iTollGateId = (int)(udpTollGateNoticeDef.cShowEffect >> 2);
+				tableItem.m_iTollGateId = (int)(udpTollGateNoticeDef.cShowEffect >> 2);
 				Debug.Log(string.Concat(new object[]
 				{
 					"UDP_TOLL_GATE_NOTICE_MSG cEffect:",
 					b,
 					"  TollGateID:",
-					bY_GameTableItem.m_iTollGateId,
+					tableItem.m_iTollGateId,
 					" time:",
 					DateTime.UtcNow.Ticks / 10000L / 1000L
 				}));
-				bY_GameTableItem.m_iRandSwatchId = (int)(udpTollGateNoticeDef.cTGSwatchAndLineup & 255);
-				bY_GameTableItem.m_iLineupId = (int)(udpTollGateNoticeDef.cTGSwatchAndLineup >> 8);
-				bY_GameTableItem.m_iEnterMainIDs.Clear();
-				bY_GameTableItem.m_iEnterSubIDs.Clear();
+				tableItem.m_iRandSwatchId = (int)(udpTollGateNoticeDef.cTGSwatchAndLineup & 255);
+				tableItem.m_iLineupId = (int)(udpTollGateNoticeDef.cTGSwatchAndLineup >> 8);
+				tableItem.m_iEnterMainIDs.Clear();
+				tableItem.m_iEnterSubIDs.Clear();
 				// A pending influence coefficient is applied at the stage change and the delay is
 				// cleared, so the switch happens only at a stage boundary.
-				if (bY_GameTableItem.m_iDelayInfluenceTime > 0)
+				if (tableItem.m_iDelayInfluenceTime > 0)
 				{
-					bY_GameTableItem.m_iDelayInfluenceTime = 0;
-					bY_GameTableItem.m_iCurInfluenceCoefficient = bY_GameTableItem.m_iNextInfluenceCoefficient;
+					tableItem.m_iDelayInfluenceTime = 0;
+					tableItem.m_iCurInfluenceCoefficient = tableItem.m_iNextInfluenceCoefficient;
 				}
 				break;
 			}
 			case 21:
 			{
 				SpeFishCreateNoticeDef speFishCreateNoticeDef = XConvert.ToObject<SpeFishCreateNoticeDef>(pMsg);
-				bY_GameTableItem.m_lastSpeFishCreate.iCreateFrame = speFishCreateNoticeDef.iCreateFrame;
-				bY_GameTableItem.m_lastSpeFishCreate.iTrackOrScript = (int)speFishCreateNoticeDef.iTrackOrScript;
-				bY_GameTableItem.m_lastSpeFishCreate.iFishType = (int)speFishCreateNoticeDef.sFishType;
-				bY_GameTableItem.m_lastSpeFishCreate.iFishMainID = (int)speFishCreateNoticeDef.iMainID;
-				bY_GameTableItem.m_lastSpeFishCreate.iMultiFlag = speFishCreateNoticeDef.iMultiFishFlag;
-				bY_GameTableItem.m_lastSpeFishCreate.iCarrySkill = speFishCreateNoticeDef.cCarrySkill;
+				tableItem.m_lastSpeFishCreate.iCreateFrame = speFishCreateNoticeDef.iCreateFrame;
+				tableItem.m_lastSpeFishCreate.iTrackOrScript = (int)speFishCreateNoticeDef.iTrackOrScript;
+				tableItem.m_lastSpeFishCreate.iFishType = (int)speFishCreateNoticeDef.sFishType;
+				tableItem.m_lastSpeFishCreate.iFishMainID = (int)speFishCreateNoticeDef.iMainID;
+				tableItem.m_lastSpeFishCreate.iMultiFlag = speFishCreateNoticeDef.iMultiFishFlag;
+				tableItem.m_lastSpeFishCreate.iCarrySkill = speFishCreateNoticeDef.cCarrySkill;
 				// Group fish keep their script in the high 16 bits of iTrackOrScript and use type
 				// 100; other fish keep the track in the low 16 bits and the entry track in the
 				// high 16 bits.
 				if (speFishCreateNoticeDef.cIfGroupFish == 1)
 				{
-					bY_GameTableItem.m_lastSpeFishCreate.iTrackOrScript = (int)(speFishCreateNoticeDef.iTrackOrScript >> 16 & 65535u);
-					bY_GameTableItem.m_lastSpeFishCreate.iFishType = 100;
+					tableItem.m_lastSpeFishCreate.iTrackOrScript = (int)(speFishCreateNoticeDef.iTrackOrScript >> 16 & 65535u);
+					tableItem.m_lastSpeFishCreate.iFishType = 100;
 				}
 				else
 				{
-					bY_GameTableItem.m_lastSpeFishCreate.iTrackOrScript = (int)(speFishCreateNoticeDef.iTrackOrScript & 65535u);
-					bY_GameTableItem.m_lastSpeFishCreate.iEnterTrackID = (int)(speFishCreateNoticeDef.iTrackOrScript >> 16);
+					tableItem.m_lastSpeFishCreate.iTrackOrScript = (int)(speFishCreateNoticeDef.iTrackOrScript & 65535u);
+					tableItem.m_lastSpeFishCreate.iEnterTrackID = (int)(speFishCreateNoticeDef.iTrackOrScript >> 16);
 				}
-				int num6 = 0;
+				int iLifeTime = 0;
 				// Bit 7 of cFishLifeTime marks a limited lifetime; the low 7 bits count units of
 				// 20, e.g. 0x85 gives 5 * 20 = 100.
 				if ((speFishCreateNoticeDef.cFishLifeTime >> 7 & 1) == 1)
@@ -287,26 +286,26 @@ namespace Happy_BuYu.Game
 					LogicSpeLifeInfo logicSpeLifeInfo = new LogicSpeLifeInfo();
 					logicSpeLifeInfo.iMainID = speFishCreateNoticeDef.iMainID;
 					logicSpeLifeInfo.iFishLeftTime = (int)(speFishCreateNoticeDef.cFishLifeTime & 127) * 20;
-					bY_GameTableItem.m_dicLogicSpeLife[logicSpeLifeInfo.iMainID] = logicSpeLifeInfo;
-					num6 = logicSpeLifeInfo.iFishLeftTime;
+					tableItem.m_dicLogicSpeLife[logicSpeLifeInfo.iMainID] = logicSpeLifeInfo;
+					iLifeTime = logicSpeLifeInfo.iFishLeftTime;
 				}
 				Debug.Log(string.Concat(new object[]
 				{
 					"Create spe fish iFishType:",
-					bY_GameTableItem.m_lastSpeFishCreate.iFishType,
+					tableItem.m_lastSpeFishCreate.iFishType,
 					" script:",
-					bY_GameTableItem.m_lastSpeFishCreate.iTrackOrScript,
+					tableItem.m_lastSpeFishCreate.iTrackOrScript,
 					" mainID:",
-					bY_GameTableItem.m_lastSpeFishCreate.iFishMainID,
+					tableItem.m_lastSpeFishCreate.iFishMainID,
 					" life:",
-					num6
+					iLifeTime
 				}));
 				if (speFishCreateNoticeDef.cCycle == 0)
 				{
-					bY_GameTableItem.m_lastSpeFishCreate.bCycle = false;
+					tableItem.m_lastSpeFishCreate.bCycle = false;
 					break;
 				}
-				bY_GameTableItem.m_lastSpeFishCreate.bCycle = true;
+				tableItem.m_lastSpeFishCreate.bCycle = true;
 				break;
 			}
 			case 24:
@@ -315,20 +314,20 @@ namespace Happy_BuYu.Game
 				// The high nibble of cPosResult is the seat and the low nibble the result; only
 				// this player's own reply is handled, and only a result of 0 consumes the item and
 				// starts its cooldown.
-				if ((int)(usePropReq.cPosResult >> 4) == bY_GamePlayerNode.m_iTableNumExtra)
+				if ((int)(usePropReq.cPosResult >> 4) == myPlay.m_iTableNumExtra)
 				{
-					bY_GamePlayerNode.m_activeTime = DateTime.UtcNow.Ticks / 10000L;
-					bY_GamePlayerNode.m_bAlreadyUsePropReq = false;
+					myPlay.m_activeTime = DateTime.UtcNow.Ticks / 10000L;
+					myPlay.m_bAlreadyUsePropReq = false;
 					if ((usePropReq.cPosResult & 15) == 0)
 					{
-						bY_GamePlayerNode.UseProp((int)usePropReq.iPropID, 1);
+						myPlay.UseProp((int)usePropReq.iPropID, 1);
 						InsideMsgUtil.SendInsideMsg("newPlayerTask", new object[]
 						{
 							6,
 							(int)usePropReq.iPropID,
 							1
-						}, bY_GameGlobalParam.m_strFishChildKey);
-						bY_GamePlayerNode.m_dicPropCDTime[(int)usePropReq.iPropID] = BY_PropManage.GetPropUseCDTime((int)usePropReq.iPropID);
+						}, globalParam.m_strFishChildKey);
+						myPlay.m_dicPropCDTime[(int)usePropReq.iPropID] = BY_PropManage.GetPropUseCDTime((int)usePropReq.iPropID);
 					}
 				}
 				break;
@@ -338,37 +337,37 @@ namespace Happy_BuYu.Game
 			case 31:
 			{
 				FishAttackNoticeDef fishAttackNoticeDef = XConvert.ToObject<FishAttackNoticeDef>(pMsg);
-				bY_GameTableItem.m_lastFishShotInfo.cAttackPos = (byte)(fishAttackNoticeDef.cAttackPos & 15);
-				bY_GameTableItem.m_lastFishShotInfo.cShotID = fishAttackNoticeDef.cShotID;
-				bY_GameTableItem.m_lastFishShotInfo.cShotType = fishAttackNoticeDef.cShotType;
+				tableItem.m_lastFishShotInfo.cAttackPos = (byte)(fishAttackNoticeDef.cAttackPos & 15);
+				tableItem.m_lastFishShotInfo.cShotID = fishAttackNoticeDef.cShotID;
+				tableItem.m_lastFishShotInfo.cShotType = fishAttackNoticeDef.cShotType;
 				// iFishInfo packs the main ID in bits 13 and up, the fish type in bits 6-12 and
 				// the sub ID in bits 0-5.
-				bY_GameTableItem.m_lastFishShotInfo.iMainID = (int)(fishAttackNoticeDef.iFishInfo >> 13);
-				bY_GameTableItem.m_lastFishShotInfo.iFishType = (int)(fishAttackNoticeDef.iFishInfo >> 6 & 127u);
-				bY_GameTableItem.m_lastFishShotInfo.iSubID = (int)(fishAttackNoticeDef.iFishInfo & 63u);
+				tableItem.m_lastFishShotInfo.iMainID = (int)(fishAttackNoticeDef.iFishInfo >> 13);
+				tableItem.m_lastFishShotInfo.iFishType = (int)(fishAttackNoticeDef.iFishInfo >> 6 & 127u);
+				tableItem.m_lastFishShotInfo.iSubID = (int)(fishAttackNoticeDef.iFishInfo & 63u);
 				// Bit 4 of cAttackPos flags a tracking attack; the low 4 bits are the attacking
 				// seat.
 				if ((fishAttackNoticeDef.cAttackPos & 16) > 0)
 				{
-					bY_GameTableItem.m_lastFishShotInfo.bTrackAttack = true;
+					tableItem.m_lastFishShotInfo.bTrackAttack = true;
 				}
 				else
 				{
-					bY_GameTableItem.m_lastFishShotInfo.bTrackAttack = false;
+					tableItem.m_lastFishShotInfo.bTrackAttack = false;
 				}
 				Debug.Log(string.Concat(new object[]
 				{
-					bY_GameTableItem.m_lastFishShotInfo.iMainID,
+					tableItem.m_lastFishShotInfo.iMainID,
 					" UDP_FISH_ATTACK_NOTICE fishType:",
-					bY_GameTableItem.m_lastFishShotInfo.iFishType,
+					tableItem.m_lastFishShotInfo.iFishType,
 					" attackPos:",
-					bY_GameTableItem.m_lastFishShotInfo.cAttackPos,
+					tableItem.m_lastFishShotInfo.cAttackPos,
 					" shotID:",
 					fishAttackNoticeDef.cShotID,
 					" track:",
-					bY_GameTableItem.m_lastFishShotInfo.bTrackAttack,
+					tableItem.m_lastFishShotInfo.bTrackAttack,
 					" shotType:",
-					bY_GameTableItem.m_lastFishShotInfo.cShotType
+					tableItem.m_lastFishShotInfo.cShotType
 				}));
 				break;
 			}
@@ -384,29 +383,29 @@ namespace Happy_BuYu.Game
 				logicMeleeFishAttack.cChangeNum = udpMeleeAttackDef.cChangeNum;
 				// The seat comes from the network, so it is range-checked before indexing the
 				// player array; out-of-range attacks are dropped.
-				if (BY_GameUdpTollGateCommand.IsValidPlayerPos(bY_GameTableItem, (int)udpMeleeAttackDef.cPos))
+				if (BY_GameUdpTollGateCommand.IsValidPlayerPos(tableItem, (int)udpMeleeAttackDef.cPos))
 				{
-					(bY_GameTableItem.m_ArrSPlayers[(int)udpMeleeAttackDef.cPos] as BY_GamePlayerNode).m_lisMeleeAttack.Add(logicMeleeFishAttack);
+					(tableItem.m_ArrSPlayers[(int)udpMeleeAttackDef.cPos] as BY_GamePlayerNode).m_lisMeleeAttack.Add(logicMeleeFishAttack);
 				}
 				break;
 			}
 			case 41:
 			{
 				Debug.Log("UDP_BOSS_APPEAR_NOTICE" + DateTime.UtcNow.Ticks / 10000L / 1000L);
-				int num7 = 0;
-				BossAppearNotice bossAppearNotice = XConvert.ToObject<BossAppearNotice>(pMsg, ref num7);
-				bY_GameTableItem.m_lastBossCreateInfo.cStoryId = bossAppearNotice.cStoryId;
-				bY_GameTableItem.m_lastBossCreateInfo.creates.Clear();
+				int iOffset = 0;
+				BossAppearNotice bossAppearNotice = XConvert.ToObject<BossAppearNotice>(pMsg, ref iOffset);
+				tableItem.m_lastBossCreateInfo.cStoryId = bossAppearNotice.cStoryId;
+				tableItem.m_lastBossCreateInfo.creates.Clear();
 				Debug.Log("boss num:" + bossAppearNotice.cNum);
 				Debug.Log("pMsgLen:" + pMsg.Length);
 				int bossDetailSize = XConvert.GetObjectSize<BossDetail>();
 				for (int j = 0; j < (int)bossAppearNotice.cNum; j++)
 				{
-					if (num7 + bossDetailSize > pMsg.Length)
+					if (iOffset + bossDetailSize > pMsg.Length)
 					{
 						break;
 					}
-					BossDetail bossDetail = XConvert.ToObject<BossDetail>(pMsg, ref num7);
+					BossDetail bossDetail = XConvert.ToObject<BossDetail>(pMsg, ref iOffset);
 					LogicSpeFishCreateInfo logicSpeFishCreateInfo2 = new LogicSpeFishCreateInfo();
 					logicSpeFishCreateInfo2.bCycle = true;
 					logicSpeFishCreateInfo2.iCreateFrame = 0;
@@ -414,22 +413,22 @@ namespace Happy_BuYu.Game
 					logicSpeFishCreateInfo2.iFishType = (int)bossDetail.iFishType;
 					logicSpeFishCreateInfo2.iMultiFlag = 0u;
 					logicSpeFishCreateInfo2.iTrackOrScript = (int)bossDetail.iTrackID;
-					bY_GameTableItem.m_lastBossCreateInfo.creates.Add(logicSpeFishCreateInfo2);
+					tableItem.m_lastBossCreateInfo.creates.Add(logicSpeFishCreateInfo2);
 					Debug.Log(logicSpeFishCreateInfo2.iFishType);
 					Debug.Log(logicSpeFishCreateInfo2.iTrackOrScript);
 				}
-				bY_GameTableItem.m_screenStatus = 2;
+				tableItem.m_screenStatus = 2;
 				break;
 			}
 			case 42:
 			{
 				CurrentPlayerLevel playerLevelNotice = XConvert.ToObject<CurrentPlayerLevel>(pMsg);
-				if (playerLevelNotice.cPlayerPos == bY_GamePlayerNode.m_iTableNumExtra)
+				if (playerLevelNotice.cPlayerPos == myPlay.m_iTableNumExtra)
 				{
-					int oldExpLevel = bY_GamePlayerNode.m_iCurExpLevel;
+					int oldExpLevel = myPlay.m_iCurExpLevel;
 					int newExpLevel = playerLevelNotice.iPlayerLevel;
-					bY_GamePlayerNode.m_iCurExpLevel = newExpLevel;
-					bY_GamePlayerNode.m_iCurExpValue = playerLevelNotice.iPlayerExp;
+					myPlay.m_iCurExpLevel = newExpLevel;
+					myPlay.m_iCurExpValue = playerLevelNotice.iPlayerExp;
 					// The level gift tip appears only when the level rises onto a multiple of 5,
 					// such as 5, 10 or 15, and the gift feature is switched on.
 					if (newExpLevel > oldExpLevel && newExpLevel % 5 == 0 && BY_VersionProfiles.m_iShowLevelGift == 1)
@@ -438,19 +437,19 @@ namespace Happy_BuYu.Game
 						{
 							"经验等级达" + newExpLevel + "级，可领超值等级礼包",
 							Vector3.zero
-						}, bY_GameGlobalParam.m_strFishChildKey);
+						}, globalParam.m_strFishChildKey);
 					}
 					// At level 17 in a room whose bet value is 2 or lower, the player is told that
 					// no more experience can be earned there.
-					if (newExpLevel == 17 && bY_GameTableItem.m_iBetValue <= 2)
+					if (newExpLevel == 17 && tableItem.m_iBetValue <= 2)
 					{
 						BY_TipsPanel.Instance.DisplayMainTips("无法在此房间获得经验,请前往高级房间");
 					}
 				}
-				else if (BY_GameUdpTollGateCommand.IsValidPlayerPos(bY_GameTableItem, (int)playerLevelNotice.cPlayerPos) && bY_GameTableItem.m_ArrSPlayers[(int)playerLevelNotice.cPlayerPos] != null)
+				else if (BY_GameUdpTollGateCommand.IsValidPlayerPos(tableItem, (int)playerLevelNotice.cPlayerPos) && tableItem.m_ArrSPlayers[(int)playerLevelNotice.cPlayerPos] != null)
 				{
-					(bY_GameTableItem.m_ArrSPlayers[(int)playerLevelNotice.cPlayerPos] as BY_GamePlayerNode).m_iCurExpLevel = playerLevelNotice.iPlayerLevel;
-					(bY_GameTableItem.m_ArrSPlayers[(int)playerLevelNotice.cPlayerPos] as BY_GamePlayerNode).m_iCurExpValue = playerLevelNotice.iPlayerExp;
+					(tableItem.m_ArrSPlayers[(int)playerLevelNotice.cPlayerPos] as BY_GamePlayerNode).m_iCurExpLevel = playerLevelNotice.iPlayerLevel;
+					(tableItem.m_ArrSPlayers[(int)playerLevelNotice.cPlayerPos] as BY_GamePlayerNode).m_iCurExpValue = playerLevelNotice.iPlayerExp;
 				}
 				break;
 			}
@@ -458,33 +457,33 @@ namespace Happy_BuYu.Game
 			{
 				ElectricFishNotice electricFishNotice = XConvert.ToObject<ElectricFishNotice>(pMsg);
 				Debug.Log("BY_GameUdpMsgType.UDP_ElECTRIC_FISH_NOTI pos:" + (int)electricFishNotice.cPos);
-				if (BY_GameUdpTollGateCommand.IsValidPlayerPos(bY_GameTableItem, (int)electricFishNotice.cPos) && bY_GameTableItem.m_ArrSPlayers[(int)electricFishNotice.cPos] != null)
+				if (BY_GameUdpTollGateCommand.IsValidPlayerPos(tableItem, (int)electricFishNotice.cPos) && tableItem.m_ArrSPlayers[(int)electricFishNotice.cPos] != null)
 				{
-					(bY_GameTableItem.m_ArrSPlayers[(int)electricFishNotice.cPos] as BY_GamePlayerNode).m_iBombFishType = 85;
+					(tableItem.m_ArrSPlayers[(int)electricFishNotice.cPos] as BY_GamePlayerNode).m_iBombFishType = 85;
 				}
 				// The electric shot is set up here only for other players' fish; iFish packs the
 				// main ID in its upper 24 bits and the sub ID in its low 8 bits.
-				if (electricFishNotice.cPos != bY_GamePlayerNode.m_iTableNumExtra)
+				if (electricFishNotice.cPos != myPlay.m_iTableNumExtra)
 				{
-					uint num10 = electricFishNotice.iFish >> 8 & 16777215u;
-					uint num11 = electricFishNotice.iFish & 255u;
+					uint iMainID = electricFishNotice.iFish >> 8 & 16777215u;
+					uint iSubID = electricFishNotice.iFish & 255u;
 					Debug.Log(string.Concat(new object[]
 					{
 						"mainID:",
-						num10,
+						iMainID,
 						" subID:",
-						num11,
+						iSubID,
 						" he:",
 						electricFishNotice.iFish
 					}));
 					List<BY_FishShotBase> fishShots = BY_GameContain.Instance().GetFishShots();
-					foreach (BY_FishShotBase bY_FishShotBase in fishShots)
+					foreach (BY_FishShotBase fishShot in fishShots)
 					{
 						// Only the first matching electric shot is set up, then the search stops.
-						if (bY_FishShotBase.m_iMainID == (long)((ulong)num10) && bY_FishShotBase.m_iSubID == (long)((ulong)num11) && bY_FishShotBase.GetFishShotType() == BY_GameGlobalParam.FishShotType.FS_ELECTRIC_SHOT)
+						if (fishShot.m_iMainID == (long)((ulong)iMainID) && fishShot.m_iSubID == (long)((ulong)iSubID) && fishShot.GetFishShotType() == BY_GameGlobalParam.FishShotType.FS_ELECTRIC_SHOT)
 						{
-							BY_ElectricEelShot bY_ElectricEelShot = (BY_ElectricEelShot)bY_FishShotBase;
-							bY_ElectricEelShot.InitEleFishes(electricFishNotice.iAttackedFish);
+							BY_ElectricEelShot eelShot = (BY_ElectricEelShot)fishShot;
+							eelShot.InitEleFishes(electricFishNotice.iAttackedFish);
 							break;
 						}
 					}
@@ -495,36 +494,36 @@ namespace Happy_BuYu.Game
 			{
 				DupModelStartDef dupModelStartDef = XConvert.ToObject<DupModelStartDef>(pMsg);
 				Debug.Log("UDP_DUP_MODEL_START time:" + dupModelStartDef.iDupLastTime);
-				bY_GameTableItem.m_iDupType = (int)dupModelStartDef.cDupType;
-				bY_GameTableItem.m_screenStatus = 2;
-				bY_GameTableItem.m_iDupLeftTime = (int)dupModelStartDef.iDupLastTime;
+				tableItem.m_iDupType = (int)dupModelStartDef.cDupType;
+				tableItem.m_screenStatus = 2;
+				tableItem.m_iDupLeftTime = (int)dupModelStartDef.iDupLastTime;
 				// A world boss round resets the rank and bomb totals and forces stage 1; shooting
 				// stays blocked until a round notice or the end of the round.
-				if (bY_GameTableItem.m_iDupType == 2)
+				if (tableItem.m_iDupType == 2)
 				{
-					bY_GameTableItem.m_iTollGateId = 1;
-					bY_GameTableItem.m_iMyWorldBossRankNum = 0;
-					bY_GameTableItem.m_iMyWorldBossBombMoney = 0;
-					bY_GameTableItem.m_iTotalWorldBossBombMoney = 0;
-					bY_GameTableItem.m_lisWorldBossRankInfo.Clear();
-					bY_GameTableItem.m_iDupBossFrame = (int)dupModelStartDef.iWorldBossFrame;
-					bY_GameTableItem.m_iWorldBoss = 1;
+					tableItem.m_iTollGateId = 1;
+					tableItem.m_iMyWorldBossRankNum = 0;
+					tableItem.m_iMyWorldBossBombMoney = 0;
+					tableItem.m_iTotalWorldBossBombMoney = 0;
+					tableItem.m_lisWorldBossRankInfo.Clear();
+					tableItem.m_iDupBossFrame = (int)dupModelStartDef.iWorldBossFrame;
+					tableItem.m_iWorldBoss = 1;
 				}
 				else
 				{
-					bY_GameTableItem.m_iDupBossFrame = 0;
-					bY_GameTableItem.m_iWorldBoss = 0;
+					tableItem.m_iDupBossFrame = 0;
+					tableItem.m_iWorldBoss = 0;
 				}
-				bY_GamePlayerNode.m_bPlayerCanShot = false;
+				myPlay.m_bPlayerCanShot = false;
 				break;
 			}
 			case 49:
 				Debug.Log("UDP_DUP_MODEL_END");
-				bY_GamePlayerNode.m_bPlayerCanShot = true;
-				bY_GameTableItem.m_iDupLeftTime = 0;
-				bY_GameTableItem.m_iDupBossFrame = 0;
-				bY_GameTableItem.m_iDupType = 0;
-				bY_GameTableItem.m_screenStatus = 1;
+				myPlay.m_bPlayerCanShot = true;
+				tableItem.m_iDupLeftTime = 0;
+				tableItem.m_iDupBossFrame = 0;
+				tableItem.m_iDupType = 0;
+				tableItem.m_screenStatus = 1;
 				break;
 			case 50:
 			{
@@ -538,92 +537,92 @@ namespace Happy_BuYu.Game
 					" iLastTime:",
 					dupFishRoundNotiDef.iLastTime
 				}));
-				bY_GamePlayerNode.m_bPlayerCanShot = true;
+				myPlay.m_bPlayerCanShot = true;
 				break;
 			}
 			case 54:
 			{
 				FishStatusDisappearNoticeDef fishStatusDisappearNoticeDef = XConvert.ToObject<FishStatusDisappearNoticeDef>(pMsg);
-				bY_GameTableItem.m_fishSpeStatusData.RemoveFishSpeStatus(fishStatusDisappearNoticeDef);
+				tableItem.m_fishSpeStatusData.RemoveFishSpeStatus(fishStatusDisappearNoticeDef);
 				break;
 			}
 			case 55:
 			{
 				FishStatusAppearNoticeDef fishStatusAppearNoticeDef = XConvert.ToObject<FishStatusAppearNoticeDef>(pMsg);
-				bY_GameTableItem.m_fishSpeStatusData.AddFishSpeStatus(fishStatusAppearNoticeDef);
+				tableItem.m_fishSpeStatusData.AddFishSpeStatus(fishStatusAppearNoticeDef);
 				break;
 			}
 			case 102:
 			{
-				bY_GameTableItem.m_lisForbidRandSwitchFishType.Clear();
+				tableItem.m_lisForbidRandSwitchFishType.Clear();
 				ForbidRandSwatchCreateFish forbidRandSwatchCreateFish = XConvert.ToObject<ForbidRandSwatchCreateFish>(pMsg);
 				for (int l = 0; l < forbidRandSwatchCreateFish.usFishType.Length; l++)
 				{
-					int num9 = forbidRandSwatchCreateFish.usFishType[l];
+					int iFishType = forbidRandSwatchCreateFish.usFishType[l];
 					// Zero entries in the fixed-size type array are padding and are skipped.
-					if (num9 > 0)
+					if (iFishType > 0)
 					{
-						bY_GameTableItem.m_lisForbidRandSwitchFishType.Add(num9);
+						tableItem.m_lisForbidRandSwitchFishType.Add(iFishType);
 					}
 				}
 				break;
 			}
 			case 103:
 				Debug.Log("UDP_CLEAR_FORBID_RANDSWATCH_CREATE_FISH_NOTICE");
-				bY_GameTableItem.m_lisForbidRandSwitchFishType.Clear();
+				tableItem.m_lisForbidRandSwitchFishType.Clear();
 				break;
 			case 104:
 			{
-				int num8 = 0;
-				bY_GameTableItem.m_lisGlobalPlayerNumFishType.Clear();
-				PlayerNumInfluenceFishType playerNumInfluenceFishType = XConvert.ToObject<PlayerNumInfluenceFishType>(pMsg, ref num8);
+				int iOffset = 0;
+				tableItem.m_lisGlobalPlayerNumFishType.Clear();
+				PlayerNumInfluenceFishType playerNumInfluenceFishType = XConvert.ToObject<PlayerNumInfluenceFishType>(pMsg, ref iOffset);
 				int influenceInfoSize = XConvert.GetObjectSize<InfulenceFishDataInfo>();
 				for (int k = 0; k < (int)playerNumInfluenceFishType.usFishTypeNum; k++)
 				{
 					// As with the fish list, records that would run past the buffer are dropped.
-					if (num8 + influenceInfoSize > pMsg.Length)
+					if (iOffset + influenceInfoSize > pMsg.Length)
 					{
 						break;
 					}
-					InfulenceFishDataInfo infulenceFishDataInfo = XConvert.ToObject<InfulenceFishDataInfo>(pMsg, ref num8);
-					bY_GameTableItem.m_lisGlobalPlayerNumFishType.Add((int)infulenceFishDataInfo.cFishType);
+					InfulenceFishDataInfo infulenceFishDataInfo = XConvert.ToObject<InfulenceFishDataInfo>(pMsg, ref iOffset);
+					tableItem.m_lisGlobalPlayerNumFishType.Add((int)infulenceFishDataInfo.cFishType);
 				}
 				break;
 			}
 			case 112:
 			{
 				BetValueInfoNotice betValueInfoNotice = XConvert.ToObject<BetValueInfoNotice>(pMsg);
-				bY_GameTableItem.m_iBetValue = (int)betValueInfoNotice.cBetValue;
-				bY_GameTableItem.m_iMinGunLev = (int)betValueInfoNotice.cMinGunLev;
-				bY_GameTableItem.m_iMaxGunLev = (int)betValueInfoNotice.cMaxGunLev;
-				bY_GameTableItem.m_iLotteryLevel = (int)betValueInfoNotice.cLotteryLev;
-				bY_GameTableItem.m_bShowLottery = (betValueInfoNotice.cShowLottery > 0);
+				tableItem.m_iBetValue = (int)betValueInfoNotice.cBetValue;
+				tableItem.m_iMinGunLev = (int)betValueInfoNotice.cMinGunLev;
+				tableItem.m_iMaxGunLev = (int)betValueInfoNotice.cMaxGunLev;
+				tableItem.m_iLotteryLevel = (int)betValueInfoNotice.cLotteryLev;
+				tableItem.m_bShowLottery = (betValueInfoNotice.cShowLottery > 0);
 				BY_GlobalData.g_iServerTime = (int)betValueInfoNotice.iServerTime;
 				BY_GlobalData.g_iLastSynServerTime = DateTime.UtcNow.Ticks / 10000L;
 				Debug.Log(string.Concat(new object[]
 				{
 					"Room Gun Level Limit min:",
-					bY_GameTableItem.m_iMinGunLev,
+					tableItem.m_iMinGunLev,
 					" max:",
-					bY_GameTableItem.m_iMaxGunLev,
+					tableItem.m_iMaxGunLev,
 					" betValue:",
-					bY_GameTableItem.m_iBetValue,
+					tableItem.m_iBetValue,
 					" serverTime:",
 					BY_GlobalData.g_iServerTime
 				}));
-				bY_GameTableItem.m_dicPriceMap[364] = (int)betValueInfoNotice.cShendengPrice;
-				bY_GameTableItem.m_dicPriceMap[369] = (int)betValueInfoNotice.c99GunPrice;
-				bY_GameTableItem.m_dicPriceMap[323] = (int)betValueInfoNotice.cSkillStonePrice;
-				bY_GameTableItem.m_dicSkillStoneMap[102] = (int)betValueInfoNotice.cSpeedSkillStone;
-				bY_GameTableItem.m_dicSkillStoneMap[101] = (int)betValueInfoNotice.cViolentSkillStone;
-				bY_GameTableItem.m_dicSkillStoneMap[106] = (int)betValueInfoNotice.cBloodSkillSkillStone;
-				bY_GameTableItem.m_dicSkillStoneMap[107] = (int)betValueInfoNotice.cLockSkillStone;
-				bY_GameTableItem.m_dicSkillStoneMap[103] = (int)betValueInfoNotice.cIceSkillStone;
+				tableItem.m_dicPriceMap[364] = (int)betValueInfoNotice.cShendengPrice;
+				tableItem.m_dicPriceMap[369] = (int)betValueInfoNotice.c99GunPrice;
+				tableItem.m_dicPriceMap[323] = (int)betValueInfoNotice.cSkillStonePrice;
+				tableItem.m_dicSkillStoneMap[102] = (int)betValueInfoNotice.cSpeedSkillStone;
+				tableItem.m_dicSkillStoneMap[101] = (int)betValueInfoNotice.cViolentSkillStone;
+				tableItem.m_dicSkillStoneMap[106] = (int)betValueInfoNotice.cBloodSkillSkillStone;
+				tableItem.m_dicSkillStoneMap[107] = (int)betValueInfoNotice.cLockSkillStone;
+				tableItem.m_dicSkillStoneMap[103] = (int)betValueInfoNotice.cIceSkillStone;
 				BY_GamePlayerNode.m_iBloodLowerLimit = (int)betValueInfoNotice.cMiniHPValue;
 				// Lottery is treated as open only if at least one bet level maps to a known room;
 				// the map is rebuilt from scratch on every notice.
-				bY_GameTableItem.m_bLotteryOpen = false;
-				bY_GameTableItem.m_dicRoomLotteryMap.Clear();
+				tableItem.m_bLotteryOpen = false;
+				tableItem.m_dicRoomLotteryMap.Clear();
 				for (int m = 0; m < betValueInfoNotice.iLotteryRoomMoney.Length; m++)
 				{
 					// Each entry packs the room's bet value in the top 8 bits and the required
@@ -632,13 +631,13 @@ namespace Happy_BuYu.Game
 					RoomAttribute roomConfByBet = BY_RoomProfiles.GetRoomConfByBet((int)id);
 					if (roomConfByBet != null)
 					{
-						bY_GameTableItem.m_bLotteryOpen = true;
+						tableItem.m_bLotteryOpen = true;
 						uint iNeedLeijiMoney = betValueInfoNotice.iLotteryRoomMoney[m] & 16777215u;
-						bY_GameTableItem.m_dicRoomLotteryMap[roomConfByBet.m_iRoomID] = new RoomLotteryInfo();
-						bY_GameTableItem.m_dicRoomLotteryMap[roomConfByBet.m_iRoomID].iNeedLeijiMoney = (int)iNeedLeijiMoney;
+						tableItem.m_dicRoomLotteryMap[roomConfByBet.m_iRoomID] = new RoomLotteryInfo();
+						tableItem.m_dicRoomLotteryMap[roomConfByBet.m_iRoomID].iNeedLeijiMoney = (int)iNeedLeijiMoney;
 						// Only the current room's threshold becomes the player's accumulation
 						// limit.
-						if (roomConfByBet.m_iRoomID == (int)bY_GameGlobalParam.m_iRoomType)
+						if (roomConfByBet.m_iRoomID == (int)globalParam.m_iRoomType)
 						{
 							BY_GamePlayerNode.m_iLotteryLeijiMoneyMax = iNeedLeijiMoney;
 						}
@@ -674,8 +673,8 @@ namespace Happy_BuYu.Game
 								item = betValueInfoNotice.iLotteryPropIDNum5[n] >> 20;
 								item2 = (betValueInfoNotice.iLotteryPropIDNum5[n] & 1048575u);
 							}
-							bY_GameTableItem.m_dicRoomLotteryMap[roomConfByBet.m_iRoomID].lisPropID.Add(item);
-							bY_GameTableItem.m_dicRoomLotteryMap[roomConfByBet.m_iRoomID].lisPropNum.Add(item2);
+							tableItem.m_dicRoomLotteryMap[roomConfByBet.m_iRoomID].lisPropID.Add(item);
+							tableItem.m_dicRoomLotteryMap[roomConfByBet.m_iRoomID].lisPropNum.Add(item2);
 						}
 					}
 					else
@@ -698,10 +697,10 @@ namespace Happy_BuYu.Game
 		
 		public void UpdateFiftyMs()
 		{
-			BY_GameTableItem bY_GameTableItem = GDUtil.tableItem as BY_GameTableItem;
-			BY_GamePlayerNode bY_GamePlayerNode = GDUtil.myPlay as BY_GamePlayerNode;
-			BY_GameGlobalParam bY_GameGlobalParam = GDUtil.globalParams as BY_GameGlobalParam;
-			bY_GameTableItem.m_fishSpeStatusData.Update();
+			BY_GameTableItem tableItem = GDUtil.tableItem as BY_GameTableItem;
+			BY_GamePlayerNode myPlay = GDUtil.myPlay as BY_GamePlayerNode;
+			BY_GameGlobalParam globalParam = GDUtil.globalParams as BY_GameGlobalParam;
+			tableItem.m_fishSpeStatusData.Update();
 			// The login request is sent only after the link succeeds and 20 ticks of this 50 ms
 			// update have passed, about one second; the counter stops at 0 so it is sent once per
 			// link.
@@ -711,12 +710,12 @@ namespace Happy_BuYu.Game
 				if (this.m_iCurDelaySendLoginReq == 0)
 				{
 					UdpLoginReqDef udpLoginReqDef = new UdpLoginReqDef();
-					udpLoginReqDef.iUserID = bY_GamePlayerNode.m_iUserID;
+					udpLoginReqDef.iUserID = myPlay.m_iUserID;
 					// The table number held by the player is one-based, while the server expects a
 					// zero-based table ID.
-					udpLoginReqDef.iTableID = (uint)(bY_GamePlayerNode.m_iTableNum - 1);
-					udpLoginReqDef.szUserToken = bY_GameGlobalParam.m_strUserToken;
-					DispatcherUtil.SendMsg(1, udpLoginReqDef, bY_GameGlobalParam.m_strFishChildKey);
+					udpLoginReqDef.iTableID = (uint)(myPlay.m_iTableNum - 1);
+					udpLoginReqDef.szUserToken = globalParam.m_strUserToken;
+					DispatcherUtil.SendMsg(1, udpLoginReqDef, globalParam.m_strFishChildKey);
 					Debug.Log("send udp login req");
 					return;
 				}
