@@ -28,7 +28,7 @@ namespace Happy_BuYu.Lobby
         /// ID shows the award sprite instead.
         /// </summary>
         private int[] m_arrAwardID = new int[] { 222, 222, 222, 1, 1, 1, 1 };
-        private int[] m_arrAwardNum = new int[] { 10, 5, 2, 0x3e8, 500, 100, 50 };
+        private int[] m_arrAwardNum = new int[] { 10, 5, 2, 1000, 500, 100, 50 };
         private string[] m_arrRedBag = new string[] { "1000", "500", "200", "1-5", "1-5", "1-5", "1-5" };
         private string[] m_arrNickName = new string[] { "第一名需", "第二名需", "第三名需", "进入前10名需", "进入前50名需", "进入前200名需", "进入前500名需" };
         private BY_WebView m_webView;
@@ -191,7 +191,7 @@ namespace Happy_BuYu.Lobby
             {
                 // Ticks / 10000 gives milliseconds; OnGameShareHandler compares against this to
                 // measure how long the share took.
-                this.m_shareActiveTime = DateTime.UtcNow.Ticks / 0x2710L;
+                this.m_shareActiveTime = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
                 // The callback must be registered before GameShare, since the platform reports
                 // back by object name and method name.
                 PlatformAPI.SetCallBack(base.gameObject.name, "OnGameShareHandler");
@@ -199,7 +199,7 @@ namespace Happy_BuYu.Lobby
             }
             else if (go == this.share1_btn.gameObject)
             {
-                this.m_shareActiveTime = DateTime.UtcNow.Ticks / 0x2710L;
+                this.m_shareActiveTime = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
                 PlatformAPI.SetCallBack(base.gameObject.name, "OnGameShareHandler");
                 PlatformAPI.GameShare("4", "wx_share_1", "活动红包派送中，快来捕鱼一起抢", "周末捕鱼赢千元现金红包，快来一起玩吧", "http://www.game-portal.example/activity/weekend.html", "YOUR_SHARE_APP_ID", "YOUR_SHARE_APP_SECRET", "http://www.game-portal.example", "0");
             }
