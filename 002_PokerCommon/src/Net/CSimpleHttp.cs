@@ -3,6 +3,7 @@ using System.Text;
 using System.Net;
 using System.Net.Sockets;
 using System.IO;
+using System.Collections.Generic;
 
 using UnityEngine;
 using System.Text.RegularExpressions;
@@ -36,7 +37,7 @@ namespace PokerCommon.Net
         private WebHeaderCollection responseHeaders;
         private bool m_bIsDone = false;
         private bool m_bCancelAsync = false;
-        private System.Collections.Generic.List<string> m_lisRedirectUrls = new System.Collections.Generic.List<string>();
+        private List<string> m_lisRedirectUrls = new List<string>();
         /// <summary>
         /// Connect timeout in seconds. SyncVisit multiplies it by 1000 before passing it to
         /// CAsyncTcpClient.Connect.

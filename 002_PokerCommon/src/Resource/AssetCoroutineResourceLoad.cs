@@ -50,12 +50,7 @@ namespace PokerCommon.Resource
         {
             if (m_lisLoadAssetPath.Count == 0)
             {
-                Resources.UnloadUnusedAssets();
-                CancelInvoke();
-                if (m_assetScanMode is Object) Destroy(m_assetScanMode as Object);
-                else m_assetScanMode = null;
-                Destroy(this);
-                m_assetLoadEvent.LoadAssetFinal();
+                LoadFinal();
                 yield break;
             }
 
@@ -102,27 +97,32 @@ namespace PokerCommon.Resource
             // case itself.
             if (m_iCurLoadIndex >= m_lisLoadAssetPath.Count)
             {
-                Resources.UnloadUnusedAssets();
-
-                CancelInvoke();
-
-                if (m_assetScanMode is Object)
-                {
-                    Destroy(m_assetScanMode as Object);
-                }
-                else
-                {
-                    m_assetScanMode = null;
-                }
-
-
-                // Destroy is deferred to the end of the frame, so the completion callback below
-                // still runs.
-                Destroy(this);
-
-                m_assetLoadEvent.LoadAssetFinal();
+                LoadFinal();
             }
 
+        }
+
+        private void LoadFinal()
+        {
+            Resources.UnloadUnusedAssets();
+
+            CancelInvoke();
+
+            if (m_assetScanMode is Object)
+            {
+                Destroy(m_assetScanMode as Object);
+            }
+            else
+            {
+                m_assetScanMode = null;
+            }
+
+
+            // Destroy is deferred to the end of the frame, so the completion callback below
+            // still runs.
+            Destroy(this);
+
+            m_assetLoadEvent.LoadAssetFinal();
         }
     }
 }

@@ -144,25 +144,25 @@ namespace Happy_BuYu.Game
 		/// </summary>
 		public void InitEleFishes(uint[] fishides)
 		{
-			Dictionary<uint,int> dicMainSub = new Dictionary<uint,int>();
+			HashSet<uint> setFishIDs = new HashSet<uint>();
 			for (int i = 0; i < fishides.Length;i++)
 			{
 				int mainId = (int)(fishides[i] >> 8);
-				int subId =  (int)fishides[i] & 0xff;
 				if (mainId > 0)
 				{
-					// Keyed by the whole packed id so fish of one group sharing a main ID are all kept.
-					dicMainSub[fishides[i]] = subId;
+					// The whole packed id is kept, so fish of one group sharing a main ID are all
+					// found.
+					setFishIDs.Add(fishides[i]);
 				}
 			}
-			Debug.Log("DicMainSub Count:"+dicMainSub.Count);
+			Debug.Log("DicMainSub Count:"+setFishIDs.Count);
 			List<BY_FishBase> fishs = BY_GameContain.Instance().GetFishs();
 			foreach (BY_FishBase fish in fishs)
 			{
 				uint fishKey = (uint)(fish.m_iMainID << 8 | fish.m_iSubID);
-				if (dicMainSub.ContainsKey(fishKey))
+				if (setFishIDs.Contains(fishKey))
 				{
-					Debug.Log("DicMainSub Count:"+fish.m_iMainID+" sub:"+dicMainSub[fishKey]);
+					Debug.Log("DicMainSub Count:"+fish.m_iMainID+" sub:"+fish.m_iSubID);
 					// Turn the head on only once, for the first fish found.
 					if (!m_goEleBegin.activeSelf)
 					{
@@ -182,7 +182,7 @@ namespace Happy_BuYu.Game
 					// 第二步 产生若干的电网
 					AddElectric(fish.m_pFishBodyInfo.transform.position,go,goEnd);
 					// Remove the match so the same fish cannot link twice.
-					dicMainSub.Remove(fishKey);
+					setFishIDs.Remove(fishKey);
 				}
 			}
 		}

@@ -101,6 +101,10 @@ namespace Happy_BuYu.Game
                     // The sub ID advances before the skip check, so each ID stays tied to the
                     // fish's position in the script even when that fish is skipped.
                     m_iNowSubFishID++;
+                    // Scripts longer than 31 fish stop at sub fish 31; shorter ones stop after
+                    // their last fish, whether it is created or skipped.
+                    bool bLastSubFish = (m_iFishNumInScript <= MAX_SUB_NUM && m_iNowSubFishID == m_iFishNumInScript)
+                        || m_iNowSubFishID >= MAX_SUB_NUM;
                     int iTrackID = m_iTrackID;
                     // Track ID 0 means each fish follows the track given for it in the script.
                     if (iTrackID == 0)
@@ -117,8 +121,7 @@ namespace Happy_BuYu.Game
 
                     if (m_cSubLiveFlag[m_iNowSubFishID - 1] == 1)
                     {
-                        if ((m_iFishNumInScript <= MAX_SUB_NUM && m_iNowSubFishID == m_iFishNumInScript)
-                            || m_iNowSubFishID >= MAX_SUB_NUM)
+                        if (bLastSubFish)
                         {
                             m_bAllFishCreate = true;
                             break;
@@ -140,10 +143,7 @@ namespace Happy_BuYu.Game
                     m_queFishGenerals.Enqueue(pInfo);
                     m_cSubLiveFlag[m_iNowSubFishID - 1] = 1;
 
-                    // Scripts longer than 31 fish stop at sub fish 31; shorter ones stop after
-                    // their last fish.
-                    if ((m_iFishNumInScript <= MAX_SUB_NUM && m_iNowSubFishID == m_iFishNumInScript)
-                        || m_iNowSubFishID >= MAX_SUB_NUM)
+                    if (bLastSubFish)
                     {
                         m_bAllFishCreate = true;
                         break;

@@ -153,8 +153,8 @@ namespace Happy_BuYu.Game {
 			}else{
 				// 设置NGUI层级
 				m_iExtraRandomFlyTime			=	0;	
-				// Raised here and lowered again in Destroy for every prop except 1, 620 and 621, so the pooled
-				// sprite's depth goes back to where it was.
+				// Raised here and lowered again in Destroy for every prop except 1, 620 and 621, so
+				// the pooled sprite's depth goes back to where it was.
 				spItem.depth					=	spItem.depth	+	1;
 			}
 		}
