@@ -7,7 +7,8 @@ namespace Game.Tests
 {
     // The shop: opened from the main menu, a prop bought through the confirm dialog (the web
     // stand-in checks and takes the poker money), a purchase the stand-in refuses, and yuanbao
-    // exchanged for points on the purchase web.
+    // exchanged for points on the purchase web; its user bar refills no stamina before the
+    // recovery time has passed.
     [Collection("UnityEngine statics")]
     public class ShopTests
     {
@@ -17,10 +18,12 @@ namespace Game.Tests
         [Fact]
         public void ShopBuysAPropAndExchangesYuanbaoThroughTheWebStandIn()
         {
-            using (LobbySession session = LobbySession.OpenLobby())
+            using (LobbySession session = LobbySession.OpenLobby(edit: state => state.m_dicSettings["recover_speed"] = "430"))
             {
                 ServerUser user = session.m_User;
                 BY_LbPlayerNode node = BY_LbData.m_pLbPlayerNode;
+                int iBlood = node.m_iBlood;
+                Assert.True(iBlood < node.m_iMaxBlood);
                 int iPoker = user.m_iPokerMoney;
                 int iCards = user.GetPropNum(FREEZE_CARD);
 
@@ -76,6 +79,7 @@ namespace Game.Tests
                     Assert.Equal(iMoney + 6000, user.m_iMoney);
                     Assert.Equal(iYuanbao - 600, user.GetPropNum(1));
                 }
+                Assert.Equal(iBlood, node.m_iBlood);
                 Assert.DoesNotContain("[Exception]", session.m_Log.ToString());
             }
         }

@@ -1007,11 +1007,11 @@ namespace Happy_BuYu.Lobby {
             // steps are added, and the leftover 5 s stays counted because m_lCurTicksTime moves by
             // whole steps rather than to now. A speed of zero or less keeps this condition true
             // forever, so it must stay positive.
-            while (System.DateTime.Now.Ticks - m_lCurTicksTime >= BY_LbData.m_iRecoverSpeed * 10000000)
+            while (System.DateTime.Now.Ticks - m_lCurTicksTime >= BY_LbData.m_iRecoverSpeed * 10000000L)
             {
                 // The clock still advances when stamina is full, so time spent at the cap is not
                 // banked for later.
-                m_lCurTicksTime += BY_LbData.m_iRecoverSpeed * 10000000;
+                m_lCurTicksTime += BY_LbData.m_iRecoverSpeed * 10000000L;
                 if (player.m_iBlood < player.m_iMaxBlood)
                 {
                     player.m_iBlood++;
