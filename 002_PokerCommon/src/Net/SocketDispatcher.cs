@@ -59,7 +59,7 @@ namespace PokerCommon.Net
         //连接服务器
         public bool Connect(string strHost, uint iPort, AsyncCallback callBack)
         {
-            if (m_bConnect)
+            if (m_bConnect && !m_bAlreadyClose)
             {
                 return true;
             }

@@ -213,6 +213,14 @@ namespace Game.Tests
                     Assert.Equal(SocketStatusInfo.SOCKET_NOT_LINK, status.m_strMsgType);
                     Assert.IsType<SocketDetailInfo>(status.m_content);
                     Assert.Equal(-1, dispatcher.SendMsg(new ReadyNoticeDef(), 0xd1));
+
+                    // Connecting again makes a new connection that sends.
+                    Assert.True(dispatcher.Connect("127.0.0.1", (uint)server.Port, null));
+                    Assert.True(dispatcher.SendMsg(new ReadyNoticeDef(), 0xd1) > 0);
+                    server.Accept();
+                    int iMsgType;
+                    server.Receive(out iMsgType);
+                    Assert.Equal(0xd1, iMsgType);
                 }
                 finally
                 {
