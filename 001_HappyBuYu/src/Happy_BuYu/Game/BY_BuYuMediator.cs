@@ -378,25 +378,25 @@ namespace Happy_BuYu.Game
                                 shotGeneralInfo.iPos = playerNode.m_iTableNumExtra;        
                                 shotGeneralInfo.iShotID = 103;                       //iceBomb
                                 shotGeneralInfo.shotType = BY_GameGlobalParam.ShotClassType.SHOT_ICE;     //iceBomb
-                                // Each non-zero byte from 1 to 8 is ORed into the low nibble, then
-                                // the whole value is shifted left by 4. Zero bytes are skipped.
-                                // For example, bytes 3 and 5 give ((0|3)<<4|5)<<4 = 0x350.
+                                // For each non-zero byte from 1 to 8 the value is shifted left by 4
+                                // and the byte is ORed into the low nibble. Zero bytes are skipped.
+                                // For example, bytes 3 and 5 give (0<<4|3)<<4|5 = 0x35.
                                 for (int i = 1; i < 9; i++)
                                 {
                                     if (useSkilExtraInfoDef.cExtraInfo[i] > 0)
                                     {
-                                        shotGeneralInfo.uiAimFishMainID = shotGeneralInfo.uiAimFishMainID | useSkilExtraInfoDef.cExtraInfo[i];
                                         shotGeneralInfo.uiAimFishMainID <<= 4;
+                                        shotGeneralInfo.uiAimFishMainID = shotGeneralInfo.uiAimFishMainID | useSkilExtraInfoDef.cExtraInfo[i];
                                     }
                                 }
                                 // Bytes 9 to 11 are packed into uiAimFishSubID in the same way.
-                                // For example, a single 2 gives 0x20.
+                                // For example, a single 2 gives 0x2.
                                 for (int i = 9; i < 12; i++)
                                 {
                                     if (useSkilExtraInfoDef.cExtraInfo[i] > 0)
                                     {
-                                        shotGeneralInfo.uiAimFishSubID = (shotGeneralInfo.uiAimFishSubID) | (useSkilExtraInfoDef.cExtraInfo[i]);
                                         shotGeneralInfo.uiAimFishSubID <<= 4;
+                                        shotGeneralInfo.uiAimFishSubID = (shotGeneralInfo.uiAimFishSubID) | (useSkilExtraInfoDef.cExtraInfo[i]);
                                     }
                                 }
                                 BY_GameContain.Instance().AddShotGeneral(shotGeneralInfo);//发射有爆炸冻炮弹
