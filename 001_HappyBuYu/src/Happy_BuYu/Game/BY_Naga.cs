@@ -15,8 +15,8 @@ namespace Happy_BuYu.Game
 		private int m_iNormalTime;
 		private int m_iStandbyTime;
 		/// <summary>
-		/// Never assigned here, so it stays 0 unless a base class sets it; with 0 the standby timer
-		/// never counts down to swim0.
+		/// The standby clip's length in update steps, taken at SetFishInfo; the standby timer
+		/// counts it down to swim0.
 		/// </summary>
 		private int m_iTotalStandbyTime;
 		private int m_iPlayStandbyTime = 500;
@@ -29,6 +29,7 @@ namespace Happy_BuYu.Game
 		public override bool SetFishInfo (FishGeneralInfo fishGeneralInfo)
 		{
 			base.SetFishInfo (fishGeneralInfo);
+			m_iTotalStandbyTime = (int)(m_pAnimation.GetClip ("standby0").length * m_iAppearTimes * (1.0f/GetAnimationSpeed ()) + 0.5f);
 			return true;
 		}
 
