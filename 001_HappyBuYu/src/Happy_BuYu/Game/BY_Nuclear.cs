@@ -41,21 +41,18 @@ namespace Happy_BuYu.Game
             m_pAniInfo = m_gunBaseBody.GetComponentInChildren<Animation>();
             m_pAniInfo.Stop();
 
-            // Only the local player gets the tween and its callback. For others the body stays
-            // inactive and the base animation does not play.
-            if (bSelf)
-            {
-                Hashtable hash = new Hashtable();
-                Vector3 pos = BY_GunContain.m_arrGunPos[iDisplayPos] + m_gunBaseOffset;
-                hash.Add("position", pos);
-                hash.Add("time", 1f);
-                hash.Add("islocal", true);
-                hash.Add("easetype", "linear");
-                // The "myoncomplete" key hands this object to the tween so it can call
-                // DoTweenCallBack when the move ends.
-                hash.Add("myoncomplete", this);
-                iTween.MoveTo(m_gunBaseBody, hash);
-            }
+            // Every seat gets the tween and its callback, which shows the body and plays the base
+            // animation.
+            Hashtable hash = new Hashtable();
+            Vector3 pos = BY_GunContain.m_arrGunPos[iDisplayPos] + m_gunBaseOffset;
+            hash.Add("position", pos);
+            hash.Add("time", 1f);
+            hash.Add("islocal", true);
+            hash.Add("easetype", "linear");
+            // The "myoncomplete" key hands this object to the tween so it can call
+            // DoTweenCallBack when the move ends.
+            hash.Add("myoncomplete", this);
+            iTween.MoveTo(m_gunBaseBody, hash);
             
             Transform group = TransforUtil.GetBone("effect_zhangdouji", m_gunBody.transform);
             group.gameObject.SetActive(false);
